@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty base component.
+/// </summary>
+public class csStoryAnimationObjBase : MonoBehaviour
+{
+}

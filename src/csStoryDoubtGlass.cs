@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <exclude />
+public class csStoryDoubtGlass : csStoryUserStatusPartsBase
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to the base class; the type alone separates this kind of history entry.
+/// </summary>
+public class csStoryHistoryMessageItem : csStoryHistoryItemBase {
+}

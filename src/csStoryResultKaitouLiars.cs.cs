@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base liar screen's behaviour unchanged.
+/// </summary>
+public class csStoryResultKaitouLiars : csStoryResultLiars
+{
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+//  「解決編でストーリーモード開始後の確認ポップアップ」
+public class csSumatoriHowToStartStoryPopup : csPopupComponentBase
+{
+    [SerializeField, Header("Label")]
+    public UILabel MessageLabel;
+
+    public System.Action OnComplete;
+
+
+    //  NO を押した
+    public void OnPressedCancelButton()
+    {
+        // CancelCallback is defined in the base class and assigned in Show.
+        if (CancelCallback != null)
+        {
+            CancelCallback();
+        }
+        OnBack();
+    }
+
+
+    //  OK を押した
+    public void OnPressedConfirmButton()
+    {
+        if (OnComplete != null)
+        {
+            OnComplete();
+        }
+        OnBack();
+    }
+
+    #region static Show
+    public static csSumatoriHowToStartStoryPopup Show(System.Action confirmCallback, System.Action CancelCallback)
+    {
+        csSumatoriHowToStartStoryPopup page = csAssistFunc.LoadTargetProjectPrefab<csSumatoriHowToStartStoryPopup>(C.MAINROOT(), "StoryMap", "HowToStartStoryPopup");
+        // Starts at 1% scale, the same way the other popups open.
+        page.gameObject.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
+        page.OnComplete = confirmCallback;
+        page.CancelCallback = CancelCallback;
+        int depth = csAssistFunc.getForegroundDepth();
+        page.GetComponent<UIPanel>().depth = ++depth;
+
+        return page;
+    }
+    #endregion
+}
