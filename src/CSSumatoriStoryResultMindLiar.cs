@@ -126,7 +126,7 @@ public class csSumatoriStoryResultMindLiar : csStoryResultBase
 		
 		csTutorialManager.CheckTutorial(
 			type: csTutorialMasterInfo.StartType.SumatoriMindLiar, 
-			semId: liarInfo.sceStageId);
+			typeDetail: liarInfo.sceStageId);
 
 	}
 
@@ -150,8 +150,8 @@ public class csSumatoriStoryResultMindLiar : csStoryResultBase
 		// response's data.
 		var currentStoryInfo = req.StoryInfo;
 		var type = req.IsCorrect ? 
-			csStoryResultSumatoriLiarsOutro.NextType.SUCCESS : 
-			csStoryResultSumatoriLiarsOutro.NextType.FAILURE;
+			csStoryResultSumatoriLiarsOutro.NextType.Good : 
+			csStoryResultSumatoriLiarsOutro.NextType.Bad;
 
 		outro = csStoryResultSumatoriLiarsOutro.Show(type);
 		outro.OnNext += () => {

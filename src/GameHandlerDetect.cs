@@ -34,7 +34,7 @@ public class GameHandlerDetect : GameHandler
     /// <summary>
     /// 推理モードのストーリー移動処理
     /// </summary>
-    public static void moveToStory(string stageID, int needHp, bool isHead, bool isReinvestigaion, bool isLast, int needReinvestigationHp, GameHandler.Proc evCancel)
+    public static void moveToStory(string stageID, int needHp = 0, bool isHead = false, bool isReinvestigaion = false, bool isLast = false, int needReinvestigationHp = 0, GameHandler.Proc evCancel = null)
     {
         csGameInfo gameInfo = GameHandler.GM.GameInfo;
 
@@ -239,7 +239,7 @@ public class GameHandlerDetect : GameHandler
     /// <param name="moveBack">（オートチケットの場合にポップアップ途中で）ゲーム開始しない</param>
     /// <returns>一定条件下で開始するかどうか</returns>
     public static bool useTicket(int needsHp, int curHp, bool isAutoUseHP, int curCoin, bool isHead,
-                                    GameHandler.Proc moveNext, GameHandler.Proc useTicketAndMoveNext, GameHandler.Proc moveBack)
+                                    GameHandler.Proc moveNext, GameHandler.Proc useTicketAndMoveNext, GameHandler.Proc moveBack = null)
     {
         // Returns true whenever the chapter can start, even when it is still waiting on the
         // confirmation popup, and false only when HP is short.

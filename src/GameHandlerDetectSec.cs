@@ -27,7 +27,7 @@ public class GameHandlerDetectSec : GameHandler
     /// <summary>
     /// 推理モードのストーリー移動処理
     /// </summary>
-    public static void moveToStory(string stageID, bool isHead, bool isReinvestigaion, bool isLast, GameHandler.Proc evCancel, csStoryResultSwapData swapData = null)
+    public static void moveToStory(string stageID, bool isHead = false, bool isReinvestigaion = false, bool isLast = false, GameHandler.Proc evCancel = null, csStoryResultSwapData swapData = null)
     {
         csGameInfo gameInfo = GameHandler.GM.GameInfo;
 

@@ -138,7 +138,7 @@ public class GameHandlerSumatori : GameHandler
     /// cancel, and both retry paths re-enter this method with the same arguments so the balance is
     /// checked again.
     /// </summary>
-    public static void moveToStory(string stageId, string sceMasterId, int needCoin, bool isLast, bool isMindLiar, bool isQuiz, GameHandler.Proc evCancel, csStoryResultSwapData swapData = null, bool isFromHome = false)
+    public static void moveToStory(string stageId, string sceMasterId, int needCoin, bool isLast, bool isMindLiar, bool isQuiz, GameHandler.Proc evCancel = null, csStoryResultSwapData swapData = null, bool isFromHome = false)
     {
         if (isQuiz)
         {
@@ -418,7 +418,7 @@ public class GameHandlerSumatori : GameHandler
     /// <summary>
     /// 推理モードのストーリー移動処理
     /// </summary>
-    public static void moveToStory(string stageID, bool isHead, bool isReinvestigaion, bool isLast, bool isMindLiar, GameHandler.Proc evCancel, csStoryResultSwapData swapData = null)
+    public static void moveToStory(string stageID, bool isHead = false, bool isReinvestigaion = false, bool isLast = false, bool isMindLiar = false, GameHandler.Proc evCancel = null, csStoryResultSwapData swapData = null)
     {
         // gameInfo is not read below; the suspect and mind-battle branches store the stage id in
         // DetectData rather than SumatoriData, and normal chapters are handed to
@@ -468,7 +468,7 @@ public class GameHandlerSumatori : GameHandler
     /// <param name="stageId"></param>
     /// <param name="next"></param>
     /// <param name="cancel"></param>
-    public static void buyFile(string coinId, string stageId, GameHandler.Proc next, GameHandler.Proc cancel)
+    public static void buyFile(string coinId, string stageId, GameHandler.Proc next, GameHandler.Proc cancel = null)
     {
         // An empty coin id, or one the player already owns as a non-consumable, means there is
         // nothing to buy, so next runs at once.
@@ -521,7 +521,7 @@ public class GameHandlerSumatori : GameHandler
     /// <param name="sceMasterId"></param>
     /// <param name="next"></param>
     /// <param name="cancel"></param>
-    public static void buyEnding(string coinId, string sceMasterId, GameHandler.Proc next, GameHandler.Proc cancel)
+    public static void buyEnding(string coinId, string sceMasterId, GameHandler.Proc next, GameHandler.Proc cancel = null)
     {
         if (string.IsNullOrEmpty(coinId) || C.GM().GameInfo.ItemInfo.NonConsumableItems.Contains(coinId))
         {

@@ -222,6 +222,7 @@ public class ThiefStageData
 		read,		// 表示(既読)		// 表示・リプレイ
 		unlock,		// ロック解除		// 表示
 		mission,	// お使い中		// 非表示
+		preview,
 	};
 
 	public enum StageEndType

@@ -238,7 +238,7 @@ public class csCoinParser : csXmlParserBase
             if (!dic[kTYPE].Equals("C"))
                 continue;
 
-            debug.Log(dic[kIDENTITY]);
+            Debug.Log(dic[kIDENTITY]);
             if (!dic[kIDENTITY].Equals(CoinIdentity.AP.ToString()))
                 continue;
 

@@ -12,6 +12,8 @@ public class csDoubtPartSound : MonoBehaviour {
 		DoorInCorrect,
 		DoorOpen,
 		DoubtAction,
+		Door_Explosion,
+		Door_glass,
 	}
 	
 	private Dictionary< SoundTypeKind, string > _fileNameDictionary;

@@ -188,8 +188,8 @@ public class csGachaThiefMissionPage : csFullSCComponentBase
 						GachaMissionCnt += 1;
 					}
 
-					// Rows are shown for status N, or for status C when the mission is cleared.
-					if ( info.Status == csGachaMissionInfo.StatusTypes.N || ( info.Status == csGachaMissionInfo.StatusTypes.C && info.ClearStatus ) )
+					// Rows are shown for status R, or for status C when the mission is cleared.
+					if ( info.Status == csGachaMissionInfo.StatusTypes.R || ( info.Status == csGachaMissionInfo.StatusTypes.C && info.ClearStatus ) )
 					{
 						csGachaThiefTabMissionItem item = AddItem(info);
 						arrayItems.Add( item );

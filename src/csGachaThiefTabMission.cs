@@ -170,11 +170,11 @@ public class csGachaThiefTabMission : csGachaThiefTabBase {
 
 				// 消えている項目、終わって欲しいもの以外はグリッドに追加する
 				if(
-					info.Status == csGachaMissionInfo.StatusTypes.N ||
+					info.Status == csGachaMissionInfo.StatusTypes.R ||
 					info.Status == csGachaMissionInfo.StatusTypes.C &&
 					info.ClearStatus
 				) {
-					// The filter is N, or C with ClearStatus set (&& binds tighter than ||); every
+					// The filter is R, or C with ClearStatus set (&& binds tighter than ||); every
 					// other status gets no cell.
 					csGachaThiefTabMissionItem item = this.AddItem( info );
 					items.Add( item );

@@ -167,7 +167,7 @@ public class csPopup : MonoBehaviour {
 	/// actionOk:OKボタンを押したときに呼ぶ関数を指定する
 	/// 共に指定した場合、戻すキーはコールバック時に指定される
 	/// </summary>
-	public static GameObject showPopupOK( string key, string title, string message, PopupActionOk actionOk, string strOk = null ) {
+	public static GameObject showPopupOK( string key, string title, string message, PopupActionOk actionOk = null, string strOk = null ) {
 		return showPopupOK( key, title, message, actionOk, null, strOk );
 	}
 
@@ -205,7 +205,7 @@ public class csPopup : MonoBehaviour {
 	/// actionNo:Noボタンを押したときに呼ぶ関数を指定する
 	/// 共に指定した場合、戻すキーはコールバック時に指定される
 	/// </summary>
-	public static GameObject showPopupYESNO( string key, string title, string message, PopupActionYes actionYes, PopupActionNo actionNO, string strYes = null, string strNo = null ) {
+	public static GameObject showPopupYESNO( string key, string title, string message, PopupActionYes actionYes, PopupActionNo actionNO = null, string strYes = null, string strNo = null ) {
 		return showPopupYESNO( key, title, message, actionYes, actionNO, null, strYes, strNo );
 	}
 
@@ -222,7 +222,7 @@ public class csPopup : MonoBehaviour {
 		return instance;
 	}
 
-	public static GameObject showFitPopupYESNO( string key, string title, string message, PopupActionYes actionYes, PopupActionNo actionNO, string strYes = null, string strNo = null ) {
+	public static GameObject showFitPopupYESNO( string key, string title, string message, PopupActionYes actionYes, PopupActionNo actionNO = null, string strYes = null, string strNo = null ) {
 		return showFitPopupYESNO( key, title, message, actionYes, actionNO, null, strYes, strNo);
 	}
 

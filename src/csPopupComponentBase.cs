@@ -213,7 +213,7 @@ public class csPopupComponentBase : MonoBehaviour {
 		}
 	}
 
-	public static void addFadeBlackImg(GameObject obj, bool fadeincontents, csPopupComponentBase script)
+	public static void addFadeBlackImg(GameObject obj, bool fadeincontents, csPopupComponentBase script = null)
 	{
 		float fadeInBeginAlpha = 0.0f;
 

@@ -17,6 +17,10 @@ public class csSceneSwapData
 		ScenePrevInitType = 0;
 	}
 
+	public csSceneSwapData(csGameManager.SceneState prev) : this(prev, 0, 0)
+	{
+	}
+
 	public csSceneSwapData(csGameManager.SceneState prev, byte initType, byte prevInitType)
 	{
 		PrevScene		= prev;

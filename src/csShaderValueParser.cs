@@ -39,7 +39,7 @@ public class csShaderValueParser : csXmlParserBase
 	
 	/// <summary>
 	/// Loads the same file twice: once keyed by row and once grouped by name, filling both lookups.
-	/// With no file it sets ym and leaves both empty.
+	/// With no file it sets _isFileNotFound and leaves both empty.
 	/// </summary>
 	void Awake()
 	{
@@ -48,7 +48,7 @@ public class csShaderValueParser : csXmlParserBase
 		
 		if(!System.IO.File.Exists(path))
 		{
-			ym = true;
+			_isFileNotFound = true;
 			MyDebug.Log("NOFILE12 = " + path);
 			return;
 		}

@@ -81,7 +81,7 @@ public class csShopItem : csShopTabBase {
 			foreach(Transform itemTransform in items)
 			{
 				csShopItemListItem item = itemTransform.GetComponent<csShopItemListItem>();
-				if(item != null && item.ItemInfo.ItemStatus == csItemInfo.ITEM_STATUS.PARTIALLY)
+				if(item != null && item.ItemInfo.ItemStatus == csItemInfo.ItemStatusTypes.No)
 				{
 					if(csRecommandCoinMoneyPopup.IsHaveRecommandCoin(C.GM(), item.ItemInfo.SaleId) == true)
 					{

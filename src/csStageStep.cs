@@ -53,11 +53,11 @@ public class csStageStep : csXmlParserBase
 		string path = ResourcesLoadFromLocal.pathForDocumentsFile(filePath);
 		
 		FileInfo t = new FileInfo(path);
-		// A missing file still sets _isLoaded so that waiters do not stall; the dictionaries stay
+		// A missing file sets _isFileNotFound; the dictionaries stay
 		// null, and the getters below check for that.
 		if( !t.Exists ){
 			//ロード失敗したらおｋ呼ぶ
-			_isLoaded = true;
+			_isFileNotFound = true;
 			MyDebug.Log( "NOFILE12 = " + path );			
 			return;
 		}

@@ -593,7 +593,7 @@ public class csStoryMapDetect2MapPage : csFullSCComponentBase
 		return null;
 	}
 
-	public void setData(csStoryMapDetectSwapData swapData)
+	public void setData(csStoryMapDetectSwapData swapData = null)
 	{
 		sendGetFileList();
 		this.swapData = swapData;

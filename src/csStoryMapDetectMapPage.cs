@@ -266,7 +266,7 @@ public class csStoryMapDetectMapPage : csFullSCComponentBase
 	/// <summary>
 	/// データのセット
 	/// </summary>
-	public void setData(string jumpSceneId)
+	public void setData(string jumpSceneId = null)
 	{
 		// ユーザー情報を取得
 		sendGetMapUserState();

@@ -611,7 +611,7 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour
     /// フィールドを表示する
     /// </summary>
     /// <param name="isAnimate"></param>
-    public void ShowField(bool isAnimate)
+    public void ShowField(bool isAnimate = true)
     {
         // A panel that is already fully shown is left as is; any other alpha, including a fade in
         // progress, starts again from 0.
@@ -648,7 +648,7 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour
     /// フィールドを閉じる
     /// </summary>
     /// <param name="isAnimate"></param>
-    public void CloseField(bool isAnimate)
+    public void CloseField(bool isAnimate = true)
     {
         if (_panel.alpha != 0)
         {

@@ -229,7 +229,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
     /// <summary>
     /// Values 1 to 3 map to Season, Stage and Scene. Any other value falls back to Season.
     /// </summary>
-    public void setData(byte sceneInitType, string jumpSceneId)
+    public void setData(byte sceneInitType, string jumpSceneId = null)
     {
         PageTypes pageType = PageTypes.Season;
         if (sceneInitType == 1)
@@ -378,7 +378,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
                 _mapStage.SelectedStageData, 
                 _mapScene.SelectedSceneData);
 
-            csStoryMapMoneySwapData swapData = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, (uint)0, (byte)_currentPageInfo.PrevInitType);
+            csStoryMapMoneySwapData swapData = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, (byte)0, (byte)_currentPageInfo.PrevInitType);
         
             GM.MoveScene(csGameManager.SceneState.SHOP, swapData);
         });
@@ -399,7 +399,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
 
             csStoryMapMoneySwapData swapData = new csStoryMapMoneySwapData(
                 csGameManager.SceneState.STORY_MAP, 
-                (uint)0, 
+                (byte)0, 
                 (byte)_currentPageInfo.PrevInitType);
 		
 			GM.MoveScene(csGameManager.SceneState.SHOP, swapData);
@@ -416,7 +416,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
                 _mapStage.SelectedStageData,
                 _mapScene.SelectedSceneData);
 
-            csStoryMapMoneySwapData swapData = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, (uint)0, (byte)_currentPageInfo.PrevInitType);
+            csStoryMapMoneySwapData swapData = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, (byte)0, (byte)_currentPageInfo.PrevInitType);
         
             GM.MoveScene(csGameManager.SceneState.HELP, swapData);
         });
@@ -437,7 +437,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
                 _mapStage.SelectedStageData, 
                 _mapScene.SelectedSceneData);
 
-            csStoryMapMoneySwapData swapData = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, (uint)0, (byte)_currentPageInfo.PrevInitType);
+            csStoryMapMoneySwapData swapData = new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, (byte)0, (byte)_currentPageInfo.PrevInitType);
         
             GM.MoveScene(csGameManager.SceneState.SHOP, swapData);
         });
@@ -617,7 +617,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
         csMoveSceneAnimation.FadeOutLateAlpha(
         delegate(csMoveSceneAnimation anim)
         {
-            csReadyStorySwapData readyStorySwapData = new csReadyStorySwapData(csGameManager.SceneState.STORY_MAP, (uint)0, (byte)_currentPageInfo.PrevInitType);
+            csReadyStorySwapData readyStorySwapData = new csReadyStorySwapData(csGameManager.SceneState.STORY_MAP, (byte)0, (byte)_currentPageInfo.PrevInitType);
             
             readyStorySwapData.MoneyData.setData(
                 sceMasterId, 

@@ -261,7 +261,7 @@ public class csStoryMapMoneyMapPageOneScreen : csFullSCComponentBase
 	/// データセット.
 	/// </summary>
 	/// <param name="jumpSceneId">Jump scene identifier.</param>
-	public void setData(string jumpSceneId)
+	public void setData(string jumpSceneId = null)
 	{
 		// A null or empty jump id falls back to the scene the player is currently on.
 		if(string.IsNullOrEmpty(jumpSceneId))

@@ -228,7 +228,7 @@ public class csStoryMapMoneySelectStartPointPopup : csPopupComponentBase
         MoneySceneData firstScene = 0 < _stageData.SceneDataList.Count ? _stageData.SceneDataList[0] : null;
         // A confirmation is asked only when nothing special is saved and the player is not already
         // on the stage's first scene.
-        if (storyInfo.NoMapStatus == StoryInfoMoney.MoneyNoMapStatus.None && storyInfo.isSame(firstScene) == false  )
+        if (storyInfo.NoMapStatus == StoryInfoMoney.MoneyNoMapStatus.Normal && storyInfo.isSame(firstScene) == false  )
         {
             csPopup.showFitPopupYESNO(string.Empty, string.Empty, csGameManager.GetString("SM000020")
             , (key) =>

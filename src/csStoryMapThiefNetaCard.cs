@@ -49,7 +49,7 @@ public class csStoryMapThiefNetaCard : MonoBehaviour
     {
         if(_data != null) {
             string file = "THUMB/" + _data.Thumbnail;
-            if(_data.Status == ThiefNetaData.NetaStatus.none || _data.Status == ThiefNetaData.NetaStatus.unacquired) {
+            if(_data.Status == ThiefNetaData.NetaStatus.None || _data.Status == ThiefNetaData.NetaStatus.unacquired) {
                 // 숨겼더니 다른 시트에서도 숨어 버리는 이슈가 있습니다.
                 return;
             }else {

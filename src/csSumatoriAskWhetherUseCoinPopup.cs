@@ -25,7 +25,7 @@ public class csSumatoriAskWhetherUseCoinPopup : csPopupComponentBase
 	internal int _needCoin;
 	internal string _sceneId;
 
-	public static csSumatoriAskWhetherUseCoinPopup Show(string sceneId, int needCoin, Action confirmCallback, Action CancelCallback)
+	public static csSumatoriAskWhetherUseCoinPopup Show(string sceneId, int needCoin, Action confirmCallback = null, Action CancelCallback = null)
 	{
 		csSumatoriAskWhetherUseCoinPopup popup = csAssistFunc.LoadTargetProjectPrefab<csSumatoriAskWhetherUseCoinPopup>(C.MAINROOT(), "Popup", "SumatoriAskWhetherUseCoinPopup");
 

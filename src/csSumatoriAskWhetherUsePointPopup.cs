@@ -14,7 +14,7 @@ public class csSumatoriAskWhetherUsePointPopup : csPopupComponentBase
 	
 	private SumatoriFileData fileData;
 
-	public static csSumatoriAskWhetherUsePointPopup Show(SumatoriFileData fileData, Action confirmCallback, Action CancelCallback)
+	public static csSumatoriAskWhetherUsePointPopup Show(SumatoriFileData fileData, Action confirmCallback = null, Action CancelCallback = null)
 	{
 		csSumatoriAskWhetherUsePointPopup popup = csAssistFunc.LoadTargetProjectPrefab<csSumatoriAskWhetherUsePointPopup>(C.MAINROOT(), "Popup", "SumatoriAskWhetherUsePointPopup");
 		

@@ -12,10 +12,10 @@ public class csSumatoriHowToStartStoryPopup : csPopupComponentBase
     //  NO を押した
     public void OnPressedCancelButton()
     {
-        // CancelCallback is defined in the base class and assigned in Show.
-        if (CancelCallback != null)
+        // te is the base class's cancel callback, assigned in Show.
+        if (te != null)
         {
-            CancelCallback();
+            te();
         }
         OnBack();
     }
@@ -32,13 +32,13 @@ public class csSumatoriHowToStartStoryPopup : csPopupComponentBase
     }
 
     #region static Show
-    public static csSumatoriHowToStartStoryPopup Show(System.Action confirmCallback, System.Action CancelCallback)
+    public static csSumatoriHowToStartStoryPopup Show(System.Action confirmCallback = null, System.Action CancelCallback = null)
     {
         csSumatoriHowToStartStoryPopup page = csAssistFunc.LoadTargetProjectPrefab<csSumatoriHowToStartStoryPopup>(C.MAINROOT(), "StoryMap", "HowToStartStoryPopup");
         // Starts at 1% scale, the same way the other popups open.
         page.gameObject.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
         page.OnComplete = confirmCallback;
-        page.CancelCallback = CancelCallback;
+        page.te = CancelCallback;
         int depth = csAssistFunc.getForegroundDepth();
         page.GetComponent<UIPanel>().depth = ++depth;
 

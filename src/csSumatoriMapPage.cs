@@ -579,7 +579,7 @@ public class csSumatoriMapPage : csFullSCComponentBase {
 	}
 	#endregion
 
-	public void setData(csStoryMapSumatoriSwapData swapData)
+	public void setData(csStoryMapSumatoriSwapData swapData = null)
 	{
 		_swapData = swapData;
 

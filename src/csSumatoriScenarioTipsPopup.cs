@@ -44,6 +44,6 @@ public class csSumatoriScenarioTipsPopup : csPopupComponentBase
 		// must match an existing prefab name.
 		string prefabPath = C.STR_PATH_PREFABS_PROJECT + "/Popup/Sumatori" + key + "Popup";
 		
-		return csPopupComponentBase.createInstance(mainRoot, prefabPath);
+		return csPopupComponentBase.createInstance(mainRoot, prefabPath, 0f);
 	}
 }

@@ -214,7 +214,7 @@ public class csTutorialDataParser : csXmlParserBase
 				else
 				{
 					sceneData.heroine[0]	= new SceneData.SpriteData();
-					sceneData.heroine[0].Init(heroine);
+					sceneData.heroine[0].Init(heroine, string.Empty);
 				}
 
 				csLoadStoryManager.setSceneData(particleSprite, particleSpriteParams, ref sceneData.particles, SceneData.SpriteData.SpriteType.PARTICLES, 2);

@@ -200,7 +200,7 @@ public class csTutorialManager : MonoBehaviour
     {
 		// A load-finish signal from the tutorial prefab itself is ignored, so a tutorial cannot
 		// trigger itself.
-		if (type == csTutorialMasterInfo.StartType.OnLoadFinish && typeDetail.Equals(csTutorial.kKEY_PREFAB))
+		if (type == csTutorialMasterInfo.StartType.Prefab && typeDetail.Equals(csTutorial.kKEY_PREFAB))
 		{
 			return false;
 		}
@@ -222,7 +222,7 @@ public class csTutorialManager : MonoBehaviour
 
     private bool CheckTutorialWithList(csTutorialMasterInfo.StartType type, string typeDetail, TutorialCallback callback)
     {
-		if (type == csTutorialMasterInfo.StartType.OnLoadFinish && typeDetail.Equals(csTutorial.kKEY_PREFAB))
+		if (type == csTutorialMasterInfo.StartType.Prefab && typeDetail.Equals(csTutorial.kKEY_PREFAB))
 		{
 			return false;
 		}

@@ -546,7 +546,7 @@ public class csBuyCoin : csPopupComponentBase
 	{
 		// A non-generic error with a message body is final: the server's res_message is shown and
 		// the stored receipt is dropped.
-		if (type != csNetManager.Url_Type.Generic && errorMessage != null && !errorMessage.Equals(string.Empty))
+		if (type != csNetManager.Url_Type.Error && errorMessage != null && !errorMessage.Equals(string.Empty))
 		{
 			JSONObject jso = new JSONObject(errorMessage);
 

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Play state of a money season, stage or scene.
+/// </summary>
+public enum ClearStatus
+{
+	None,
+	NoPlay,
+	Clear,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// What follows a detect scene.
+/// </summary>
+public enum DetectNextType
+{
+	Scene,
+	Suspect,
+	Liar,
+}

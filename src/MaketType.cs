@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Store the app was installed from.
+/// </summary>
+public enum MaketType
+{
+	ANDROID,
+	IPHONE,
+	PC,
+}

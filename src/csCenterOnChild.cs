@@ -1,0 +1,107 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps one child of this grid at the centre of the scroll view above it. CenterOn springs the
+/// scroll view so that the given child sits at the panel centre; springStrength sets how fast, and
+/// onFinished runs once it has arrived.
+/// </summary>
+public class csCenterOnChild : MonoBehaviour
+{
+	public delegate void OnFinished();
+
+	public float springStrength = 8f;
+
+	public OnFinished onFinished;
+
+	private GameObject _centeredObject;
+	private Transform _moveTarget;
+	private Vector3 _targetPos;
+	private bool _isMoving = false;
+
+	public GameObject centeredObject { get { return _centeredObject; } }
+
+	protected virtual void Start()
+	{
+		if (_centeredObject == null)
+		{
+			Recenter();
+		}
+	}
+
+	/// <summary>
+	/// Centres on the active child closest to the panel centre.
+	/// </summary>
+	public void Recenter()
+	{
+		Transform panel = panelTransform();
+		Transform closest = null;
+		float min = float.MaxValue;
+		for (int i = 0; i < transform.childCount; ++i)
+		{
+			Transform child = transform.GetChild(i);
+			if (!child.gameObject.activeInHierarchy)
+			{
+				continue;
+			}
+			Vector3 local = panel.InverseTransformPoint(child.position);
+			float dist = local.sqrMagnitude;
+			if (dist < min)
+			{
+				min = dist;
+				closest = child;
+			}
+		}
+		if (closest != null)
+		{
+			CenterOn(closest);
+		}
+	}
+
+	public void CenterOn(Transform target)
+	{
+		if (target == null)
+		{
+			return;
+		}
+		_centeredObject = target.gameObject;
+
+		Transform panel = panelTransform();
+		Vector3 offset = panel.InverseTransformPoint(target.position);
+		offset.z = 0f;
+		_moveTarget = panel;
+		_targetPos = panel.localPosition - offset;
+		_isMoving = true;
+	}
+
+	protected virtual void Update()
+	{
+		if (!_isMoving)
+		{
+			return;
+		}
+		float t = Mathf.Clamp01(springStrength * Time.deltaTime);
+		_moveTarget.localPosition = Vector3.Lerp(_moveTarget.localPosition, _targetPos, t);
+		if ((_moveTarget.localPosition - _targetPos).sqrMagnitude < 1f)
+		{
+			_moveTarget.localPosition = _targetPos;
+			_isMoving = false;
+			if (onFinished != null)
+			{
+				onFinished();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The scroll view panel the grid sits in, or the grid's parent when there is none.
+	/// </summary>
+	private Transform panelTransform()
+	{
+		UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
+		if (panel != null && panel.gameObject != gameObject)
+		{
+			return panel.transform;
+		}
+		return (transform.parent != null) ? transform.parent : transform;
+	}
+}

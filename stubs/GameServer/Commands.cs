@@ -1,0 +1,187 @@
+// Stand-in for the game's server: the API commands it answers, each from the request's fields and the user's state.
+// The reply fields are those the game's callers read (csLoginPage, csGameManager.jsoParsingUserStatus/parsingCoin,
+// ResourceFile, csTutorialManager, csNoticeController).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace GameServer
+{
+	public class User
+	{
+		public string Id;
+		public string Uuid;
+		public string RegistDate;
+		public string Name = "";
+		public string Age = "";
+		public int Coin = 0;
+		public int FreeCoin = 100;
+		public int Ticket = 5;
+		public int Hp = 5;
+		public List<string> EndedTutorials = new List<string>();
+		public Dictionary<string, int> Items = new Dictionary<string, int>();
+		public Dictionary<string, string> Values = new Dictionary<string, string>();
+	}
+
+	public partial class Server
+	{
+		// The one resource archive: every file under data/documents/, unpacked by the game into its documents folder.
+		public const string ArchiveName = "master";
+
+		void RegisterCommands()
+		{
+			_commands["/apiResource/lastVersion"] = r => LastVersion();
+			_commands["/apiResource/lastFiles"] = LastFiles;
+			_commands["/apiUser/loginWithoutId"] = LoginWithoutId;
+			_commands["/apiMy/endTutorial"] = EndTutorial;
+			_commands["/apiMy/getUserState"] = r => UserState(r.User);
+			_commands["/apiMy/pushConnectUsers"] = r => Ok();
+			_commands["/apiUser/setActiveLog"] = r => Ok();
+			_commands["/apiNotice/getNotice"] = r => new Dictionary<string, object> { { "notice_list_cnt", 0 }, { "notice_list", new List<object>() } };
+		}
+
+		public static string Now()
+		{
+			return DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+		}
+
+		static Dictionary<string, object> Ok()
+		{
+			return new Dictionary<string, object>();
+		}
+
+		// res_data: last_version_cnt, last_version [ { res_name, res_version, file_size } ]
+		object LastVersion()
+		{
+			var file = new Dictionary<string, object>();
+			file["res_name"] = ArchiveName;
+			file["res_version"] = ArchiveVersion();
+			file["file_size"] = Archive().Length;
+			var d = new Dictionary<string, object>();
+			d["last_version_cnt"] = 1;
+			d["last_version"] = new List<object> { file };
+			return d;
+		}
+
+		// res_data: files { <res_name>: { url } }, for each name of res_names (joined with ';')
+		object LastFiles(Request r)
+		{
+			var files = new Dictionary<string, object>();
+			foreach (string name in r["res_names"].Split(';'))
+			{
+				if (name != ArchiveName) return Fail(404, "unknown resource " + name);
+				files[name] = new Dictionary<string, object> { { "url", "/files/" + name + ".zip" } };
+			}
+			return new Dictionary<string, object> { { "files", files } };
+		}
+
+		object LoginWithoutId(Request r)
+		{
+			User u = r.User;
+			bool isNew = u == null;
+			if (isNew)
+			{
+				int n = Users.Count + 1001;
+				while (Users.ContainsKey(n.ToString())) n++;
+				u = new User { Id = n.ToString(), Uuid = r["_uuid"], RegistDate = Now() };
+				Users[u.Id] = u;
+			}
+			var d = UserState(u);
+			d["user_id"] = u.Id;
+			d["new_id"] = isNew ? "Y" : "N";
+			d["unread_flag"] = "N";
+			d["registdate"] = u.RegistDate;
+			d["push_status"] = "1";
+			return d;
+		}
+
+		// tutorial_master_ids: the ids finished on the device, joined with ':'; the reply gives them back.
+		object EndTutorial(Request r)
+		{
+			foreach (string id in r["tutorial_master_ids"].Split(':'))
+				if (id.Length > 0 && !r.User.EndedTutorials.Contains(id)) r.User.EndedTutorials.Add(id);
+			return new Dictionary<string, object> { { "tutorial_master_ids", r["tutorial_master_ids"] } };
+		}
+
+		// The fields of csGameManager.jsoParsingUserStatus. can_billing_coin -1: no cap on coins bought;
+		// the age (empty until set) keeps the game's age check before paying.
+		Dictionary<string, object> UserState(User u)
+		{
+			var items = new List<object>();
+			foreach (KeyValuePair<string, int> it in u.Items)
+				items.Add(new Dictionary<string, object> { { "item_id", it.Key }, { "cnt", it.Value } });
+			var d = new Dictionary<string, object>();
+			d["my_coin"] = u.Coin;
+			d["free_coin"] = u.FreeCoin;
+			d["free_coin_expire_date"] = "";
+			d["hp"] = u.Hp;
+			d["ticket_update_time"] = "";
+			d["ticket_update_max_time"] = "";
+			d["stardust_ticket"] = u.Ticket;
+			d["regist_name"] = u.Name;
+			d["age"] = u.Age;
+			d["last_purchase_date"] = "";
+			d["can_billing_coin"] = -1;
+			d["unread_notice_cnt"] = 0;
+			d["item_list"] = items;
+			return d;
+		}
+
+		byte[] _archive;
+		string _archiveVersion;
+
+		string DocumentsDir { get { return Path.Combine(DataDir, "documents"); } }
+
+		// A zip (in memory, built once) of the files under data/documents/, entry paths relative to it.
+		byte[] Archive()
+		{
+			if (_archive != null) return _archive;
+			MemoryStream ms = new MemoryStream();
+			using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+			{
+				foreach (string rel in DocumentFiles())
+				{
+					ZipArchiveEntry e = zip.CreateEntry(rel);
+					using (Stream s = e.Open())
+					{
+						byte[] b = File.ReadAllBytes(Path.Combine(DocumentsDir, rel));
+						s.Write(b, 0, b.Length);
+					}
+				}
+			}
+			return _archive = ms.ToArray();
+		}
+
+		// The version follows the content, so changed data is downloaded again.
+		string ArchiveVersion()
+		{
+			if (_archiveVersion != null) return _archiveVersion;
+			using (SHA1 sha = SHA1.Create())
+			{
+				MemoryStream all = new MemoryStream();
+				foreach (string rel in DocumentFiles())
+				{
+					byte[] name = Encoding.UTF8.GetBytes(rel + "\n");
+					all.Write(name, 0, name.Length);
+					byte[] b = File.ReadAllBytes(Path.Combine(DocumentsDir, rel));
+					all.Write(b, 0, b.Length);
+				}
+				return _archiveVersion = BitConverter.ToString(sha.ComputeHash(all.ToArray()), 0, 4).Replace("-", "").ToLowerInvariant();
+			}
+		}
+
+		List<string> DocumentFiles()
+		{
+			var list = new List<string>();
+			if (!Directory.Exists(DocumentsDir)) return list;
+			foreach (string f in Directory.GetFiles(DocumentsDir, "*", SearchOption.AllDirectories))
+				list.Add(Path.GetRelativePath(DocumentsDir, f).Replace('\\', '/'));
+			list.Sort(StringComparer.Ordinal);
+			return list;
+		}
+	}
+}

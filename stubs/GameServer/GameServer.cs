@@ -1,0 +1,178 @@
+// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the API commands csNetManager sends,
+// from the request's own fields and a small in-memory state per user; master data and resources come from data/.
+// It is not the real server: it lets the game's code run. The request/reply encoding is the game's own
+// (csFileManager.EncriptString/DecriptString), handed in by the host.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		readonly Func<string, string> _encode;
+		readonly Func<string, string> _decode;
+		readonly HttpListener _listener = new HttpListener();
+		readonly Dictionary<string, Func<Request, object>> _commands = new Dictionary<string, Func<Request, object>>();
+		readonly object _lock = new object();
+		readonly HashSet<string> _withoutUser = new HashSet<string> { "/apiUser/loginWithoutId", "/apiResource/lastVersion", "/apiResource/lastFiles", "/apiUser/tryMoveDevice" };
+
+		public string Url { get; private set; }
+		public string DataDir { get; private set; }
+		public Dictionary<string, User> Users = new Dictionary<string, User>();
+		public List<string> Log = new List<string>();
+
+		public Server(string dataDir, Func<string, string> encode, Func<string, string> decode)
+		{
+			DataDir = Path.GetFullPath(dataDir);
+			_encode = encode;
+			_decode = decode;
+			RegisterCommands();
+		}
+
+		public Server Start()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Url = "http://127.0.0.1:" + port;
+			_listener.Prefixes.Add(Url + "/");
+			_listener.Start();
+			new Thread(Loop) { IsBackground = true }.Start();
+			return this;
+		}
+
+		public void Stop()
+		{
+			try { _listener.Stop(); } catch (Exception) { }
+		}
+
+		void Loop()
+		{
+			while (_listener.IsListening)
+			{
+				HttpListenerContext ctx;
+				try { ctx = _listener.GetContext(); } catch (Exception) { return; }
+				try { Handle(ctx); }
+				catch (Exception e)
+				{
+					Console.Error.WriteLine("server: " + e);
+					try { ctx.Response.StatusCode = 500; ctx.Response.Close(); } catch (Exception) { }
+				}
+			}
+		}
+
+		void Handle(HttpListenerContext ctx)
+		{
+			string path = ctx.Request.Url.AbsolutePath;
+			if (path.StartsWith("/files/"))
+			{
+				ServeFile(ctx, path.Substring("/files/".Length));
+				return;
+			}
+			string body = new StreamReader(ctx.Request.InputStream, Encoding.ASCII).ReadToEnd();
+			Request req = new Request(path, ParseForm(body));
+			object reply;
+			lock (_lock)
+			{
+				Log.Add(path);
+				req.User = UserFor(req);
+				Func<Request, object> cmd;
+				if (!_commands.TryGetValue(path, out cmd)) reply = Fail(404, "unknown command " + path);
+				else if (req.User == null && !_withoutUser.Contains(path)) reply = Fail(400, "unregistered user");
+				else reply = cmd(req);
+			}
+			Reply r = reply as Reply ?? new Reply { Code = 200, Data = reply };
+			var root = new Dictionary<string, object>();
+			root["code"] = r.Code;
+			root["res_time"] = Now();
+			if (r.Message != null) root["res_message"] = r.Message;
+			root["res_data"] = r.Data ?? new Dictionary<string, object>();
+			byte[] bytes = Encoding.ASCII.GetBytes(_encode(Json.Write(root)));
+			ctx.Response.ContentType = "text/plain";
+			ctx.Response.ContentLength64 = bytes.Length;
+			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			ctx.Response.Close();
+		}
+
+		// The resource archives: "<name>.zip", built from data/documents/ (see Archive).
+		void ServeFile(HttpListenerContext ctx, string name)
+		{
+			byte[] bytes;
+			lock (_lock) bytes = name == ArchiveName + ".zip" ? Archive() : null;
+			if (bytes == null) ctx.Response.StatusCode = 404;
+			else ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			ctx.Response.Close();
+		}
+
+		Dictionary<string, string> ParseForm(string body)
+		{
+			var form = new Dictionary<string, string>();
+			foreach (string pair in body.Split('&'))
+			{
+				if (pair.Length == 0) continue;
+				int eq = pair.IndexOf('=');
+				string k = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+				string v = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
+				form[Plain(k)] = k == "_enc_type" ? v : Plain(v);
+			}
+			return form;
+		}
+
+		// The game's decoder gives one char per byte and does not wrap below zero; the low byte is the sent byte.
+		string Plain(string enc)
+		{
+			if (string.IsNullOrEmpty(enc)) return "";
+			string s = _decode(enc);
+			byte[] b = new byte[s.Length];
+			for (int i = 0; i < s.Length; i++) b[i] = (byte)(s[i] & 0xFF);
+			return Encoding.UTF8.GetString(b);
+		}
+
+		// The state lives in memory only: an id that an earlier run of the server gave out is taken
+		// back with a fresh state, so a later start of the game finds its user again.
+		User UserFor(Request req)
+		{
+			User u;
+			string id = req["_user_id"];
+			if (id.Length == 0) return null;
+			if (!Users.TryGetValue(id, out u))
+			{
+				u = new User { Id = id, Uuid = req["_uuid"], RegistDate = Now() };
+				Users[id] = u;
+			}
+			return u;
+		}
+
+		public static Reply Fail(int code, string message)
+		{
+			return new Reply { Code = code, Message = message };
+		}
+	}
+
+	public class Reply
+	{
+		public int Code;
+		public string Message;
+		public object Data;
+	}
+
+	public class Request
+	{
+		public string Path;
+		public Dictionary<string, string> Form;
+		public User User;
+
+		public Request(string path, Dictionary<string, string> form) { Path = path; Form = form; }
+
+		public string this[string key]
+		{
+			get { string v; return Form.TryGetValue(key, out v) ? v : ""; }
+		}
+	}
+}
