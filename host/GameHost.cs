@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,10 +36,17 @@ public class GameHost
 		return _server;
 	}
 
+	// Prefabs whose callers ask for a base class hold the edition's own page.
+	static readonly Dictionary<string, Type> TopPages = new Dictionary<string, Type>
+	{
+		{ "Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage) },
+	};
+
 	public GameHost(string dataDir, string documentsPath)
 	{
 		StartServer(dataDir);
 		EngineHost.Reset(documentsPath);
+		foreach (KeyValuePair<string, Type> page in TopPages) EngineHost.PrefabHolds[page.Key] = page.Value;
 		foreach (KeyValuePair<string, Type> scene in Scenes)
 		{
 			Type type = scene.Value;
@@ -53,6 +61,9 @@ public class GameHost
 		GameObject root = new GameObject("MainRoot");
 		root.tag = "MainRoot";
 		EngineHost.AddFilledComponent(root, sceneType);
+		// The login page's download part waits for the page (after the terms) instead of starting by itself.
+		if (sceneType == typeof(csLogin))
+			foreach (csResourcesDownload part in root.GetComponentsInChildren<csResourcesDownload>(true)) part.playAutomatically = false;
 	}
 
 	public void Boot()
@@ -70,7 +81,7 @@ public class GameHost
 		case "frames": EngineHost.RunFrames(int.Parse(arg)); return "";
 		case "wait": return EngineHost.RunUntilIdle(3000) ? "" : "still busy";
 		case "screen": return Screen();
-		case "tap": return Tap(arg) ? "" : "no active object named " + arg;
+		case "tap": return Tap(arg) ? "" : "no active object named " + arg.Split(' ')[0];
 		case "": return "";
 		default: return "commands: frames N, wait, screen, tap NAME, quit";
 		}
@@ -93,8 +104,8 @@ public class GameHost
 		string shown = null;
 		foreach (Component c in t.GetComponents<Component>())
 		{
-			if (c is csPopupComponentBase) shown = "[popup " + c.GetType().Name + "]";
-			else if (c is csFullSCComponentBase) shown = "[page " + c.GetType().Name + "]";
+			if (c is csPopupComponentBase) shown = "[popup " + c.GetType().Name + "]" + Handlers(c);
+			else if (c is csFullSCComponentBase) shown = "[page " + c.GetType().Name + "]" + Handlers(c);
 			else if (c is UILabel && ((UILabel)c).enabled && !string.IsNullOrEmpty(((UILabel)c).text)) shown = "\"" + ((UILabel)c).text.Replace("\n", " / ") + "\"";
 			else if (c is UISprite && ((UISprite)c).enabled && !string.IsNullOrEmpty(((UISprite)c).spriteName)) shown = "sprite " + ((UISprite)c).spriteName;
 			else if (c is UITexture && ((UITexture)c).enabled && ((UITexture)c).mainTexture != null) shown = "texture " + ((UITexture)c).mainTexture.name;
@@ -104,12 +115,26 @@ public class GameHost
 		foreach (Transform child in t) Print(child, shown != null ? depth + 1 : depth, sb);
 	}
 
-	// What a tap on that object does in Unity: OnClick on its components (a UIButton runs its onClick).
-	public bool Tap(string name)
+	static readonly string[] Messages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnClick", "OnPress", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus" };
+
+	// The handlers a page's or popup's buttons call (their prefabs are not here): parameterless On* methods of its class.
+	static string Handlers(Component c)
 	{
-		GameObject go = Find(name);
+		List<string> names = new List<string>();
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (m.Name.StartsWith("On") && m.GetParameters().Length == 0 && Array.IndexOf(Messages, m.Name) < 0 && !names.Contains(m.Name)) names.Add(m.Name);
+		return names.Count == 0 ? "" : " buttons: " + string.Join(" ", names);
+	}
+
+	// What a tap on that object does in Unity: OnClick on its components (a UIButton runs its onClick);
+	// "tap NAME METHOD" is a tap on the button that the object's prefab wires to METHOD.
+	public bool Tap(string what)
+	{
+		string[] parts = what.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		GameObject go = parts.Length > 0 ? Find(parts[0]) : null;
 		if (go == null) return false;
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage(parts.Length > 1 ? parts[1] : "OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.RunFrame();
 		return true;
 	}

@@ -115,7 +115,7 @@ public class ResourceFile : MonoBehaviour
 		{
 			_url = C.URL_CURRENT + _url;
 		}
-		_status = ResourceStatus.AwaitingDownload;
+		_status = ResourceStatus.OutOfDate;
 	}
 
 	/// <summary>
@@ -158,8 +158,8 @@ public class ResourceFile : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unpacks the downloaded archive into the documents folder: Unzipping, then UpToDate. A
-	/// broken archive gives Error404, which stops the whole update.
+	/// Unpacks the downloaded archive into the documents folder before it returns: Unzipping,
+	/// then UpToDate. A broken archive gives Error404, which stops the whole update.
 	/// </summary>
 	public void StartUnzip()
 	{
@@ -168,12 +168,6 @@ public class ResourceFile : MonoBehaviour
 		{
 			evStartUnzip();
 		}
-		StartCoroutine(unzip());
-	}
-
-	private IEnumerator unzip()
-	{
-		yield return null;
 
 		string path = zipPath();
 		try

@@ -81,15 +81,25 @@ public class ResourcesLoadFromLocal : MonoBehaviour
 
 	public void LoadFile(string dir, string file, Type type, Action<object> callback)
 	{
-		StartCoroutine(loadFile(dir, file, type, delegate(object obj, AssetBundle bundle)
+		LoadFile(dir, file, type, delegate(object obj, AssetBundle bundle)
 		{
 			callback(obj);
-		}));
+		});
 	}
 
+	/// <summary>
+	/// Answers at once: no asset bundles exist here, so the bundle is always null.
+	/// </summary>
 	public void LoadFile(string dir, string file, Type type, Action<object, AssetBundle> callback)
 	{
-		StartCoroutine(loadFile(dir, file, type, callback));
+		UnityEngine.Object obj = Resources.Load(dir + file, type);
+		if(obj == null && typeof(Texture).IsAssignableFrom(type))
+		{
+			obj = loadTextureFromZmgFile(pathForDocumentsFile(dir + file + ".zmg"), TextureFormat.RGBA32);
+		}
+
+		callback(obj, null);
+		Destroy(this);
 	}
 
 	/// <summary>
@@ -110,20 +120,6 @@ public class ResourcesLoadFromLocal : MonoBehaviour
 		{
 			target.mainTexture = tex;
 		}
-		Destroy(this);
-	}
-
-	private IEnumerator loadFile(string dir, string file, Type type, Action<object, AssetBundle> callback)
-	{
-		yield return null;
-
-		UnityEngine.Object obj = Resources.Load(dir + file, type);
-		if(obj == null && typeof(Texture).IsAssignableFrom(type))
-		{
-			obj = loadTextureFromZmgFile(pathForDocumentsFile(dir + file + ".zmg"), TextureFormat.RGBA32);
-		}
-
-		callback(obj, null);
 		Destroy(this);
 	}
 }

@@ -34,12 +34,7 @@ public class csSceneBase : MonoBehaviour
 
 		_pageFolder = pageFolderOf();
 
-		// Only the scene root builds the page; a scene class used inside a page (such as the
-		// download part of the login page) does not.
-		if(gameObject.CompareTag(C.STR_TAG_MAINROOT))
-		{
-			buildPage();
-		}
+		buildPage();
 	}
 
 	protected virtual void Start()

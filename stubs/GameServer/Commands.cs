@@ -79,9 +79,14 @@ namespace GameServer
 			return new Dictionary<string, object> { { "files", files } };
 		}
 
+		// The game keeps no user id between starts: it logs in by its device id (_uuid) each time,
+		// and the server finds the user registered from that device (new_id N) or registers one (new_id Y).
 		object LoginWithoutId(Request r)
 		{
 			User u = r.User;
+			if (u == null && r["_uuid"].Length > 0)
+				foreach (User known in Users.Values)
+					if (known.Uuid == r["_uuid"]) u = known;
 			bool isNew = u == null;
 			if (isNew)
 			{

@@ -119,7 +119,8 @@ namespace GameServer
 				int eq = pair.IndexOf('=');
 				string k = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
 				string v = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-				form[Plain(k)] = k == "_enc_type" ? v : Plain(v);
+				if (k == "_enc_type") form[k] = v;
+				else form[Plain(k)] = Plain(v);
 			}
 			return form;
 		}

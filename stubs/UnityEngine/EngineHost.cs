@@ -689,13 +689,23 @@ namespace UnityEngine
 					object v = null;
 					if (ft == typeof(GameObject)) v = NewChild(c.m_go, f.Name);
 					else if (ft == typeof(Transform)) v = NewChild(c.m_go, f.Name).m_transform;
-					else if (typeof(Component).IsAssignableFrom(ft)) { if (CanCreate(ft)) v = AddFilled(NewChild(c.m_go, f.Name), ft, depth + 1); }
+					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft)) v = AddFilled(NewChild(c.m_go, f.Name), ft, depth + 1); }
 					else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
 					else if (ft == typeof(string)) v = "";
 					else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(ft);
 					if (v != null) f.SetValue(c, v);
 				}
+		}
+
+		// A field of a game class that one of the object's parents holds refers to that one, as a prefab's reference up its tree does.
+		static Component Above(Component self, Type ft)
+		{
+			if (ft.Assembly == s_stubs) return null;
+			for (Transform t = self.m_go.m_transform; t != null; t = t.m_parent)
+				foreach (Component k in t.m_go.m_components)
+					if (k != self && ft.IsInstanceOfType(k)) return k;
+			return null;
 		}
 
 		static GameObject NewChild(GameObject parent, string name)

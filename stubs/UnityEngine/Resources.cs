@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources: text and images from a folder on disk (GAME_RESOURCES, default data/Resources); any other
-// path loads as a stand-in prefab, a GameObject that gets the components game code asks it for.
+// path loads as a stand-in prefab, a GameObject that gets the components game code asks it for; a sound is a silent clip.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +38,7 @@ namespace UnityEngine
 			if (file != null && systemTypeInstance.IsInstanceOfType(file)) return file;
 			file = LoadFile(path, s_imageExt, "i");
 			if (file != null && systemTypeInstance.IsInstanceOfType(file)) return file;
+			if (systemTypeInstance == typeof(AudioClip)) return Silent(path);
 			if (!systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return null;
 			Object prefab;
 			if (!s_loaded.TryGetValue("p:" + path, out prefab))
@@ -48,6 +49,14 @@ namespace UnityEngine
 				s_loaded["p:" + path] = prefab = go;
 			}
 			return prefab;
+		}
+
+		// No sound files ship: a clip asked for is silent and has no length.
+		static Object Silent(string path)
+		{
+			Object clip;
+			if (!s_loaded.TryGetValue("a:" + path, out clip)) s_loaded["a:" + path] = clip = AudioClip.Create(Path.GetFileName(path), 0, 1, 44100, false);
+			return clip;
 		}
 
 		static void PrefabHolds(GameObject go, string path)

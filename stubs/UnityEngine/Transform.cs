@@ -59,6 +59,8 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_parent) return;
+			for (Transform t = p; t != null; t = t.m_parent)
+				if (t == this) { Debug.LogError("A transform cannot be parented to itself or to one of its children: " + name); return; }
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			EngineHost.Unlink(this);
