@@ -11,7 +11,7 @@ using System.Text;
 
 namespace GameServer
 {
-	public class User
+	public partial class User
 	{
 		public string Id;
 		public string Uuid;
@@ -42,7 +42,19 @@ namespace GameServer
 			_commands["/apiMy/pushConnectUsers"] = r => Ok();
 			_commands["/apiUser/setActiveLog"] = r => Ok();
 			_commands["/apiNotice/getNotice"] = r => new Dictionary<string, object> { { "notice_list_cnt", 0 }, { "notice_list", new List<object>() } };
+			RegisterMapCommands();
+			RegisterStoryCommands();
+			RegisterResultCommands();
+			RegisterShopCommands();
+			RegisterAccountCommands();
 		}
+
+		// Each area's commands, in a file of its own.
+		partial void RegisterMapCommands();
+		partial void RegisterStoryCommands();
+		partial void RegisterResultCommands();
+		partial void RegisterShopCommands();
+		partial void RegisterAccountCommands();
 
 		public static string Now()
 		{

@@ -708,7 +708,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		static GameObject NewChild(GameObject parent, string name)
+		internal static GameObject NewChild(GameObject parent, string name)
 		{
 			GameObject go = new GameObject(name);
 			go.m_standIn = true;

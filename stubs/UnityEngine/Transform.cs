@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Transform: the parent/child hierarchy with local and world position, rotation and scale.
 using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -84,7 +86,14 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return m_children[index]; }
 
 		// A child by name, or a path "a/b" below this transform; inactive children count.
+		// In a stand-in prefab the game's code finds the child it names (the prefab would hold it).
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Transform Find(string n)
+		{
+			return Find(n, m_go.m_standIn && EngineHost.FromGame(Assembly.GetCallingAssembly()));
+		}
+
+		internal Transform Find(string n, bool create)
 		{
 			Transform t = this;
 			foreach (string part in n.Split('/'))
@@ -92,13 +101,15 @@ namespace UnityEngine
 				Transform next = null;
 				foreach (Transform c in t.m_children)
 					if (c.name == part) { next = c; break; }
+				if (next == null && create) next = EngineHost.NewChild(t.m_go, part).m_transform;
 				if (next == null) return null;
 				t = next;
 			}
 			return t;
 		}
 
-		public Transform FindChild(string n) { return Find(n); }
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Transform FindChild(string n) { return Find(n, m_go.m_standIn && EngineHost.FromGame(Assembly.GetCallingAssembly())); }
 
 		public void DetachChildren()
 		{

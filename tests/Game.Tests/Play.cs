@@ -1,0 +1,70 @@
+// The tests' way into the game: a fresh start through the host's own boot path, and the host run as a person runs it.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Play
+{
+	public static readonly string Root = FindRoot();
+
+	static Play()
+	{
+		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(Root, "data", "Resources"));
+	}
+
+	// The checkout this file was built from.
+	static string FindRoot([CallerFilePath] string source = "")
+	{
+		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
+	}
+
+	public static string NewDocuments()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+	}
+
+	// A first start on a new device: the server forgets its users; the game boots to the terms popup.
+	public static GameHost Boot(string documents = null)
+	{
+		GameHost host = new GameHost(Path.Combine(Root, "data"), documents ?? NewDocuments());
+		if (documents == null) host.Server.Users.Clear();
+		host.Boot();
+		host.Run("wait");
+		return host;
+	}
+
+	// Boots and agrees to the terms where asked: the game downloads, logs in and goes on to the edition's map.
+	public static GameHost ToMap(string documents = null)
+	{
+		GameHost host = Boot(documents);
+		if (GameHost.Find("CheckTermPopup(Clone)") != null) host.Tap("CheckTermPopup(Clone) OnAgree");
+		host.Run("wait");
+		return host;
+	}
+
+	public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+	// The host program run with an edition's setting, fed a script: what a person sees.
+	public static string Host(string project, string script)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Root,
+		};
+		info.Environment["GAME_PROJECT"] = project;
+		info.Environment["GAME_DATA_PATH"] = NewDocuments();
+		using (Process p = Process.Start(info))
+		{
+			p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+			p.StandardInput.Close();
+			p.ErrorDataReceived += (s, e) => { };
+			p.BeginErrorReadLine();
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit(120000);
+			return output;
+		}
+	}
+}
