@@ -7,7 +7,7 @@ using System.IO;
 /// Loads downloaded resources from the documents folder (Application.persistentDataPath).
 /// Images (.zmg) go to Texture2D.LoadImage as they are stored; a missing image gives null.
 /// Texts (.zxt) are read as plain text.
-/// The instance LoadFile calls answer on the next frame: first from Resources (the paths the
+/// The instance LoadFile calls answer at once: first from Resources (the paths the
 /// game ships, e.g. "Project/Thief/Sound/..."), then, for textures, from the .zmg file in the
 /// documents folder. No asset bundles are stored there, so anything else answers null with no
 /// bundle, which every caller takes as "not found".
@@ -87,9 +87,6 @@ public class ResourcesLoadFromLocal : MonoBehaviour
 		});
 	}
 
-	/// <summary>
-	/// Answers at once: no asset bundles exist here, so the bundle is always null.
-	/// </summary>
 	public void LoadFile(string dir, string file, Type type, Action<object, AssetBundle> callback)
 	{
 		UnityEngine.Object obj = Resources.Load(dir + file, type);
