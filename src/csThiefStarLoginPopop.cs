@@ -1,93 +1,21 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// The daily login gacha as offered on the story map (star crystal visuals); the same daily draw as csThiefGachaLoginPopop.
 /// </summary>
-public class csThiefStarLoginPopop : csThiefGachaPopupBase
+public class csThiefStarLoginPopop : csThiefGachaLoginPopop
 {
-	[SerializeField] private UILabel _labelResult;
-
 	private static csThiefStarLoginPopop _current;
 
-	private bool _isReceived = false;
-	private bool _isTapped = false;
-
 	/// <summary>True while this popup is open.</summary>
-	public static bool IsActive { get { return _current != null; } }
+	public static new bool IsActive { get { return _current != null; } }
 
-	public static csThiefStarLoginPopop showPopup()
+	public static new csThiefStarLoginPopop showPopup()
 	{
 		csThiefStarLoginPopop popup = csAssistFunc.LoadTargetProjectPrefab<csThiefStarLoginPopop>(C.MAINROOT(), "Common", "ThiefStarLoginPopup");
 		popup.Init();
 		_current = popup;
 		popup.PlayGacha();
 		return popup;
-	}
-
-	/// <summary>
-	/// Draws on the server, shows what was drawn and waits for a tap before closing.
-	/// </summary>
-	protected override IEnumerator GachaLoop()
-	{
-		_labelResult.text = string.Empty;
-		_isReceived = false;
-		string[] param = new string[] { };
-		C.GM().NetMgr.SendPacket(param, csNetManager.Url_Type.GachaDoLoginGacha, gameObject, receiveData, receiveError);
-		while (!_isReceived)
-		{
-			yield return null;
-		}
-
-		_isTapped = false;
-		while (!_isTapped)
-		{
-			yield return null;
-		}
-		EndGacha();
-	}
-
-	/// <summary>Tap on the result.</summary>
-	public void OnTouchResult()
-	{
-		if (_isReceived)
-		{
-			_isTapped = true;
-		}
-	}
-
-	/// <summary>
-	/// A tap on the popup's background also answers the result, so the gacha ends through
-	/// EndGacha (and evGachaComplete) rather than a plain close.
-	/// </summary>
-	protected override void MasterOnClose(GameObject go)
-	{
-		OnTouchResult();
-	}
-
-	private bool receiveData(csNetManager.Url_Type type, string jsonStr)
-	{
-		if (string.IsNullOrEmpty(jsonStr))
-		{
-			return false;
-		}
-		JSONObject jso = new JSONObject(jsonStr);
-		if (jsoUtil.jsoResultCheck(jso))
-		{
-			csGameManager.parsingCoin(jso);
-			string itemName = jsoUtil.jsoStringRead(jso, "res_data", "get_item_name");
-			int itemCnt = jsoUtil.jsoIntRead(jso, "res_data", "get_item_cnt");
-			_labelResult.text = (itemCnt > 1) ? itemName + " x" + itemCnt : itemName;
-			csThiefGachaLoginCount.SetDoneToday();
-		}
-		_isReceived = true;
-		return true;
-	}
-
-	private bool receiveError(csNetManager.Url_Type type, string jsonStr)
-	{
-		_isReceived = true;
-		_isTapped = true;
-		return true;
 	}
 }
