@@ -40,13 +40,99 @@ public class GameHost
 	static readonly Dictionary<string, Type> TopPages = new Dictionary<string, Type>
 	{
 		{ "Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage) },
+		{ "Project/Detect/Prefabs/TopPage", typeof(csTopEditionTopPage) },
+		{ "Project/Detect2/Prefabs/TopPage", typeof(csTopEditionTopPage) },
+		{ "Project/Sumatori/Prefabs/TopPage", typeof(csTopEditionTopPage) },
+		{ "Project/Money/Prefabs/TopPage", typeof(csTopEditionTopPage) },
+	};
+
+	// The result scene's views (csStoryResult.LoadViewWithType: "StoryResult" + the result type) hold each edition's page.
+	static readonly Dictionary<string, Type> ResultViews = new Dictionary<string, Type>
+	{
+		{ "Money/Prefabs/StoryResult/StoryResultMoneyPage", typeof(csStoryResultMoneyPage) },
+		{ "Money/Prefabs/StoryResult/StoryResultMoneyDobonAdvice", typeof(csStoryResultMoneyDobonAdvice) },
+		{ "Money/Prefabs/StoryResult/StoryResultMoneyGoodNormalAdvice", typeof(csStoryResultMoneyGoodNormalAdvice) },
+		{ "Money/Prefabs/StoryResult/StoryResultMoneyAllClear", typeof(csStoryResultMoneyAllClear) },
+		{ "Thief/Prefabs/StoryResult/StoryResultKaitouLiars", typeof(csStoryResultKaitouLiars) },
+		{ "Thief/Prefabs/StoryResult/StoryResultKaitouSpeeches", typeof(csStoryResultSpeeches) },
+		{ "Detect/Prefabs/StoryResult/StoryResultDetectReinvestigation", typeof(csStoryResultDetectReinvestigation) },
+		{ "Detect/Prefabs/StoryResult/StoryResultDetectLiars", typeof(csStoryResultDetectLiars) },
+		{ "Detect/Prefabs/StoryResult/StoryResultDetectSpeeches", typeof(csStoryResultSpeeches) },
+		{ "Detect/Prefabs/StoryResult/StoryResultDetectFail", typeof(csStoryResultDetectFail) },
+		{ "Detect/Prefabs/StoryResult/StoryResultDetectPerfect", typeof(csStoryResultDetectPerfect) },
+		{ "Detect2/Prefabs/StoryResult/StoryResultDetectReinvestigation", typeof(csStoryResultDetect2Reinvestigation) },
+		{ "Detect2/Prefabs/StoryResult/StoryResultDetectLiars", typeof(csStoryResultDetect2Liars) },
+		{ "Detect2/Prefabs/StoryResult/StoryResultDetectFail", typeof(csStoryResultDetectFail) },
+		{ "Detect2/Prefabs/StoryResult/StoryResultDetectPerfect", typeof(csStoryResultDetectPerfect) },
+		{ "Sumatori/Prefabs/StoryResult/StoryResultSumatoriLiars", typeof(csSumatoriStoryResultLiars) },
+		{ "Sumatori/Prefabs/StoryResult/StoryResultSumatoriMindLiar", typeof(csSumatoriStoryResultMindLiar) },
+		{ "Sumatori/Prefabs/StoryResult/StoryResultSumatoriQuiz", typeof(csSumatoriStoryResultQuiz) },
+		{ "Sumatori/Prefabs/StoryResult/StoryResultSumatoriStoryResult", typeof(csSumatoriStoryResultStoryResult) },
+	};
+
+	// The story scene's arrays as the scene holds them: the message frames, one slot per image column of a row
+	// (bg1-2, img1-7, ef_cg1-4, ef_bg1-2, ef_f1-3, btn1, particles1-2), the 3D / 2D views a row's dof picks;
+	// the select screens' two answers.
+	static readonly Dictionary<string, int> StoryArrays = new Dictionary<string, int>
+	{
+		{ "csStoryDraw._messageFrame", 3 }, { "csStoryDraw._talkChar", 7 }, { "csStoryDraw._spriteBGs", 2 },
+		{ "csStoryDraw._spriteEFCGs", 4 }, { "csStoryDraw._spriteEFBGs", 2 }, { "csStoryDraw._spriteFrontEFs", 3 },
+		{ "csStoryDraw._spriteBtns", 1 }, { "csStoryDraw._particles", 2 }, { "csStoryDraw._objAnimViews", 2 },
+		{ "csSelectThiefNormal._labelSelects", 2 }, { "csSelectThiefNormal._boxBtns", 2 },
+		{ "csSelectMoneyNormal._labelSelects", 2 }, { "csSelectMoneyDoubt._labelSelects", 2 },
+	};
+
+	// Components that a prefab puts together on one object: a picker wheel centres the children its wrap lays out.
+	static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>
+	{
+		{ "csSelectAgePopup._centerOnChild01", "_wrap01" }, { "csSelectAgePopup._centerOnChild02", "_wrap02" },
+	};
+
+	// A staff-roll credit's eight outline copies of its title and of its text.
+	static readonly Dictionary<string, int> CreditArrays = new Dictionary<string, int>
+	{
+		{ "csStaffRollLabel._titleShadowLabels", 8 }, { "csStaffRollLabel._labelShadows", 8 },
+	};
+
+	// A case file's detail page: one chapter card a chapter kind, in the order the page lays them out (the prologue's
+	// positions, csStoryMapDetectMapDetailPage.PROLOGUE_BUTTON_POS); the ending card shows either ending.
+	static readonly Dictionary<string, object[]> FileDetailCards = new Dictionary<string, object[]>
+	{
+		{ "csStoryMapDetectMapDetailPage._normalScenarios.ScenarioType", new object[] { DetectScenarioType.Request, DetectScenarioType.Investigate,
+			DetectScenarioType.SecondInvestigate, DetectScenarioType.Reinvestigate, DetectScenarioType.Ending } },
+	};
+
+	// The events the select screens' clips call at their ends: the buttons open after the show clip, the pick is
+	// reported after the answer clip.
+	static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>
+	{
+		{ "DoubtSelectShow", "finishedShowAnimation" }, { "DoubtLastSelectShow", "finishedShowAnimation" },
+		{ "DoubtSelectCorrect", "finishedHideAnimation" }, { "DoubtSelectInCorrect", "finishedHideAnimation" },
+		{ "DoubtLastSelectCorrect", "finishedHideAnimation" }, { "DoubtLastSelectInCorrect", "finishedHideAnimation" },
+		{ "SelectNormal02", "finishedShowAnimation02" }, { "SelectNormal03", "finishedShowAnimation03" },
+		{ "SelectNormalClose01", "finishedSelectedAnimation" }, { "SelectNormalClose02", "finishedSelectedAnimation" },
+		{ "SelectNormalClose03", "finishedSelectedAnimation" }, { "SelectDobon", "finishedShowAnimation" },
+		{ "SelectDobonSelect01", "finishedHideAnimation" }, { "SelectDobonSelect02", "finishedHideAnimation" },
+		{ "SelectRoute", "finishedShowAnimation" }, { "SelectRouteClose", "finishedCloseAnimation" },
+		// SUMATORI's info room: its own clip shows the character's words, then opens the room's buttons.
+		{ "SumatoriInfoRoomPage(Clone)", "evAnimationShowMessage,evAnimationShowFinished" },
 	};
 
 	public GameHost(string dataDir, string documentsPath)
 	{
+		foreach (KeyValuePair<string, string> clip in ClipEvents) EngineHost.ClipEvents[clip.Key] = clip.Value;
+		foreach (KeyValuePair<string, string> same in SameObjects) EngineHost.SameObjects[same.Key] = same.Value;
+		foreach (KeyValuePair<string, int> array in CreditArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
+		foreach (KeyValuePair<string, int> array in StoryArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
+		foreach (KeyValuePair<string, object[]> cards in FileDetailCards)
+		{
+			EngineHost.ArrayLengths[cards.Key.Substring(0, cards.Key.LastIndexOf('.'))] = cards.Value.Length;
+			EngineHost.ElementValues[cards.Key] = cards.Value;
+		}
 		StartServer(dataDir);
 		EngineHost.Reset(documentsPath);
 		foreach (KeyValuePair<string, Type> page in TopPages) EngineHost.PrefabHolds[page.Key] = page.Value;
+		foreach (KeyValuePair<string, Type> view in ResultViews) EngineHost.PrefabHolds["Project/" + view.Key] = view.Value;
 		foreach (KeyValuePair<string, Type> scene in Scenes)
 		{
 			Type type = scene.Value;
@@ -58,8 +144,13 @@ public class GameHost
 	// (the scene class creates the GameManager object when there is none yet).
 	static void BuildScene(Type sceneType)
 	{
-		GameObject root = new GameObject("MainRoot");
+		// The result scene's root is named for it: its views find it by name (csStoryResultBase.Awake).
+		GameObject root = new GameObject(sceneType == typeof(csStoryResult) ? "StoryResult" : "MainRoot");
 		root.tag = "MainRoot";
+		// Each scene has its camera tagged MainCamera, as a Unity scene does.
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
 		EngineHost.AddFilledComponent(root, sceneType);
 		// The login page's download part waits for the page (after the terms) instead of starting by itself.
 		if (sceneType == typeof(csLogin))
@@ -82,8 +173,10 @@ public class GameHost
 		case "wait": return EngineHost.RunUntilIdle(3000) ? "" : "still busy";
 		case "screen": return Screen();
 		case "tap": return Tap(arg) ? "" : "no active object named " + arg.Split(' ')[0];
+		case "set": return Set(arg) ? "" : "no active field named " + arg.Split(' ')[0];
+		case "key": EngineHost.KeyUp = arg; EngineHost.RunFrame(); return "";
 		case "": return "";
-		default: return "commands: frames N, wait, screen, tap NAME, quit";
+		default: return "commands: frames N, wait, screen, tap NAME, set NAME VALUE, key NAME (a key pressed and released, e.g. escape), quit";
 		}
 	}
 
@@ -91,11 +184,25 @@ public class GameHost
 	{
 		StringBuilder sb = new StringBuilder();
 		sb.AppendLine("scene: " + SceneManager.GetActiveScene().name);
+		csGameManager gm = GameObject.FindGameObjectWithTag("GameManager") != null ? C.GM() : null;
+		if (gm != null && gm.SwapData != null) sb.AppendLine("swap: " + SwapText(gm.SwapData));
 		foreach (GameObject root in EngineHost.Roots)
 		{
 			Print(root.transform, 0, sb);
 		}
 		return sb.ToString();
+	}
+
+	// What the scene was entered with: the swap data's class and its plain values (ids, flags, numbers).
+	static string SwapText(object swap)
+	{
+		List<string> parts = new List<string> { swap.GetType().Name };
+		foreach (PropertyInfo p in swap.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
+			if (p.GetIndexParameters().Length == 0 && (p.PropertyType == typeof(string) || p.PropertyType.IsPrimitive || p.PropertyType.IsEnum))
+				parts.Add(p.Name + "=" + p.GetValue(swap));
+		foreach (FieldInfo f in swap.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			if (f.FieldType == typeof(string) || f.FieldType.IsPrimitive || f.FieldType.IsEnum) parts.Add(f.Name + "=" + f.GetValue(swap));
+		return string.Join(" ", parts);
 	}
 
 	static void Print(Transform t, int depth, StringBuilder sb)
@@ -135,6 +242,31 @@ public class GameHost
 		GameObject go = parts.Length > 0 ? Find(parts[0]) : null;
 		if (go == null) return false;
 		go.SendMessage(parts.Length > 1 ? parts[1] : "OnClick", SendMessageOptions.DontRequireReceiver);
+		EngineHost.RunFrame();
+		return true;
+	}
+
+	// What a person types into a field or drags a slider to: "set NAME VALUE" gives the object's UIInput
+	// (or, without one, the label that shows the typed text) the text, or its slider the value.
+	// NAME may go on with "/child" names below the first object found.
+	public bool Set(string what)
+	{
+		string[] parts = what.Split(new[] { ' ' }, 2);
+		string[] path = parts[0].Split('/');
+		GameObject go = Find(path[0]);
+		for (int i = 1; go != null && i < path.Length; i++)
+		{
+			Transform t = go.transform.Find(path[i]);
+			go = t != null ? t.gameObject : null;
+		}
+		if (go == null) return false;
+		string value = parts.Length > 1 ? parts[1].Replace("\\n", "\n") : "";
+		UIInput input = go.GetComponent<UIInput>();
+		UIProgressBar slider = go.GetComponent<UIProgressBar>();
+		if (input != null) input.value = value;
+		else if (slider != null) slider.value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+		else if (go.GetComponent<UILabel>() != null) go.GetComponent<UILabel>().text = value;
+		else return false;
 		EngineHost.RunFrame();
 		return true;
 	}

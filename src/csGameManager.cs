@@ -597,7 +597,8 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 
 	/// <summary>
 	/// The user's state (MyGetUserState, MyGetMapUserState): coins, HP, the status values, the
-	/// user's name entry and age, and the items.
+	/// user's name entry and age, the items, and the scenario the user is on (read by the THIEF
+	/// map's first play and after a return to a branch).
 	/// </summary>
 	public static void jsoParsingUserStatus(JSONObject jso)
 	{
@@ -622,6 +623,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 
 		jsoParsingUserItem(jso);
 		jsoParsingUserPackageItems(jso);
+		jsoParsingSenarioDefaultInfo(jso);
 	}
 
 	/// <summary>

@@ -32,7 +32,8 @@ using System.Collections.Generic;
 ///     "NONE" = hidden), each with "<name>_p": its position number
 ///   } ],
 ///   "selects": [ { "local_id": "", "master_id": "", "link": "small id", "text": "", "type": "", "is_correct": "N" } ],
-///   "selected": [ { "local_id": "", "link": "" } ]
+///   "selected": [ { "local_id": "", "link": "" } ],
+///   "siori_idx": "", "siori_selection_info": "", "siori_selection_link": ""  (a bookmark of the scene)
 /// }
 /// page: "P" play, "Q" end, "S"/"SS" choice, "SD" doubt choice, "SR" route choice, "D" doubt,
 /// "DG" doubt result. A choice row shows the "selects" whose local_id is its action_id.
@@ -168,6 +169,13 @@ public class csLoadStoryManager : MonoBehaviour
 		else
 		{
 			_storyDatas.setData(sceMasterId, stageTitle, stageSubTitle, sceneSubTitle, stageEnd, sceneEnd, routeEnd, seasonEnd, endType, firstBadEnd);
+		}
+
+		// A bookmark of this scene: reading starts at its row.
+		SioriData siori = _storyDatas.getSioriData<SioriData>();
+		if (siori != null)
+		{
+			siori.setSioriData(str(res, "siori_idx"), str(res, "siori_selection_info"), str(res, "siori_selection_link"));
 		}
 
 		csStoryDatasThief thief = _storyDatas as csStoryDatasThief;

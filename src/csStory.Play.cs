@@ -370,13 +370,14 @@ public partial class csStory : csSceneBase
 	}
 
 	/// <summary>
-	/// Bookmark the current row on the server.
+	/// Bookmark the current row (its idx) on the server, with the choices taken so far; sioriNo names
+	/// the menu's bookmark (siori01..03), which the request does not carry.
 	/// </summary>
-	public void OnUseSiori(string idx)
+	public void OnUseSiori(string sioriNo)
 	{
 		string selectInfo = _saveManager.SelectInfo != null ? _saveManager.SelectInfo : string.Empty;
 		string selectLink = _saveManager.SelectLink != null ? _saveManager.SelectLink : string.Empty;
-		sendSetSiori(idx, string.Empty, selectInfo, string.Empty, string.Empty, selectLink, string.Empty);
+		sendSetSiori(Row.Idx.ToString(), string.Empty, selectInfo, string.Empty, string.Empty, selectLink, string.Empty);
 	}
 
 	/// <summary>

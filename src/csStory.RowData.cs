@@ -260,12 +260,19 @@ public partial class csStory : csSceneBase
 		// 行の移動
 		//---------------------------------
 		/// <summary>
-		/// Starts a scenario: the next read gives its first row.
+		/// Starts a scenario: the next read gives its first row, or the bookmarked row (the
+		/// scenario's siori idx) when the story was left there.
 		/// </summary>
 		public void setFirstRow(List<SceneData> list)
 		{
 			_list = list != null ? list : new List<SceneData>();
 			_nextIndex = 0;
+			SioriData siori = Story != null && Story.GetStoryDatas<csStoryDatas>() != null ? Story.GetStoryDatas<csStoryDatas>().getSioriData<SioriData>() : null;
+			if (siori != null && !string.IsNullOrEmpty(siori.sioriSceneIdx))
+			{
+				int idx = csAssistFunc.ToInt(siori.sioriSceneIdx);
+				_nextIndex = Mathf.Max(0, _list.FindIndex(x => x.idx == idx));
+			}
 			_isRead = false;
 			CurrentIndex = 0;
 			Page = PageType.PLAY;

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the API commands it answers, each from the request's fields and the user's state.
 // The reply fields are those the game's callers read (csLoginPage, csGameManager.jsoParsingUserStatus/parsingCoin,
-// ResourceFile, csTutorialManager, csNoticeController).
+// ResourceFile, csTutorialManager, csNoticeController, Six.UserValuesManager).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,7 +41,9 @@ namespace GameServer
 			_commands["/apiMy/getUserState"] = r => UserState(r.User);
 			_commands["/apiMy/pushConnectUsers"] = r => Ok();
 			_commands["/apiUser/setActiveLog"] = r => Ok();
-			_commands["/apiNotice/getNotice"] = r => new Dictionary<string, object> { { "notice_list_cnt", 0 }, { "notice_list", new List<object>() } };
+			_commands["/apiUserValues/getValueAll"] = r => new Dictionary<string, object> { { "values", Values(r.User) } };
+			_commands["/apiUserValues/setValue"] = r => { r.User.Values[r["key"]] = r["value"]; return Ok(); };
+			_commands["/apiNotice/getNotice"] = r => NoticePopups(r.User);
 			RegisterMapCommands();
 			RegisterStoryCommands();
 			RegisterResultCommands();
@@ -112,7 +114,7 @@ namespace GameServer
 			d["new_id"] = isNew ? "Y" : "N";
 			d["unread_flag"] = "N";
 			d["registdate"] = u.RegistDate;
-			d["push_status"] = "1";
+			d["push_status"] = u.PushStatus;
 			return d;
 		}
 
@@ -122,6 +124,14 @@ namespace GameServer
 			foreach (string id in r["tutorial_master_ids"].Split(':'))
 				if (id.Length > 0 && !r.User.EndedTutorials.Contains(id)) r.User.EndedTutorials.Add(id);
 			return new Dictionary<string, object> { { "tutorial_master_ids", r["tutorial_master_ids"] } };
+		}
+
+		// Six.UserValuesManager's store: res_data.values is an object of key: value.
+		static Dictionary<string, object> Values(User u)
+		{
+			var d = new Dictionary<string, object>();
+			foreach (KeyValuePair<string, string> v in u.Values) d[v.Key] = v.Value;
+			return d;
 		}
 
 		// The fields of csGameManager.jsoParsingUserStatus. can_billing_coin -1: no cap on coins bought;
@@ -140,10 +150,14 @@ namespace GameServer
 			d["ticket_update_max_time"] = "";
 			d["stardust_ticket"] = u.Ticket;
 			d["regist_name"] = u.Name;
+			d["first_name"] = u.FirstName;
+			d["last_name"] = u.LastName;
+			d["paypossible"] = u.PayPossible;
+			d["favo_char_no"] = u.FavoCharNo;
 			d["age"] = u.Age;
 			d["last_purchase_date"] = "";
 			d["can_billing_coin"] = -1;
-			d["unread_notice_cnt"] = 0;
+			d["unread_notice_cnt"] = UnreadNotices(u);
 			d["item_list"] = items;
 			return d;
 		}

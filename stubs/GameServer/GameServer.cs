@@ -84,7 +84,8 @@ namespace GameServer
 				req.User = UserFor(req);
 				Func<Request, object> cmd;
 				if (!_commands.TryGetValue(path, out cmd)) reply = Fail(404, "unknown command " + path);
-				else if (req.User == null && !_withoutUser.Contains(path)) reply = Fail(400, "unregistered user");
+				// Without a user the command can't be served: 8000 sends the game back to the title, which logs in again.
+				else if (req.User == null && !_withoutUser.Contains(path)) reply = Fail(8000, "Your user was not found. Please start again.");
 				else reply = cmd(req);
 			}
 			Reply r = reply as Reply ?? new Reply { Code = 200, Data = reply };

@@ -114,6 +114,7 @@ public class UIGrid : MonoBehaviour
 }
 
 /// <summary>A clipped panel whose content moves; headless it moves only when the game moves it.</summary>
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement

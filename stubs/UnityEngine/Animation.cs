@@ -113,7 +113,30 @@ namespace UnityEngine
 			foreach (AnimationState s in m_states) if (s != st) s.Stop();
 			if (wrapMode != WrapMode.Default && st.wrapMode == WrapMode.Default) st.wrapMode = wrapMode;
 			st.Start();
+			ClipEvent(n, st.length);
 			return true;
+		}
+
+		// The events a clip calls at its end, as the scene or prefab gives them (EngineHost.ClipEvents, several joined
+		// with ',', in order): each sent to the first component up from this object that has the method (a stand-in's
+		// serialized parts sit on children).
+		void ClipEvent(string n, float at)
+		{
+			string methods;
+			if (!EngineHost.ClipEvents.TryGetValue(n, out methods)) return;
+			foreach (string method in methods.Split(','))
+				ClipEventCall(method, at);
+		}
+
+		void ClipEventCall(string method, float at)
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+				foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
+					if (b.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null)
+					{
+						EngineHost.AddInvoke(b, method, at, 0f);
+						return;
+					}
 		}
 
 		public void Stop() { foreach (AnimationState s in m_states) s.Stop(); }

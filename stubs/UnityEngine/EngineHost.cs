@@ -35,7 +35,7 @@ namespace UnityEngine
 		static readonly Dictionary<ValueTuple<Type, string, bool>, MethodInfo> s_methods = new Dictionary<ValueTuple<Type, string, bool>, MethodInfo>();
 		static readonly MethodInfo s_memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 		const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		const int FillDepth = 3;
+		const int FillDepth = 4;
 
 		class InvokeEntry
 		{
@@ -47,6 +47,9 @@ namespace UnityEngine
 		}
 
 		// ---- driving ----
+
+		// The key released during the next frame (Input.GetKeyUp), given by the host; null: none.
+		public static string KeyUp;
 
 		public static void RunFrame()
 		{
@@ -84,6 +87,7 @@ namespace UnityEngine
 				s_pendingScene = null;
 				DoLoadScene(scene);
 			}
+			KeyUp = null;
 			s_frame++;
 			s_time += FrameStep * Time.timeScale;
 			s_realTime += FrameStep;
@@ -138,6 +142,14 @@ namespace UnityEngine
 
 		// The component class a prefab (by its Resources path) holds, where callers ask it for a base class.
 		public static readonly Dictionary<string, Type> PrefabHolds = new Dictionary<string, Type>();
+		// The length a scene or prefab gives a serialized array ("Class.field"); its elements are filled as single fields are.
+		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+		// The value a scene or prefab gives a field of each element of such an array ("Class.field.member": one value an element).
+		public static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>();
+		// The method an animation clip's event calls at the clip's end, by clip name (Animation.Play).
+		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>();
+		// A component field ("Class.field") that a prefab puts on the object of another field of the same class ("otherField").
+		public static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>();
 
 		public static IEnumerable<GameObject> Roots { get { return s_roots.FindAll(g => !g.m_destroyed); } }
 
@@ -668,11 +680,12 @@ namespace UnityEngine
 		// fields with new child objects named after the field, arrays and lists empty, strings "", [Serializable] objects new.
 		public static Component AddFilledComponent(GameObject go, Type t) { return AddFilled(go, t, 0); }
 
-		static Component AddFilled(GameObject go, Type type, int depth)
+		static Component AddFilled(GameObject go, Type type, int depth, Action<Component> preset = null)
 		{
 			AddRequired(go, type);
 			Component c = Attach(go, type);
 			if (depth < FillDepth) Fill(c, depth);
+			if (preset != null) preset(c);
 			Wake(c);
 			return c;
 		}
@@ -689,13 +702,39 @@ namespace UnityEngine
 					object v = null;
 					if (ft == typeof(GameObject)) v = NewChild(c.m_go, f.Name);
 					else if (ft == typeof(Transform)) v = NewChild(c.m_go, f.Name).m_transform;
-					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft)) v = AddFilled(NewChild(c.m_go, f.Name), ft, depth + 1); }
-					else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft)) v = AddFilled(FieldObject(c, f), ft, depth + 1); }
+					else if (ft.IsArray) v = FilledArray(c, f, depth);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
 					else if (ft == typeof(string)) v = "";
 					else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(ft);
 					if (v != null) f.SetValue(c, v);
 				}
+		}
+
+		static Array FilledArray(Component c, FieldInfo f, int depth)
+		{
+			Type et = f.FieldType.GetElementType();
+			int n;
+			if (!ArrayLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n)) n = 0;
+			Array a = Array.CreateInstance(et, n);
+			for (int i = 0; i < n; i++)
+			{
+				if (et == typeof(GameObject)) a.SetValue(NewChild(c.m_go, f.Name + i), i);
+				else if (CanCreate(et)) { int k = i; a.SetValue(AddFilled(NewChild(c.m_go, f.Name + i), et, depth + 1, e => SetElementValues(e, f, k)), i); }
+			}
+			return a;
+		}
+
+		// The values a prefab gives a field of each element of a serialized array: ElementValues["Class.field.member"][i].
+		static void SetElementValues(Component e, FieldInfo array, int i)
+		{
+			string prefix = array.DeclaringType.Name + "." + array.Name + ".";
+			foreach (KeyValuePair<string, object[]> v in ElementValues)
+			{
+				if (!v.Key.StartsWith(prefix) || i >= v.Value.Length) continue;
+				FieldInfo m = e.GetType().GetField(v.Key.Substring(prefix.Length), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (m != null) m.SetValue(e, v.Value[i]);
+			}
 		}
 
 		// A field of a game class that one of the object's parents holds refers to that one, as a prefab's reference up its tree does.
@@ -706,6 +745,27 @@ namespace UnityEngine
 				foreach (Component k in t.m_go.m_components)
 					if (k != self && ft.IsInstanceOfType(k)) return k;
 			return null;
+		}
+
+		// The object a component field's component goes on: another field's object where SameObjects says so, else a new
+		// child named after the field. NGUI's UIWrapContent and UICenterOnChild work only under a UIScrollView, so a prefab
+		// that holds one holds a scroll view above it.
+		static GameObject FieldObject(Component c, FieldInfo f)
+		{
+			string other;
+			if (SameObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out other))
+			{
+				FieldInfo of = f.DeclaringType.GetField(other, Declared);
+				Component held = of != null ? of.GetValue(c) as Component : null;
+				if (held != null) return held.m_go;
+			}
+			GameObject parent = c.m_go;
+			if ((f.FieldType == typeof(UIWrapContent) || f.FieldType == typeof(UICenterOnChild)) && NGUITools.FindInParents<UIScrollView>(parent) == null)
+			{
+				parent = NewChild(parent, f.Name + "ScrollView");
+				AddFilled(parent, typeof(UIScrollView), FillDepth);
+			}
+			return NewChild(parent, f.Name);
 		}
 
 		internal static GameObject NewChild(GameObject parent, string name)

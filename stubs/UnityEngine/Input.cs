@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine input (Input, Touch, TouchPhase, Gyroscope): the headless host has no pointer, keys or sensors, so nothing is ever pressed.
+// Stand-in for UnityEngine input (Input, Touch, TouchPhase, Gyroscope): the headless host has no pointer, keys or sensors, so nothing is pressed but the key the host releases (EngineHost.KeyUp).
 using System;
 
 namespace UnityEngine
@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static Touch[] touches { get { return s_none; } }
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch " + index); }
 		public static bool anyKey { get { return false; } }
-		public static bool GetKeyUp(string name) { return false; }
+		public static bool GetKeyUp(string name) { return name == EngineHost.KeyUp; }
 		public static bool GetButtonDown(string name) { return false; }
 		public static float GetAxis(string name) { return 0f; }
 		public static Gyroscope gyro { get { return s_gyro; } }

@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			if (p == m_parent) return;
 			for (Transform t = p; t != null; t = t.m_parent)
-				if (t == this) { Debug.LogError("A transform cannot be parented to itself or to one of its children: " + name); return; }
+				if (t == this) { Debug.LogWarning("A transform cannot be parented to itself or to one of its children: " + name); return; }
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			EngineHost.Unlink(this);

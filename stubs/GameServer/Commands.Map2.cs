@@ -1,0 +1,290 @@
+// Stand-in for the game's server: the map commands of the DETECT2 and SUMATORI editions (the case files, their purchase,
+// the info room) and MONEY's scene list. The files and their chapters come from data/server/t_file.xml and
+// t_file_scenario.xml (the server's own tables), rows of the edition the server runs for; each user's progress and
+// purchases are kept in the user's state. The reply fields are those csStoryMapDetect2MapPage, csSumatoriMapPage,
+// csStoryBuyFilePopup, csStoryMapDetectMapDetailPage, csNetInfoCenterMain, csSumatoriAnotherStoryPopup and
+// csStoryMapMoneySceneListPage read.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+
+namespace GameServer
+{
+	public partial class User
+	{
+		// Per file (stage id) and per chapter (scenario id): "U" unread, "R" reading, "Z" solved. Missing: "U".
+		public Dictionary<string, string> FileStatus = new Dictionary<string, string>();
+		public Dictionary<string, string> ScenarioStatus = new Dictionary<string, string>();
+		public Dictionary<string, int> PlayCount = new Dictionary<string, int>();
+		// Stage ids whose file / ending this user has bought or unlocked.
+		public HashSet<string> BoughtFiles = new HashSet<string>();
+		public HashSet<string> BoughtEndings = new HashSet<string>();
+		public string BoughtFreeStageId = "";
+	}
+
+	public partial class Server
+	{
+		// The edition this server answers for: one server a game, as each edition has its own (the game's own setting).
+		public static string Edition
+		{
+			get { string p = Environment.GetEnvironmentVariable("GAME_PROJECT"); return string.IsNullOrEmpty(p) ? "THIEF" : p; }
+		}
+
+		partial void RegisterOtherMapCommands()
+		{
+			_commands["/apiUser/getFileList"] = FileList;
+			_commands["/apiShop/buyFileWithFreecoin"] = BuyFileWithFreeCoin;
+			_commands["/apiScenario/unlockStageEnd"] = UnlockStageEnd;
+			_commands["/apiInfoCenter/getInfoCenterMain"] = r => InfoCenterMain(r.User);
+			_commands["/apiInfoCenter/getInfoCenter"] = r => InfoCenter(r.User);
+			_commands["/apiScenario/getSceneList"] = SceneList;
+		}
+
+		public static string Status(Dictionary<string, string> statuses, string id)
+		{
+			string s;
+			return statuses.TryGetValue(id, out s) ? s : "U";
+		}
+
+		// The edition's files, in table order.
+		List<Dictionary<string, string>> Files()
+		{
+			return ServerRows("t_file.xml").FindAll(f => f["edition"] == Edition);
+		}
+
+		Dictionary<string, string> FileByStage(string stageId)
+		{
+			return Files().Find(f => f["sce_stage_id"] == stageId);
+		}
+
+		List<Dictionary<string, string>> Chapters(string stageId)
+		{
+			List<Dictionary<string, string>> list = ServerRows("t_file_scenario.xml").FindAll(s => s["edition"] == Edition && s["sce_stage_id"] == stageId);
+			list.Sort((a, b) => int.Parse(a["sort"]).CompareTo(int.Parse(b["sort"])));
+			return list;
+		}
+
+		// A file is locked until the file named in open_after is solved.
+		public static bool FileLocked(User u, Dictionary<string, string> file)
+		{
+			return file["open_after"].Length > 0 && Status(u.FileStatus, file["open_after"]) != "Z";
+		}
+
+		public static bool FileBought(User u, Dictionary<string, string> file)
+		{
+			return file["coin_id"] == "-1" || u.BoughtFiles.Contains(file["sce_stage_id"]);
+		}
+
+		public static bool EndingBought(User u, Dictionary<string, string> file)
+		{
+			return file["end_coin_id"] == "-1" || u.BoughtEndings.Contains(file["sce_stage_id"]);
+		}
+
+		// A chapter opens when the chapter before it is solved and, for an ending ("end"), when the ending is bought; the
+		// chapter after the first of a file that is sold needs the file bought. Endings (GG, BB) both follow the last
+		// chapter before them.
+		public static bool ChapterLocked(User u, Dictionary<string, string> file, List<Dictionary<string, string>> chapters, int index)
+		{
+			Dictionary<string, string> c = chapters[index];
+			if (c["needs"] == "end" && !EndingBought(u, file)) return true;
+			if (index > 0 && !FileBought(u, file)) return true;
+			int before = index - 1;
+			while (before >= 0 && c["needs"] == "end" && chapters[before]["needs"] == "end") before--;
+			return before >= 0 && Status(u.ScenarioStatus, chapters[before]["sce_master_id"]) != "Z";
+		}
+
+		// res_data: bought_free_stage_id, sale_end_time, notice_latest_idx, unread_notice_cnt, focus_stage_id and
+		// file_list [ { the file's fields, scenario_list [ { sort, is_locked, type, sce_master_id, scene_sub_title, status } ] } ].
+		object FileList(Request r)
+		{
+			User u = r.User;
+			var list = new List<object>();
+			foreach (Dictionary<string, string> file in Files())
+			{
+				string stageId = file["sce_stage_id"];
+				List<Dictionary<string, string>> chapters = Chapters(stageId);
+				var scenarios = new List<object>();
+				string current = "";
+				for (int i = 0; i < chapters.Count; i++)
+				{
+					Dictionary<string, string> c = chapters[i];
+					string status = Status(u.ScenarioStatus, c["sce_master_id"]);
+					if (current.Length == 0 && status != "Z" && c["needs"] != "end") current = c["sce_master_id"];
+					scenarios.Add(new Dictionary<string, object>
+					{
+						{ "sort", c["sort"] }, { "is_locked", ChapterLocked(u, file, chapters, i) ? "1" : "0" }, { "type", c["type"] },
+						{ "sce_master_id", c["sce_master_id"] }, { "scene_sub_title", c["scene_sub_title"] }, { "status", status },
+					});
+				}
+				if (current.Length == 0 && chapters.Count > 0) current = chapters[0]["sce_master_id"];
+				int plays;
+				u.PlayCount.TryGetValue(stageId, out plays);
+				var d = new Dictionary<string, object>();
+				d["sce_stage_id"] = stageId;
+				d["stage_title"] = file["stage_title"];
+				d["thumbnail"] = file["thumbnail"];
+				d["file_no"] = file["file_no"];
+				d["status"] = Status(u.FileStatus, stageId);
+				d["price"] = file["price"];
+				d["coin_id"] = FileBought(u, file) ? "-1" : file["coin_id"];
+				d["end_price"] = file["end_price"];
+				d["end_coin_id"] = EndingBought(u, file) ? "-1" : file["end_coin_id"];
+				d["last_play_date"] = "";
+				d["next_type"] = "";
+				d["current_sce_matser_id"] = current;
+				d["consumed_coin"] = file["consumed_coin"];
+				d["is_new"] = "0";
+				d["is_locked"] = FileLocked(u, file) ? "1" : "0";
+				d["is_public"] = file["is_public"];
+				d["page_group"] = file["page_group"];
+				d["play_count"] = plays.ToString();
+				d["scenario_list"] = scenarios;
+				list.Add(d);
+			}
+			var res = new Dictionary<string, object>();
+			res["bought_free_stage_id"] = u.BoughtFreeStageId;
+			res["sale_end_time"] = "";
+			res["notice_latest_idx"] = 0;
+			res["unread_notice_cnt"] = "0";
+			res["focus_stage_id"] = "";
+			res["file_list"] = list;
+			return res;
+		}
+
+		// coin_id, cnt: buys the file (or its ending) sold under coin_id with cnt free tickets.
+		// res_data: the user's coins and items (csGameManager.jsoParsingDirectItemCommonParameter), free_coin,
+		// free_coin_expire_date, bought_free_stage_id.
+		object BuyFileWithFreeCoin(Request r)
+		{
+			User u = r.User;
+			int cnt;
+			if (!int.TryParse(r["cnt"], out cnt) || cnt <= 0) return Fail(400, "bad cnt");
+			Dictionary<string, string> file = Files().Find(f => f["coin_id"] == r["coin_id"] || f["end_coin_id"] == r["coin_id"]);
+			if (file == null || r["coin_id"] == "-1") return Fail(404, "no file sold under coin " + r["coin_id"]);
+			if (u.FreeCoin < cnt) return Fail(400, "not enough free coins");
+			string stageId = file["sce_stage_id"];
+			bool isEnding = file["end_coin_id"] == r["coin_id"];
+			if (isEnding ? u.BoughtEndings.Contains(stageId) : u.BoughtFiles.Contains(stageId)) return Fail(400, "already bought");
+			u.FreeCoin -= cnt;
+			if (isEnding) u.BoughtEndings.Add(stageId);
+			else
+			{
+				u.BoughtFiles.Add(stageId);
+				// The file bought with the user's first free ticket: its endings open free (unlockStageEnd).
+				if (u.BoughtFreeStageId.Length == 0) u.BoughtFreeStageId = stageId;
+			}
+			Dictionary<string, object> d = UserState(u);
+			d["bought_free_stage_id"] = u.BoughtFreeStageId;
+			return d;
+		}
+
+		// sce_stage_id: opens both endings of the file bought with the free ticket. res_data: result "S", or "F" when the
+		// file is not that one.
+		object UnlockStageEnd(Request r)
+		{
+			User u = r.User;
+			string stageId = r["sce_stage_id"];
+			if (FileByStage(stageId) == null || stageId != u.BoughtFreeStageId)
+				return new Dictionary<string, object> { { "result", "F" } };
+			u.BoughtEndings.Add(stageId);
+			return new Dictionary<string, object> { { "result", "S" } };
+		}
+
+		// The info room's front page: character_image, character_message, is_as_new ("Y" while a sub story is unread).
+		object InfoCenterMain(User u)
+		{
+			bool unread = false;
+			foreach (Dictionary<string, string> file in Files())
+				if (file["page_group"] != "0" && !FileLocked(u, file) && Status(u.FileStatus, file["sce_stage_id"]) == "U") unread = true;
+			return new Dictionary<string, object> { { "character_image", "" }, { "character_message", "" }, { "is_as_new", unread ? "Y" : "N" } };
+		}
+
+		// The info room's sub stories (files outside the main group): infocerter_list [ { ... } ].
+		object InfoCenter(User u)
+		{
+			var list = new List<object>();
+			foreach (Dictionary<string, string> file in Files())
+			{
+				if (file["page_group"] == "0") continue;
+				string stageId = file["sce_stage_id"];
+				var d = new Dictionary<string, object>();
+				d["sce_stage_id"] = stageId;
+				d["stage_title"] = file["stage_title"];
+				d["stage_sub_title"] = "";
+				d["stage_title_label"] = "";
+				d["contents"] = "";
+				d["file_no"] = file["file_no"];
+				d["thumbnail"] = file["thumbnail"];
+				d["status"] = Status(u.FileStatus, stageId);
+				d["price"] = file["price"];
+				d["coin_id"] = FileBought(u, file) ? "-1" : file["coin_id"];
+				d["next_type"] = "";
+				d["consumed_as_point"] = file["consumed_coin"];
+				d["is_new"] = "0";
+				d["is_lock"] = FileLocked(u, file) ? "1" : "0";
+				d["as_type"] = file["page_group"];
+				list.Add(d);
+			}
+			return new Dictionary<string, object> { { "infocerter_list", list } };
+		}
+
+		// DETECT's map (csStoryMapDetectMapPage): the detective's points and level, the login bonus (none due), and
+		// map_user_list, one entry a stage the user has begun (stages not listed read as unread; a new user has none).
+		partial void OtherMapUserState(User u, Dictionary<string, object> d)
+		{
+			if (Edition != "DETECT") return;
+			d["pt"] = 0;
+			d["level"] = 1;
+			d["loginbonus_bonus_id"] = "";
+			d["loginbonus_daydiff"] = 0;
+			d["loginbonus_dayscount"] = 0;
+			d["loginbonus_content"] = "";
+			d["loginbonus_thumbnail"] = "";
+			d["loginbonus_complete"] = "Y";
+			d["loginbonus_itemscount"] = 0;
+			d["loginbonus_itemscount_before"] = 0;
+			var list = new List<object>();
+			foreach (KeyValuePair<string, string> s in u.StageStates)
+				list.Add(new Dictionary<string, object>
+				{
+					{ "sce_stage_id", s.Key }, { "ed_type", s.Value == "read" ? "GG" : "" }, { "next_type", "" }, { "consumed_hp", "1" },
+					{ "consumed_suspect_hp", "1" }, { "initial_consumed_hp", "1" }, { "is_purchased", u.PurchasedStages.Contains(s.Key) ? "Y" : "N" },
+					{ "good_end_clear", s.Value == "read" ? "Y" : "N" },
+				});
+			d["map_user_list_cnt"] = list.Count;
+			d["map_user_list"] = list;
+		}
+
+		// Filled in below once MONEY's scene list page is read.
+		object SceneList(Request r)
+		{
+			return Fail(404, "no scene list");
+		}
+
+		readonly Dictionary<string, List<Dictionary<string, string>>> _serverTables = new Dictionary<string, List<Dictionary<string, string>>>();
+
+		// A table of data/server/ (the server's own data, not sent to the game): rows of column -> text.
+		List<Dictionary<string, string>> ServerRows(string name)
+		{
+			List<Dictionary<string, string>> rows;
+			if (_serverTables.TryGetValue(name, out rows)) return rows;
+			rows = new List<Dictionary<string, string>>();
+			string path = Path.Combine(DataDir, "server", name);
+			if (File.Exists(path))
+			{
+				XmlDocument doc = new XmlDocument();
+				doc.Load(path);
+				foreach (XmlNode row in doc.DocumentElement.ChildNodes)
+				{
+					if (row.NodeType != XmlNodeType.Element) continue;
+					var d = new Dictionary<string, string>();
+					foreach (XmlNode col in row.ChildNodes)
+						if (col.NodeType == XmlNodeType.Element) d[col.Name] = col.InnerText;
+					rows.Add(d);
+				}
+			}
+			return _serverTables[name] = rows;
+		}
+	}
+}

@@ -1,0 +1,395 @@
+// Stand-in for the game's server: the story commands (scenario, bookmarks, scene/stage/route ends, choices,
+// the THIEF doubt part, bad ends, another stories). A scenario is data/scenario/<sce_master_id>.xml: the root's
+// attributes are the reply's header fields (stage_title, scene_end_flag, ...), each <row> and <select> element's
+// attributes are one entry of "rows" / "selects" in the shape csLoadStoryManager reads; a doubt part is
+// data/scenario/doubt_<sce_stage_id>.xml with one <doubt> element a question. The scenes of a stage and their
+// order come from the master table t_sce_master (data/documents/XML), the case files' chapters from
+// data/server/t_file_scenario.xml.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+
+namespace GameServer
+{
+	public partial class User
+	{
+		public string CurrentScene = "";
+		public HashSet<string> EndedScenes = new HashSet<string>();
+		public HashSet<string> EndedStages = new HashSet<string>();
+		public int EndedRoutes;
+		public HashSet<string> EndedSideScenes = new HashSet<string>();
+		public Dictionary<string, Dictionary<string, object>> Sioris = new Dictionary<string, Dictionary<string, object>>();
+		public List<string> Choices = new List<string>();
+		public Dictionary<string, int> DoubtAnswered = new Dictionary<string, int>();
+		public HashSet<string> UnlockedAnother = new HashSet<string>();
+		public int AsPoint = 1;
+		public int DoOvers;
+	}
+
+	public partial class Server
+	{
+		partial void RegisterStoryCommands()
+		{
+			_commands["/apiScenario/getScenario"] = StGetScenario;
+			_commands["/apiTest/getScenario"] = StGetScenario;
+			_commands["/apiScenario/getSiori"] = StGetSiori;
+			_commands["/apiScenario/setSiori"] = StSetSiori;
+			_commands["/apiScenario/getSioriList"] = StSioriList;
+			_commands["/apiScenario/endScene"] = StEndScene;
+			_commands["/apiScenario/endStage"] = StEndStage;
+			_commands["/apiScenario/endRoute"] = StEndRoute;
+			_commands["/apiScenario/endSideScene"] = StEndSideScene;
+			_commands["/apiDoubt/endSelect"] = StEndSelect;
+			_commands["/apiDoubt/startDoubt"] = r => StDoubt(r, false);
+			_commands["/apiDoubt/getDoubt"] = r => StDoubt(r, true);
+			_commands["/apiDoubt/endDoubt"] = StEndDoubt;
+			_commands["/apiScenario/returnToBranchFromBad"] = StReturnToBranch;
+			_commands["/apiScenario/doOverAgain"] = StDoOverAgain;
+			_commands["/apiScenario/unlockAnotherStory"] = StUnlockAnotherStory;
+			_commands["/apiScenario/usePointToASStage"] = StUsePointToAS;
+		}
+
+		string StScenarioDir { get { return Path.Combine(DataDir, "scenario"); } }
+
+		// The rows of t_sce_master in idx order: each a dictionary of its columns.
+		List<Dictionary<string, string>> StSceneMasters()
+		{
+			var list = new List<Dictionary<string, string>>();
+			string path = Path.Combine(DocumentsDir, "XML", "t_sce_master.zxt");
+			if (!File.Exists(path)) return list;
+			XmlDocument doc = new XmlDocument();
+			doc.Load(path);
+			foreach (XmlNode row in doc.DocumentElement.ChildNodes)
+			{
+				if (row.NodeType != XmlNodeType.Element) continue;
+				var d = new Dictionary<string, string>();
+				foreach (XmlNode col in row.ChildNodes) if (col.NodeType == XmlNodeType.Element) d[col.Name] = col.InnerText;
+				list.Add(d);
+			}
+			list.Sort((a, b) => StNum(a, "idx").CompareTo(StNum(b, "idx")));
+			// The chapters of the editions' case files (data/server/t_file_scenario.xml, Commands.Map2.cs), in their order.
+			string files = Path.Combine(DataDir, "server", "t_file_scenario.xml");
+			if (!File.Exists(files)) return list;
+			XmlDocument fdoc = new XmlDocument();
+			fdoc.Load(files);
+			var chapters = new List<Dictionary<string, string>>();
+			foreach (XmlNode row in fdoc.DocumentElement.ChildNodes)
+			{
+				if (row.NodeType != XmlNodeType.Element) continue;
+				var d = new Dictionary<string, string>();
+				foreach (XmlNode col in row.ChildNodes) if (col.NodeType == XmlNodeType.Element) d[col.Name] = col.InnerText;
+				if (StCol(d, "edition") == Edition) chapters.Add(d);
+			}
+			chapters.Sort((a, b) => string.CompareOrdinal(StCol(a, "sce_stage_id"), StCol(b, "sce_stage_id")) != 0
+				? string.CompareOrdinal(StCol(a, "sce_stage_id"), StCol(b, "sce_stage_id")) : StNum(a, "sort").CompareTo(StNum(b, "sort")));
+			list.AddRange(chapters);
+			return list;
+		}
+
+		static int StNum(Dictionary<string, string> d, string key)
+		{
+			string v; int n;
+			return d.TryGetValue(key, out v) && int.TryParse(v, out n) ? n : 0;
+		}
+
+		static string StCol(Dictionary<string, string> d, string key)
+		{
+			string v;
+			return d != null && d.TryGetValue(key, out v) ? v : "";
+		}
+
+		Dictionary<string, string> StSceneMaster(string sceMasterId)
+		{
+			foreach (var m in StSceneMasters()) if (StCol(m, "sce_master_id") == sceMasterId) return m;
+			return null;
+		}
+
+		static string StStageOf(string sceMasterId)
+		{
+			return sceMasterId.Length >= 8 ? sceMasterId.Substring(0, 8) : sceMasterId;
+		}
+
+		// The scene a request names: a scene id as it is; a stage id gives the stage's first scene the user has
+		// not ended (its first scene on a retry, or when all are ended).
+		string StSceneFor(Request r, string id)
+		{
+			if (id.Length > 8 || id.Length == 0) return id;
+			var scenes = StSceneMasters().FindAll(m => StCol(m, "sce_stage_id") == id);
+			if (scenes.Count == 0) return id;
+			if (r["retry"] != "Y")
+				foreach (var m in scenes)
+					if (!r.User.EndedScenes.Contains(StCol(m, "sce_master_id"))) return StCol(m, "sce_master_id");
+			return StCol(scenes[0], "sce_master_id");
+		}
+
+		// A scenario file: the root's attributes and a list of the attributes of each child named name.
+		bool StReadScenario(string file, out Dictionary<string, object> header, out Dictionary<string, List<object>> lists)
+		{
+			header = new Dictionary<string, object>();
+			lists = new Dictionary<string, List<object>>();
+			string path = Path.Combine(StScenarioDir, file + ".xml");
+			if (!File.Exists(path)) return false;
+			XmlDocument doc = new XmlDocument();
+			doc.Load(path);
+			foreach (XmlAttribute a in doc.DocumentElement.Attributes) header[a.Name] = a.Value;
+			foreach (XmlNode n in doc.DocumentElement.ChildNodes)
+			{
+				if (n.NodeType != XmlNodeType.Element) continue;
+				var d = new Dictionary<string, object>();
+				foreach (XmlAttribute a in n.Attributes) d[a.Name] = a.Value;
+				if (!lists.ContainsKey(n.Name)) lists[n.Name] = new List<object>();
+				lists[n.Name].Add(d);
+			}
+			return true;
+		}
+
+		// stage_id (THIEF, DETECT, DETECT2, SUMATORI), sce_master_id (MONEY) or stage_no (the test command) names
+		// the scene. A scenario missing from data/ is empty (no rows). A bookmark of the scene comes back in
+		// siori_idx / siori_selection_info / siori_selection_link.
+		object StGetScenario(Request r)
+		{
+			string id = r["stage_id"];
+			if (id.Length == 0) id = r["sce_master_id"];
+			if (id.Length == 0) id = r["stage_no"];
+			string scene = StSceneFor(r, id);
+			return StScenario(r.User, scene, r["retry"] == "Y");
+		}
+
+		Dictionary<string, object> StScenario(User u, string scene, bool retry)
+		{
+			Dictionary<string, object> header;
+			Dictionary<string, List<object>> lists;
+			StReadScenario(scene, out header, out lists);
+			var d = new Dictionary<string, object>(header);
+			d["sce_master_id"] = scene;
+			var m = StSceneMaster(scene);
+			if (!d.ContainsKey("scene_sub_title")) d["scene_sub_title"] = StCol(m, "scene_sub_title");
+			if (!d.ContainsKey("scene_end_flag")) d["scene_end_flag"] = StCol(m, "scene_ed_flag");
+			if (!d.ContainsKey("stage_end_flag")) d["stage_end_flag"] = StCol(m, "stage_ed_flag");
+			if (!d.ContainsKey("route_end_flag")) d["route_end_flag"] = StCol(m, "route_ed_flag");
+			List<object> rows;
+			d["rows"] = lists.TryGetValue("row", out rows) ? rows : new List<object>();
+			List<object> selects;
+			d["selects"] = lists.TryGetValue("select", out selects) ? selects : new List<object>();
+			d["selected"] = new List<object>();
+			d["stage_row_cnt"] = ((List<object>)d["rows"]).Count;
+			d["current_row_cnt"] = 0;
+			u.CurrentScene = scene;
+			// The map's progress (Commands.Map.cs, Commands.Map2.cs): the stage and the scene are being read.
+			string stage = StStageOf(scene);
+			if (!u.StageStates.ContainsKey(stage)) u.StageStates[stage] = "reading";
+			u.StageScenes[stage] = scene;
+			if (!u.ScenarioStatus.ContainsKey(scene)) u.ScenarioStatus[scene] = "R";
+			if (!u.FileStatus.ContainsKey(stage)) u.FileStatus[stage] = "R";
+			Dictionary<string, object> siori;
+			if (!retry && u.Sioris.TryGetValue(scene, out siori))
+			{
+				d["siori_idx"] = siori["siori_idx"];
+				d["siori_selection_info"] = siori["siori_selection_info"];
+				d["siori_selection_link"] = siori["siori_selection_link"];
+			}
+			return d;
+		}
+
+		// siori_no: the scenario of that bookmark, from its row.
+		object StGetSiori(Request r)
+		{
+			foreach (var s in r.User.Sioris.Values)
+				if ((string)s["siori_no"] == r["siori_no"]) return StScenario(r.User, (string)s["sce_master_id"], false);
+			return Fail(404, "no bookmark " + r["siori_no"]);
+		}
+
+		// The bookmark of the scene being read (the last one the user loaded).
+		object StSetSiori(Request r)
+		{
+			User u = r.User;
+			if (u.CurrentScene.Length == 0) return Fail(400, "no scene is being read");
+			Dictionary<string, object> s;
+			if (!u.Sioris.TryGetValue(u.CurrentScene, out s))
+			{
+				s = new Dictionary<string, object>();
+				s["siori_no"] = (u.Sioris.Count + 1).ToString();
+				u.Sioris[u.CurrentScene] = s;
+			}
+			s["sce_master_id"] = u.CurrentScene;
+			s["siori_title"] = StCol(StSceneMaster(u.CurrentScene), "scene_title");
+			s["registdate"] = Now();
+			foreach (string key in new[] { "siori_idx", "siori_doubt_info", "siori_doubt_try_info", "siori_doubt_cnt", "siori_selection_info", "siori_selection_link", "siori_item_id" })
+				s[key] = r[key];
+			return new Dictionary<string, object> { { "siori_no", s["siori_no"] } };
+		}
+
+		object StSioriList(Request r)
+		{
+			var list = new List<object>();
+			foreach (var s in r.User.Sioris.Values) list.Add(new Dictionary<string, object>(s));
+			return new Dictionary<string, object> { { "siori_info_cnt", list.Count }, { "siori_infos", list } };
+		}
+
+		// The scene after sce_master_id in the master table, with its fields for jsoParsingSenarioDefaultInfo;
+		// none after the last scene of the main story (a side scene has none).
+		Dictionary<string, object> StNextScene(User u, string sceMasterId)
+		{
+			var d = UserState(u);
+			var scenes = StSceneMasters();
+			int i = scenes.FindIndex(m => StCol(m, "sce_master_id") == sceMasterId);
+			if (i >= 0 && i + 1 < scenes.Count && StCol(scenes[i + 1], "sce_stage_id") != "" && !StIsSide(StCol(scenes[i + 1], "sce_stage_id")))
+			{
+				var n = scenes[i + 1];
+				d["sce_master_id"] = StCol(n, "sce_master_id");
+				d["scene_title"] = StCol(n, "scene_title");
+				d["scene_sub_title"] = StCol(n, "scene_sub_title");
+				d["consumed_hp"] = StNum(n, "consumed_hp");
+			}
+			return d;
+		}
+
+		// A side story stage is one that t_ss_master lists.
+		bool StIsSide(string stageId)
+		{
+			string path = Path.Combine(DocumentsDir, "XML", "t_ss_master.zxt");
+			return File.Exists(path) && File.ReadAllText(path).Contains("<sce_master_id>" + stageId + "</sce_master_id>");
+		}
+
+		// A scene read to its end; the last scene of a stage (stage_ed_flag in t_sce_master) ends the stage.
+		void StEnded(User u, string scene, bool stageEnd)
+		{
+			u.EndedScenes.Add(scene);
+			u.Sioris.Remove(scene);
+			u.ScenarioStatus[scene] = "Z";
+			if (!stageEnd) return;
+			string stage = StStageOf(scene);
+			u.EndedStages.Add(stage);
+			u.StageStates[stage] = "read";
+			u.FileStatus[stage] = "Z";
+		}
+
+		object StEndScene(Request r)
+		{
+			string scene = r["sce_master_id"].Length > 0 ? r["sce_master_id"] : r.User.CurrentScene;
+			StEnded(r.User, scene, StCol(StSceneMaster(scene), "stage_ed_flag") == "Y");
+			var d = StNextScene(r.User, scene);
+			d["moviereward_view_limit"] = 0;
+			return d;
+		}
+
+		object StEndStage(Request r)
+		{
+			string scene = r["sce_master_id"].Length > 0 ? r["sce_master_id"] : r.User.CurrentScene;
+			StEnded(r.User, scene, true);
+			return StNextScene(r.User, scene);
+		}
+
+		object StEndRoute(Request r)
+		{
+			r.User.EndedRoutes++;
+			StEnded(r.User, r.User.CurrentScene, true);
+			return StNextScene(r.User, r.User.CurrentScene);
+		}
+
+		object StEndSideScene(Request r)
+		{
+			r.User.EndedSideScenes.Add(r["sce_master_id"]);
+			r.User.ReadSideStories.Add(StStageOf(r["sce_master_id"]));
+			StEnded(r.User, r["sce_master_id"], false);
+			var d = UserState(r.User);
+			d["clear_cnt"] = r.User.EndedSideScenes.Count;
+			d["certify_cnt"] = 0;
+			d["charainfo_cnt"] = 0;
+			d["remember_cnt"] = 0;
+			d["item_id"] = "";
+			d["item_cnt"] = 0;
+			return d;
+		}
+
+		// A THIEF choice: the choice's master id is recorded.
+		object StEndSelect(Request r)
+		{
+			if (r["choice_info_master_id"].Length == 0) return Fail(400, "no choice");
+			r.User.Choices.Add(r["choice_info_master_id"]);
+			return new Dictionary<string, object> { { "choice_info_master_id", r["choice_info_master_id"] } };
+		}
+
+		// The doubt part of a stage: startDoubt gives the first unanswered question; getDoubt answers the asked one
+		// (doubt_select T or D against the question's answer) and gives the next; ed_type "E" when none is left.
+		object StDoubt(Request r, bool answer)
+		{
+			string stage = r["sce_stage_id"];
+			Dictionary<string, object> header;
+			Dictionary<string, List<object>> lists;
+			if (!StReadScenario("doubt_" + stage, out header, out lists) || !lists.ContainsKey("doubt")) return Fail(404, "no doubt part for " + stage);
+			List<object> doubts = lists["doubt"];
+			int done;
+			r.User.DoubtAnswered.TryGetValue(stage, out done);
+			var d = UserState(r.User);
+			if (answer)
+			{
+				if (done >= doubts.Count) return Fail(400, "no question left");
+				var asked = (Dictionary<string, object>)doubts[done];
+				if ((string)asked["doubt_id"] != r["doubt_id"]) return Fail(400, "not the question asked");
+				d["answer_result"] = (string)asked["answer"] == r["doubt_select"] ? "Y" : "N";
+				r.User.DoubtAnswered[stage] = ++done;
+			}
+			d["total_number"] = doubts.Count;
+			d["current_number"] = Math.Min(done + 1, doubts.Count);
+			if (done < doubts.Count)
+			{
+				foreach (var kv in (Dictionary<string, object>)doubts[done]) d[kv.Key] = kv.Value;
+				d["next_doubt_id"] = d["doubt_id"];
+				d["ed_type"] = "";
+			}
+			else
+			{
+				d["next_doubt_id"] = "";
+				d["ed_type"] = "E";
+			}
+			return d;
+		}
+
+		object StEndDoubt(Request r)
+		{
+			r.User.EndedStages.Add(r["sce_stage_id"] + ":doubt");
+			return UserState(r.User);
+		}
+
+		// Back to the choice before the bad end: the bad-end scene is no longer counted as read.
+		object StReturnToBranch(Request r)
+		{
+			r.User.EndedScenes.Remove(r.User.CurrentScene);
+			r.User.Sioris.Remove(r.User.CurrentScene);
+			return UserState(r.User);
+		}
+
+		// The stage is read again from its start.
+		object StDoOverAgain(Request r)
+		{
+			string stage = StStageOf(r.User.CurrentScene);
+			r.User.EndedScenes.RemoveWhere(s => StStageOf(s) == stage);
+			r.User.EndedStages.Remove(stage);
+			r.User.DoOvers++;
+			return UserState(r.User);
+		}
+
+		// sce_master_id: the another story opened (DETECT2: result S; SUMATORI: its point cost).
+		object StUnlockAnotherStory(Request r)
+		{
+			string id = r["sce_master_id"];
+			if (id.Length == 0) return Fail(400, "no scene");
+			r.User.UnlockedAnother.Add(id);
+			return new Dictionary<string, object> { { "result", "S" }, { "sce_master_id", id }, { "consumed_point", 1 } };
+		}
+
+		// A point opens the another story of sce_stage_id; without points it fails.
+		object StUsePointToAS(Request r)
+		{
+			if (r.User.AsPoint <= 0) return Fail(400, "no points");
+			r.User.AsPoint--;
+			r.User.UnlockedAnother.Add(r["sce_stage_id"]);
+			var d = UserState(r.User);
+			d["my_as_point"] = 0;
+			d["free_as_point"] = r.User.AsPoint;
+			return d;
+		}
+	}
+}

@@ -1,0 +1,244 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Age check, character info, sharing, staff roll, the back key and tutorials, through the game's own handlers.
+public class InfoTests
+{
+	static csGameManager GM { get { return C.GM(); } }
+
+	static GameServer.User Me(GameHost host)
+	{
+		return host.Server.Users[GM.GameInfo.UserInfo.UserID];
+	}
+
+	// The map's help button (csStoryMapThiefViaCoverFlowController.OnHelp).
+	static GameHost ToHelp()
+	{
+		GameHost host = Play.ToMap();
+		GM.MoveScene(csGameManager.SceneState.HELP, new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, 0, 17));
+		host.Run("wait");
+		return host;
+	}
+
+	// The map's shop button, the coin list, and a tap on its first product (the list's slots are the prefab's: the test puts one there).
+	static void TapFirstCoin(GameHost host)
+	{
+		GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.STORY_MAP, 0, 17));
+		host.Run("wait");
+		host.Tap(GameHost.Find("ShopThiefMainPage(Clone)").name + " OnCoins");
+		host.Run("wait");
+		csCoinListPopup popup = UnityEngine.Object.FindObjectOfType<csCoinListPopup>();
+		GameObject slot = new GameObject("CoinSlot0");
+		slot.transform.parent = popup.transform;
+		csCoinListItem item = (csCoinListItem)EngineHost.AddFilledComponent(slot, typeof(csCoinListItem));
+		typeof(csCoinListBase).GetField("_items", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, new[] { item });
+		host.Tap(popup.name + " OnPressedTicketTab");
+		host.Tap("CoinSlot0 OnTouchItem");
+		host.Run("wait");
+	}
+
+	// The THIEF map's character button (csStoryMapThiefMapPage.OnCharaInfo), with the characters the page's prefab lists.
+	static csInformationPage OpenCharacterInfo(GameHost host, params int[] charNos)
+	{
+		csInformationPage page = csInformationPage.createInstanceFromPrefab(new System.Collections.Generic.List<ThiefSideMasterData>());
+		csInformationPerson person = (csInformationPerson)typeof(csInformationPage).GetField("_informationPerson", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+		var items = (System.Collections.Generic.List<csInformationPersonItem>)typeof(csInformationPerson).GetField("_personItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(person);
+		foreach (int no in charNos)
+		{
+			GameObject slot = new GameObject("Person" + no);
+			slot.transform.parent = person.transform;
+			csInformationPersonItem item = (csInformationPersonItem)EngineHost.AddFilledComponent(slot, typeof(csInformationPersonItem));
+			item.charNo = no;
+			items.Add(item);
+		}
+		host.Run("wait");
+		return page;
+	}
+
+	// The text of a label, found by name or as "object/child".
+	static string Text(string path)
+	{
+		string[] names = path.Split('/');
+		Transform t = GameHost.Find(names[0]).transform;
+		for (int i = 1; i < names.Length; i++) t = t.Find(names[i]);
+		return t.GetComponent<UILabel>().text;
+	}
+
+	// Job 6: the first purchase asks for the date of birth; the server keeps the age and the next tap goes on to the store.
+	[Fact]
+	public void TheAgeIsAskedBeforeTheFirstPurchaseAndKept()
+	{
+		GameHost host = Play.ToMap();
+		TapFirstCoin(host);
+		host.Tap("AgeVerificationPopup(Clone) OnSelectYear");
+		host.Run("wait");
+		host.Tap("SelectAgePopup(Clone) OnSelected");
+		Assert.Equal("Born 1985/01", Text("_selectedAge"));
+		host.Tap("AgeVerificationPopup(Clone) OnOK");
+		host.Run("wait");
+
+		Assert.Equal((DateTime.Today.Year - 1985).ToString(), Me(host).Age);
+		Assert.Equal(Me(host).Age, GM.GameInfo.UserInfo.Age);
+		Assert.Equal(-1, GM.GameInfo.UserInfo.PayPossibleLimit);
+		Assert.Null(GameHost.Find("AgeVerificationPopup(Clone)"));
+		host.Tap("Popup(Clone) OnOk");
+		host.Tap("CoinSlot0 OnTouchItem");
+		host.Run("wait");
+		Assert.Null(GameHost.Find("AgeVerificationPopup(Clone)"));
+		Assert.Equal(0, Me(host).Coin);
+	}
+
+	// The age check's rule: without a chosen date nothing is sent and the popup stays.
+	[Fact]
+	public void AnAgeNeedsADate()
+	{
+		GameHost host = Play.ToMap();
+		TapFirstCoin(host);
+		int sent = host.Server.Log.Count(p => p == "/apiPayment/setAge");
+		host.Tap("AgeVerificationPopup(Clone) OnOK");
+		host.Run("wait");
+		Assert.Equal(sent, host.Server.Log.Count(p => p == "/apiPayment/setAge"));
+		Assert.Equal("", Me(host).Age);
+		Assert.NotNull(GameHost.Find("AgeVerificationPopup(Clone)"));
+	}
+
+	// Job 35: the character room shows who the user has met; a character's page marks the favourite on the server.
+	[Fact]
+	public void TheCharacterRoomShowsMetCharactersAndKeepsTheFavourite()
+	{
+		GameHost host = Play.ToMap();
+		OpenCharacterInfo(host, 1, 2);
+		Assert.Equal("Ren", Text("Person1/_labelName"));
+		Assert.Equal("CM000137", Text("Person2/_labelName"));
+
+		GameHost.Find("Person1").SendMessage("OnTouched");
+		host.Run("wait");
+		Assert.Equal("Kisaragi", Text("_labelNameLast"));
+		host.Tap("InformationPersonList(Clone) OnFavorite");
+		host.Run("wait");
+		Assert.Equal(1, Me(host).FavoCharNo);
+		Assert.Equal(1, GM.GameInfo.StatusInfo.FavoCharNo);
+		Assert.Equal("kuserkeythiefnewperson001", PlayerPrefs.GetString("kuserkeythiefnewperson001"));
+	}
+
+	// Its rules: a character opens once the stage that introduces them is read; a second tap on the favourite clears it.
+	[Fact]
+	public void ACharacterOpensWithTheirStageAndTheFavouriteToggles()
+	{
+		GameHost host = Play.ToMap();
+		Me(host).StageStates["01_01_01"] = "read";
+		OpenCharacterInfo(host, 2);
+		Assert.Equal("Mio", Text("Person2/_labelName"));
+		GameHost.Find("Person2").SendMessage("OnTouched");
+		host.Run("wait");
+		host.Tap("InformationPersonList(Clone) OnFavorite");
+		host.Run("wait");
+		Assert.Equal(2, Me(host).FavoCharNo);
+		host.Tap("InformationPersonList(Clone) OnFavorite");
+		host.Run("wait");
+		Assert.Equal(0, Me(host).FavoCharNo);
+		Assert.Equal(0, GM.GameInfo.StatusInfo.FavoCharNo);
+	}
+
+	// Job 36: the options' review button offers sharing; a share is rewarded by the server, then the share page opens.
+	[Fact]
+	public void AShareFromTheReviewButtonIsRewardedThenOpened()
+	{
+		GameHost host = Play.ToMap();
+		int charges = host.Server.Log.Count(p => p == "/apiMy/shareCharge");
+		int urls = EngineHost.OpenedUrls.Count;
+		csOptionMainPage.createFromFrefab();
+		host.Run("wait");
+		host.Tap("OptionMainPage(Clone) OnWriteReview");
+		host.Run("wait");
+		host.Tap("SharePopup(Clone) OnTwitter");
+		host.Run("wait");
+		Assert.Equal(charges + 1, host.Server.Log.Count(p => p == "/apiMy/shareCharge"));
+		Assert.StartsWith("https://twitter.com/intent/tweet?text=", EngineHost.OpenedUrls.Last());
+		Assert.Equal(urls + 1, EngineHost.OpenedUrls.Count);
+		Assert.Null(GameHost.Find("SharePopup(Clone)"));
+	}
+
+	// Its rule: cancelling opens nothing and asks for no reward.
+	[Fact]
+	public void ACancelledShareOpensNothing()
+	{
+		GameHost host = Play.ToMap();
+		int charges = host.Server.Log.Count(p => p == "/apiMy/shareCharge");
+		int urls = EngineHost.OpenedUrls.Count;
+		csOptionMainPage.createFromFrefab();
+		host.Run("wait");
+		host.Tap("OptionMainPage(Clone) OnWriteReview");
+		host.Tap("SharePopup(Clone) OnCancel");
+		host.Run("wait");
+		Assert.Equal(charges, host.Server.Log.Count(p => p == "/apiMy/shareCharge"));
+		Assert.Equal(urls, EngineHost.OpenedUrls.Count);
+		Assert.Null(GameHost.Find("SharePopup(Clone)"));
+	}
+
+	// Job 37: help's staff roll plays the credits of t_staffroll and returns to help at its end.
+	[Fact]
+	public void TheStaffRollPlaysTheCreditsAndReturnsToHelp()
+	{
+		GameHost host = ToHelp();
+		host.Tap("HelpPage(Clone) OnStaffRoll");
+		host.Run("frames 30");
+		Assert.Equal("STAFF_ROLL", Play.Scene);
+		Assert.Equal("Illustration", Text("_titleLabel"));
+		Assert.Equal("The art team", Text("_label"));
+		host.Run("frames 120");
+		Assert.Equal("HELP", Play.Scene);
+	}
+
+	// Its rule: the skip button shows only from the second viewing; skipping ends the roll at once.
+	[Fact]
+	public void TheStaffRollCanBeSkippedOnlyOnceSeen()
+	{
+		GameHost host = ToHelp();
+		host.Tap("HelpPage(Clone) OnStaffRoll");
+		host.Run("frames 2");
+		Assert.Null(GameHost.Find("_objSkipButton"));
+		host.Run("frames 120");
+		host.Tap("HelpPage(Clone) OnStaffRoll");
+		host.Run("frames 2");
+		Assert.NotNull(GameHost.Find("_objSkipButton"));
+		host.Tap("StaffRollPage(Clone) OnSkip");
+		host.Run("frames 40");
+		Assert.Equal("HELP", Play.Scene);
+	}
+
+	// Job 38: the back key closes the options popup; the options page leaves to the top page.
+	[Fact]
+	public void TheBackKeyClosesTheOptionsAndTheTopPageIsLeftTo()
+	{
+		GameHost host = Play.ToMap();
+		csThiefOptionPopup.GetPopupWithTitle("Options");
+		host.Run("wait");
+		host.Run("key escape");
+		host.Run("wait");
+		Assert.Null(GameHost.Find("MutableOptionPopup(Clone)"));
+
+		csOptionMainPage.createFromFrefab();
+		host.Run("wait");
+		host.Tap("OptionMainPage(Clone) OnTopPage");
+		host.Run("wait");
+		Assert.Equal("TOPPAGE", Play.Scene);
+	}
+
+	// Job 39: tutorials finished on the device (tt.ztx) are reported at the next start, and the file is emptied.
+	[Fact]
+	public void FinishedTutorialsAreReportedAtTheNextStart()
+	{
+		string documents = Play.NewDocuments();
+		GameHost host = Play.ToMap(documents);
+		csFileManager.writeFile("tt.ztx", "tuto_map:tuto_shop");
+		PlayerPrefs.Save();
+		host = Play.Boot(documents);
+		host.Run("wait");
+		Assert.Equal(new[] { "tuto_map", "tuto_shop" }, Me(host).EndedTutorials);
+		Assert.True(string.IsNullOrEmpty(csFileManager.readFile("tt.ztx")));
+	}
+}

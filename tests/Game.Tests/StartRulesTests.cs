@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+using State = csGameManager.SceneState;
+
+public class StartOtherEditionTests
+{
+	[Fact]
+	public void Detect2StartsThroughTapToStartToItsMap()
+	{
+		string output = Play.Host("DETECT2", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\nscreen");
+
+		Assert.Contains("scene: STORY_MAP", output);
+		Assert.Contains("[page csStoryMapDetect2MapPage]", output);
+	}
+}
+
+public class SceneStackTests
+{
+	// The scene is loaded at the next frame; the map is not waited on, as it goes on by itself.
+	static void Reached(GameHost host, State expected)
+	{
+		host.Run(expected == State.STORY_MAP ? "frames 2" : "wait");
+		Assert.Equal(expected.ToString(), Play.Scene);
+		Assert.Equal(expected, C.GM().eSceneState);
+	}
+
+	[Fact]
+	public void MoveSceneKeepsEachSceneWithItsSwapDataForMovePrevScene()
+	{
+		GameHost host = Play.ToMap();
+		csGameManager gm = C.GM();
+
+		gm.MoveScene(State.HELP);
+		Reached(host, State.HELP);
+		Assert.Equal(State.STORY_MAP, gm.SwapData.PrevScene);
+
+		gm.MoveScene(State.SHOP, new csSceneSwapData(State.HELP, 3, 0));
+		Reached(host, State.SHOP);
+		gm.MoveScene(State.STAFF_ROLL);
+		Reached(host, State.STAFF_ROLL);
+		Assert.Equal(State.SHOP, gm.SwapData.PrevScene);
+
+		gm.MovePrevScene();
+		Reached(host, State.SHOP);
+		Assert.Equal(3, gm.SwapData.SceneInitType);
+
+		gm.MovePrevScene();
+		Reached(host, State.HELP);
+		Assert.Equal(State.STORY_MAP, gm.SwapData.PrevScene);
+	}
+
+	[Fact]
+	public void NoStackAndHomeKeepNothingToGoBackTo()
+	{
+		GameHost host = Play.ToMap();
+		csGameManager gm = C.GM();
+
+		gm.MoveScene(State.HELP);
+		Reached(host, State.HELP);
+		gm.MoveSceneNoStack(State.SHOP, null);
+		Reached(host, State.SHOP);
+		Assert.Equal(State.HELP, gm.SwapData.PrevScene);
+
+		gm.MovePrevScene();
+		Reached(host, State.STORY_MAP);
+		Assert.Equal(State.TOPPAGE, gm.SwapData.PrevScene);
+
+		gm.MoveScene(State.HELP);
+		Reached(host, State.HELP);
+		gm.MoveSceneHome();
+		Reached(host, State.STORY_MAP);
+		Assert.Equal(State.HELP, gm.SwapData.PrevScene);
+		Assert.Equal((byte)csStoryMap.InitType.ThiefViaCoverFlowMapPage, gm.SwapData.SceneInitType);
+
+		// Nothing kept: back goes home again.
+		gm.MovePrevScene();
+		Reached(host, State.STORY_MAP);
+		Assert.Equal(State.STORY_MAP, gm.SwapData.PrevScene);
+	}
+}
+
+public class ReplyRulesTests
+{
+	[Fact]
+	public void JsoPathsReadKeysAndIndexesAndMissingStepsReadEmpty()
+	{
+		JSONObject jso = new JSONObject("{\"code\":200,\"res_data\":{\"name\":\"Ann\",\"list\":[{\"id\":\"7\"},{\"id\":8}]}}");
+
+		Assert.Equal("Ann", jsoUtil.jsoStringRead(jso, "res_data", "name"));
+		Assert.Equal(7, jsoUtil.jsoIntRead(jso, "res_data", "list", 0, "id"));
+		Assert.Equal("8", jsoUtil.GetString(jso, "list", 1, "id"));
+		Assert.True(jso.jsoResultCheck());
+
+		Assert.Equal("", jsoUtil.jsoStringRead(jso, "res_data", "nick"));
+		Assert.Equal(0, jsoUtil.jsoIntRead(jso, "res_data", "list", 2, "id"));
+		Assert.False(jsoUtil.jsoHasField(jso, "res_data", "name", "first"));
+		Assert.False(new JSONObject("{\"code\":8000,\"res_data\":{}}").jsoResultCheck());
+	}
+
+	[Fact]
+	public void ServerTimeGoesOnWithTheEngineClock()
+	{
+		Play.Boot();
+		DateTime server = DateTime.Now.Date.AddDays(-3).AddHours(10);
+		csTimeChecker clock = csTimeChecker.getInstance;
+
+		clock.setServerTime(csTimeChecker.ConvertDateTimeToStr(server));
+		EngineHost.RunFrames(90);
+		Assert.Equal(90 * EngineHost.FrameStep, (clock.getDeviceDate() - server).TotalSeconds, 1);
+
+		// An empty time (a reply without res_time) keeps the last one.
+		clock.setServerTime("");
+		Assert.Equal(server.Date, clock.getDeviceDate().Date);
+	}
+
+	[Fact]
+	public void FailedReply8000ShowsTheMessageAndReturnsToTheTitle()
+	{
+		GameHost host = Play.ToMap();
+		string id = C.GM().GameInfo.UserInfo.UserID;
+		int logins = host.Server.Log.Count(p => p == "/apiUser/loginWithoutId");
+
+		// The device has lost its user: the server answers the map's request with 8000.
+		C.GM().GameInfo.UserInfo.UserID = "";
+		C.GM().MoveSceneHome();
+		host.Run("wait");
+		Assert.Contains("(code 8000)", host.Screen());
+
+		host.Tap("Popup(Clone) OnOk");
+		Assert.Equal(State.TITLE, C.GM().SwapData.PrevScene);
+		host.Run("wait");
+
+		// The start runs again and finds the device's user.
+		Assert.Equal(logins + 1, host.Server.Log.Count(p => p == "/apiUser/loginWithoutId"));
+		Assert.Equal(id, C.GM().GameInfo.UserInfo.UserID);
+		Assert.Single(host.Server.Users);
+	}
+}
+
+public class MasterTableShapesTests
+{
+	[Fact]
+	public void SingleDualAndListShapes()
+	{
+		string dir = Play.NewDocuments();
+		Directory.CreateDirectory(dir);
+		string path = Path.Combine(dir, "t_test.zxt");
+		File.WriteAllText(path,
+			"<table>" +
+			"<row><id>1</id><name>Ann</name><team>A</team></row>" +
+			"<row><id>2</id><name>Bob</name></row>" +
+			"<row><id>1</id><name>Cid</name><team>A</team></row>" +
+			"</table>");
+		XMLManager xml = new GameObject("xml").AddComponent<XMLManager>();
+
+		Dictionary<string, string> single;
+		xml.XMLDeserialize(path, out single, false);
+		Assert.Equal("Cid", single["1"]);
+		Assert.Equal("Bob", single["2"]);
+
+		Dictionary<string, Dictionary<string, string>> dual = null;
+		xml.XMLDeserializeDual(path, d => dual = d);
+		Assert.Equal(2, dual.Count);
+		Assert.Equal("Cid", dual["1"]["name"]);
+		Assert.Equal("1", dual["1"]["id"]);
+
+		Dictionary<string, List<Dictionary<string, string>>> list = null;
+		xml.XMLDeserializeList(path, "team", d => list = d);
+		Assert.Equal(new[] { "A" }, list.Keys);
+		Assert.Equal(new[] { "Ann", "Cid" }, list["A"].Select(r => r["name"]));
+
+		Dictionary<string, string> missing;
+		xml.XMLDeserialize(Path.Combine(dir, "none.zxt"), out missing, false);
+		Assert.Null(missing);
+	}
+}

@@ -1,0 +1,233 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoryTests
+{
+	// The map's way into a THIEF stage (csStoryMapThiefViaCoverFlowItem.OnPlayCurrent → GameHandlerThief), with
+	// auto play (on until the options turn it off) as given.
+	static GameHost ToStory(string stageId, string documents = null, bool autoPlay = false)
+	{
+		GameHost host = Play.ToMap(documents);
+		C.GM().GameInfo.AutoPlay = autoPlay;
+		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, 0);
+		host.Run("wait");
+		return host;
+	}
+
+	// A tap on the story screen once it takes taps; the row is drawn over the next frames.
+	static void Tap(GameHost host)
+	{
+		host.Run("frames 30");
+		host.Tap("MainRoot");
+		host.Run("wait");
+		host.Run("frames 30");
+	}
+
+	static csStory Story { get { return Object.FindObjectOfType<csStory>(); } }
+
+	static GameServer.User User(GameHost host) { return host.Server.Users.Values.Single(); }
+
+	[Fact]
+	public void AStageLoadsItsScenarioAndShowsTheFirstRow()
+	{
+		GameHost host = ToStory("01_01_01");
+
+		Assert.Equal("STORY", Play.Scene);
+		Assert.Contains("/apiScenario/getScenario", host.Server.Log);
+		Assert.Equal("01_01_01_01_01", User(host).CurrentScene);
+		Assert.Equal(6, Story.ListStoryData.Count);
+		Assert.Contains("\"The museum called this morning.\"", host.Screen());
+	}
+
+	[Fact]
+	public void WithAutoPlayTheStoryReadsOnByItselfToTheChoice()
+	{
+		GameHost host = ToStory("01_01_01", autoPlay: true);
+		host.Run("frames 300");
+
+		Assert.Equal(3, Story.Row.Idx);
+		Assert.Contains("\"Where do we start?\"", host.Screen());
+	}
+
+	[Fact]
+	public void ReadingWithAChoiceEndsTheSceneAndGoesOnToTheNext()
+	{
+		GameHost host = ToStory("01_01_01");
+		Tap(host);
+		Assert.Contains("A painting is gone? / Again?", host.Screen());
+		Tap(host);
+		Assert.Contains("\"Where do we start?\"", host.Screen());
+
+		host.Tap("SelectThiefNormal(Clone) OnSelect02");
+		host.Run("wait");
+		host.Run("frames 30");
+		Assert.Contains("1002", User(host).Choices);
+		Assert.Contains("\"The guard, then.\"", host.Screen());
+		Tap(host);
+		Assert.Contains("\"Let's go.\"", host.Screen());
+		Tap(host);
+
+		Assert.Contains("01_01_01_01_01", User(host).EndedScenes);
+		Assert.Equal("01_01_01_02_01", User(host).CurrentScene);
+		Assert.Equal("STORY", Play.Scene);
+		Assert.Contains("\"The frame is empty.\"", host.Screen());
+	}
+
+	[Fact]
+	public void ABookmarkSetMidStoryIsWhereTheStoryResumes()
+	{
+		GameHost host = ToStory("01_01_01");
+		Tap(host);
+
+		Story.OnUseSiori("siori01");
+		host.Run("wait");
+		Assert.Equal("2", User(host).Sioris["01_01_01_01_01"]["siori_idx"]);
+		Assert.True(System.IO.File.Exists(ResourcesLoadFromLocal.pathForDocumentsFile("st01_01_01.ztx")));
+
+		// Leaving from the menu goes back to the map, which takes the user on into the stage being read.
+		Story.evOptionAbort();
+		host.Run("wait");
+		List<string> log = host.Server.Log;
+		Assert.Contains("/apiMy/getMapUserState", log.Skip(log.IndexOf("/apiScenario/setSiori")));
+		Assert.Equal("/apiScenario/getScenario", log.Last());
+		Assert.Equal("STORY", Play.Scene);
+		Assert.Equal(2, Story.Row.Idx);
+		Assert.Contains("A painting is gone? / Again?", host.Screen());
+	}
+
+	[Fact]
+	public void AnEmptyScenarioIsReportedAndLeavesTheLoading()
+	{
+		GameHost host = ToStory("01_01_02");
+
+		Assert.Equal("LOAD_STORY", Play.Scene);
+		Assert.Contains("ER000023", host.Screen());
+	}
+
+	// RowData: the first row, the next row, a row's link, a choice's jump, and past the end.
+	[Fact]
+	public void RowsStepFollowLinksAndJumpsAndEndPastTheLast()
+	{
+		List<SceneData> rows = new List<SceneData> { Row(1, "1", "P", ""), Row(2, "2", "P", "4"), Row(3, "3", "P", ""), Row(4, "4", "Q", "") };
+		csStory.RowData row = new csStory.RowData();
+		row.setFirstRow(rows);
+
+		row.setNextDataFromSceneData();
+		row.setCurrentDataFromSceneData(false);
+		Assert.Equal(1, row.Idx);
+		row.setNextDataFromSceneData();
+		row.setCurrentDataFromSceneData(false);
+		Assert.Equal(2, row.Idx);
+		row.setNextDataFromSceneData();
+		row.setCurrentDataFromSceneData(false);
+		Assert.Equal(4, row.Idx);
+		Assert.Equal(csStory.PageType.QUIT, row.Page);
+
+		row.setJumpNextSmallId("3");
+		row.setCurrentDataFromSceneData(false);
+		Assert.Equal(3, row.Idx);
+		row.setJumpNextIndex(rows.Count);
+		row.setCurrentDataFromSceneData(false);
+		Assert.False(row.IsHaveData);
+		Assert.Equal(csStory.PageType.QUIT, row.Page);
+	}
+
+	// Choice links: a taken choice is recorded once, and the history walks to the row it linked to.
+	[Fact]
+	public void AChoiceTakenIsRecordedOnceAndItsLinkIsFollowedInTheHistory()
+	{
+		csStorySaveManager save = new csStorySaveManagerThief();
+		save.addSelectInfo("100", "1002", "5");
+		save.addSelectInfo("100", "1001", "4");
+		Assert.Equal("100:1002", save.SelectInfo);
+		Assert.Equal("5", save.getOldSelectedLink("100"));
+
+		List<SceneData> rows = new List<SceneData> { Row(1, "1", "P", ""), Row(2, "2", "S", ""), Row(3, "4", "P", ""), Row(4, "5", "P", "") };
+		rows[1].action_id = "100";
+		int i = 1;
+		csStory.RowData.setJumpedIndex(ref i, save, rows[1], rows);
+		Assert.Equal(2, i);
+	}
+
+	// csStorySaveManagerThief: save writes the stage's file, load reads it back, reset empties it.
+	[Fact]
+	public void TheSaveFileRoundTripsAndResets()
+	{
+		Play.Boot();
+		csStorySaveManagerThief save = new csStorySaveManagerThief();
+		save.SceneMasterId = "01_01_01_01_01";
+		save.setCurrentIdx("3");
+		save.addSelectInfo("100", "1001", "4");
+		save.Progress = 0.5f;
+		save.save();
+
+		csStorySaveManagerThief loaded = new csStorySaveManagerThief();
+		loaded.SceneMasterId = "01_01_01_01_01";
+		Assert.True(loaded.load());
+		Assert.Equal("3", loaded.Idx);
+		Assert.Equal("100:1001", loaded.SelectInfo);
+		Assert.Equal("4", loaded.getOldSelectedLink("100"));
+		Assert.Equal(0.5f, loaded.Progress);
+
+		loaded.reset();
+		csStorySaveManagerThief again = new csStorySaveManagerThief();
+		again.SceneMasterId = "01_01_01_01_01";
+		Assert.False(again.load());
+	}
+
+	// TypeEffect types the text over time, and Stop shows it all at once and reports the end.
+	[Fact]
+	public void TypingEndsByItselfOrWhenStopped()
+	{
+		Play.Boot();
+		GameObject go = new GameObject("typing");
+		UILabel label = go.AddComponent<UILabel>();
+		TypeEffect type = go.AddComponent<TypeEffect>();
+		int ended = 0;
+		type.evFinishTypeEffect += () => ended++;
+
+		type.SetText("Hello there");
+		EngineHost.RunFrame();
+		EngineHost.RunFrame();
+		Assert.False(type.boolDon);
+		Assert.True(label.text.Length < "Hello there".Length);
+		type.Stop();
+		Assert.Equal("Hello there", label.text);
+		Assert.Equal(1, ended);
+
+		type.SetText("Hi");
+		EngineHost.RunFrames(60);
+		Assert.True(type.boolDon);
+		Assert.Equal("Hi", label.text);
+		Assert.Equal(2, ended);
+	}
+
+	// The scenario's image columns: an empty key leaves the slot as it is; the positions used are collected once, "C" by default.
+	[Fact]
+	public void ScenarioImageColumnsFillSlotsAndCollectPositions()
+	{
+		Play.Boot();
+		SceneData.SpriteData[] slots = new SceneData.SpriteData[2];
+		csLoadStoryManager.setSceneData(new[] { "bg_office", "" }, new[] { "", "" }, ref slots, SceneData.SpriteData.SpriteType.BG, 2);
+		Assert.NotNull(slots[0]);
+		Assert.Null(slots[1]);
+
+		List<string> used = new List<string>();
+		csLoadStoryManager.checkUsedPosition(new[] { "a", "b", "NONE", "" }, new[] { "", "R(1)", "L", "L" }, used);
+		csLoadStoryManager.checkUsedPosition(new[] { "c" }, new[] { "R" }, used);
+		Assert.Equal(new[] { "C", "R" }, used);
+	}
+
+	static SceneData Row(int idx, string smallId, string page, string link)
+	{
+		SceneData d = new SceneData();
+		d.idx = idx;
+		d.small_id = smallId;
+		d.page = page;
+		d.link = link;
+		d.content = "row " + idx;
+		return d;
+	}
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The THIEF cover-flow map: seasons and side stories picked from it, as a returning player sees them
+// (a first start goes straight into the first story; the map is drawn from the next start on).
+public class ThiefMapTests
+{
+	// A player on their second start, on the drawn map; `before` changes the user's state on the server first.
+	static GameHost ToDrawnMap(Action<GameServer.User> before = null)
+	{
+		string documents = Play.NewDocuments();
+		GameHost first = Play.ToMap(documents);
+		if (before != null) before(first.Server.Users.Values.Single());
+		GameHost host = Play.Boot(documents);
+		host.Run("wait");
+		if (GameHost.Find("ThiefStarLoginPopup(Clone)") != null) host.Tap("ThiefStarLoginPopup(Clone) OnTouchResult");
+		host.Run("wait");
+		for (int i = 0; i < 5 && GameHost.Find("Popup(Clone)") != null; i++)
+		{
+			host.Tap("Popup(Clone) OnOk");
+			host.Run("wait");
+		}
+		return host;
+	}
+
+	static csStoryMapThiefViaCoverFlowItem Card(string stageId)
+	{
+		return UnityEngine.Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == stageId);
+	}
+
+	// Runs frames until the scene is reached (or a bound), and gives the swap data it was entered with.
+	static csLoadStorySwapData RunTo(GameHost host, string scene)
+	{
+		for (int i = 0; i < 600 && Play.Scene != scene; i++) host.Run("frames 1");
+		return Play.Scene == scene ? C.GM().SwapData as csLoadStorySwapData : null;
+	}
+
+	[Fact]
+	public void SeasonPickedOnTheMapReachesLoadStory()
+	{
+		GameHost host = ToDrawnMap();
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Contains("/apiMy/getMapUserState", host.Server.Log);
+
+		host.Tap(Card("01_01_01").name + " OnPlayCurrent");
+
+		csLoadStorySwapData swap = RunTo(host, "LOAD_STORY");
+		Assert.NotNull(swap);
+		Assert.Equal("01_01_01", swap.SceMasterId);
+		Assert.Equal(1, swap.SceneInitType);
+	}
+
+	[Fact]
+	public void SideStoryPickedFromTheMapReachesLoadStory()
+	{
+		GameHost host = ToDrawnMap();
+
+		host.Tap("_viaCoverFlowController OnMoveSideStoryList");
+		host.Run("frames 120");
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<csAnotherStoryPage>());
+		host.Tap("AnotherStoryListPage(Clone) OnPlay");
+
+		csLoadStorySwapData swap = RunTo(host, "LOAD_STORY");
+		Assert.NotNull(swap);
+		Assert.Equal("01_01_03", swap.SceMasterId);
+		Assert.Equal(8, swap.SceneInitType);
+	}
+
+	// A first start has no map to pick from: the map sends the player into the stage the server names.
+	[Fact]
+	public void FirstStartGoesStraightIntoTheFirstStage()
+	{
+		GameHost host = Play.Boot();
+		host.Tap("CheckTermPopup(Clone) OnAgree");
+		for (int i = 0; i < 5 && Play.Scene != "LOAD_STORY"; i++)
+		{
+			for (int f = 0; f < 600 && Play.Scene != "LOAD_STORY" && GameHost.Find("Popup(Clone)") == null; f++) host.Run("frames 1");
+			if (GameHost.Find("Popup(Clone)") != null) host.Tap("Popup(Clone) OnOk");
+		}
+		Assert.Equal("LOAD_STORY", Play.Scene);
+		Assert.Equal("01_01_01", ((csLoadStorySwapData)C.GM().SwapData).SceMasterId);
+	}
+
+	// Lock and purchase states come from the server's reply: a stage opens when the one before is read,
+	// a paid season's stages cost its price until bought, an unpublished season's card refuses.
+	[Fact]
+	public void CardsFollowTheLockAndPurchaseStatesOfTheReply()
+	{
+		GameHost host = ToDrawnMap(u => u.StageStates["01_01_01"] = "read");
+
+		Assert.Equal(ThiefStageData.StageStatus.read, Card("01_01_01").StageData.Status);
+		Assert.Equal(ThiefStageData.StageStatus.unlock, Card("01_01_02").StageData.Status);
+		Assert.Equal(ThiefStageData.StageStatus.locked, Card("04_01_02").StageData.Status);
+		Assert.False(Card("04_01_02")._playBtn._button.enabled);
+		Assert.Equal(200, Card("04_01_01").StageData.NeedCoin);
+		Assert.Equal(0, Card("01_01_02").StageData.NeedCoin);
+
+		// the last season is not public: its card does nothing
+		host.Tap(Card("05_01_01").name + " OnPlayCurrent");
+		host.Run("frames 60");
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Null(GameHost.Find("Popup(Clone)"));
+	}
+
+	[Fact]
+	public void PaidSeasonSpendsTheUsersCoins()
+	{
+		GameHost host = ToDrawnMap(u => u.FreeCoin = 300);
+
+		// coins are used without asking (the game's default setting)
+		host.Tap(Card("04_01_01").name + " OnPlayCurrent");
+
+		csLoadStorySwapData swap = RunTo(host, "LOAD_STORY");
+		Assert.Equal("04_01_01", swap.SceMasterId);
+		Assert.Equal(100, C.GM().GameInfo.StatusInfo.FreeCoin);
+	}
+
+	[Fact]
+	public void TooFewCoinsShowTheGamesOwnPopupAndStayOnTheMap()
+	{
+		GameHost host = ToDrawnMap();
+
+		host.Tap(Card("04_01_01").name + " OnPlayCurrent");
+		host.Run("frames 30");
+
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<csNoCoinWithAddFreePopup>());
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Equal(100, C.GM().GameInfo.StatusInfo.Coin);
+	}
+
+	// A side story is locked until its key item is held, at the item's coins; it is played by paying them.
+	[Fact]
+	public void LockedSideStoryCostsItsKeysCoins()
+	{
+		GameHost host = ToDrawnMap();
+		host.Tap("_viaCoverFlowController OnMoveSideStoryList");
+		host.Run("frames 120");
+
+		string list = GameHost.Find("_labelList").GetComponent<UILabel>().text;
+		Assert.Contains("Side story 1\n", list);
+		Assert.Contains("Side story 2 (100)", list);
+
+		// with the option "use coins automatically" off, the game asks first
+		C.GM().GameInfo.AutoUseTicket = false;
+		host.Tap("AnotherStoryListPage(Clone) OnNext");
+		host.Tap("AnotherStoryListPage(Clone) OnPlay");
+		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "Use 1 coin(s) to read this story?");
+		host.Tap("Popup(Clone) OnYes");
+
+		csLoadStorySwapData swap = RunTo(host, "LOAD_STORY");
+		Assert.Equal("01_01_04", swap.SceMasterId);
+		Assert.Equal(100, swap.UsedHp);
+	}
+}
