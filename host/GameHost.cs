@@ -88,10 +88,27 @@ public class GameHost
 		{ "csSelectAgePopup._centerOnChild01", "_wrap01" }, { "csSelectAgePopup._centerOnChild02", "_wrap02" },
 	};
 
+	// Fields that a prefab puts under an object of their own, which the game shows or hides by the field's parent:
+	// the sub story list's price row.
+	static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>
+	{
+		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" },
+	};
+
+	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
+	// draws the tutorial's rows, not a story's; an option popup's menu (csMutableOptionPopup) is given the story by its caller.
+	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story" };
+
 	// A staff-roll credit's eight outline copies of its title and of its text.
 	static readonly Dictionary<string, int> CreditArrays = new Dictionary<string, int>
 	{
 		{ "csStaffRollLabel._titleShadowLabels", 8 }, { "csStaffRollLabel._labelShadows", 8 },
+	};
+
+	// The product slots of the coin and item list popups.
+	static readonly Dictionary<string, int> ShopArrays = new Dictionary<string, int>
+	{
+		{ "csCoinListBase._items", 3 }, { "csPerfectItemListPopup._items", 3 },
 	};
 
 	// A case file's detail page: one chapter card a chapter kind, in the order the page lays them out (the prologue's
@@ -114,6 +131,8 @@ public class GameHost
 		{ "SelectNormalClose03", "finishedSelectedAnimation" }, { "SelectDobon", "finishedShowAnimation" },
 		{ "SelectDobonSelect01", "finishedHideAnimation" }, { "SelectDobonSelect02", "finishedHideAnimation" },
 		{ "SelectRoute", "finishedShowAnimation" }, { "SelectRouteClose", "finishedCloseAnimation" },
+		// THIEF's story menu: one clip, played forwards to open and backwards to close, marks both ends.
+		{ "Menu", "evAniOpenStart,evAniOpenFinish" },
 		// SUMATORI's info room: its own clip shows the character's words, then opens the room's buttons.
 		{ "SumatoriInfoRoomPage(Clone)", "evAnimationShowMessage,evAnimationShowFinished" },
 	};
@@ -122,7 +141,10 @@ public class GameHost
 	{
 		foreach (KeyValuePair<string, string> clip in ClipEvents) EngineHost.ClipEvents[clip.Key] = clip.Value;
 		foreach (KeyValuePair<string, string> same in SameObjects) EngineHost.SameObjects[same.Key] = same.Value;
+		foreach (KeyValuePair<string, string> nested in NestedObjects) EngineHost.NestedObjects[nested.Key] = nested.Value;
+		foreach (string empty in EmptyFields) EngineHost.EmptyFields.Add(empty);
 		foreach (KeyValuePair<string, int> array in CreditArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
+		foreach (KeyValuePair<string, int> array in ShopArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in StoryArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, object[]> cards in FileDetailCards)
 		{
@@ -130,9 +152,17 @@ public class GameHost
 			EngineHost.ElementValues[cards.Key] = cards.Value;
 		}
 		StartServer(dataDir);
+		// The story header's menu is the edition's own: THIEF's (csStoryMenuThief). (C reads its settings once, after the server is up.)
+		if (C.kPROJECT == C.PROJECT.THIEF) EngineHost.FieldHolds["csStoryUserStatusView._optionMenu"] = typeof(csStoryMenuThief);
+		// The history's entries: the prefabs the history popup instantiates, one a line with the speaker's name, one without.
+		EngineHost.FieldHolds["csStoryHistory2Popup._prefabMessage"] = typeof(csStoryHistoryMessageItem);
+		EngineHost.FieldHolds["csStoryHistory2Popup._prefabOnlyMessage"] = typeof(csStoryHistoryOnlyMessage);
 		EngineHost.Reset(documentsPath);
 		foreach (KeyValuePair<string, Type> page in TopPages) EngineHost.PrefabHolds[page.Key] = page.Value;
 		foreach (KeyValuePair<string, Type> view in ResultViews) EngineHost.PrefabHolds["Project/" + view.Key] = view.Value;
+		// The free coin list (help page) is loaded as a base page.
+		foreach (string edition in new[] { "Thief", "Detect", "Detect2", "Sumatori", "Money" })
+			EngineHost.PrefabHolds["Project/" + edition + "/Prefabs/Help/Detect2FreeCoinListPage"] = typeof(csDetect2FreeCoinListPage);
 		foreach (KeyValuePair<string, Type> scene in Scenes)
 		{
 			Type type = scene.Value;
@@ -151,6 +181,8 @@ public class GameHost
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		// The video ad SDK's object that each scene holds (csAdfuriManager finds it in the scene).
+		new GameObject("AdfurikunMovieRewardUtility").AddComponent<AdfurikunMovieRewardUtility>();
 		EngineHost.AddFilledComponent(root, sceneType);
 		// The login page's download part waits for the page (after the terms) instead of starting by itself.
 		if (sceneType == typeof(csLogin))
@@ -172,7 +204,7 @@ public class GameHost
 		case "frames": EngineHost.RunFrames(int.Parse(arg)); return "";
 		case "wait": return EngineHost.RunUntilIdle(3000) ? "" : "still busy";
 		case "screen": return Screen();
-		case "tap": return Tap(arg) ? "" : "no active object named " + arg.Split(' ')[0];
+		case "tap": return Tap(arg) || PressGuiButton(arg) ? "" : "no active object or GUI button named " + arg;
 		case "set": return Set(arg) ? "" : "no active field named " + arg.Split(' ')[0];
 		case "key": EngineHost.KeyUp = arg; EngineHost.RunFrame(); return "";
 		case "": return "";
@@ -190,6 +222,7 @@ public class GameHost
 		{
 			Print(root.transform, 0, sb);
 		}
+		if (EngineHost.GuiButtons.Count > 0) sb.AppendLine("GUI buttons: " + string.Join(", ", EngineHost.GuiButtons));
 		return sb.ToString();
 	}
 
@@ -240,10 +273,22 @@ public class GameHost
 	{
 		string[] parts = what.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		GameObject go = parts.Length > 0 ? Find(parts[0]) : null;
+		// A name with spaces ("QuestPageItem 1") is taken word by word until an object has it.
+		int words = 1;
+		while (go == null && words < parts.Length) go = Find(string.Join(" ", parts, 0, ++words));
 		if (go == null) return false;
-		go.SendMessage(parts.Length > 1 ? parts[1] : "OnClick", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage(parts.Length > words ? parts[words] : "OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.RunFrame();
 		return true;
+	}
+
+	// A press on the debug GUI button (OnGUI) with that text, in the next frame's GUI pass.
+	public bool PressGuiButton(string text)
+	{
+		EngineHost.GuiPress = text;
+		EngineHost.PressedGuiButton = false;
+		EngineHost.RunFrame();
+		return EngineHost.PressedGuiButton;
 	}
 
 	// What a person types into a field or drags a slider to: "set NAME VALUE" gives the object's UIInput

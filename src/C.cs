@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// Global constants and accessors. The edition and the server URL come from the environment
-/// (GAME_PROJECT, GAME_SERVER_URL) and are read once.
+/// (GAME_PROJECT, GAME_SERVER_URL) and are read once, as is the debug build (GAME_DEBUG=1).
 /// </summary>
 public static class C
 {
@@ -100,7 +100,7 @@ public static class C
 	//==============================================================================
 	// flags
 	//==============================================================================
-	public const bool isDEBUGMODE				= false;
+	public static readonly bool isDEBUGMODE	= Environment.GetEnvironmentVariable("GAME_DEBUG") == "1";
 	public const bool isDEVELOP_MODE			= false;
 	public const bool IsLoadResource			= false;
 	public const bool IsResourceDownloadSkip	= false;

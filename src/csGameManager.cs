@@ -416,7 +416,23 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 		if(_strMgr != null)
 		{
 			_strMgr.InitString();
+			initTutorials();
 		}
+	}
+
+	/// <summary>
+	/// The tutorials not yet finished on this device (tt.ztx), with their scenarios, from the
+	/// freshly loaded master tables; none while a table is missing.
+	/// </summary>
+	private void initTutorials()
+	{
+		if(_tutorialMgr == null || _strMgr.TutorialMaster.IsFileNotFound || _strMgr.TutorialData.IsFileNotFound)
+		{
+			return;
+		}
+		List<csTutorialMasterInfo> list = _strMgr.TutorialMaster.GetList();
+		_strMgr.TutorialData.makeSceneDataList(list);
+		csTutorialManager.Init(list);
 	}
 
 	/// <summary>

@@ -152,6 +152,12 @@ public partial class csStory : csSceneBase
 		}
 
 		_userStatusView.Story = this;
+		// The header menu's map and history buttons reach the story through its events.
+		if (_userStatusView.OptionMenu != null)
+		{
+			_userStatusView.OptionMenu.evOptionAbort += this.evOptionAbort;
+			_userStatusView.OptionMenu.evOptionHistory += this.evOptionHistory;
+		}
 		_storyAni.evFinishedAnimation += this.evFinishedAnimation;
 		_storyAni.evNeedReset += this.evNeedResetDraw;
 	}
@@ -261,6 +267,11 @@ public partial class csStory : csSceneBase
 		{
 			_storyAni.evFinishedAnimation -= this.evFinishedAnimation;
 			_storyAni.evNeedReset -= this.evNeedResetDraw;
+		}
+		if (_userStatusView != null && _userStatusView.OptionMenu != null)
+		{
+			_userStatusView.OptionMenu.evOptionAbort -= this.evOptionAbort;
+			_userStatusView.OptionMenu.evOptionHistory -= this.evOptionHistory;
 		}
 	}
 

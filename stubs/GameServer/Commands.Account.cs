@@ -45,6 +45,7 @@ namespace GameServer
 			_commands["/apiMy/getUserStageInfo"] = UserStageInfo;
 			_commands["/apiMy/registFavoCharNo"] = RegistFavoCharNo;
 			_commands["/apiTutorial/clearActionEachTutorialStep"] = ClearTutorialStep;
+			_commands["/apiTest/getRow"] = TestGetRow;
 		}
 
 		// auth_code: the caller's own transfer code; auth_pass: the password the player chose.
@@ -235,6 +236,29 @@ namespace GameServer
 			if (!int.TryParse(r["favo_char_no"], NumberStyles.Integer, CultureInfo.InvariantCulture, out no) || no < 0) return Fail(400, "favo_char_no is a character number.");
 			r.User.FavoCharNo = no;
 			return new Dictionary<string, object> { { "favo_char_no", no } };
+		}
+
+		// The debug table refresh (csTestDataUpdate): res_data.cnt and res_data.row, the rows of a master table (data/documents/XML)
+		// as the server's database holds them. Its two-column text tables (t_string, t_keyitems) have the columns a_strIdx and a_string.
+		object TestGetRow(Request r)
+		{
+			string name = r["tablename"];
+			if (name.Length == 0 || name.IndexOfAny(new[] { '/', '\\', '.' }) >= 0) return Fail(400, "tablename names no table.");
+			var rows = new List<object>();
+			foreach (Dictionary<string, string> row in MapTable(name))
+			{
+				var d = new Dictionary<string, object>();
+				if (name == "t_string" || name == "t_keyitems")
+				{
+					var cols = new List<string>(row.Values);
+					d["a_strIdx"] = cols.Count > 0 ? cols[0] : "";
+					d["a_string"] = cols.Count > 1 ? cols[1] : "";
+				}
+				else
+					foreach (KeyValuePair<string, string> c in row) d[c.Key] = c.Value;
+				rows.Add(d);
+			}
+			return new Dictionary<string, object> { { "cnt", rows.Count }, { "row", rows } };
 		}
 
 		// A tutorial step's action done: recorded once; the reply carries the user's HP and coins.

@@ -246,6 +246,8 @@ namespace GameServer
 			d["side_pickup_info_cnt"] = pickupInfo.Count;
 			d["side_pickup_info"] = pickupInfo;
 			d["new_sidestory_flag"] = pickup.Count > 0 ? "Y" : "N";
+			// The rewarded videos left (Commands.Shop.cs).
+			d["moviereward_view_limit"] = MovieViewLimit - u.MovieViews;
 			OtherMapUserState(u, d);
 			return d;
 		}

@@ -1,9 +1,9 @@
 // Stand-in for the game's server: the map commands of the DETECT2 and SUMATORI editions (the case files, their purchase,
-// the info room) and MONEY's scene list. The files and their chapters come from data/server/t_file.xml and
+// the info room) and the DETECT and MONEY fields of the map's user state. The files and their chapters come from data/server/t_file.xml and
 // t_file_scenario.xml (the server's own tables), rows of the edition the server runs for; each user's progress and
 // purchases are kept in the user's state. The reply fields are those csStoryMapDetect2MapPage, csSumatoriMapPage,
 // csStoryBuyFilePopup, csStoryMapDetectMapDetailPage, csNetInfoCenterMain, csSumatoriAnotherStoryPopup and
-// csStoryMapMoneySceneListPage read.
+// csStoryMapMoneyMapPageOneScreen read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -125,7 +125,8 @@ namespace GameServer
 				d["stage_title"] = file["stage_title"];
 				d["thumbnail"] = file["thumbnail"];
 				d["file_no"] = file["file_no"];
-				d["status"] = Status(u.FileStatus, stageId);
+				// A file not out yet reads "C" (coming soon).
+				d["status"] = file["is_public"] == "0" ? "C" : Status(u.FileStatus, stageId);
 				d["price"] = file["price"];
 				d["coin_id"] = FileBought(u, file) ? "-1" : file["coin_id"];
 				d["end_price"] = file["end_price"];
@@ -220,7 +221,8 @@ namespace GameServer
 				d["price"] = file["price"];
 				d["coin_id"] = FileBought(u, file) ? "-1" : file["coin_id"];
 				d["next_type"] = "";
-				d["consumed_as_point"] = file["consumed_coin"];
+				// An another story opened with points (Commands.Story.cs) costs nothing more.
+				d["consumed_as_point"] = u.UnlockedAnother.Contains(stageId) ? "0" : file["consumed_coin"];
 				d["is_new"] = "0";
 				d["is_lock"] = FileLocked(u, file) ? "1" : "0";
 				d["as_type"] = file["page_group"];
@@ -229,21 +231,16 @@ namespace GameServer
 			return new Dictionary<string, object> { { "infocerter_list", list } };
 		}
 
-		// DETECT's map (csStoryMapDetectMapPage): the detective's points and level, the login bonus (none due), and
+		// DETECT's map (csStoryMapDetectMapPage): the detective's points and level, the login bonus (the day's, once), and
 		// map_user_list, one entry a stage the user has begun (stages not listed read as unread; a new user has none).
 		partial void OtherMapUserState(User u, Dictionary<string, object> d)
 		{
+			if (Edition == "MONEY") MoneyMapUserState(u, d);
 			if (Edition != "DETECT") return;
 			d["pt"] = 0;
 			d["level"] = 1;
-			d["loginbonus_bonus_id"] = "";
-			d["loginbonus_daydiff"] = 0;
-			d["loginbonus_dayscount"] = 0;
-			d["loginbonus_content"] = "";
-			d["loginbonus_thumbnail"] = "";
-			d["loginbonus_complete"] = "Y";
-			d["loginbonus_itemscount"] = 0;
-			d["loginbonus_itemscount_before"] = 0;
+			// The login bonus of the day (Commands.Shop.cs).
+			LoginBonus(u, d);
 			var list = new List<object>();
 			foreach (KeyValuePair<string, string> s in u.StageStates)
 				list.Add(new Dictionary<string, object>
@@ -256,7 +253,75 @@ namespace GameServer
 			d["map_user_list"] = list;
 		}
 
-		// Filled in below once MONEY's scene list page is read.
+		// MONEY's scenes in play order: the stages of t_sce_stage marked side_type "money", by sort, each stage's scenes
+		// (t_sce_master) by idx.
+		List<Dictionary<string, string>> MoneyScenes()
+		{
+			var stages = MapTable("t_sce_stage").FindAll(s => MapCol(s, "side_type") == "money");
+			stages.Sort((a, b) => MapInt(MapCol(a, "sort")).CompareTo(MapInt(MapCol(b, "sort"))));
+			List<Dictionary<string, string>> masters = MapTable("t_sce_master");
+			var list = new List<Dictionary<string, string>>();
+			foreach (Dictionary<string, string> stage in stages)
+			{
+				var scenes = masters.FindAll(m => MapCol(m, "sce_stage_id") == MapCol(stage, "sce_stage_id"));
+				scenes.Sort((a, b) => MapInt(MapCol(a, "idx")).CompareTo(MapInt(MapCol(b, "idx"))));
+				list.AddRange(scenes);
+			}
+			return list;
+		}
+
+		// A MONEY scene is open when it is the first of its season, when the user has begun it, or when the scene before
+		// it in the same season is read.
+		public static bool MoneySceneOpen(User u, List<Dictionary<string, string>> scenes, int i)
+		{
+			string id = MapCol(scenes[i], "sce_master_id");
+			if (u.ScenarioStatus.ContainsKey(id)) return true;
+			if (i == 0 || MapCol(scenes[i - 1], "sce_master_id").Substring(0, 2) != id.Substring(0, 2)) return id.Substring(0, 2) == MapCol(scenes[0], "sce_master_id").Substring(0, 2);
+			return Status(u.ScenarioStatus, MapCol(scenes[i - 1], "sce_master_id")) == "Z";
+		}
+
+		// MONEY's map (csStoryMapMoneyMapPageOneScreen): the scene the user goes on with (sce_master_id, its HP and
+		// titles) and map_user_list, one entry an open scene (the others stay locked).
+		void MoneyMapUserState(User u, Dictionary<string, object> d)
+		{
+			List<Dictionary<string, string>> scenes = MoneyScenes();
+			var list = new List<object>();
+			string current = "";
+			for (int i = 0; i < scenes.Count; i++)
+			{
+				if (!MoneySceneOpen(u, scenes, i)) continue;
+				string id = MapCol(scenes[i], "sce_master_id");
+				string status = Status(u.ScenarioStatus, id);
+				if (current.Length == 0 && status != "Z") current = id;
+				string next = i + 1 < scenes.Count && MapCol(scenes[i + 1], "sce_master_id").Substring(0, 2) == id.Substring(0, 2) ? MapCol(scenes[i + 1], "sce_master_id") : "";
+				list.Add(new Dictionary<string, object>
+				{
+					{ "sce_master_id", id }, { "next_sce_master_id", next }, { "scene_thumbnail", MapCol(scenes[i], "thumbnail") }, { "scene_thumbnail_url", "" },
+					{ "scene_thumbnail_ver", 0 }, { "clear_flag", status == "Z" ? "Y" : "N" }, { "consumed_hp", MapInt(MapCol(scenes[i], "consumed_hp")) },
+				});
+			}
+			Dictionary<string, string> scene = scenes.Find(s => MapCol(s, "sce_master_id") == current);
+			Dictionary<string, string> stage = scene == null ? null : MapTable("t_sce_stage").Find(s => MapCol(s, "sce_stage_id") == MapCol(scene, "sce_stage_id"));
+			Dictionary<string, string> route = scene == null ? null : MapTable("t_sce_route").Find(s => MapCol(s, "sce_route_id") == current.Substring(0, 2));
+			d["sce_status"] = "";
+			d["sce_master_id"] = current;
+			d["route_title"] = route == null ? "" : MapCol(route, "route_title");
+			d["route_sub_title"] = route == null ? "" : MapCol(route, "route_sub_title");
+			d["stage_title"] = stage == null ? "" : MapCol(stage, "stage_title");
+			d["stage_sub_title"] = stage == null ? "" : MapCol(stage, "stage_sub_title");
+			d["scene_title"] = scene == null ? "" : MapCol(scene, "scene_title");
+			d["scene_sub_title"] = scene == null ? "" : MapCol(scene, "scene_sub_title");
+			d["consumed_hp"] = scene == null ? 0 : MapInt(MapCol(scene, "consumed_hp"));
+			d["scene_thumbnail"] = "";
+			d["scene_thumbnail_url"] = "";
+			d["scene_thumbnail_ver"] = 0;
+			d["map_first_time"] = "N";
+			d["map_user_list_cnt"] = list.Count;
+			d["map_user_list"] = list;
+		}
+
+		// MONEY's scene list (csStoryMapMoneySceneListPage) is opened by no page of the game (its initData has no caller;
+		// the map is always the one-screen page), so nothing asks for it: answered as unknown.
 		object SceneList(Request r)
 		{
 			return Fail(404, "no scene list");

@@ -1,7 +1,11 @@
-// Stand-in for the game's server: coins, purchases, the shop, free coins, coin history and ticket expiry.
+// Stand-in for the game's server: coins, purchases, the shop, free coins, coin history and ticket expiry, the THIEF gachas
+// and their missions, the map missions and the login bonus.
 // The reply fields are those the game's callers read (csBuyCoin2, csShopGem/csShopItem/csShopPage,
 // csStoryMapThiefMission, csSharePopup, csSerialcodePopup, csNoCoinWithAddFreePopup, csGemHistoryPopup,
-// csDetect2FreeCoinListPage). Prices and counts come from the master tables under data/documents/XML.
+// csDetect2FreeCoinListPage, csThiefGachaLoginPopop/csThiefGachaStardustPopop, csGachaThiefMainPage/csGachaThiefMissionPage,
+// csStoryMapDetectMapPage, csSumatoriLoginBonusChecker). Prices and counts come from the master tables under
+// data/documents/XML (t_coins, t_items, t_gacha_mission, t_mission); the gacha prizes and the login bonus card are the
+// server's own (data/server/t_gacha.xml, t_login_bonus.xml).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,6 +27,24 @@ namespace GameServer
 		public HashSet<string> UsedSerialCodes = new HashSet<string>();
 		public HashSet<string> SharedTypes = new HashSet<string>();
 		public int MovieViews;
+		// The gachas: the day (yyyyMMdd) of the last login draw, how many login and stardust draws were made.
+		public string LoginGachaDay = "";
+		public int LoginDraws;
+		public int StardustDraws;
+		// Gacha missions whose reward was received, and those already reported as cleared.
+		public HashSet<string> ReceivedMissions = new HashSet<string>();
+		public HashSet<string> ReportedMissions = new HashSet<string>();
+		// The map missions (t_mission, by sce_stage_id) cleared.
+		public HashSet<string> ClearedMapMissions = new HashSet<string>();
+		// The login bonus: the day (yyyyMMdd) it was last given and how many days were given.
+		public string LoginBonusDay = "";
+		public int LoginBonusDays;
+		// SUMATORI's quests: the one running and when it ends, the quest items found, the series whose reward was received.
+		// Points (AsPoint, Commands.Story.cs) pay for a quest's work and its shortening.
+		public string RunningQuest = "";
+		public DateTime QuestFinish;
+		public Dictionary<string, int> QuestItems = new Dictionary<string, int>();
+		public HashSet<string> ReceivedSeries = new HashSet<string>();
 	}
 
 	public partial class Server
@@ -48,13 +70,29 @@ namespace GameServer
 			_commands["/apiMy/shareCharge"] = ShareCharge;
 			_commands["/apiMy/trySerialCode"] = TrySerialCode;
 			_commands["/apiGacha/getMoviereward"] = MovieReward;
+			_commands["/apiGacha/doLoginGacha"] = LoginGacha;
+			_commands["/apiGacha/doStardustGacha"] = StardustGacha;
+			_commands["/apiGacha/getMissionList"] = GachaMissionList;
+			_commands["/apiGacha/addMissionReward"] = AddMissionReward;
+			_commands["/apiMy/getMissionUserState"] = MissionUserState;
+			_commands["/apiMission/endMission"] = EndMission;
+			_commands["/apiUser/getFreeCoinAndAsPoint"] = FreeCoinAndAsPoint;
+			_commands["/apiQuest/getQuestList"] = QuestList;
+			_commands["/apiQuest/startQuest"] = StartQuest;
+			_commands["/apiQuest/shortenQuest"] = ShortenQuest;
+			_commands["/apiQuest/endQuest"] = EndQuest;
+			_commands["/apiQuest/receiveReward"] = ReceiveQuestReward;
 		}
 
 		// A master table's rows (plain XML: <table><row><field>value</field>...</row></table>), keyed by one field.
 		Dictionary<string, Dictionary<string, string>> Table(string name, string key)
 		{
+			return Rows(Path.Combine(DocumentsDir, "XML", name + ".zxt"), key);
+		}
+
+		Dictionary<string, Dictionary<string, string>> Rows(string path, string key)
+		{
 			var rows = new Dictionary<string, Dictionary<string, string>>();
-			string path = Path.Combine(DocumentsDir, "XML", name + ".zxt");
 			if (!File.Exists(path)) return rows;
 			foreach (XElement row in XDocument.Load(path).Root.Elements("row"))
 			{
@@ -88,7 +126,7 @@ namespace GameServer
 			var d = UserState(u);
 			d["paypossible"] = u.PayPossible;
 			d["my_as_point"] = 0;
-			d["free_as_point"] = 0;
+			d["free_as_point"] = u.AsPoint;
 			d["package_item_list"] = PackageList(u);
 			return d;
 		}
@@ -157,13 +195,17 @@ namespace GameServer
 			return d;
 		}
 
-		// The free coins and when they expire: the records of coins added for free (kept FreeCoinDays).
+		// The free coins and when they expire (removedate: unix seconds): the records of coins added for free (kept
+		// FreeCoinDays) that have not expired yet.
 		object TicketExpiration(Request r)
 		{
 			var list = new List<object>();
 			foreach (Dictionary<string, object> rec in r.User.CoinRecord)
-				if ((int)rec["coin"] > 0 && DateTime.Parse((string)rec["deletedate"], CultureInfo.InvariantCulture) < DateTime.Now.AddDays(FreeCoinDays + 1))
-					list.Add(new Dictionary<string, object> { { "coin", rec["coin"] }, { "removedate", rec["deletedate"] } });
+			{
+				DateTime until = DateTime.Parse((string)rec["deletedate"], CultureInfo.InvariantCulture);
+				if ((int)rec["coin"] > 0 && until > DateTime.Now && until < DateTime.Now.AddDays(FreeCoinDays + 1))
+					list.Add(new Dictionary<string, object> { { "coin", rec["coin"] }, { "removedate", new DateTimeOffset(until).ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture) } });
+			}
 			return new Dictionary<string, object> { { "TicketExpirationDate_list_cnt", list.Count }, { "TicketExpirationDate_list", list } };
 		}
 
@@ -226,7 +268,7 @@ namespace GameServer
 			if (!OnSale().TryGetValue(r["sale_id"], out it) || it.GetValueOrDefault("item_id") != r["item_id"]) return Fail(400, "item not on sale");
 			int n = Math.Max(1, Int(r["cnt"]));
 			int price = Int(it.GetValueOrDefault("coin")) * n;
-			if (u.Coin + u.FreeCoin < price) return Fail(400, "not enough coins");
+			if (u.Coin + u.FreeCoin < price) return Fail(400, "You do not have enough coins.");
 			int fromFree = Math.Min(u.FreeCoin, price);
 			u.FreeCoin -= fromFree;
 			u.Coin -= price - fromFree;
@@ -270,6 +312,356 @@ namespace GameServer
 			d["added_reward_item_cnt"] = 1;
 			d["moviereward_view_limit"] = MovieViewLimit - u.MovieViews;
 			return d;
+		}
+
+		// The gacha prizes of one gacha (data/server/t_gacha.xml), in their draw order.
+		List<Dictionary<string, string>> Prizes(string gacha)
+		{
+			var list = new List<Dictionary<string, string>>();
+			string path = Path.Combine(DataDir, "server", "t_gacha.xml");
+			if (File.Exists(path))
+				foreach (XElement row in XDocument.Load(path).Root.Elements("row"))
+					if ((string)row.Element("gacha") == gacha)
+						list.Add(new Dictionary<string, string> { { "item_id", (string)row.Element("item_id") }, { "name", (string)row.Element("name") }, { "cnt", (string)row.Element("cnt") } });
+			return list;
+		}
+
+		// One prize given: stardust tickets, free coins or an item.
+		void Give(User u, Dictionary<string, string> prize)
+		{
+			int cnt = Int(prize["cnt"]);
+			if (prize["item_id"] == "stardust") u.Ticket += cnt;
+			else if (prize["item_id"] == "free_coin") { u.FreeCoin += cnt; Record(u, cnt, FreeCoinDays); }
+			else u.Items[prize["item_id"]] = u.Items.GetValueOrDefault(prize["item_id"]) + cnt;
+		}
+
+		// The draws' prizes as the gacha popups show them: one name and its count, or the names with their counts.
+		static void Drawn(Dictionary<string, object> d, List<Dictionary<string, string>> drawn)
+		{
+			var totals = new List<KeyValuePair<string, int>>();
+			foreach (Dictionary<string, string> p in drawn)
+			{
+				int i = totals.FindIndex(t => t.Key == p["name"]);
+				if (i < 0) totals.Add(new KeyValuePair<string, int>(p["name"], Int(p["cnt"])));
+				else totals[i] = new KeyValuePair<string, int>(p["name"], totals[i].Value + Int(p["cnt"]));
+			}
+			if (totals.Count == 1) { d["get_item_name"] = totals[0].Key; d["get_item_cnt"] = totals[0].Value; return; }
+			d["get_item_name"] = string.Join(" / ", totals.ConvertAll(t => t.Value > 1 ? t.Key + " x" + t.Value : t.Key));
+			d["get_item_cnt"] = 1;
+		}
+
+		// The daily login draw: once a day.
+		object LoginGacha(Request r)
+		{
+			User u = r.User;
+			string today = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+			if (u.LoginGachaDay == today) return Fail(400, "The login gacha has been drawn today.");
+			List<Dictionary<string, string>> prizes = Prizes("L");
+			if (prizes.Count == 0) return Fail(400, "no prizes");
+			Dictionary<string, string> prize = prizes[u.LoginDraws % prizes.Count];
+			u.LoginGachaDay = today;
+			u.LoginDraws++;
+			Give(u, prize);
+			var d = UserState(u);
+			Drawn(d, new List<Dictionary<string, string>> { prize });
+			return d;
+		}
+
+		// cnt (1 or 10) stardust draws, one stardust ticket each; too few tickets are refused.
+		object StardustGacha(Request r)
+		{
+			User u = r.User;
+			int cnt = Int(r["cnt"]);
+			if (cnt != 1 && cnt != 10) return Fail(400, "unknown draw count");
+			if (u.Ticket < cnt) return Fail(400, "Not enough stardust tickets.");
+			List<Dictionary<string, string>> prizes = Prizes("S");
+			if (prizes.Count == 0) return Fail(400, "no prizes");
+			u.Ticket -= cnt;
+			var drawn = new List<Dictionary<string, string>>();
+			for (int i = 0; i < cnt; i++)
+			{
+				Dictionary<string, string> prize = prizes[u.StardustDraws++ % prizes.Count];
+				Give(u, prize);
+				drawn.Add(prize);
+			}
+			var d = UserState(u);
+			Drawn(d, drawn);
+			return d;
+		}
+
+		// Whether a gacha mission (t_gacha_mission) is cleared, by its mission_type and mission_detail (a count).
+		static bool Cleared(User u, Dictionary<string, string> m)
+		{
+			int need = Math.Max(1, Int(m.GetValueOrDefault("mission_detail")));
+			switch (m.GetValueOrDefault("mission_type"))
+			{
+				case "3": return u.EndedTutorials.Count >= need;		// TutorialCompleted
+				case "8": return u.SharedTypes.Count >= need;			// SNSShare
+				case "9": return u.SharedTypes.Contains("R");			// Review
+				case "11": return u.StardustDraws >= need;				// PopSPayStar
+				case "12": return u.LoginDraws >= need;					// PopLoginStar
+			}
+			return false;
+		}
+
+		Dictionary<string, Dictionary<string, string>> GachaMissions()
+		{
+			return Table("t_gacha_mission", "mission_id");
+		}
+
+		// mission_list: every mission with its clear and received flags.
+		object GachaMissionList(Request r)
+		{
+			User u = r.User;
+			var list = new List<object>();
+			foreach (Dictionary<string, string> m in GachaMissions().Values)
+			{
+				var row = new Dictionary<string, object>();
+				foreach (string f in new[] { "mission_id", "title", "content", "status", "mission_type", "mission_detail", "reward_cnt", "sort" })
+					row[f] = m.GetValueOrDefault(f, "");
+				row["clear_status"] = Cleared(u, m) ? "Y" : "N";
+				row["is_received"] = u.ReceivedMissions.Contains(m["mission_id"]) ? "Y" : "N";
+				list.Add(row);
+			}
+			return new Dictionary<string, object> { { "mission_list_cnt", list.Count }, { "mission_list", list } };
+		}
+
+		// mission_id: one id or several joined with ':'. Each cleared mission not yet received gives its reward_cnt
+		// stardust tickets, once; a request with none of those is refused.
+		object AddMissionReward(Request r)
+		{
+			User u = r.User;
+			Dictionary<string, Dictionary<string, string>> missions = GachaMissions();
+			int given = 0;
+			foreach (string id in r["mission_id"].Split(':'))
+			{
+				Dictionary<string, string> m;
+				if (!missions.TryGetValue(id, out m) || !Cleared(u, m) || !u.ReceivedMissions.Add(id)) continue;
+				u.Ticket += Int(m.GetValueOrDefault("reward_cnt"));
+				given++;
+			}
+			if (given == 0) return Fail(400, "No mission reward to receive.");
+			return UserState(u);
+		}
+
+		// The gacha page's status: badge_gacha_mission_cnt (rewards waiting), and the missions cleared since the last
+		// report (mission_cnt, mission [ { id, title } ]), each reported once.
+		object MissionUserState(Request r)
+		{
+			User u = r.User;
+			int waiting = 0;
+			var news = new List<object>();
+			foreach (Dictionary<string, string> m in GachaMissions().Values)
+			{
+				if (!Cleared(u, m)) continue;
+				if (!u.ReceivedMissions.Contains(m["mission_id"])) waiting++;
+				if (u.ReportedMissions.Add(m["mission_id"])) news.Add(new Dictionary<string, object> { { "id", m["mission_id"] }, { "title", m.GetValueOrDefault("title", "") } });
+			}
+			var d = UserState(u);
+			d["badge_gacha_mission_cnt"] = waiting;
+			d["mission_cnt"] = news.Count;
+			d["mission"] = news;
+			d["pop_id"] = "";
+			d["pop_kind"] = "";
+			return d;
+		}
+
+		// A map mission is cleared with its item (t_mission.require_item_id): every mission not cleared yet whose item the user
+		// holds is cleared; with none of them the request is refused.
+		object EndMission(Request r)
+		{
+			User u = r.User;
+			int cleared = 0;
+			foreach (Dictionary<string, string> m in Table("t_mission", "sce_stage_id").Values)
+				if (u.Items.GetValueOrDefault(m.GetValueOrDefault("require_item_id", "")) > 0 && u.ClearedMapMissions.Add(m["sce_stage_id"]))
+					cleared++;
+			if (cleared == 0) return Fail(400, "No mission to clear.");
+			return UserState(u);
+		}
+	
+		// The first login of a day gives the next row of the login bonus card (data/server/t_login_bonus.xml); null when
+		// today's bonus was given already. The row, with the count of its item before and after.
+		Dictionary<string, string> GiveLoginBonus(User u, out int before, out int after)
+		{
+			before = after = 0;
+			string today = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+			var card = new List<Dictionary<string, string>>(Rows(Path.Combine(DataDir, "server", "t_login_bonus.xml"), "day").Values);
+			if (card.Count == 0 || u.LoginBonusDay == today) return null;
+			card.Sort((a, b) => Int(a["day"]).CompareTo(Int(b["day"])));
+			Dictionary<string, string> row = card[u.LoginBonusDays % card.Count];
+			u.LoginBonusDay = today;
+			u.LoginBonusDays++;
+			string item = row.GetValueOrDefault("item_id", "");
+			before = item == "free_coin" ? u.FreeCoin : u.Items.GetValueOrDefault(item);
+			Give(u, new Dictionary<string, string> { { "item_id", item }, { "cnt", row.GetValueOrDefault("cnt", "0") } });
+			after = item == "free_coin" ? u.FreeCoin : u.Items.GetValueOrDefault(item);
+			row["card_days"] = card.Count.ToString(CultureInfo.InvariantCulture);
+			return row;
+		}
+
+		// DETECT's map state: the login bonus given with it (csStoryMapDetectMapPage shows it when loginbonus_bonus_id is set):
+		// the day on the card, the days left, the text, whether the card is full, the item count before and after.
+		void LoginBonus(User u, Dictionary<string, object> d)
+		{
+			int before, after;
+			Dictionary<string, string> row = GiveLoginBonus(u, out before, out after);
+			int days = row == null ? 0 : Int(row["card_days"]), day = row == null ? 0 : (u.LoginBonusDays - 1) % days + 1;
+			d["loginbonus_bonus_id"] = row == null ? "" : row.GetValueOrDefault("bonus_id", "");
+			d["loginbonus_daydiff"] = days - day;
+			d["loginbonus_dayscount"] = day;
+			d["loginbonus_content"] = row == null ? "" : row.GetValueOrDefault("content", "");
+			d["loginbonus_thumbnail"] = row == null ? "" : row.GetValueOrDefault("thumbnail", "");
+			d["loginbonus_complete"] = row != null && day == days ? "Y" : "N";
+			d["loginbonus_itemscount"] = after;
+			d["loginbonus_itemscount_before"] = before;
+		}
+
+		// SUMATORI's login bonus (csSumatoriLoginBonusChecker): the coins and points now, what was added (nothing when today's
+		// bonus was given already) and what tomorrow's adds.
+		object FreeCoinAndAsPoint(Request r)
+		{
+			User u = r.User;
+			int before, after;
+			Dictionary<string, string> row = GiveLoginBonus(u, out before, out after);
+			var card = new List<Dictionary<string, string>>(Rows(Path.Combine(DataDir, "server", "t_login_bonus.xml"), "day").Values);
+			card.Sort((a, b) => Int(a["day"]).CompareTo(Int(b["day"])));
+			Dictionary<string, string> next = card.Count == 0 ? null : card[u.LoginBonusDays % card.Count];
+			var d = PaymentState(u);
+			d["coin"] = u.Coin.ToString(CultureInfo.InvariantCulture);
+			d["as_point"] = "0";
+			d["add_free_coin"] = (row != null && row["item_id"] == "free_coin" ? after - before : 0).ToString(CultureInfo.InvariantCulture);
+			d["add_free_as_point"] = "0";
+			d["item_id"] = row != null && row["item_id"] != "free_coin" ? row["item_id"] : "";
+			d["next_add_free_coin"] = next != null && next["item_id"] == "free_coin" ? next["cnt"] : "0";
+			d["next_add_free_as_point"] = "0";
+			return d;
+		}
+	
+		// One part of data/server/t_quest.xml (quests, series, items), in file order.
+		List<Dictionary<string, string>> QuestTable(string part)
+		{
+			var rows = new List<Dictionary<string, string>>();
+			string path = Path.Combine(DataDir, "server", "t_quest.xml");
+			XElement table = File.Exists(path) ? XDocument.Load(path).Root.Element(part) : null;
+			if (table == null) return rows;
+			foreach (XElement row in table.Elements("row"))
+			{
+				var d = new Dictionary<string, string>();
+				foreach (XElement f in row.Elements()) d[f.Name.LocalName] = f.Value;
+				rows.Add(d);
+			}
+			return rows;
+		}
+
+		Dictionary<string, object> QuestItem(User u, Dictionary<string, string> item)
+		{
+			var d = new Dictionary<string, object>();
+			foreach (string f in new[] { "item_id", "series_id", "quest_id", "item_no", "item_name", "item_detail", "item_rare" })
+				d[f] = item.GetValueOrDefault(f, "");
+			d["have_count"] = u.QuestItems.GetValueOrDefault(item["item_id"]).ToString(CultureInfo.InvariantCulture);
+			return d;
+		}
+
+		// quest_list: each quest with its work, running (R, with its finish_date) or waiting (W); series_list: each series with
+		// its items and how many of each the user has found.
+		object QuestList(Request r)
+		{
+			User u = r.User;
+			var quests = new List<object>();
+			foreach (Dictionary<string, string> q in QuestTable("quests"))
+			{
+				bool running = u.RunningQuest == q["quest_id"];
+				quests.Add(new Dictionary<string, object>
+				{
+					{ "quest_id", q["quest_id"] }, { "quest_title", q.GetValueOrDefault("quest_title", "") }, { "quest_bg", q.GetValueOrDefault("quest_bg", "") },
+					{ "x", q.GetValueOrDefault("x", "0") }, { "y", q.GetValueOrDefault("y", "0") }, { "status", running ? "R" : "W" },
+					{ "finish_date", running ? Now(u.QuestFinish) : "" },
+					{ "works", new List<object> { new Dictionary<string, object> {
+						{ "name", q.GetValueOrDefault("work_name", "") }, { "work_level", Int(q.GetValueOrDefault("work_level", "1")) },
+						{ "consumed_as_point", Int(q.GetValueOrDefault("consumed_as_point")) }, { "required_seconds", Int(q.GetValueOrDefault("required_seconds")) } } } },
+				});
+			}
+			var series = new List<object>();
+			List<Dictionary<string, string>> items = QuestTable("items");
+			foreach (Dictionary<string, string> s in QuestTable("series"))
+			{
+				var list = new List<object>();
+				foreach (Dictionary<string, string> it in items)
+					if (it.GetValueOrDefault("series_id") == s["series_id"]) list.Add(QuestItem(u, it));
+				series.Add(new Dictionary<string, object>
+				{
+					{ "series_id", s["series_id"] }, { "title", s.GetValueOrDefault("title", "") }, { "message", s.GetValueOrDefault("message", "") },
+					{ "reward_sce_stage_id", s.GetValueOrDefault("reward_sce_stage_id", "") },
+					{ "is_received_reward", u.ReceivedSeries.Contains(s["series_id"]) ? "Y" : "N" }, { "items", list },
+				});
+			}
+			return new Dictionary<string, object> { { "quest_list", quests }, { "series_list", series } };
+		}
+
+		static string Now(DateTime t)
+		{
+			return t.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+		}
+
+		// quest_id, work_level: one quest runs at a time; its work costs its points.
+		object StartQuest(Request r)
+		{
+			User u = r.User;
+			Dictionary<string, string> q = QuestTable("quests").Find(x => x["quest_id"] == r["quest_id"]);
+			if (q == null || q.GetValueOrDefault("work_level", "1") != r["work_level"]) return Fail(400, "Unknown quest.");
+			if (u.RunningQuest.Length > 0) return Fail(400, "A quest is already under way.");
+			int cost = Int(q.GetValueOrDefault("consumed_as_point"));
+			if (u.AsPoint < cost) return Fail(400, "Not enough points.");
+			u.AsPoint -= cost;
+			u.RunningQuest = q["quest_id"];
+			u.QuestFinish = DateTime.Now.AddSeconds(Int(q.GetValueOrDefault("required_seconds")));
+			return PaymentState(u);
+		}
+
+		// quest_id (the running quest): ends it now for 10 points an hour left (an hour begun counts whole).
+		object ShortenQuest(Request r)
+		{
+			User u = r.User;
+			if (u.RunningQuest.Length == 0 || u.RunningQuest != r["quest_id"]) return Fail(400, "This quest is not under way.");
+			int cost = 10 * (int)Math.Ceiling(Math.Max(0, (u.QuestFinish - DateTime.Now).TotalSeconds) / 3600);
+			if (u.AsPoint < cost) return Fail(400, "Not enough points.");
+			u.AsPoint -= cost;
+			u.QuestFinish = DateTime.Now;
+			return PaymentState(u);
+		}
+
+		// quest_id (the running quest, its time up): the item the quest finds (is_new_item the first time) and the series that
+		// item completes, once.
+		object EndQuest(Request r)
+		{
+			User u = r.User;
+			if (u.RunningQuest.Length == 0 || u.RunningQuest != r["quest_id"]) return Fail(400, "This quest is not under way.");
+			if (u.QuestFinish > DateTime.Now) return Fail(400, "This quest is still under way.");
+			u.RunningQuest = "";
+			List<Dictionary<string, string>> items = QuestTable("items");
+			Dictionary<string, string> found = items.Find(x => x.GetValueOrDefault("quest_id") == r["quest_id"]);
+			var d = new Dictionary<string, object>();
+			if (found == null) return d;
+			bool isNew = u.QuestItems.GetValueOrDefault(found["item_id"]) == 0;
+			u.QuestItems[found["item_id"]] = u.QuestItems.GetValueOrDefault(found["item_id"]) + 1;
+			d["get_item"] = QuestItem(u, found);
+			d["is_new_item"] = isNew ? "Y" : "N";
+			string series = found.GetValueOrDefault("series_id", "");
+			bool complete = isNew && items.TrueForAll(x => x.GetValueOrDefault("series_id") != series || u.QuestItems.GetValueOrDefault(x["item_id"]) > 0);
+			d["complete_series_id"] = complete ? series : "";
+			return d;
+		}
+
+		// series_id: a series whose items were all found gives its story (reward_sce_stage_id), once.
+		object ReceiveQuestReward(Request r)
+		{
+			User u = r.User;
+			Dictionary<string, string> s = QuestTable("series").Find(x => x["series_id"] == r["series_id"]);
+			if (s == null) return Fail(400, "Unknown series.");
+			if (!QuestTable("items").TrueForAll(x => x.GetValueOrDefault("series_id") != s["series_id"] || u.QuestItems.GetValueOrDefault(x["item_id"]) > 0))
+				return Fail(400, "The series is not complete.");
+			if (!u.ReceivedSeries.Add(s["series_id"])) return Fail(400, "The reward has been received.");
+			return new Dictionary<string, object> { { "reward_sce_stage_id", s.GetValueOrDefault("reward_sce_stage_id", "") } };
 		}
 	}
 }

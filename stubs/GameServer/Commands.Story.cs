@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 
 namespace GameServer
@@ -67,7 +68,8 @@ namespace GameServer
 				foreach (XmlNode col in row.ChildNodes) if (col.NodeType == XmlNodeType.Element) d[col.Name] = col.InnerText;
 				list.Add(d);
 			}
-			list.Sort((a, b) => StNum(a, "idx").CompareTo(StNum(b, "idx")));
+			// The reading order: stage by stage, each stage's scenes by idx.
+			list = list.OrderBy(m => StCol(m, "sce_stage_id"), StringComparer.Ordinal).ThenBy(m => StNum(m, "idx")).ToList();
 			// The chapters of the editions' case files (data/server/t_file_scenario.xml, Commands.Map2.cs), in their order.
 			string files = Path.Combine(DataDir, "server", "t_file_scenario.xml");
 			if (!File.Exists(files)) return list;
@@ -380,11 +382,15 @@ namespace GameServer
 			return new Dictionary<string, object> { { "result", "S" }, { "sce_master_id", id }, { "consumed_point", 1 } };
 		}
 
-		// A point opens the another story of sce_stage_id; without points it fails.
+		// The points of sce_stage_id's file (t_file.xml consumed_coin, as the info room lists it) open its another
+		// story; without enough points it fails.
 		object StUsePointToAS(Request r)
 		{
-			if (r.User.AsPoint <= 0) return Fail(400, "no points");
-			r.User.AsPoint--;
+			Dictionary<string, string> file = FileByStage(r["sce_stage_id"]);
+			if (file == null) return Fail(404, "no another story " + r["sce_stage_id"]);
+			int cost = StNum(file, "consumed_coin");
+			if (r.User.AsPoint < cost) return Fail(400, "Not enough points.");
+			r.User.AsPoint -= cost;
 			r.User.UnlockedAnother.Add(r["sce_stage_id"]);
 			var d = UserState(r.User);
 			d["my_as_point"] = 0;

@@ -145,11 +145,15 @@ namespace GameServer
 			d["my_coin"] = u.Coin;
 			d["free_coin"] = u.FreeCoin;
 			d["free_coin_expire_date"] = "";
+			// The points that open another stories (User.AsPoint, Commands.Story.cs): none paid, the rest free.
+			d["my_as_point"] = 0;
+			d["free_as_point"] = u.AsPoint;
 			d["hp"] = u.Hp;
 			d["ticket_update_time"] = "";
 			d["ticket_update_max_time"] = "";
 			d["stardust_ticket"] = u.Ticket;
-			d["regist_name"] = u.Name;
+			// Whether the user has entered a name (UserInfo.RegistName: Y / N).
+			d["regist_name"] = u.Name.Length > 0 ? "Y" : "N";
 			d["first_name"] = u.FirstName;
 			d["last_name"] = u.LastName;
 			d["paypossible"] = u.PayPossible;

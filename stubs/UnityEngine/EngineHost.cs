@@ -51,6 +51,22 @@ namespace UnityEngine
 		// The key released during the next frame (Input.GetKeyUp), given by the host; null: none.
 		public static string KeyUp;
 
+		// The text of the GUI button pressed in the next OnGUI pass, given by the host; null: none. GUI.Button with that text
+		// answers true once (PressedGuiButton turns true); a press no button takes is dropped at the end of the pass.
+		public static string GuiPress;
+		public static bool PressedGuiButton;
+		// The texts of the GUI buttons drawn in the last OnGUI pass.
+		public static readonly List<string> GuiButtons = new List<string>();
+
+		internal static bool TakeGuiPress(string text)
+		{
+			if (s_inFrame) GuiButtons.Add(text);
+			if (GuiPress == null || text != GuiPress) return false;
+			GuiPress = null;
+			PressedGuiButton = true;
+			return true;
+		}
+
 		public static void RunFrame()
 		{
 			foreach (WWW w in s_requests.ToArray()) w.Complete();
@@ -70,6 +86,11 @@ namespace UnityEngine
 				RunInvokes();
 				foreach (MonoBehaviour b in s_behaviours.ToArray())
 					if (b.m_started && !b.m_destroyed && b.isActiveAndEnabled) CallLife(b, "LateUpdate");
+				// The immediate-mode GUI pass (one event a frame).
+				GuiButtons.Clear();
+				foreach (MonoBehaviour b in s_behaviours.ToArray())
+					if (b.m_started && !b.m_destroyed && b.isActiveAndEnabled) CallLife(b, "OnGUI");
+				GuiPress = null;
 				s_endPhase = true;
 				ResumeRoutines(true);
 				s_endPhase = false;
@@ -150,6 +171,13 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>();
 		// A component field ("Class.field") that a prefab puts on the object of another field of the same class ("otherField").
 		public static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>();
+		// A component field ("Class.field") that a prefab puts under an object of its own (named), not straight under the holder.
+		public static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>();
+		// A component field ("Class.field") that a prefab leaves empty: it refers to a holder above or stays null.
+		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
+		// The subclass a scene or prefab puts in a component field ("Class.field") declared as a base class; for a
+		// GameObject field (a prefab the holder instantiates), the component that object holds.
+		public static readonly Dictionary<string, Type> FieldHolds = new Dictionary<string, Type>();
 
 		public static IEnumerable<GameObject> Roots { get { return s_roots.FindAll(g => !g.m_destroyed); } }
 
@@ -250,12 +278,25 @@ namespace UnityEngine
 
 		internal static Component Attach(GameObject go, Type type)
 		{
-			Component c = (Component)Activator.CreateInstance(type, true);
+			Component c = NewComponent(type);
 			c.m_go = go;
 			go.m_components.Add(c);
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null) s_behaviours.Add(b);
 			return c;
+		}
+
+		// A script class without a parameterless constructor is made without running its own constructors (as the engine
+		// makes it); its base classes' parameterless constructors run.
+		static Component NewComponent(Type type)
+		{
+			const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			if (type.GetConstructor(any, null, Type.EmptyTypes, null) != null) return (Component)Activator.CreateInstance(type, true);
+			object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			Type t = type.BaseType;
+			while (t.GetConstructor(any, null, Type.EmptyTypes, null) == null) t = t.BaseType;
+			t.GetConstructor(any, null, Type.EmptyTypes, null).Invoke(c, null);
+			return (Component)c;
 		}
 
 		// Awake and OnEnable for a new component, if its object is active.
@@ -571,6 +612,7 @@ namespace UnityEngine
 			dst.m_activeSelf = src.m_activeSelf;
 			dst.m_standIn = src.m_standIn;
 			dst.m_holds = src.m_holds;
+			dst.m_prefabRoot = src.m_prefabRoot;
 			map[src] = dst;
 			map[src.m_transform] = dst.m_transform;
 			Transform st = src.m_transform, dt = dst.m_transform;
@@ -673,7 +715,7 @@ namespace UnityEngine
 		internal static bool CanCreate(Type t)
 		{
 			return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters && t != typeof(Transform)
-				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+				&& (typeof(MonoBehaviour).IsAssignableFrom(t) || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
 		}
 
 		// Creates the component and, before its Awake, fills the game's null serialized fields: GameObject, Transform and component
@@ -699,10 +741,13 @@ namespace UnityEngine
 					object cur = f.GetValue(c);
 					if (cur != null && !(cur is Object && (Object)cur == null)) continue;
 					Type ft = f.FieldType;
+					Type held;
+					if (!FieldHolds.TryGetValue(f.DeclaringType.Name + "." + f.Name, out held)) held = null;
+					else if (ft != typeof(GameObject)) ft = held;
 					object v = null;
-					if (ft == typeof(GameObject)) v = NewChild(c.m_go, f.Name);
+					if (ft == typeof(GameObject)) { GameObject g = NewChild(c.m_go, f.Name); if (held != null) AddFilled(g, held, depth + 1); v = g; }
 					else if (ft == typeof(Transform)) v = NewChild(c.m_go, f.Name).m_transform;
-					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft)) v = AddFilled(FieldObject(c, f), ft, depth + 1); }
+					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft) && !EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) v = AddFilled(FieldObject(c, f), ft, depth + 1); }
 					else if (ft.IsArray) v = FilledArray(c, f, depth);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
 					else if (ft == typeof(string)) v = "";
@@ -737,11 +782,12 @@ namespace UnityEngine
 			}
 		}
 
-		// A field of a game class that one of the object's parents holds refers to that one, as a prefab's reference up its tree does.
+		// A field of a game class that one of the object's parents holds refers to that one, as a prefab's reference up its tree does
+		// (not past the prefab's root: a prefab refers to nothing outside it).
 		static Component Above(Component self, Type ft)
 		{
 			if (ft.Assembly == s_stubs) return null;
-			for (Transform t = self.m_go.m_transform; t != null; t = t.m_parent)
+			for (Transform t = self.m_go.m_transform; t != null; t = t.m_go.m_prefabRoot ? null : t.m_parent)
 				foreach (Component k in t.m_go.m_components)
 					if (k != self && ft.IsInstanceOfType(k)) return k;
 			return null;
@@ -760,6 +806,8 @@ namespace UnityEngine
 				if (held != null) return held.m_go;
 			}
 			GameObject parent = c.m_go;
+			string holder;
+			if (NestedObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out holder)) parent = NewChild(parent, holder);
 			if ((f.FieldType == typeof(UIWrapContent) || f.FieldType == typeof(UICenterOnChild)) && NGUITools.FindInParents<UIScrollView>(parent) == null)
 			{
 				parent = NewChild(parent, f.Name + "ScrollView");

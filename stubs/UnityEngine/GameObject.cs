@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal bool m_asset;       // a loaded prefab: not in the scene, never active
 		internal bool m_standIn;     // stands for unknown prefab content: lookups by game code create what they ask for
 		internal Type m_holds;       // the component class the prefab holds, where the host names it (a subclass of what is asked)
+		internal bool m_prefabRoot;  // the root of a stand-in prefab or of a copy of one: its references stay inside it
 		internal bool m_keep;        // DontDestroyOnLoad
 		string m_tag = "Untagged";
 

@@ -63,11 +63,11 @@ namespace UnityEngine
 		public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) m_assets.Clear(); }
 	}
 
-	// immediate-mode debug GUI: draws nothing, and no button is ever pressed
+	// immediate-mode debug GUI: draws nothing; a button is pressed by its text (EngineHost.GuiPress) for one OnGUI pass
 	public static class GUI
 	{
 		public static Color color = Color.white;
-		public static bool Button(Rect position, string text) { return false; }
+		public static bool Button(Rect position, string text) { return EngineHost.TakeGuiPress(text); }
 		public static void Label(Rect position, string text) { }
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void BeginGroup(Rect position) { }
@@ -76,7 +76,7 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static bool Button(string text) { return false; }
+		public static bool Button(string text) { return EngineHost.TakeGuiPress(text); }
 		public static void BeginVertical() { }
 		public static void EndVertical() { }
 	}

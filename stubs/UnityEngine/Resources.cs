@@ -45,6 +45,7 @@ namespace UnityEngine
 			{
 				GameObject go = new GameObject(Path.GetFileName(path), GameObject.Placement.Asset);
 				go.m_standIn = true;
+				go.m_prefabRoot = true;
 				PrefabHolds(go, path);
 				s_loaded["p:" + path] = prefab = go;
 			}

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -45,22 +44,12 @@ public class EconomyTests
 		host.Run("wait");
 	}
 
-	// The coin list popup's product slots, as its prefab holds them (the stand-in prefab holds none), filled by its tab button.
-	static csCoinListItem[] OpenCoinList(GameHost host)
+	// The coin list popup (its three product slots, _items0.._items2), filled by its tab button.
+	static void OpenCoinList(GameHost host)
 	{
 		host.Tap(GameHost.Find("ShopThiefMainPage(Clone)").name + " OnCoins");
 		host.Run("wait");
-		csCoinListPopup popup = Object.FindObjectOfType<csCoinListPopup>();
-		csCoinListItem[] slots = new csCoinListItem[3];
-		for (int i = 0; i < slots.Length; i++)
-		{
-			GameObject slot = new GameObject("CoinSlot" + i);
-			slot.transform.parent = popup.transform;
-			slots[i] = (csCoinListItem)EngineHost.AddFilledComponent(slot, typeof(csCoinListItem));
-		}
-		typeof(csCoinListBase).GetField("_items", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, slots);
-		host.Tap(popup.name + " OnPressedTicketTab");
-		return slots;
+		host.Tap("CoinListPopup(Clone) OnPressedTicketTab");
 	}
 
 	static string Texts()
@@ -75,11 +64,11 @@ public class EconomyTests
 		GameServer.User user = Me(host);
 		ToShop(host);
 		Assert.Equal("SHOP", Play.Scene);
-		csCoinListItem[] slots = OpenCoinList(host);
+		OpenCoinList(host);
 
 		int charges = host.Server.Log.Count(p => p == "/apiPayment/chargeCoin");
 		GoogleIAB.StandInPaidForTests = false;
-		host.Tap("CoinSlot0 OnTouchItem");
+		host.Tap("_items0 OnTouchItem");
 		host.Run("wait");
 		Assert.Equal(0, user.Coin);
 		Assert.Equal(charges, host.Server.Log.Count(p => p == "/apiPayment/chargeCoin"));
@@ -87,7 +76,7 @@ public class EconomyTests
 		try
 		{
 			GoogleIAB.StandInPaidForTests = true;
-			host.Tap("CoinSlot0 OnTouchItem");
+			host.Tap("_items0 OnTouchItem");
 			host.Run("wait");
 		}
 		finally { GoogleIAB.StandInPaidForTests = false; }
@@ -108,7 +97,7 @@ public class EconomyTests
 		try
 		{
 			GoogleIAB.StandInPaidForTests = true;
-			host.Tap("CoinSlot0 OnTouchItem");
+			host.Tap("_items0 OnTouchItem");
 			host.Run("wait");
 		}
 		finally { GoogleIAB.StandInPaidForTests = false; }
@@ -144,5 +133,383 @@ public class EconomyTests
 		host.Run("wait");
 		Assert.Equal(50, user.Coin);
 		Assert.False(PaymentChacker.ProductInfoCheck());
+	}
+
+	// Job 24: a scenario set bought earlier (the shop's "perfect" items) is restored from the help page: the store's owned
+	// purchase is sent again as a restore, not a new order, and the game lists the set as owned again.
+	[Fact]
+	public void RestoreSendsTheOwnedSetAgain()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		ToShop(host);
+		host.Tap("ShopThiefMainPage(Clone) OnPerfect");
+		host.Run("wait");
+		host.Tap("_items0 OnTouchItem");
+		host.Run("wait");
+		try
+		{
+			GoogleIAB.StandInPaidForTests = true;
+			host.Tap("PerfectItemInfoPopup(Clone) OnBuy");
+			host.Run("wait");
+		}
+		finally { GoogleIAB.StandInPaidForTests = false; }
+		Assert.Equal(new[] { "300001" }, user.OwnedSets);
+		int sends = host.Server.Log.Count(p => p == "/apiPayment/notConsumableItemBuy"), orders = user.ChargedOrders.Count;
+
+		C.GM().GameInfo.ItemInfo.clearNonConsumableItems();
+		host.Tap("ShopThiefMainPage(Clone) OnBack");
+		host.Run("wait");
+		host.Tap("_viaCoverFlowController OnHelp");
+		host.Run("wait");
+		host.Tap("HelpPage(Clone) OnRestore");
+		host.Run("wait");
+		Assert.Equal(sends + 1, host.Server.Log.Count(p => p == "/apiPayment/notConsumableItemBuy"));
+		Assert.Equal(orders, user.ChargedOrders.Count);
+		Assert.Equal(new[] { "300001" }, user.OwnedSets);
+		Assert.Contains("300001", C.GM().GameInfo.ItemInfo.NonConsumableItems);
+	}
+
+	// Job 25 (the DETECT shop, csShopPage): an item bought costs its price in coins; one dearer than the coins left is refused
+	// by the game before anything is sent.
+	[Fact]
+	public void AShopBuyCostsItsPriceAndTooFewCoinsAreRefused()
+	{
+		string screen = Play.Host("DETECT", string.Join("\n",
+			"wait", "tap CheckTermPopup(Clone) OnAgree", "wait", "tap TopPage(Clone) OnTapToStart", "wait",
+			"tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait",
+			"tap DetectStoryMapPage(Clone) OnShop", "wait", "tap ShopPage(Clone) OnTabItem", "wait",
+			"tap ItemItem0000", "wait", "screen", "tap Popup(Clone) OnYes", "wait", "screen",
+			"tap Popup(Clone) OnOk", "wait", "tap ItemItem0000", "wait", "screen", "tap Popup(Clone) OnNo", "wait",
+			"tap ItemItem0002", "wait", "screen"));
+		Assert.Contains("Buy HP drink? Coins: 100 -> 90", screen);
+		Assert.Contains("Thank you for your purchase.", screen);
+		Assert.Contains("Buy HP drink? Coins: 90 -> 80", screen);
+		Assert.Contains("You have 90 coins, not enough. Buy coins?", screen);
+	}
+
+	// Job 26: with too few coins for a chapter, the rewarded video is offered; the ad stand-in reports it watched and the
+	// server's reward (a stardust ticket) is shown on the refreshed gacha page.
+	[Fact]
+	public void ARewardedVideoGivesAStardustTicket()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		int tickets = user.Ticket;
+		host.Tap("ViaCoverFlowItem0002 OnPlayCurrent");
+		host.Run("wait");
+		host.Tap("NoCoinWithAddFreePopup(Clone) OnPlayMovie");
+		host.Run("wait");
+		Assert.Contains("You received 1 stardust ticket(s).", Texts());
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		Assert.Equal("GACHA", Play.Scene);
+		Assert.Equal(tickets + 1, user.Ticket);
+		Assert.Equal(tickets + 1, C.GM().GameInfo.getItemInfo<ItemInfoThief>().StardustTicket);
+		Assert.Equal(GameServer.Server.MovieViewLimit - 1, C.GM().GameInfo.MovieRewardLimitCount);
+	}
+
+	// The option page's serial code popup (csOptionMainPage is opened by its factory: no map of this build opens it).
+	static void EnterSerialCode(GameHost host, string code)
+	{
+		if (GameHost.Find("SerialcodePopup(Clone)") == null)
+		{
+			if (GameHost.Find("OptionMainPage(Clone)") == null) csOptionMainPage.createFromFrefab();
+			host.Run("wait");
+			host.Tap("OptionMainPage(Clone) OnSerialiCode");
+			host.Run("wait");
+		}
+		host.Set("SerialcodePopup(Clone)/inputCode " + code);
+		host.Run("frames 1");
+		host.Tap("SerialcodePopup(Clone) OnOk");
+		host.Run("wait");
+	}
+
+	static string Alert()
+	{
+		return GameHost.Find("SerialcodePopup(Clone)").GetComponent<csSerialcodePopup>().lbAlert.GetComponent<UILabel>().text;
+	}
+
+	// Job 26: a serial code the server knows adds its free coins.
+	[Fact]
+	public void ASerialCodeAddsFreeCoins()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		int free = user.FreeCoin;
+		EnterSerialCode(host, "WELCOME2026");
+		Assert.Equal(free + GameServer.Server.SerialCodes["WELCOME2026"], user.FreeCoin);
+		Assert.Null(GameHost.Find("SerialcodePopup(Clone)"));
+	}
+
+	// The rules of serial codes: an empty code or one of other characters is refused by the game, an unknown code and a code
+	// used before by the server, which adds nothing.
+	[Fact]
+	public void WrongSerialCodesAreRefused()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		int free = user.FreeCoin;
+		int sent = host.Server.Log.Count(p => p == "/apiMy/trySerialCode");
+		EnterSerialCode(host, "");
+		Assert.Equal("Please enter a serial code.", Alert());
+		EnterSerialCode(host, "WELCOME-2026");
+		Assert.Equal("A serial code is letters and digits only.", Alert());
+		Assert.Equal(sent, host.Server.Log.Count(p => p == "/apiMy/trySerialCode"));
+
+		EnterSerialCode(host, "NOSUCHCODE");
+		Assert.Equal("This serial code is not valid.", Alert());
+		Assert.Equal(free, user.FreeCoin);
+
+		user.UsedSerialCodes.Add("WELCOME2026");
+		EnterSerialCode(host, "WELCOME2026");
+		Assert.Equal("This serial code has already been used.", Alert());
+		Assert.Equal(free, user.FreeCoin);
+	}
+
+	// Job 26: the free-charge share popup (GameHandlerThief.chargeFree, as the no-HP prompts open it): a share gives one HP, once per
+	// kind of share.
+	[Fact]
+	public void AShareGivesOneHpOncePerKind()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		int hp = user.Hp;
+		bool completed = false;
+		GameHandlerThief.chargeFree(type => completed = true, () => { });
+		host.Run("wait");
+		host.Tap("SharePopup(Clone) OnTwitter");
+		host.Run("wait");
+		Assert.True(completed);
+		Assert.Equal(hp + 1, user.Hp);
+		Assert.Equal(hp + 1, C.GM().GameInfo.StatusInfo.HP);
+
+		GameHandlerThief.chargeFree(type => { }, () => { });
+		host.Run("wait");
+		host.Tap("SharePopup(Clone) OnTwitter");
+		host.Run("wait");
+		Assert.Equal(hp + 1, user.Hp);
+	}
+
+	// The gacha page from the map, a stardust draw confirmed and its result tapped away.
+	static void DrawStardust(GameHost host, string button)
+	{
+		if (Play.Scene != "GACHA")
+		{
+			host.Tap("_viaCoverFlowController OnMoveGacha");
+			host.Run("wait");
+		}
+		host.Tap("GachaThiefMainPage(Clone) " + button);
+		host.Run("wait");
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		host.Tap("ThiefGachaStardustPopup(Clone) OnTouchResult");
+		host.Run("wait");
+	}
+
+	// Job 28: the day's login draw on the map gives stardust tickets, a stardust draw spends one for its prize (coins), and the
+	// mission page's "receive all" gives the tickets of the missions cleared.
+	[Fact]
+	public void GachaDrawsAndMissionRewardsMoveTickets()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		Assert.Equal(1, user.LoginDraws);
+		Assert.Equal(6, user.Ticket);
+
+		int free = user.FreeCoin;
+		DrawStardust(host, "OnPlayStardustSingle");
+		Assert.Equal(5, user.Ticket);
+		Assert.Equal(free + 3, user.FreeCoin);
+		Assert.Equal(free + 3, C.GM().GameInfo.StatusInfo.FreeCoin);
+
+		host.Tap("GachaThiefMainPage(Clone) OnAddTicket");
+		host.Run("wait");
+		host.Tap("ThiefMissionPage(Clone) OnReceiveAll");
+		host.Run("wait");
+		Assert.Equal(new[] { "2" }, user.ReceivedMissions);
+		Assert.Equal(6, user.Ticket);
+		Assert.Equal(6, C.GM().GameInfo.getItemInfo<ItemInfoThief>().StardustTicket);
+	}
+
+	// The rules of the gachas: ten draws need ten tickets (the game disables the button, the server refuses); the login draw
+	// is once a day; a mission's reward is given once.
+	[Fact]
+	public void GachaDrawsAndRewardsAreLimited()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		host.Tap("_viaCoverFlowController OnMoveGacha");
+		host.Run("wait");
+		Assert.False(Object.FindObjectOfType<csGachaThiefMainPage>().transform.Find("_buttonMulti").GetComponent<UIButton>().isEnabled);
+		DrawStardust(host, "OnPlayStardustMulti");
+		Assert.Equal(6, user.Ticket);
+		Assert.Equal(0, user.StardustDraws);
+
+		user.Ticket = 10;
+		host.Tap("GachaThiefMainPage(Clone) OnClose");
+		host.Run("wait");
+		host.Tap("_viaCoverFlowController OnMoveGacha");
+		host.Run("wait");
+		DrawStardust(host, "OnPlayStardustMulti");
+		Assert.Equal(0, user.Ticket);
+		Assert.Equal(10, user.StardustDraws);
+
+		PlayerPrefs.DeleteAll();
+		host.Tap("GachaThiefMainPage(Clone) OnClose");
+		host.Run("wait");
+		Assert.NotNull(GameHost.Find("ThiefStarLoginPopup(Clone)"));
+		host.Tap("ThiefStarLoginPopup(Clone) OnTouchResult");
+		host.Run("wait");
+		Assert.Equal(1, user.LoginDraws);
+
+		host.Tap("_viaCoverFlowController OnMoveGacha");
+		host.Run("wait");
+		host.Tap("GachaThiefMainPage(Clone) OnAddTicket");
+		host.Run("wait");
+		host.Tap("ThiefMissionPage(Clone) OnReceiveAll");
+		host.Run("wait");
+		int tickets = user.Ticket;
+		host.Tap("ThiefMissionPage(Clone) OnReceiveAll");
+		host.Run("wait");
+		Assert.Equal(tickets, user.Ticket);
+	}
+
+	// Job 31: the help page's coin history lists the coins added (a serial code's free coins) with the day they lapse, and the
+	// ticket expiry page lists the free coins with the days left.
+	[Fact]
+	public void CoinHistoryAndTicketExpiryListTheFreeCoins()
+	{
+		GameHost host = ToDrawnMap();
+		EnterSerialCode(host, "WELCOME2026");
+		host.Tap("_viaCoverFlowController OnHelp");
+		host.Run("wait");
+		host.Tap("HelpPage(Clone) OnGemHistroy");
+		host.Run("wait");
+		string until = System.DateTime.Now.AddDays(GameServer.Server.FreeCoinDays).ToString("yyyy/MM/dd");
+		Assert.Contains("10 coins, kept until " + until, Texts());
+		host.Tap("HelpPage(Clone) OnTicketExpire");
+		host.Run("wait");
+		Assert.Contains("10 coins", Texts());
+		// Whole days left by the device clock: the full term, or a day less when the device clock is ahead of the server.
+		Assert.Matches("\\n(" + (GameServer.Server.FreeCoinDays - 1) + "|" + GameServer.Server.FreeCoinDays + ") days", Texts());
+	}
+
+	// A map mission's panel (csStoryMapThiefMission) with its stage's mission. No page of this build holds the panel: it is made
+	// as its prefab would be, and given the mission as its missing holder would.
+	static void ShowMissionPanel(GameHost host, string stageId)
+	{
+		GameObject panel = new GameObject("MissionPanel");
+		panel.transform.parent = C.MAINROOT().transform;
+		csStoryMapThiefMission mission = (csStoryMapThiefMission)EngineHost.AddFilledComponent(panel, typeof(csStoryMapThiefMission));
+		mission.setMissionData(C.GM().StrMgr.Mission.getMissionData(stageId));
+		host.Run("wait");
+	}
+
+	// Job 29: a map mission (t_mission) is cleared with its item, bought from the mission panel for coins (the free ones first):
+	// the coins go down by its price, the item count up, and the mission ends on to its story.
+	[Fact]
+	public void AMapMissionItemIsBoughtAndClearsTheMission()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		int free = user.FreeCoin;
+		ShowMissionPanel(host, "01_01_02");
+		host.Tap("MissionPanel OnBuyMissionItem");
+		host.Run("wait");
+		Assert.Contains("Buy Hint for 5 coins?", Texts());
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		Assert.Equal(free - 5, user.FreeCoin);
+		Assert.Equal(1, user.Items["1002"]);
+		Assert.Equal(1, C.GM().GameInfo.ItemInfo.getItemCount("1002"));
+		Assert.Contains("01_01_02", user.ClearedMapMissions);
+	}
+
+	// The rules of buying with coins: the server takes the price from the coins it holds, so a buy the game allowed on coins
+	// it showed but the server no longer holds is refused with the server's message, and nothing is given.
+	[Fact]
+	public void ABuyTheServersCoinsDoNotCoverIsRefused()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		ShowMissionPanel(host, "01_01_02");
+		user.FreeCoin = 4;
+		host.Tap("MissionPanel OnBuyMissionItem");
+		host.Run("wait");
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		Assert.Contains("You do not have enough coins.", Texts());
+		Assert.Equal(4, user.FreeCoin);
+		Assert.False(user.Items.ContainsKey("1002"));
+		Assert.Empty(user.ClearedMapMissions);
+	}
+
+	// Job 27 (DETECT): the day's first map gives the login bonus card's next day (an HP drink) and shows it; the map shown again
+	// the same day gives none.
+	[Fact]
+	public void TheLoginBonusIsGivenOnceADay()
+	{
+		string output = Play.Host("DETECT", string.Join("\n",
+			"wait", "tap CheckTermPopup(Clone) OnAgree", "wait", "tap TopPage(Clone) OnTapToStart", "wait",
+			"tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "screen",
+			"tap LoginBonusPopup(Clone) OnBack", "wait", "tap DetectStoryMapPage(Clone) OnShop", "wait",
+			"tap ShopPage(Clone) OnPrev", "wait", "screen"));
+		string[] screens = output.Split(new[] { "scene: " }, System.StringSplitOptions.None).Skip(1).ToArray();
+		Assert.Contains("[popup csLoginBonusPopup]", screens[0]);
+		Assert.Contains("_labelContent: \"Day 1: an HP drink! (0 -> 1) 2 days to go.\"", screens[0]);
+		Assert.StartsWith("STORY_MAP", screens[1]);
+		Assert.DoesNotContain("LoginBonusPopup", screens[1]);
+	}
+
+	// A quest from the quest map: picked, its work confirmed, then shortened with points, and its end shown.
+	static void RunQuest(GameHost host, string questId)
+	{
+		host.Tap("QuestPageItem " + questId + " OnSelectedItem");
+		host.Run("wait");
+		host.Tap("QuestDetail(Clone) OnWorkLevel1");
+		host.Run("wait");
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		host.Tap("Popup(Clone) OnOk");
+		host.Run("wait");
+		host.Tap("QuestingPage(Clone) OnShorten");
+		host.Run("wait");
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		// The quest's end animation (its clip runs on the clock) comes before the item found.
+		host.Run("frames 200");
+		host.Run("wait");
+	}
+
+	// Job 30 (quests; this build enters them as csSumatoriMapPage's debug button does): a quest started, shortened for 10
+	// points an hour left and ended finds its item; the item that completes a series opens the series, whose reward (a story)
+	// is received.
+	[Fact]
+	public void QuestsFindTheirItemsAndACompleteSeriesGivesItsReward()
+	{
+		GameHost host = ToDrawnMap();
+		GameServer.User user = Me(host);
+		user.AsPoint = 40;
+		C.GM().MoveScene(csGameManager.SceneState.QUEST, new csSceneSwapData(csGameManager.SceneState.STORY_MAP));
+		host.Run("wait");
+		RunQuest(host, "1");
+		Assert.NotNull(GameHost.Find("QuestItemGetPopup(Clone)"));
+		Assert.Contains("A wet letter", Texts());
+		Assert.Equal(1, user.QuestItems["1"]);
+		Assert.Equal(30, user.AsPoint);
+		Assert.Equal(30, C.GM().GameInfo.StatusInfo.AsPoint);
+
+		host.Tap("QuestItemGetPopup(Clone) OnButtonClose");
+		host.Run("wait");
+		RunQuest(host, "2");
+		host.Tap("QuestItemGetPopup(Clone) OnButtonClose");
+		host.Run("wait");
+		host.Tap("QuestSeriesCompletePopup(Clone) OnButtonSeries");
+		host.Run("wait");
+		host.Tap("QuestSeries(Clone) OnReceive");
+		host.Run("wait");
+		Assert.Contains("1", user.ReceivedSeries);
+		Assert.Equal(10, user.AsPoint);
 	}
 }

@@ -26,11 +26,11 @@ public static class Play
 		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 	}
 
-	// A first start on a new device: the server forgets its users; the game boots to the terms popup.
+	// A first start on a new device: the server forgets its users and the paths asked; the game boots to the terms popup.
 	public static GameHost Boot(string documents = null)
 	{
 		GameHost host = new GameHost(Path.Combine(Root, "data"), documents ?? NewDocuments());
-		if (documents == null) host.Server.Users.Clear();
+		if (documents == null) { host.Server.Users.Clear(); host.Server.Log.Clear(); }
 		host.Boot();
 		host.Run("wait");
 		return host;
@@ -48,7 +48,8 @@ public static class Play
 	public static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
 	// The host program run with an edition's setting, fed a script: what a person sees.
-	public static string Host(string project, string script)
+	// settings: further settings of the run, "NAME=VALUE" (e.g. "GAME_DEBUG=1").
+	public static string Host(string project, string script, params string[] settings)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
 		{
@@ -56,6 +57,7 @@ public static class Play
 		};
 		info.Environment["GAME_PROJECT"] = project;
 		info.Environment["GAME_DATA_PATH"] = NewDocuments();
+		foreach (string s in settings) info.Environment[s.Substring(0, s.IndexOf('='))] = s.Substring(s.IndexOf('=') + 1);
 		using (Process p = Process.Start(info))
 		{
 			p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");

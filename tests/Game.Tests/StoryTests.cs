@@ -16,6 +16,22 @@ public class StoryTests
 		return host;
 	}
 
+	// The first start's own way in: past the notices, the map reads the user's state (getMapUserState) and sends a
+	// new player into the first stage; from there the stage asked for is started as the map starts it.
+	static GameHost ToStoryAsKnownUser(string stageId)
+	{
+		GameHost host = Play.ToMap();
+		C.GM().GameInfo.AutoPlay = false;
+		for (int i = 0; i < 5 && Play.Scene != "STORY"; i++)
+		{
+			if (GameHost.Find("Popup(Clone)") != null) host.Tap("Popup(Clone) OnOk");
+			host.Run("wait");
+		}
+		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, 0);
+		host.Run("wait");
+		return host;
+	}
+
 	// A tap on the story screen once it takes taps; the row is drawn over the next frames.
 	static void Tap(GameHost host)
 	{
@@ -68,7 +84,6 @@ public class StoryTests
 		Tap(host);
 		Assert.Contains("\"Let's go.\"", host.Screen());
 		Tap(host);
-
 		Assert.Contains("01_01_01_01_01", User(host).EndedScenes);
 		Assert.Equal("01_01_01_02_01", User(host).CurrentScene);
 		Assert.Equal("STORY", Play.Scene);
@@ -104,6 +119,194 @@ public class StoryTests
 
 		Assert.Equal("LOAD_STORY", Play.Scene);
 		Assert.Contains("ER000023", host.Screen());
+	}
+
+	// The header menu (THIEF's own): it opens and closes on its clip, and its map button leaves the story for the map.
+	[Fact]
+	public void TheStoryMenuOpensClosesAndLeavesForTheMap()
+	{
+		GameHost host = ToStory("01_01_01");
+		csStoryMenuBase menu = Story.UserStatusView.OptionMenu;
+		Assert.IsType<csStoryMenuThief>(menu);
+
+		host.Tap("_optionMenu OnOpenClose");
+		host.Run("frames 60");
+		Assert.True(menu.IsOpen);
+		host.Tap("_optionMenu OnOpenClose");
+		host.Run("frames 60");
+		Assert.False(menu.IsOpen);
+
+		int asked = host.Server.Log.Count;
+		host.Tap("_optionMenu OnMap");
+		host.Run("wait");
+		Assert.Contains("/apiMy/getMapUserState", host.Server.Log.Skip(asked));
+	}
+
+	// The story's menu (csStoryMenuMoney, THIEF's branches): the backlog lists the rows read so far with their
+	// speakers; the settings' skip switch reads on to the choice; a player still on the first story is told the map
+	// can't be opened yet.
+	[Fact]
+	public void TheMenuShowsTheBacklogTurnsSkipOnAndKeepsAFirstPlayerInTheStory()
+	{
+		GameHost host = ToStoryAsKnownUser("01_01_01");
+		Tap(host);
+		host.Tap("_optionMoneyMenu OnOpenClose");
+		host.Run("frames 60");
+		host.Tap("_optionMoneyMenu OnHistory");
+		host.Run("wait");
+		string backlog = host.Screen();
+		Assert.Contains("StoryHistory2Popup(Clone)", backlog);
+		Assert.Contains("_labelName: \"[FFFFFF]Detective[-]\"", backlog);
+		Assert.Contains("_labelContent: \"The museum called this morning.\"", backlog);
+		// Closing the backlog closes the menu too.
+		host.Tap("StoryHistory2Popup(Clone) OnClose");
+		host.Run("frames 60");
+		Assert.False(Story.UserStatusView.OptionMoneyMenu.IsOpen);
+
+		host.Tap("_optionMoneyMenu OnOpenClose");
+		host.Run("frames 60");
+		host.Tap("_optionMoneyMenu OnMap");
+		host.Run("wait");
+		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == csGameManager.GetString("ST000064"));
+		host.Tap("Popup(Clone) OnOk");
+		host.Run("wait");
+		Assert.Equal("STORY", Play.Scene);
+
+		host.Tap("_optionMoneyMenu OnSetting");
+		host.Run("wait");
+		host.Tap("MutableOption07SkipSwitch OnSwitch");
+		host.Tap("MutableOptionPopup(Clone) OnClose");
+		host.Run("frames 300");
+		Assert.Equal(3, Story.Row.Idx);
+		Assert.Contains("_labelQuestion: \"Where do we start?\"", host.Screen());
+	}
+
+	// Name entry: a row that asks for the name waits for the popup; a name it refuses (not Japanese) is told and
+	// not sent; the name taken is registered and read into the next row.
+	[Fact]
+	public void AStoryAsksForTheNameAndGreetsThePlayerByIt()
+	{
+		GameHost host = ToStoryAsKnownUser("01_09_02");
+		Assert.NotNull(GameHost.Find("RegistNamePopup(Clone)"));
+		host.Tap("RegistNamePopup(Clone) OnOk");
+		host.Run("wait");
+		Assert.Equal(csGameManager.GetString("CM000038"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
+
+		host.Run("set lbLastName Smith");
+		host.Run("set lbFirstName Jo");
+		host.Tap("RegistNamePopup(Clone) OnOk");
+		host.Run("wait");
+		Assert.Equal(csGameManager.GetString("CM000147"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
+		Assert.DoesNotContain("/apiMy/registUserName", host.Server.Log);
+
+		host.Run("set lbLastName 山田");
+		host.Run("set lbFirstName 花子");
+		host.Tap("RegistNamePopup(Clone) OnOk");
+		host.Run("wait");
+		Assert.Equal("山田花子", User(host).Name);
+		Tap(host);
+		Assert.Contains("Welcome, 山田 花子.", host.Screen());
+	}
+
+	// A bad end (a named end type) that ends the season offers to try the last choice again: yes reads the choice's
+	// scene again in the story.
+	[Fact]
+	public void ABadEndOffersToRetryTheLastChoice()
+	{
+		GameHost host = ToStory("01_09_01");
+		Assert.Contains("\"The alarm rings.\"", host.Screen());
+		Tap(host);
+		Tap(host);
+
+		Assert.Contains("01_09_01_01_01", User(host).EndedScenes);
+		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == csGameManager.GetString("ST000068"));
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		host.Run("frames 30");
+
+		Assert.Equal("STORY", Play.Scene);
+		Assert.Equal("01_01_01_01_01", User(host).CurrentScene);
+		Assert.Contains("\"The museum called this morning.\"", host.Screen());
+	}
+
+	// The bad end's other answers: declining shows the season's result; a retry whose scene has no rows is told
+	// (NODATA) and leaves for the map.
+	[Fact]
+	public void ABadEndDeclinedShowsTheResultAndARetryWithoutRowsIsTold()
+	{
+		GameHost host = ToStory("01_09_01");
+		Tap(host);
+		Tap(host);
+		host.Tap("Popup(Clone) OnNo");
+		host.Run("wait");
+		Assert.NotNull(Object.FindObjectOfType<csStoryResultThiefSeason>());
+
+		host = ToStory("01_09_03");
+		Tap(host);
+		Tap(host);
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		Assert.Equal("01_01_02_01_01", User(host).CurrentScene);
+		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "NODATA");
+		host.Tap("Popup(Clone) OnOk");
+		host.Run("wait");
+		Assert.Equal("STORY_MAP", Play.Scene);
+	}
+
+	// Skip (GameInfo.SkipON, which the skip button and the options' switch set): opening the history turns it off
+	// before it reads on; left on, it reads on without taps and turns itself off at the choice, which waits.
+	[Fact]
+	public void SkipStopsForTheHistoryAndAtTheChoice()
+	{
+		GameHost host = ToStory("01_01_01");
+		host.Run("frames 30");
+		C.GM().GameInfo.SkipON = true;
+		Story.evOptionHistory();
+		host.Run("frames 300");
+		Assert.False(C.GM().GameInfo.SkipON);
+		Assert.Equal(1, Story.Row.Idx);
+
+		C.GM().GameInfo.SkipON = true;
+		host.Run("frames 300");
+		Assert.Equal(3, Story.Row.Idx);
+		Assert.True(Story.isSelectNow);
+		Assert.False(C.GM().GameInfo.SkipON);
+	}
+
+	// SUMATORI's info room: a sub story that costs points asks first, and the points paid open it (its play button
+	// turns to read).
+	[Fact]
+	public void SumatoriPointsOpenASubStory()
+	{
+		string[] screens = Play.Host("SUMATORI", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n"
+			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\nscreen\n"
+			+ "tap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\nscreen")
+			.Split(new[] { "scene: " }, System.StringSplitOptions.None).Skip(1).ToArray();
+
+		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
+		Assert.Contains("userPointLabel: \"1\"", screens[0]);
+		Assert.Contains("usePointLabel: \"1\"", screens[0]);
+		Assert.Contains("[popup csSumatoriSucessBuyingAS]", screens[1]);
+		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[1]);
+	}
+
+	// The points asked for are checked before anything is sent: too few shows the shortfall and sends nothing.
+	[Fact]
+	public void TooFewPointsAreToldAndNothingIsSent()
+	{
+		GameHost host = Play.ToMap();
+		C.GM().GameInfo.StatusInfo.FreeAsPoint = 1;
+		SumatoriFileData file = new SumatoriFileData { SceStageId = "15_01_01", strNeedCoin = "2" };
+		csSumatoriAskWhetherUsePointPopup.Show(file);
+		host.Run("wait");
+		int asked = host.Server.Log.Count;
+		host.Tap("SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton");
+		host.Run("wait");
+
+		Assert.NotNull(Object.FindObjectOfType<csSumatoriYouHaveNoPoint>());
+		Assert.DoesNotContain("/apiScenario/usePointToASStage", host.Server.Log.Skip(asked));
 	}
 
 	// RowData: the first row, the next row, a row's link, a choice's jump, and past the end.
