@@ -111,6 +111,14 @@ public class GameHost
 		{ "csCoinListBase._items", 3 }, { "csPerfectItemListPopup._items", 3 },
 	};
 
+	// SUMATORI's opinion popups: five opinions each (a group, its label and face; the send popup's buttons).
+	static readonly Dictionary<string, int> OpinionArrays = new Dictionary<string, int>
+	{
+		{ "csSumatoriOpinionOfEveryonePopup.opinions", 5 }, { "csSumatoriOpinionOfEveryonePopup.faces", 5 },
+		{ "csSumatoriOpinionOfEveryonePopup.opinionLabels", 5 }, { "csSumatoriSendMyOpinionPopup.opinionLabels", 5 },
+		{ "csSumatoriSendMyOpinionPopup.faces", 5 }, { "csSumatoriSendMyOpinionPopup.opinionButtons", 5 },
+	};
+
 	// A case file's detail page: one chapter card a chapter kind, in the order the page lays them out (the prologue's
 	// positions, csStoryMapDetectMapDetailPage.PROLOGUE_BUTTON_POS); the ending card shows either ending.
 	static readonly Dictionary<string, object[]> FileDetailCards = new Dictionary<string, object[]>
@@ -135,6 +143,13 @@ public class GameHost
 		{ "Menu", "evAniOpenStart,evAniOpenFinish" },
 		// SUMATORI's info room: its own clip shows the character's words, then opens the room's buttons.
 		{ "SumatoriInfoRoomPage(Clone)", "evAnimationShowMessage,evAnimationShowFinished" },
+		// DETECT2's liar selection: each clip marks its start and its end (the one a play in its direction reaches last counts).
+		{ "StoryResultDetectLiarsOpening", "OnAmountZero,OnAmountOne" },
+		{ "StoryResultDetectLiarsCharacter1", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsCharacter2", "OnAmountZero,OnAmountOne" },
+		{ "StoryResultDetectLiarsCharacter3", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsSpeech1", "OnAmountZero,OnAmountOne" },
+		{ "StoryResultDetectLiarsSpeech2", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsSpeech3", "OnAmountZero,OnAmountOne" },
+		// SUMATORI's quiz: its own opening clip opens the play and skip buttons.
+		{ "StoryResultSumatoriQuiz(Clone)", "evFinishOpeningAnimation" },
 	};
 
 	public GameHost(string dataDir, string documentsPath)
@@ -145,6 +160,7 @@ public class GameHost
 		foreach (string empty in EmptyFields) EngineHost.EmptyFields.Add(empty);
 		foreach (KeyValuePair<string, int> array in CreditArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in ShopArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
+		foreach (KeyValuePair<string, int> array in OpinionArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in StoryArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, object[]> cards in FileDetailCards)
 		{

@@ -132,7 +132,8 @@ namespace GameServer
 				d["end_price"] = file["end_price"];
 				d["end_coin_id"] = EndingBought(u, file) ? "-1" : file["end_coin_id"];
 				d["last_play_date"] = "";
-				d["next_type"] = "";
+				// A file whose chapter leads to a selection (Commands.Result.cs) goes on with it: liar, mindliar or quiz.
+				d["next_type"] = ResultNextType(u, stageId);
 				d["current_sce_matser_id"] = current;
 				d["consumed_coin"] = file["consumed_coin"];
 				d["is_new"] = "0";

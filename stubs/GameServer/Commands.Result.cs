@@ -1,6 +1,8 @@
 // Stand-in for the game's server: the story-result commands (pick the liar, go back to the investigation,
 // the SUMATORI quiz and everyone's opinions). The cases are the server's own table data/server/t_liar.xml
-// (not sent to the game): a "stage" row gives a case's next scenes (clear / fail), "char" rows its suspects
+// (not sent to the game): a "stage" row gives a case's next scenes (clear / fail) and the chapter whose end leads
+// to the selection (the story commands then name no next chapter, the file list names the selection as next_type,
+// and after it the stage goes on with the scene it gave: ResultNextType / ResultNextScene), "char" rows its suspects
 // (liar Y: the liar; body Y: SUMATORI's mind-liar body), "speech" rows their statements (lie Y: the statement
 // to challenge), "opinion" rows SUMATORI's opinion choices, "quiz" rows its questions. The reply fields are
 // those csStoryResultDetectLiars, csStoryResultDetect2Liars, csStoryResultSpeeches, csNetGetLiarRequest,
@@ -31,6 +33,9 @@ namespace GameServer
 			_commands["/apiLiar/getLiarSelection"] = GetLiarSelection;
 			_commands["/apiLiar/endLiarSelection"] = EndLiarSelection;
 			_commands["/apiReinvestigation/returnReinvestigation"] = ReturnReinvestigation;
+			_commands["/apiReinvestigation/getReinvestigationInfo"] = GetReinvestigationInfo;
+			_commands["/apiReinvestigation/endReinvestigation"] = EndReinvestigation;
+			_commands["/apiReinvestigation/endReinvestigationStage"] = EndReinvestigation;
 			_commands["/apiOpinion/getOpinionList"] = GetOpinionList;
 			_commands["/apiOpinion/SetOpinionSelect"] = SetOpinionSelect;
 			_commands["/apiQuiz/getQuizSelection"] = GetQuiz;
@@ -134,7 +139,44 @@ namespace GameServer
 			return new Dictionary<string, object> { { "sce_stage_id", r["sce_stage_id"] } };
 		}
 
-		// res_data: opinion_info (a JSON text of OpinionData), opinion_User_List [ { opinion_select_number, rate_list } ]
+		// Back to the investigation: the chapter read again (the stage row's after_sce_master_id) as next_sce_master_id,
+		// and the suspects' cards, each that chapter (status Y once read). res_data: the user's state, next_sce_master_id,
+		// next_consume_hp, suspect_cnt, suspect [ { char_no, sce_master_id, card_img, status, consume_hp } ].
+		object GetReinvestigationInfo(Request r)
+		{
+			string stageId = r["sce_stage_id"];
+			List<Dictionary<string, string>> stage = LiarRows("stage", stageId);
+			if (stage.Count == 0) return Fail(404, "no investigation for " + stageId);
+			string scene = LiarCol(stage[0], "after_sce_master_id");
+			var suspects = new List<object>();
+			foreach (Dictionary<string, string> c in LiarRows("char", stageId))
+				suspects.Add(new Dictionary<string, object>
+				{
+					{ "char_no", LiarCol(c, "char_no") }, { "sce_master_id", scene }, { "card_img", LiarCol(c, "char_thumb_char") },
+					{ "status", r.User.EndedScenes.Contains(scene) ? "Y" : "N" }, { "consume_hp", 0 },
+				});
+			Dictionary<string, object> d = UserState(r.User);
+			d["next_sce_master_id"] = scene;
+			d["next_consume_hp"] = 0;
+			d["suspect_cnt"] = suspects.Count;
+			d["suspect"] = suspects;
+			return d;
+		}
+
+		// sce_master_id: the chapter to read again; the reply names it (sce_master_id) with the user's state, pt and level.
+		object EndReinvestigation(Request r)
+		{
+			string scene = r["sce_master_id"];
+			if (!r.User.ReturnedToInvestigation.Contains(StStageOf(scene))) return Fail(400, "not back at the investigation of " + scene);
+			Dictionary<string, object> d = UserState(r.User);
+			d["sce_master_id"] = scene;
+			d["pt"] = 0;
+			d["level"] = 1;
+			return d;
+		}
+
+		// res_data: opinion_info (OpinionData's fields as an object: the game reads it back as JSON text; an escaped JSON
+		// string would lose its quotes in csNetManager.ReadSlashedString), opinion_User_List [ { opinion_select_number, rate_list } ]
 		// from the choices users made, opinion_whether_voted Y/N.
 		object GetOpinionList(Request r)
 		{
@@ -158,7 +200,7 @@ namespace GameServer
 				list.Add(new Dictionary<string, object> { { "opinion_select_number", n.ToString() }, { "rate_list", (100.0 * counts[n] / all).ToString("0.#", CultureInfo.InvariantCulture) } });
 			return new Dictionary<string, object>
 			{
-				{ "opinion_info", Json.Write(info) }, { "opinion_User_List", list },
+				{ "opinion_info", info }, { "opinion_User_List", list },
 				{ "opinion_whether_voted", r.User.Opinions.ContainsKey(stageId) ? "Y" : "N" },
 			};
 		}
@@ -213,6 +255,33 @@ namespace GameServer
 			d["character_image"] = "";
 			d["conclusion_message"] = "";
 			return d;
+		}
+
+		// The selection a file waits for: a stage row's next_type once its after_sce_master_id chapter is read and until
+		// that selection is made (the quiz answered or skipped; the liar or mind-liar chosen); empty otherwise. The file
+		// list reads it as next_type.
+		public string ResultNextType(User u, string stageId)
+		{
+			foreach (Dictionary<string, string> st in LiarRows("stage", stageId))
+			{
+				string type = LiarCol(st, "next_type");
+				bool done = type == "quiz" ? u.QuizResults.ContainsKey(stageId) : u.LiarResults.ContainsKey(stageId);
+				if (type.Length > 0 && u.EndedScenes.Contains(LiarCol(st, "after_sce_master_id")) && !done) return type;
+			}
+			return "";
+		}
+
+		// The chapter a stage goes on with after its selection: the clear or fail scene, until it is read.
+		public string ResultNextScene(User u, string stageId)
+		{
+			string result;
+			if (!u.LiarResults.TryGetValue(stageId, out result)) return null;
+			foreach (Dictionary<string, string> st in LiarRows("stage", stageId))
+			{
+				string scene = LiarCol(st, result + "_sce_master_id");
+				if (scene.Length > 0 && !u.EndedScenes.Contains(scene)) return scene;
+			}
+			return null;
 		}
 
 		static int MapIntOf(string s)

@@ -526,9 +526,12 @@ namespace GameServer
 			var card = new List<Dictionary<string, string>>(Rows(Path.Combine(DataDir, "server", "t_login_bonus.xml"), "day").Values);
 			card.Sort((a, b) => Int(a["day"]).CompareTo(Int(b["day"])));
 			Dictionary<string, string> next = card.Count == 0 ? null : card[u.LoginBonusDays % card.Count];
+			// The popup's fields are read as text (csSumatoriLoginBonusChecker.LoginBonusData).
 			var d = PaymentState(u);
 			d["coin"] = u.Coin.ToString(CultureInfo.InvariantCulture);
+			d["free_coin"] = u.FreeCoin.ToString(CultureInfo.InvariantCulture);
 			d["as_point"] = "0";
+			d["free_as_point"] = u.AsPoint.ToString(CultureInfo.InvariantCulture);
 			d["add_free_coin"] = (row != null && row["item_id"] == "free_coin" ? after - before : 0).ToString(CultureInfo.InvariantCulture);
 			d["add_free_as_point"] = "0";
 			d["item_id"] = row != null && row["item_id"] != "free_coin" ? row["item_id"] : "";

@@ -117,6 +117,9 @@ namespace GameServer
 		string StSceneFor(Request r, string id)
 		{
 			if (id.Length > 8 || id.Length == 0) return id;
+			// After a selection (Commands.Result.cs) the stage goes on with the scene it gave.
+			string chosen = ResultNextScene(r.User, id);
+			if (chosen != null && r["retry"] != "Y") return chosen;
 			var scenes = StSceneMasters().FindAll(m => StCol(m, "sce_stage_id") == id);
 			if (scenes.Count == 0) return id;
 			if (r["retry"] != "Y")
@@ -236,7 +239,9 @@ namespace GameServer
 			var d = UserState(u);
 			var scenes = StSceneMasters();
 			int i = scenes.FindIndex(m => StCol(m, "sce_master_id") == sceMasterId);
-			if (i >= 0 && i + 1 < scenes.Count && StCol(scenes[i + 1], "sce_stage_id") != "" && !StIsSide(StCol(scenes[i + 1], "sce_stage_id")))
+			// A chapter that leads to a selection (Commands.Result.cs) names no next chapter: the selection comes first.
+			if (i >= 0 && i + 1 < scenes.Count && StCol(scenes[i + 1], "sce_stage_id") != "" && !StIsSide(StCol(scenes[i + 1], "sce_stage_id"))
+				&& ResultNextType(u, StStageOf(sceMasterId)) == "")
 			{
 				var n = scenes[i + 1];
 				d["sce_master_id"] = StCol(n, "sce_master_id");

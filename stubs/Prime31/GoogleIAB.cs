@@ -9,8 +9,20 @@ namespace Prime31
 		public static bool StandInPaidForTests;
 
 		static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
-		static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
+		static readonly Dictionary<string, List<GooglePurchase>> ownedByDevice = new Dictionary<string, List<GooglePurchase>>();
 		static int orderCount;
+
+		// The store account is the device's: each documents folder (a device) owns its own purchases.
+		static List<GooglePurchase> owned
+		{
+			get
+			{
+				List<GooglePurchase> list;
+				string device = UnityEngine.Application.persistentDataPath;
+				if (!ownedByDevice.TryGetValue(device, out list)) ownedByDevice[device] = list = new List<GooglePurchase>();
+				return list;
+			}
+		}
 
 		/// <summary>Connects to the store; billingSupportedEvent follows on a later frame.</summary>
 		public static void init(string publicKey)

@@ -185,7 +185,8 @@ namespace UnityEngine
 		public static void Reset(string dataPath)
 		{
 			foreach (GameObject go in s_roots.ToArray()) DestroyNow(go);
-			foreach (WWW w in s_requests.ToArray()) w.Dispose();
+			// Requests in flight are let finish first, so the server has handled each of them before a new start.
+			foreach (WWW w in s_requests.ToArray()) { w.Complete(); w.Dispose(); }
 			Resources.Forget();
 			s_roots.Clear();
 			s_behaviours.Clear();

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Xunit;
 
 // The rules of the result data (csStoryResultSwapData) as the THIEF edition builds it; the tests run THIEF in-process.
@@ -48,5 +50,150 @@ public class ResultTests
 		thief.setMissionData(idx, idx);
 		Assert.Equal(shown, thief.IsMissionReview);
 		Assert.Equal(shown, thief.IsMissionSns);
+	}
+}
+
+// The result jobs of the DETECT2 and SUMATORI editions, played through the host as a person plays them: a case file
+// read to the chapter that ends in a selection, back on the map the file goes on with it, and the answer given.
+public class ResultJobTests
+{
+	const string Start = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
+
+	// A tap on the story screen once it takes taps.
+	const string Read = "frames 30\ntap MainRoot\nwait\n";
+
+	// DETECT2: file 21_01_01 bought with a ticket, its two chapters read; the search chapter ends in the liar selection,
+	// which the file's detail page goes on with.
+	const string Detect2ToLiars = Start + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+		+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
+		+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+		+ Read + Read + Read + Read + Read + "frames 30\nscreen\n"
+		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\n";
+
+	// SUMATORI: file 11_01_01 played from the map, its first chapter read; the map's play goes on with the liar selection.
+	const string SumatoriToLiars = Start + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n"
+		+ Read + Read + Read + "frames 30\n"
+		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n";
+
+	// The host's output cut into the screens printed by each `screen`.
+	static string[] Screens(string output)
+	{
+		return output.Split(new[] { "scene: " }, StringSplitOptions.None).Skip(1).ToArray();
+	}
+
+	[Fact]
+	public void Detect2RightLiarAndLieGoOnWithTheTrueEnding()
+	{
+		string[] screens = Screens(Play.Host("DETECT2", Detect2ToLiars
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\nscreen\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\nscreen"));
+
+		// The search chapter read, the map shows the file again; its detail page goes on with the liar selection.
+		Assert.StartsWith("STORY_MAP", screens[0]);
+		Assert.Contains("JumpSceneId=21_01_01", screens[0]);
+		Assert.StartsWith("STORY_RESULT", screens[1]);
+		Assert.Contains("[page csStoryResultDetect2Liars]", screens[1]);
+		Assert.Contains("\"I never left the kitchen.\"", screens[2]);
+		// The server's clear scene of the case is the story read next.
+		Assert.StartsWith("STORY", screens[3]);
+		Assert.Contains("\"The cook never stayed in the kitchen.\"", screens[3]);
+	}
+
+	[Fact]
+	public void Detect2DecidingWithNothingChosenIsRefusedAndAWrongLiarGoesOnWithTheOtherEnding()
+	{
+		string[] screens = Screens(Play.Host("DETECT2", Detect2ToLiars
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nwait\nscreen\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\nscreen"));
+
+		// Nothing chosen: the page stays and nothing is sent.
+		Assert.StartsWith("STORY_RESULT", screens[2]);
+		Assert.StartsWith("STORY", screens[3]);
+		Assert.Contains("\"The liar walked away.\"", screens[3]);
+	}
+
+	[Fact]
+	public void Detect2BackFromTheLiarsToTheInvestigation()
+	{
+		string[] screens = Screens(Play.Host("DETECT2", Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen"));
+
+		Assert.StartsWith("STORY_RESULT", screens[2]);
+		Assert.Contains("ResultType=DetectReinvestigation", screens[2]);
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[2]);
+	}
+
+	[Fact]
+	public void SumatoriRightLiarGoesOnWithTheAnswerAndThenTheQuizWhichCanBeSkipped()
+	{
+		string output = Play.Host("SUMATORI", SumatoriToLiars
+			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
+			+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\nscreen\n"
+			+ Read + Read + Read
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\nscreen\ntap Popup(Clone) OnYes\nwait\nscreen");
+		string[] screens = Screens(output);
+
+		Assert.StartsWith("STORY_RESULT", screens[0]);
+		Assert.Contains("[page csSumatoriStoryResultLiars]", screens[0]);
+		// The right liar: the good outro, and on to the answer chapter.
+		Assert.DoesNotContain("no active object or GUI button named StoryResultSumatoriLiarsOutroGood", output);
+		Assert.StartsWith("STORY", screens[1]);
+		// The answer read, the file goes on with the quiz: its ranks' rewards, and the skip asked first.
+		Assert.StartsWith("STORY_RESULT", screens[2]);
+		Assert.Contains("[page csSumatoriStoryResultQuiz]", screens[2]);
+		Assert.Contains("_labelPoints: \"10\"", screens[2]);
+		Assert.Contains("lbMessageOnly: \"QZ000004\"", screens[2]);
+		Assert.StartsWith("STORY_MAP", screens[3]);
+		Assert.Contains("JumpSceneId=11_01_01", screens[3]);
+	}
+
+	[Fact]
+	public void SumatoriWrongLiarGetsTheBadOutroAndGoesOnWithTheWrongGuess()
+	{
+		string output = Play.Host("SUMATORI", SumatoriToLiars
+			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter1\nwait\n"
+			+ "tap StoryResultSumatoriLiarsOutroBad(Clone) OnButtonNext\nwait\nscreen");
+		string[] screens = Screens(output);
+
+		Assert.DoesNotContain("no active object or GUI button named StoryResultSumatoriLiarsOutroBad", output);
+		Assert.StartsWith("STORY", screens[1]);
+		Assert.DoesNotContain("STORY_RESULT", screens[1]);
+	}
+
+	[Fact]
+	public void SumatoriSecondFileGoesOnWithTheMindLiarWhichRefusesADecisionWithNothingPlaced()
+	{
+		string[] screens = Screens(Play.Host("SUMATORI", SumatoriToLiars
+			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
+			+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read
+			// File 1 solved, file 2 opens: its first chapter read, the map's play goes on with the mind-liar.
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultSumatoriMindLiar(Clone) OnDicision\nwait\nscreen"));
+
+		Assert.StartsWith("STORY_RESULT", screens[1]);
+		Assert.Contains("ResultType=SumatoriMindLiar", screens[1]);
+		Assert.Contains("[page csSumatoriStoryResultMindLiar]", screens[1]);
+	}
+
+	[Fact]
+	public void SumatoriEveryonesOpinionsOfASubStoryAndTheVoteOffered()
+	{
+		string[] screens = Screens(Play.Host("SUMATORI", Start
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n"
+			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedOpinionButton\nwait\n"
+			+ "tap SumatoriOpinionOfEveryonePopup(Clone) OnPressedConfirmButton\nwait\nscreen"));
+
+		Assert.Contains("[popup csSumatoriOpinionOfEveryonePopup]", screens[0]);
+		Assert.Contains("opinionLabels1: \"The letter was sent twice.\"", screens[0]);
+		// Not voted yet: the vote button says so, and the vote popup offers the same opinions.
+		Assert.Contains("voteButtonSprite: sprite koe_btn_mada", screens[0]);
+		Assert.Contains("[popup csSumatoriSendMyOpinionPopup]", screens[0]);
 	}
 }
