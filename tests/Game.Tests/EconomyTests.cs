@@ -9,20 +9,7 @@ public class EconomyTests
 	// A returning player on the drawn map (second start); `age`: the age the server holds from the player's age check (job 6).
 	static GameHost ToDrawnMap(string age = "30")
 	{
-		string documents = Play.NewDocuments();
-		NewDevice();
-		GameHost first = Play.ToMap(documents);
-		Me(first).Age = age;
-		GameHost host = Play.Boot(documents);
-		host.Run("wait");
-		if (GameHost.Find("ThiefStarLoginPopup(Clone)") != null) host.Tap("ThiefStarLoginPopup(Clone) OnTouchResult");
-		host.Run("wait");
-		for (int i = 0; i < 5 && GameHost.Find("Popup(Clone)") != null; i++)
-		{
-			host.Tap("Popup(Clone) OnOk");
-			host.Run("wait");
-		}
-		return host;
+		return Play.ReturningPlayer(u => u.Age = age);
 	}
 
 	// A new device: the server has no user for it yet.

@@ -45,6 +45,26 @@ public static class Play
 		return host;
 	}
 
+	// A returning player on the drawn map: a first start on a new device, the server's state of the user set as the
+	// test needs it, then a second start past the day's login gacha and the notices.
+	public static GameHost ReturningPlayer(Action<GameServer.User> before = null)
+	{
+		string documents = NewDocuments();
+		GameHost.StartServer(Path.Combine(Root, "data")).Users.Clear();
+		GameHost first = ToMap(documents);
+		if (before != null) before(first.Server.Users[C.GM().GameInfo.UserInfo.UserID]);
+		GameHost host = Boot(documents);
+		host.Run("wait");
+		if (GameHost.Find("ThiefStarLoginPopup(Clone)") != null) host.Tap("ThiefStarLoginPopup(Clone) OnTouchResult");
+		host.Run("wait");
+		for (int i = 0; i < 5 && GameHost.Find("Popup(Clone)") != null; i++)
+		{
+			host.Tap("Popup(Clone) OnOk");
+			host.Run("wait");
+		}
+		return host;
+	}
+
 	public static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
 	// The host program run with an edition's setting, fed a script: what a person sees.

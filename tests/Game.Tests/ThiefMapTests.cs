@@ -10,19 +10,7 @@ public class ThiefMapTests
 	// A player on their second start, on the drawn map; `before` changes the user's state on the server first.
 	static GameHost ToDrawnMap(Action<GameServer.User> before = null)
 	{
-		string documents = Play.NewDocuments();
-		GameHost first = Play.ToMap(documents);
-		if (before != null) before(first.Server.Users.Values.Single());
-		GameHost host = Play.Boot(documents);
-		host.Run("wait");
-		if (GameHost.Find("ThiefStarLoginPopup(Clone)") != null) host.Tap("ThiefStarLoginPopup(Clone) OnTouchResult");
-		host.Run("wait");
-		for (int i = 0; i < 5 && GameHost.Find("Popup(Clone)") != null; i++)
-		{
-			host.Tap("Popup(Clone) OnOk");
-			host.Run("wait");
-		}
-		return host;
+		return Play.ReturningPlayer(before);
 	}
 
 	static csStoryMapThiefViaCoverFlowItem Card(string stageId)
