@@ -109,6 +109,8 @@ public class GameHost
 	static readonly Dictionary<string, int> ShopArrays = new Dictionary<string, int>
 	{
 		{ "csCoinListBase._items", 3 }, { "csPerfectItemListPopup._items", 3 },
+		// THIEF's last chapter selection: one choice a stage of the last season.
+		{ "csStoryMapThiefSelectLastPopup._items", 2 },
 	};
 
 	// SUMATORI's opinion popups: five opinions each (a group, its label and face; the send popup's buttons).
@@ -150,6 +152,9 @@ public class GameHost
 		{ "StoryResultDetectLiarsSpeech2", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsSpeech3", "OnAmountZero,OnAmountOne" },
 		// SUMATORI's quiz: its own opening clip opens the play and skip buttons.
 		{ "StoryResultSumatoriQuiz(Clone)", "evFinishOpeningAnimation" },
+		// THIEF's last chapter selection: the show clips open the choices, a choice's clip reports the pick.
+		{ "LastSelectShow", "evAnimationShowFinished" }, { "LastSelectShowWithoutWord", "evAnimationShowFinished" },
+		{ "LastSelect00", "evAnimationSelectFinished" }, { "LastSelect01", "evAnimationSelectFinished" },
 	};
 
 	public GameHost(string dataDir, string documentsPath)
@@ -293,7 +298,17 @@ public class GameHost
 		int words = 1;
 		while (go == null && words < parts.Length) go = Find(string.Join(" ", parts, 0, ++words));
 		if (go == null) return false;
-		go.SendMessage(parts.Length > words ? parts[words] : "OnClick", SendMessageOptions.DontRequireReceiver);
+		string method = parts.Length > words ? parts[words] : "OnClick";
+		// A list item's button wired to a handler of the list above it (NGUI's UIButtonMessage) sends the item itself.
+		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		MonoBehaviour list = null;
+		bool own = parts.Length <= words;
+		foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>()) own |= b.GetType().GetMethod(method, flags) != null;
+		for (Transform t = go.transform.parent; !own && t != null && list == null; t = t.parent)
+			foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
+				if (list == null && b.GetType().GetMethod(method, flags, null, new[] { typeof(GameObject) }, null) != null) list = b;
+		if (list != null) list.SendMessage(method, go, SendMessageOptions.DontRequireReceiver);
+		else go.SendMessage(method, SendMessageOptions.DontRequireReceiver);
 		EngineHost.RunFrame();
 		return true;
 	}

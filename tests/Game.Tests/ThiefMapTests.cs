@@ -85,11 +85,31 @@ public class ThiefMapTests
 		Assert.Equal(200, Card("04_01_01").StageData.NeedCoin);
 		Assert.Equal(0, Card("01_01_02").StageData.NeedCoin);
 
-		// the last season is not public: its card does nothing
-		host.Tap(Card("05_01_01").name + " OnPlayCurrent");
+		// an unpublished season's card does nothing
+		host.Tap(Card("06_01_01").name + " OnPlayCurrent");
 		host.Run("frames 60");
 		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Null(GameHost.Find("Popup(Clone)"));
+	}
+
+	// The last season is one card: it opens the selection of its stages, a choice is tapped twice (marked, then confirmed).
+	[Fact]
+	public void LastChapterPickedFromTheSelectionReachesLoadStory()
+	{
+		GameHost host = ToDrawnMap();
+		host.Tap(Card("05_01_01").name + " OnPlayCurrent");
+		host.Run("frames 30");
+
+		csStoryMapThiefSelectLastItem[] items = UnityEngine.Object.FindObjectsOfType<csStoryMapThiefSelectLastItem>();
+		Assert.Equal(new[] { "05_01_01", "05_01_02" }, items.Select(i => i.Data.StageId).OrderBy(i => i));
+		GameObject choice = items.Single(i => i.Data.StageId == "05_01_01").gameObject;
+		host.Tap(choice.name + " OnTapStage");
+		Assert.Equal("STORY_MAP", Play.Scene);
+		host.Tap(choice.name + " OnTapStage");
+
+		csLoadStorySwapData swap = RunTo(host, "LOAD_STORY");
+		Assert.NotNull(swap);
+		Assert.Equal("05_01_01", swap.SceMasterId);
 	}
 
 	[Fact]
