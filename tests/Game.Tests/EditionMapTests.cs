@@ -6,19 +6,13 @@ using Xunit;
 // from the first start (terms, tap to start, the three notices) to a chapter picked, or the game's own refusal.
 public class EditionMapJobTests
 {
-	const string ToMap = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
-		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
+	const string ToMap = Play.EditionStart;
 
-	// The host's output cut into the screens printed by each `screen`.
-	static string[] Screens(string output)
-	{
-		return output.Split(new[] { "scene: " }, StringSplitOptions.None).Skip(1).ToArray();
-	}
 
 	[Fact]
 	public void Detect2FileBoughtWithATicketGoesOnFromItsDetailPage()
 	{
-		string[] screens = Screens(Play.Host("DETECT2", ToMap
+		string[] screens = Play.Screens(Play.Host("DETECT2", ToMap
 			+ "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
 			+ "tap StoryMapDetectItem013 OnItemSelect\nwait\nscreen\n"
 			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\n"
@@ -37,7 +31,7 @@ public class EditionMapJobTests
 	[Fact]
 	public void SumatoriInfoRoomLockedFileAndThePlayedFile()
 	{
-		string[] screens = Screens(Play.Host("SUMATORI", ToMap
+		string[] screens = Play.Screens(Play.Host("SUMATORI", ToMap
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\n"
 			+ "tap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen\n"
 			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedCancelButton\nwait\n"
@@ -61,7 +55,7 @@ public class EditionMapJobTests
 	[Fact]
 	public void DetectTabsProfilePurchaseRefusedAndTheStageStarted()
 	{
-		string[] screens = Screens(Play.Host("DETECT", ToMap
+		string[] screens = Play.Screens(Play.Host("DETECT", ToMap
 			+ "tap DetectStoryMapPage(Clone) OnProfile\nwait\nscreen\n"
 			+ "tap StoryMapDetectProfile(Clone) OnClose\nwait\n"
 			+ "tap DetectStoryMapPage(Clone) OnSubStory\nwait\n"
@@ -85,7 +79,7 @@ public class EditionMapJobTests
 	[Fact]
 	public void MoneyStageOfTheOneScreenMapGoesThroughTheReadyPage()
 	{
-		string[] screens = Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
 			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\nscreen\n"
 			+ "tap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
 			+ "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nwait\nscreen\n"

@@ -2,6 +2,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,6 +67,16 @@ public static class Play
 	}
 
 	public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+	// A first start of an edition other than THIEF as a person plays it: terms, TAP TO START, the three notices.
+	public const string EditionStart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
+
+	// The host's output cut into the screens printed by each `screen`.
+	public static string[] Screens(string output)
+	{
+		return output.Split(new[] { "scene: " }, StringSplitOptions.None).Skip(1).ToArray();
+	}
 
 	// The host program run with an edition's setting, fed a script: what a person sees.
 	// settings: further settings of the run, "NAME=VALUE" (e.g. "GAME_DEBUG=1").

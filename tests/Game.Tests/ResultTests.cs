@@ -57,8 +57,7 @@ public class ResultTests
 // read to the chapter that ends in a selection, back on the map the file goes on with it, and the answer given.
 public class ResultJobTests
 {
-	const string Start = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
-		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
+	const string Start = Play.EditionStart;
 
 	// A tap on the story screen once it takes taps.
 	const string Read = "frames 30\ntap MainRoot\nwait\n";
@@ -76,16 +75,11 @@ public class ResultJobTests
 		+ Read + Read + Read + "frames 30\n"
 		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n";
 
-	// The host's output cut into the screens printed by each `screen`.
-	static string[] Screens(string output)
-	{
-		return output.Split(new[] { "scene: " }, StringSplitOptions.None).Skip(1).ToArray();
-	}
 
 	[Fact]
 	public void Detect2RightLiarAndLieGoOnWithTheTrueEnding()
 	{
-		string[] screens = Screens(Play.Host("DETECT2", Detect2ToLiars
+		string[] screens = Play.Screens(Play.Host("DETECT2", Detect2ToLiars
 			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\nscreen\n"
 			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\nscreen"));
@@ -104,7 +98,7 @@ public class ResultJobTests
 	[Fact]
 	public void Detect2DecidingWithNothingChosenIsRefusedAndAWrongLiarGoesOnWithTheOtherEnding()
 	{
-		string[] screens = Screens(Play.Host("DETECT2", Detect2ToLiars
+		string[] screens = Play.Screens(Play.Host("DETECT2", Detect2ToLiars
 			+ "tap StoryResultDetectLiars(Clone) OnDicision\nwait\nscreen\n"
 			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
@@ -119,7 +113,7 @@ public class ResultJobTests
 	[Fact]
 	public void Detect2BackFromTheLiarsToTheInvestigation()
 	{
-		string[] screens = Screens(Play.Host("DETECT2", Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen"));
+		string[] screens = Play.Screens(Play.Host("DETECT2", Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen"));
 
 		Assert.StartsWith("STORY_RESULT", screens[2]);
 		Assert.Contains("ResultType=DetectReinvestigation", screens[2]);
@@ -135,7 +129,7 @@ public class ResultJobTests
 			+ Read + Read + Read
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
 			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\nscreen\ntap Popup(Clone) OnYes\nwait\nscreen");
-		string[] screens = Screens(output);
+		string[] screens = Play.Screens(output);
 
 		Assert.StartsWith("STORY_RESULT", screens[0]);
 		Assert.Contains("[page csSumatoriStoryResultLiars]", screens[0]);
@@ -157,7 +151,7 @@ public class ResultJobTests
 		string output = Play.Host("SUMATORI", SumatoriToLiars
 			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter1\nwait\n"
 			+ "tap StoryResultSumatoriLiarsOutroBad(Clone) OnButtonNext\nwait\nscreen");
-		string[] screens = Screens(output);
+		string[] screens = Play.Screens(output);
 
 		Assert.DoesNotContain("no active object or GUI button named StoryResultSumatoriLiarsOutroBad", output);
 		Assert.StartsWith("STORY", screens[1]);
@@ -167,7 +161,7 @@ public class ResultJobTests
 	[Fact]
 	public void SumatoriSecondFileGoesOnWithTheMindLiarWhichRefusesADecisionWithNothingPlaced()
 	{
-		string[] screens = Screens(Play.Host("SUMATORI", SumatoriToLiars
+		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriToLiars
 			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
 			+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read
 			// File 1 solved, file 2 opens: its first chapter read, the map's play goes on with the mind-liar.
@@ -185,7 +179,7 @@ public class ResultJobTests
 	[Fact]
 	public void SumatoriEveryonesOpinionsOfASubStoryAndTheVoteOffered()
 	{
-		string[] screens = Screens(Play.Host("SUMATORI", Start
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Start
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n"
 			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedOpinionButton\nwait\n"
 			+ "tap SumatoriOpinionOfEveryonePopup(Clone) OnPressedConfirmButton\nwait\nscreen"));
