@@ -70,7 +70,7 @@ public class EditionMapJobTests
 		Assert.Contains("_labelCount: \"1/2\"", screens[0]);
 		// Billing answers unpaid: the purchase is refused with the game's popup, and the map stays.
 		Assert.StartsWith("STORY_MAP", screens[1]);
-		Assert.Contains("lbMessageOnly: \"ER000020\"", screens[1]);
+		Assert.Contains("lbMessageOnly: \"The purchase was cancelled.\"", screens[1]);
 		Assert.StartsWith("LOAD_STORY", screens[2]);
 		Assert.Contains("SceMasterId=01_01_01 IsHead=True", screens[2]);
 		Assert.Contains("IsUsedHPTicket=True UsedHp=1", screens[2]);

@@ -112,7 +112,7 @@ public class InfoTests
 		GameHost host = Play.ToMap();
 		OpenCharacterInfo(host, 1, 2);
 		Assert.Equal("Ren", Text("Person1/_labelName"));
-		Assert.Equal("CM000137", Text("Person2/_labelName"));
+		Assert.Equal("Unknown", Text("Person2/_labelName"));
 
 		GameHost.Find("Person1").SendMessage("OnTouched");
 		host.Run("wait");

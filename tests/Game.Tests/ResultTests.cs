@@ -140,7 +140,7 @@ public class ResultJobTests
 		Assert.StartsWith("STORY_RESULT", screens[2]);
 		Assert.Contains("[page csSumatoriStoryResultQuiz]", screens[2]);
 		Assert.Contains("_labelPoints: \"10\"", screens[2]);
-		Assert.Contains("lbMessageOnly: \"QZ000004\"", screens[2]);
+		Assert.Contains("lbMessageOnly: \"Skip the quiz?\"", screens[2]);
 		Assert.StartsWith("STORY_MAP", screens[3]);
 		Assert.Contains("JumpSceneId=11_01_01", screens[3]);
 	}

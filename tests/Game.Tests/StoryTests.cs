@@ -118,7 +118,7 @@ public class StoryTests
 		GameHost host = ToStory("01_01_02");
 
 		Assert.Equal("LOAD_STORY", Play.Scene);
-		Assert.Contains("ER000023", host.Screen());
+		Assert.Contains("The story data could not be read.", host.Screen());
 	}
 
 	// The header menu (THIEF's own): it opens and closes on its clip, and its map button leaves the story for the map.
