@@ -1,3 +1,4 @@
+// Stand-in for an outside service: the analytics SDK (Google Analytics); hits are only kept and logged.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+// Stand-in for an outside service: the device plugin's identifiers (device id, advertising id).
 using UnityEngine;
 
 /// <summary>

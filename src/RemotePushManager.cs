@@ -1,3 +1,4 @@
+// Stand-in for an outside service: the remote push SDK; no device token comes back.
 using UnityEngine;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// Stand-in for an outside service: the marketing event tracker SDK (Adjust); events are only kept and logged.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// THIEF "another story" list: the side stories of the swap data, one title a line, with the
-/// focused one marked. Play starts the focused story (paid with coins when it costs some);
+/// focused one marked. Play starts the focused story; a locked one is bought with coins first
+/// (its key item); No closes the page, and a refresh after coins were added reloads the map.
 /// Next/Prev move the focus; Close removes the page.
 /// </summary>
 public class csAnotherStoryPage : MonoBehaviour
@@ -74,11 +75,27 @@ public class csAnotherStoryPage : MonoBehaviour
 		ThiefSideMasterData data = _list[_focusIndex];
 		int needCoin = data.IsLocked ? data.NeedCoin : 0;
 		string stageId = data.StageId;
-		GameHandlerThief.useCoinForStory(needCoin, stageId,
-			delegate() { GameHandlerThief.moveSideStory(csGameManager.SceneState.STORY_MAP, stageId, needCoin, false); },
-			delegate() { GameHandlerThief.moveSideStory(csGameManager.SceneState.STORY_MAP, stageId, needCoin, false); },
-			delegate() { },
-			delegate() { });
+		GameHandler.Proc play = delegate() { GameHandlerThief.moveSideStory(csGameManager.SceneState.STORY_MAP, stageId, needCoin, false); };
+		GameHandlerThief.useCoinForStory(needCoin, stageId, play,
+			delegate() { sendBuyDirectItem(stageId, play); },
+			OnClose,
+			delegate() { OnClose(); C.GM().MoveSceneNoStack(csGameManager.SceneState.STORY_MAP, new csStoryMapThiefSwapData(csGameManager.SceneState.STORY_MAP, 17, 0)); });
+	}
+
+	/// <summary>
+	/// Buys the locked story's key item (t_ss_master's item_id) and plays the story once the server took the coins;
+	/// a refusal shows the server's message.
+	/// </summary>
+	private void sendBuyDirectItem(string stageId, GameHandler.Proc play)
+	{
+		csItemInfo info = C.GM().StrMgr.Items.getItemInfoAtItemId(C.GM().StrMgr.SideMaster.getDic(stageId)[csSideMasterParser.kKEY_ITEM_ID]);
+		string[] options = new string[] {"sce_master_id", stageId,
+											"sale_id", info.SaleId,
+											"item_id", info.ItemId,
+											"cnt" , "1"};
+		C.GM().NetMgr.SendPacket(options, csNetManager.Url_Type.ShopBuyDirectItem, gameObject,
+			(csNetManager.Url_Type type, string jsonStr) => { csGameManager.jsoParsingDirectItemCommonParameter(new JSONObject(jsonStr)); play(); return true; },
+			(csNetManager.Url_Type type, string jsonStr) => { csPopup.showPopupOK(string.Empty, string.Empty, jsoUtil.jsoStringRead(new JSONObject(jsonStr), "res_message"), null, string.Empty); return true; });
 	}
 
 	public void OnClose()

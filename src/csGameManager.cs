@@ -421,8 +421,8 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 	}
 
 	/// <summary>
-	/// The tutorials not yet finished on this device (tt.ztx), with their scenarios, from the
-	/// freshly loaded master tables; none while a table is missing.
+	/// The tutorials not yet finished on this device or reported ended by the server (both kept in
+	/// tt.ztx), with their scenarios, from the freshly loaded master tables; none while a table is missing.
 	/// </summary>
 	private void initTutorials()
 	{
@@ -433,6 +433,16 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 		List<csTutorialMasterInfo> list = _strMgr.TutorialMaster.GetList();
 		_strMgr.TutorialData.makeSceneDataList(list);
 		csTutorialManager.Init(list);
+	}
+
+	/// <summary>
+	/// The tutorials the server reports ended (the end-tutorial reply) become the device's finished list
+	/// (tt.ztx, emptied by that reply): they are left out now and at later starts.
+	/// </summary>
+	public void setEndedTutorials(string[] ids)
+	{
+		csFileManager.writeFile("tt.ztx", string.Join(":", ids));
+		initTutorials();
 	}
 
 	/// <summary>

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// "Not enough tickets" popup. It offers to go on paying with coins (Add), a free charge by
+/// "Not enough tickets" popup. It offers to repair HP with coins (Add), a free charge by
 /// sharing (Share), the subscription in the shop, or to give up (No). Each choice closes the popup
-/// and runs its callback; Add also raises evComplete. With auto use on and coins in hand, Add is
-/// taken at once.
+/// and runs its callback; Add closes once the repair is done and also raises evComplete. With auto
+/// use on and coins in hand, Add is taken at once.
 /// </summary>
 public class csHpChargePopupBase : csPopupComponentBase
 {
@@ -94,7 +94,8 @@ public class csHpChargePopupBase : csPopupComponentBase
 	}
 
 	/// <summary>
-	/// Goes on paying with coins; without coins it offers the coin shop instead.
+	/// Repairs HP with coins: buys the HP item (t_keyitems hp_item_sale_id); the reply's coins and HP are taken in,
+	/// then the popup closes. Without coins it offers the coin shop instead; a refusal shows the server's message.
 	/// </summary>
 	public void OnAdd()
 	{
@@ -103,11 +104,26 @@ public class csHpChargePopupBase : csPopupComponentBase
 			csPopup.showFitPopup(ePOPUP_TYPE.OK, string.Empty, csGameManager.GetString("IT000020"));
 			return;
 		}
+		csItemInfo info = C.GM().StrMgr.Items.getItemInfo(C.GM().StrMgr.KeyItems.getString(csTKeyItemParser.kHP_ITEM_SALE_ID));
+		string[] param = { "sale_id", info.SaleId, "item_id", info.ItemId, "cnt", "1" };
+		C.GM().NetMgr.SendPacket(param, csNetManager.Url_Type.ShopBuyGeneralItem, gameObject, receiveData, receiveErrorData);
+	}
+
+	private bool receiveData(csNetManager.Url_Type type, string jsonStr)
+	{
+		csGameManager.jsoParsingDirectItemCommonParameter(new JSONObject(jsonStr));
 		close(_onAdd);
 		if (evComplete != null)
 		{
 			evComplete();
 		}
+		return true;
+	}
+
+	private bool receiveErrorData(csNetManager.Url_Type type, string jsonStr)
+	{
+		csPopup.showPopupOK(string.Empty, string.Empty, jsoUtil.jsoStringRead(new JSONObject(jsonStr), "res_message"), null, string.Empty);
+		return true;
 	}
 
 	public void OnShare()

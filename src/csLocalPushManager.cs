@@ -1,3 +1,4 @@
+// Stand-in for an outside service: the device's local notifications; the schedule is only kept.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

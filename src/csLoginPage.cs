@@ -197,7 +197,7 @@ public class csLoginPage : csFullSCComponentBase
 		// no request went out, so the flow continues straight away.
 		bool oSendLogin = csTutorialManager.sendMyEndTutorial
 			(
-				  (string[] tempArray) => { evEndTutorialOK(); }
+				  (string[] tempArray) => { GM.setEndedTutorials(tempArray); evEndTutorialOK(); }
 				, evEndTutorialOK
 			);
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The phone shown on the THIEF side-story page: it shows the side story that was last opened.
+/// The phone shown on the THIEF side-story page: it shows the side story that was last opened, with
+/// the "new" icon while that story is new.
 /// </summary>
 public class csMoePhone : MonoBehaviour
 {
@@ -13,6 +14,6 @@ public class csMoePhone : MonoBehaviour
 	public void NeedRefreshMoePhone(ThiefSideMasterData data)
 	{
 		_labelTitle.text = data.StageTitle;
-		_objNewIcon.SetActive(true);
+		_objNewIcon.SetActive(data.IsNew);
 	}
 }

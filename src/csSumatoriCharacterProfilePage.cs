@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Profile page of a Sumatori file's character: its title, outline and picture. Without a file it
-/// shows the player's own record (the name and how many files were played).
+/// introduces the edition's characters (t_char_profile): name, code name and profile, one a line.
 /// </summary>
 public class csSumatoriCharacterProfilePage : csFullSCComponentBase
 {
@@ -36,17 +36,12 @@ public class csSumatoriCharacterProfilePage : csFullSCComponentBase
 			return;
 		}
 
-		_labelTitle.text = gm.GameInfo.UserInfo.NickName;
-		int played = 0;
-		StoryInfoSumatori story = gm.GameInfo.getCurrentStoryInfo<StoryInfoSumatori>();
-		if (story != null)
+		_labelTitle.text = string.Empty;
+		_labelContents.text = string.Empty;
+		foreach (csCharProfileInfo profile in gm.StrMgr.CharProfile.ProfileList)
 		{
-			foreach (SumatoriFileData file in story.FileDataList)
-			{
-				if (file.PlayCount > 0) played++;
-			}
+			_labelContents.text += profile.NameFirst + " " + profile.NameLast + " (" + profile.Codename + "): " + profile.Profile + "\n";
 		}
-		_labelContents.text = played.ToString();
 		_texCharacter.enabled = false;
 	}
 

@@ -32,6 +32,7 @@ public class csThiefGachaLoginPopop : csThiefGachaPopupBase
 	{
 		_labelResult.text = string.Empty;
 		_isReceived = false;
+		_isTapped = false;
 		string[] param = new string[] { };
 		C.GM().NetMgr.SendPacket(param, csNetManager.Url_Type.GachaDoLoginGacha, gameObject, receiveData, receiveError);
 		while (!_isReceived)
@@ -39,7 +40,6 @@ public class csThiefGachaLoginPopop : csThiefGachaPopupBase
 			yield return null;
 		}
 
-		_isTapped = false;
 		while (!_isTapped)
 		{
 			yield return null;
@@ -86,6 +86,7 @@ public class csThiefGachaLoginPopop : csThiefGachaPopupBase
 
 	private bool receiveError(csNetManager.Url_Type type, string jsonStr)
 	{
+		csPopup.showPopupOK(string.Empty, string.Empty, jsoUtil.jsoStringRead(new JSONObject(jsonStr), "res_message"), null, string.Empty);
 		_isReceived = true;
 		_isTapped = true;
 		return true;

@@ -35,6 +35,7 @@ public class csThiefGachaStardustPopop : csThiefGachaPopupBase
 	{
 		_labelResult.text = string.Empty;
 		_isReceived = false;
+		_isTapped = false;
 		string[] param = new string[] { "cnt", (_ticketType == TicketTypes.Multi) ? "10" : "1" };
 		C.GM().NetMgr.SendPacket(param, csNetManager.Url_Type.GachaDoStardustGacha, gameObject, receiveData, receiveError);
 		while (!_isReceived)
@@ -42,7 +43,6 @@ public class csThiefGachaStardustPopop : csThiefGachaPopupBase
 			yield return null;
 		}
 
-		_isTapped = false;
 		while (!_isTapped)
 		{
 			yield return null;
@@ -88,6 +88,7 @@ public class csThiefGachaStardustPopop : csThiefGachaPopupBase
 
 	private bool receiveError(csNetManager.Url_Type type, string jsonStr)
 	{
+		csPopup.showPopupOK(string.Empty, string.Empty, jsoUtil.jsoStringRead(new JSONObject(jsonStr), "res_message"), null, string.Empty);
 		_isReceived = true;
 		_isTapped = true;
 		return true;

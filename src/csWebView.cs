@@ -1,3 +1,4 @@
+// Stand-in for an outside service: the web view plugin (there is no browser; nothing is drawn).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -260,7 +260,7 @@ namespace GameServer
 		}
 
 		// sale_id, item_id, cnt: the price (coin x cnt) is taken from the free coins first, then the bought ones;
-		// the item count goes up by the row's cnt x cnt.
+		// the item count goes up by the row's cnt x cnt (the HP item refills HP instead).
 		object BuyItem(Request r)
 		{
 			User u = r.User;
@@ -274,7 +274,10 @@ namespace GameServer
 			u.Coin -= price - fromFree;
 			if (price > 0) u.CoinRecord.Add(new Dictionary<string, object> { { "coin", -price }, { "registdate", Date(DateTime.Now) }, { "deletedate", Date(DateTime.Now) } });
 			string itemId = it["item_id"];
-			u.Items[itemId] = u.Items.GetValueOrDefault(itemId) + Int(it.GetValueOrDefault("cnt", "1")) * n;
+			// The HP item (t_keyitems hp_item_sale_id) fills HP up to max_hp instead of being kept.
+			Dictionary<string, Dictionary<string, string>> keys = Table("t_keyitems", "key");
+			if (keys.ContainsKey("hp_item_sale_id") && keys["hp_item_sale_id"]["value"] == it["sale_id"]) u.Hp = Math.Max(u.Hp, Int(keys["max_hp"]["value"]));
+			else u.Items[itemId] = u.Items.GetValueOrDefault(itemId) + Int(it.GetValueOrDefault("cnt", "1")) * n;
 			var d = PaymentState(u);
 			d["paid_message"] = "";
 			return d;

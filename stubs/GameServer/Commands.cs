@@ -118,12 +118,12 @@ namespace GameServer
 			return d;
 		}
 
-		// tutorial_master_ids: the ids finished on the device, joined with ':'; the reply gives them back.
+		// tutorial_master_ids: the ids finished on the device, joined with ':'; the reply gives all the user has ended.
 		object EndTutorial(Request r)
 		{
 			foreach (string id in r["tutorial_master_ids"].Split(':'))
 				if (id.Length > 0 && !r.User.EndedTutorials.Contains(id)) r.User.EndedTutorials.Add(id);
-			return new Dictionary<string, object> { { "tutorial_master_ids", r["tutorial_master_ids"] } };
+			return new Dictionary<string, object> { { "tutorial_master_ids", string.Join(":", r.User.EndedTutorials) } };
 		}
 
 		// Six.UserValuesManager's store: res_data.values is an object of key: value.

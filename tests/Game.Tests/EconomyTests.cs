@@ -345,8 +345,8 @@ public class EconomyTests
 		PlayerPrefs.DeleteAll();
 		host.Tap("GachaThiefMainPage(Clone) OnClose");
 		host.Run("wait");
-		Assert.NotNull(GameHost.Find("ThiefStarLoginPopup(Clone)"));
-		host.Tap("ThiefStarLoginPopup(Clone) OnTouchResult");
+		Assert.Contains("\"The login gacha has been drawn today.\"", host.Screen());
+		host.Tap("Popup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal(1, user.LoginDraws);
 

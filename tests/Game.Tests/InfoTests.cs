@@ -228,7 +228,8 @@ public class InfoTests
 		Assert.Equal("TOPPAGE", Play.Scene);
 	}
 
-	// Job 39: tutorials finished on the device (tt.ztx) are reported at the next start, and the file is emptied.
+	// Job 39: tutorials finished on the device (tt.ztx) are reported at the next start; the file then holds those the server
+	// reports ended.
 	[Fact]
 	public void FinishedTutorialsAreReportedAtTheNextStart()
 	{
@@ -239,6 +240,6 @@ public class InfoTests
 		host = Play.Boot(documents);
 		host.Run("wait");
 		Assert.Equal(new[] { "tuto_map", "tuto_shop" }, Me(host).EndedTutorials);
-		Assert.True(string.IsNullOrEmpty(csFileManager.readFile("tt.ztx")));
+		Assert.Equal("tuto_map:tuto_shop", csFileManager.readFile("tt.ztx"));
 	}
 }
