@@ -114,7 +114,7 @@ public class DebugAndTutorialTests
 		Assert.True(finished);
 		Assert.Equal(24, host.Server.Log.Count(p => p == "/apiTest/getRow"));
 		Assert.Equal("Terms of use", csGameManager.GetString("CM000010"));
-		Assert.Equal(1, C.GM().StrMgr.TutorialMaster.Dic.Count);
+		Assert.Equal(3, C.GM().StrMgr.TutorialMaster.Dic.Count);
 		Assert.Null(holder.GetComponent<csTestDataUpdate>());
 
 		string normal = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap XML\nscreen");

@@ -81,14 +81,16 @@ public class EditionMapJobTests
 	{
 		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
 			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\nscreen\n"
+			+ "tap RecommandCoinPopup(Clone) OnCancel\nwait\n"
 			+ "tap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
 			+ "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nwait\nscreen\n"
-			+ "tap ReadyStoryPage(Clone) OnMoveStory\nframes 3\nscreen"));
+			+ "tap ReadyStoryPage(Clone) OnMoveStory\nframes 1\nscreen"));
 
-		// Both stages of the first season and the second season, still locked: picking it opens nothing.
+		// Both stages of the first season and the second season, still locked: picking it offers its set.
 		Assert.Contains("_labelTitle: \"Stage 2\"", screens[0]);
 		Assert.Contains("_spriteTitle: sprite txt_maptitle32_gray", screens[0]);
-		Assert.DoesNotContain("[popup", screens[0]);
+		Assert.Contains("[popup csRecommandCoinMoneyPopup]", screens[0]);
+		Assert.Contains("_labelBtnBig: \"Season 2 set\"", screens[0]);
 		Assert.StartsWith("READY_STORY", screens[1]);
 		Assert.StartsWith("LOAD_STORY", screens[2]);
 		Assert.Contains("SceMasterId=31_01_01_01_01 ", screens[2]);

@@ -115,7 +115,7 @@ public class StoryTests
 	[Fact]
 	public void AnEmptyScenarioIsReportedAndLeavesTheLoading()
 	{
-		GameHost host = ToStory("01_01_02");
+		GameHost host = ToStory("01_09_04");
 
 		Assert.Equal("LOAD_STORY", Play.Scene);
 		Assert.Contains("ER000023", host.Screen());
@@ -246,7 +246,7 @@ public class StoryTests
 		Tap(host);
 		host.Tap("Popup(Clone) OnYes");
 		host.Run("wait");
-		Assert.Equal("01_01_02_01_01", User(host).CurrentScene);
+		Assert.Equal("01_09_04_01_01", User(host).CurrentScene);
 		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "NODATA");
 		host.Tap("Popup(Clone) OnOk");
 		host.Run("wait");
