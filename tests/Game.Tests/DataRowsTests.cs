@@ -36,6 +36,18 @@ public class DataRowsTests
 		Assert.Contains("DetectStoryMapDetailPage(Clone)", screens[1]);
 	}
 
+	// The prologue's detail page lays out a card for each of its chapters; its first chapter plays.
+	[Fact]
+	public void Detect2PrologueOpensAndPlays()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", ToMap
+			+ "tap StoryMapDetectItem010 OnItemSelect\nwait\nscreen\ntap DetectStoryMapDetailPage(Clone) OnPressedBeginButton\nwait\nframes 30\nscreen"));
+
+		Assert.Contains("DetectStoryMapDetailPage(Clone)", screens[0]);
+		Assert.StartsWith("STORY", screens[1]);
+		Assert.Contains("\"A ring went missing.\"", screens[1]);
+	}
+
 	[Fact]
 	public void SumatoriLoginBonusComesAtTheFirstStart()
 	{
@@ -85,7 +97,6 @@ public class DataRowsTests
 		host.Run("wait");
 		host.Tap("ShopThiefMainPage(Clone) OnBeginner");
 		host.Run("wait");
-
 		host.Tap("_items0 OnTouchItem");
 		host.Run("wait");
 
