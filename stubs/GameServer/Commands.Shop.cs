@@ -543,7 +543,7 @@ namespace GameServer
 			return d;
 		}
 	
-		// One part of data/server/t_quest.xml (quests, series, items), in file order.
+		// One part of data/server/t_quest.xml (quests, works, series, items), in file order.
 		List<Dictionary<string, string>> QuestTable(string part)
 		{
 			var rows = new List<Dictionary<string, string>>();
@@ -568,7 +568,7 @@ namespace GameServer
 			return d;
 		}
 
-		// quest_list: each quest with its work, running (R, with its finish_date) or waiting (W); series_list: each series with
+		// quest_list: each quest with its works, running (R, with its finish_date) or waiting (W); series_list: each series with
 		// its items and how many of each the user has found.
 		object QuestList(Request r)
 		{
@@ -582,9 +582,9 @@ namespace GameServer
 					{ "quest_id", q["quest_id"] }, { "quest_title", q.GetValueOrDefault("quest_title", "") }, { "quest_bg", q.GetValueOrDefault("quest_bg", "") },
 					{ "x", q.GetValueOrDefault("x", "0") }, { "y", q.GetValueOrDefault("y", "0") }, { "status", running ? "R" : "W" },
 					{ "finish_date", running ? Now(u.QuestFinish) : "" },
-					{ "works", new List<object> { new Dictionary<string, object> {
-						{ "name", q.GetValueOrDefault("work_name", "") }, { "work_level", Int(q.GetValueOrDefault("work_level", "1")) },
-						{ "consumed_as_point", Int(q.GetValueOrDefault("consumed_as_point")) }, { "required_seconds", Int(q.GetValueOrDefault("required_seconds")) } } } },
+					{ "works", QuestTable("works").FindAll(w => w["quest_id"] == q["quest_id"]).ConvertAll(w => (object)new Dictionary<string, object> {
+						{ "name", w.GetValueOrDefault("work_name", "") }, { "work_level", Int(w.GetValueOrDefault("work_level", "1")) },
+						{ "consumed_as_point", Int(w.GetValueOrDefault("consumed_as_point")) }, { "required_seconds", Int(w.GetValueOrDefault("required_seconds")) } }) },
 				});
 			}
 			var series = new List<object>();
@@ -613,8 +613,8 @@ namespace GameServer
 		object StartQuest(Request r)
 		{
 			User u = r.User;
-			Dictionary<string, string> q = QuestTable("quests").Find(x => x["quest_id"] == r["quest_id"]);
-			if (q == null || q.GetValueOrDefault("work_level", "1") != r["work_level"]) return Fail(400, "Unknown quest.");
+			Dictionary<string, string> q = QuestTable("works").Find(x => x["quest_id"] == r["quest_id"] && x["work_level"] == r["work_level"]);
+			if (q == null) return Fail(400, "Unknown quest.");
 			if (u.RunningQuest.Length > 0) return Fail(400, "A quest is already under way.");
 			int cost = Int(q.GetValueOrDefault("consumed_as_point"));
 			if (u.AsPoint < cost) return Fail(400, "Not enough points.");
