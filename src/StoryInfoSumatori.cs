@@ -6,7 +6,7 @@ using cpFunc.exData;
 /// シーズン情報.
 /// シーズン毎の解決済み状態とオープン状態を保持する
 /// </summary>
-public class StoryInfoSumatori : StoryInfo
+public class StoryInfoSumatori : StoryInfoDetect
 {
     #region 解決済み状態/オープン状態格納クラス
 
