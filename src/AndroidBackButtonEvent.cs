@@ -27,6 +27,7 @@ public class AndroidBackButtonEvent : SingletonMonoBehaviour<AndroidBackButtonEv
 
 	public void AddCheckBackButtonEvent(System.Action ev) { list.Add(ev); }
 	public void RemoveCheckBackButtonEvent(System.Action ev) { list.Remove(ev); }
+	public bool HasEvent { get { return 0 < list.Count; } }
 
 	public void CheckBackButtonEvent()
 	{

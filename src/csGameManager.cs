@@ -149,6 +149,11 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 		AndroidBackButtonEvent backButton = SingletonMonoBehaviour<AndroidBackButtonEvent>.Instance;
 		if(backButton != null)
 		{
+			// MONEY: a back key that no handler takes is the scene's own (quit, leave, home, or save and map).
+			if(C.kPROJECT == C.PROJECT.MONEY && !backButton.HasEvent && Input.GetKeyUp("escape"))
+			{
+				GameHandlerMoney.escapeAction(_eSceneState);
+			}
 			backButton.CheckBackButtonEvent();
 		}
 	}

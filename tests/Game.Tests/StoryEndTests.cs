@@ -1,0 +1,34 @@
+// The story's second half as a person plays it through the host: a SUMATORI chapter read row by row, the back key.
+using Xunit;
+
+public class StoryEndTests
+{
+	const string Read = "tap MainRoot\nframes 60\nscreen\n";
+
+	// SUMATORI (its story info read as the detective one too): the chapter's rows are shown one by one.
+	[Fact]
+	public void SumatoriChapterIsReadRowByRow()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nframes 60\nscreen\n" + Read));
+
+		Assert.StartsWith("STORY", screens[0]);
+		Assert.Contains("A letter came for the office.", screens[0]);
+		Assert.Contains("Someone wants a lie found out.", screens[1]);
+	}
+
+	// MONEY's back key with no handler of its own: on the top page it asks to quit (no stays, yes quits the game); on the
+	// map it asks to leave, and yes goes to the top page.
+	[Fact]
+	public void MoneyBackKeyLeavesTheMapAndQuitsFromTheTop()
+	{
+		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\nkey escape\nwait\n"
+			+ "tap Popup(Clone) OnNo\nwait\ntap TopPage(Clone) OnTapToStart\nwait\nkey escape\nwait\nscreen\ntap Popup(Clone) OnYes\nwait\nscreen\n"
+			+ "key escape\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"));
+
+		Assert.StartsWith("STORY_MAP", screens[0]);
+		Assert.Contains("_btnYes", screens[0]);
+		Assert.StartsWith("TOPPAGE", screens[1]);
+		Assert.Equal(2, screens.Length);
+	}
+}
