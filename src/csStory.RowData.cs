@@ -268,9 +268,21 @@ public partial class csStory : csSceneBase
 			_list = list != null ? list : new List<SceneData>();
 			_nextIndex = 0;
 			SioriData siori = Story != null && Story.GetStoryDatas<csStoryDatas>() != null ? Story.GetStoryDatas<csStoryDatas>().getSioriData<SioriData>() : null;
-			if (siori != null && !string.IsNullOrEmpty(siori.sioriSceneIdx))
+			string sioriIdx = siori != null ? siori.sioriSceneIdx : null;
+			// THIEF keeps the row read last in its stage's file (csStorySaveManagerThief); the server's bookmark comes first.
+			csStorySaveManagerThief saved = Story != null ? Story.GetSaveManager<csStorySaveManagerThief>() : null;
+			if (string.IsNullOrEmpty(sioriIdx) && saved != null)
 			{
-				int idx = csAssistFunc.ToInt(siori.sioriSceneIdx);
+				string sceneId = Story.GetStoryDatas<csStoryDatas>().SceneMasterId;
+				saved.SceneMasterId = sceneId;
+				if (saved.load() && sceneId.Equals(saved.SceneMasterId))
+				{
+					sioriIdx = saved.Idx;
+				}
+			}
+			if (!string.IsNullOrEmpty(sioriIdx))
+			{
+				int idx = csAssistFunc.ToInt(sioriIdx);
 				_nextIndex = Mathf.Max(0, _list.FindIndex(x => x.idx == idx));
 			}
 			_isRead = false;

@@ -31,4 +31,23 @@ public class StoryEndTests
 		Assert.StartsWith("TOPPAGE", screens[1]);
 		Assert.Equal(2, screens.Length);
 	}
+
+	// THIEF: the row read last is kept in the stage's file; a second start on the same device (a new user to the server
+	// until it keeps its users) goes on from that row, not from the first.
+	[Fact]
+	public void ThiefSecondStartResumesAtTheRowLeft()
+	{
+		string documents = "GAME_DATA_PATH=" + Play.NewDocuments();
+		const string Start = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap Popup(Clone) OnOk\nwait\nscreen\n";
+		// A new player reads on by itself (auto play) to the choice, and leaves there.
+		string[] first = Play.Screens(Play.Host("THIEF", Start + "frames 300\nscreen\n", documents));
+		string[] second = Play.Screens(Play.Host("THIEF", Start, documents));
+
+		Assert.Contains("The museum called this morning.", first[0]);
+		Assert.Contains("Where do we start?", first[1]);
+		Assert.StartsWith("STORY", second[0]);
+		Assert.Contains("Where do we start?", second[0]);
+		Assert.DoesNotContain("The museum called this morning.", second[0]);
+	}
 }
