@@ -1,8 +1,7 @@
 // Stand-in for the game's server: the story commands (scenario, bookmarks, scene/stage/route ends, choices,
-// the THIEF doubt part, bad ends, another stories). A scenario is data/scenario/<sce_master_id>.xml: the root's
+// bad ends, another stories). A scenario is data/scenario/<sce_master_id>.xml: the root's
 // attributes are the reply's header fields (stage_title, scene_end_flag, ...), each <row> and <select> element's
-// attributes are one entry of "rows" / "selects" in the shape csLoadStoryManager reads; a doubt part is
-// data/scenario/doubt_<sce_stage_id>.xml with one <doubt> element a question. The scenes of a stage and their
+// attributes are one entry of "rows" / "selects" in the shape csLoadStoryManager reads. The scenes of a stage and their
 // order come from the master table t_sce_master (data/documents/XML), the case files' chapters from
 // data/server/t_file_scenario.xml.
 using System;
@@ -22,7 +21,6 @@ namespace GameServer
 		public HashSet<string> EndedSideScenes = new HashSet<string>();
 		public Dictionary<string, Dictionary<string, object>> Sioris = new Dictionary<string, Dictionary<string, object>>();
 		public List<string> Choices = new List<string>();
-		public Dictionary<string, int> DoubtAnswered = new Dictionary<string, int>();
 		public HashSet<string> UnlockedAnother = new HashSet<string>();
 		public int AsPoint = 1;
 		public int DoOvers;
@@ -42,14 +40,15 @@ namespace GameServer
 			_commands["/apiScenario/endRoute"] = StEndRoute;
 			_commands["/apiScenario/endSideScene"] = StEndSideScene;
 			_commands["/apiDoubt/endSelect"] = StEndSelect;
-			_commands["/apiDoubt/startDoubt"] = r => StDoubt(r, false);
-			_commands["/apiDoubt/getDoubt"] = r => StDoubt(r, true);
-			_commands["/apiDoubt/endDoubt"] = StEndDoubt;
+			RegisterDoubtCommands();
 			_commands["/apiScenario/returnToBranchFromBad"] = StReturnToBranch;
 			_commands["/apiScenario/doOverAgain"] = StDoOverAgain;
 			_commands["/apiScenario/unlockAnotherStory"] = StUnlockAnotherStory;
 			_commands["/apiScenario/usePointToASStage"] = StUsePointToAS;
 		}
+
+		// THIEF's doubt part (Commands.Doubt.cs).
+		partial void RegisterDoubtCommands();
 
 		string StScenarioDir { get { return Path.Combine(DataDir, "scenario"); } }
 
@@ -278,7 +277,40 @@ namespace GameServer
 			StEnded(r.User, scene, StCol(StSceneMaster(scene), "stage_ed_flag") == "Y");
 			var d = StNextScene(r.User, scene);
 			d["moviereward_view_limit"] = 0;
+			Dictionary<string, object> header;
+			Dictionary<string, List<object>> lists;
+			if (StReadScenario(scene, out header, out lists) && header.ContainsKey("season_end_flag") && (string)header["season_end_flag"] == "Y")
+				StSeasonEnd(r.User, scene.Substring(0, 2), d);
 			return d;
+		}
+
+		// THIEF's season result (csStory.endsceneProc): how often the user has cleared the season, the outcome of
+		// each doubt part played in it (Commands.Doubt.cs), the side stories its first clear opens (t_sce_season
+		// ss_list), whether it or the next season is the last; no review or SNS mission is offered ("0").
+		void StSeasonEnd(User u, string season, Dictionary<string, object> d)
+		{
+			int clears;
+			u.SeasonClears.TryGetValue(season, out clears);
+			u.SeasonClears[season] = ++clears;
+			d["season_clear_cnt"] = clears;
+			var outcomes = new List<object>();
+			foreach (var o in u.DoubtOutcomes)
+				if (o.Key.StartsWith(season + "_"))
+					outcomes.Add(new Dictionary<string, object> { { "doubt_result", o.Value }, { "add_free_coin", u.DoubtCoins[o.Key] } });
+			d["doubt_outcome_cnt"] = outcomes.Count;
+			d["doubt_outcome"] = outcomes;
+			var seasons = MapTable("t_sce_season");
+			int i = seasons.FindIndex(row => MapCol(row, "sce_season_id") == season);
+			var opened = new List<object>();
+			if (clears == 1 && i >= 0)
+				foreach (string stage in MapCol(seasons[i], "ss_list").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+					opened.Add(new Dictionary<string, object> { { "sce_stage_id", stage } });
+			d["open_ss_list_cnt"] = opened.Count;
+			d["open_ss_list"] = opened;
+			d["final_season_flag"] = i >= 0 && MapCol(seasons[i], "season_type") == "last" ? "Y" : "N";
+			d["next_season_final_flag"] = i >= 0 && i + 1 < seasons.Count && MapCol(seasons[i + 1], "season_type") == "last" ? "Y" : "N";
+			d["mission_review_idx"] = "0";
+			d["mission_sns_idx"] = "0";
 		}
 
 		object StEndStage(Request r)
@@ -316,48 +348,6 @@ namespace GameServer
 			if (r["choice_info_master_id"].Length == 0) return Fail(400, "no choice");
 			r.User.Choices.Add(r["choice_info_master_id"]);
 			return new Dictionary<string, object> { { "choice_info_master_id", r["choice_info_master_id"] } };
-		}
-
-		// The doubt part of a stage: startDoubt gives the first unanswered question; getDoubt answers the asked one
-		// (doubt_select T or D against the question's answer) and gives the next; ed_type "E" when none is left.
-		object StDoubt(Request r, bool answer)
-		{
-			string stage = r["sce_stage_id"];
-			Dictionary<string, object> header;
-			Dictionary<string, List<object>> lists;
-			if (!StReadScenario("doubt_" + stage, out header, out lists) || !lists.ContainsKey("doubt")) return Fail(404, "no doubt part for " + stage);
-			List<object> doubts = lists["doubt"];
-			int done;
-			r.User.DoubtAnswered.TryGetValue(stage, out done);
-			var d = UserState(r.User);
-			if (answer)
-			{
-				if (done >= doubts.Count) return Fail(400, "no question left");
-				var asked = (Dictionary<string, object>)doubts[done];
-				if ((string)asked["doubt_id"] != r["doubt_id"]) return Fail(400, "not the question asked");
-				d["answer_result"] = (string)asked["answer"] == r["doubt_select"] ? "Y" : "N";
-				r.User.DoubtAnswered[stage] = ++done;
-			}
-			d["total_number"] = doubts.Count;
-			d["current_number"] = Math.Min(done + 1, doubts.Count);
-			if (done < doubts.Count)
-			{
-				foreach (var kv in (Dictionary<string, object>)doubts[done]) d[kv.Key] = kv.Value;
-				d["next_doubt_id"] = d["doubt_id"];
-				d["ed_type"] = "";
-			}
-			else
-			{
-				d["next_doubt_id"] = "";
-				d["ed_type"] = "E";
-			}
-			return d;
-		}
-
-		object StEndDoubt(Request r)
-		{
-			r.User.EndedStages.Add(r["sce_stage_id"] + ":doubt");
-			return UserState(r.User);
 		}
 
 		// Back to the choice before the bad end: the bad-end scene is no longer counted as read.

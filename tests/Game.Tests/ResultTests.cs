@@ -72,7 +72,7 @@ public class ResultJobTests
 
 	// SUMATORI: file 11_01_01 played from the map, its first chapter read; the map's play goes on with the liar selection.
 	const string SumatoriToLiars = Start + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n"
-		+ Read + Read + Read + "frames 30\n"
+		+ Read + Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Read + Read + "frames 30\n"
 		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n";
 
 

@@ -1,4 +1,6 @@
 // The story's second half as a person plays it through the host: a SUMATORI chapter read row by row, the back key.
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class StoryEndTests
@@ -49,5 +51,37 @@ public class StoryEndTests
 		Assert.StartsWith("STORY", second[0]);
 		Assert.Contains("Where do we start?", second[0]);
 		Assert.DoesNotContain("The museum called this morning.", second[0]);
+	}
+
+	// A tap on the story screen once it takes taps (in process).
+	static void Tap(GameHost host)
+	{
+		host.Run("frames 30");
+		host.Tap("MainRoot");
+		host.Run("wait");
+		host.Run("frames 30");
+	}
+
+	// THIEF: a stage that ends the season; its bad end declined, the season's result shows what the server sent for
+	// the first clear (the count, the side story the season opens) and its side story button opens the map on it.
+	[Fact]
+	public void ThiefSeasonResultShowsTheServersClearAndOpensTheSideStory()
+	{
+		GameHost host = Play.ToMap();
+		C.GM().GameInfo.AutoPlay = false;
+		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, "01_09_01", 0);
+		host.Run("wait");
+		Tap(host);
+		Tap(host);
+		host.Tap("Popup(Clone) OnNo");
+		host.Run("wait");
+
+		string screen = host.Screen();
+		Assert.Contains("_labelClearCount: \"1\"", screen);
+		Assert.Contains("_labelSideStory: \"" + C.GM().StrMgr.SceStage.getThiefStageData("01_01_03").StageTitle + "\"", screen);
+		Assert.Equal(1, host.Server.Users.Values.Single().SeasonClears["01"]);
+		host.Tap("StoryResultThiefSeason(Clone) OnSideStory");
+		host.Run("wait");
+		Assert.Equal("STORY_MAP", Play.Scene);
 	}
 }
