@@ -18,7 +18,7 @@ public class GameHost
 		{ "READY_STORY", typeof(csReadyStory) }, { "LOAD_STORY", typeof(csLoadStory) }, { "STORY", typeof(csStory) },
 		{ "STORY_RESULT", typeof(csStoryResult) }, { "SHOP", typeof(csShop) }, { "HELP", typeof(csHelp) }, { "GACHA", typeof(csGacha) },
 		{ "QUEST", typeof(csQuestPage) }, { "STAFF_ROLL", typeof(csStaffRoll) }, { "TEST_PREVIEW", typeof(csPreview) },
-		{ "TEST_DEPTH2", typeof(csTestDepth2) },
+		{ "TEST_DEPTH2", typeof(csTestDepth2) }, { "DOUBT_PART", typeof(csDoubtPart) },
 	};
 
 	static GameServer.Server _server;

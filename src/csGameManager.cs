@@ -34,6 +34,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 		STAFF_ROLL,
 		GACHA,
 		QUEST,
+		DOUBT_PART,
 
 		TEST_MOCK,
 		TEST_PREVIEW,

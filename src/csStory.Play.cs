@@ -1085,10 +1085,28 @@ public partial class csStory : csSceneBase
 		string stageId = stageIdOf(next);
 		int needCoin = GM.GameInfo.CurrentStoryInfo.NeedHPTicket;
 		GameHandlerThief.useCoinForStory(needCoin, stageId,
-			delegate() { GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, needCoin); },
-			delegate() { GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, needCoin); },
+			delegate() { moveThiefStage(next, stageId, needCoin); },
+			delegate() { moveThiefStage(next, stageId, needCoin); },
 			delegate() { OnMoveToHome(true, null); },
 			delegate() { OnMoveToHome(true, null); });
+	}
+
+	/// <summary>
+	/// THIEF: a stage whose scene is marked for doubts (t_sce_master doubts_flag) starts with its doubt part,
+	/// which goes on to the stage's story at its end.
+	/// </summary>
+	private void moveThiefStage(string sceMasterId, string stageId, int needCoin)
+	{
+		Dictionary<string, string> master = GM.StrMgr.SceMaster.getDic(sceMasterId);
+		string doubts;
+		if (master != null && master.TryGetValue(csSceMasterParser.kDOUBTS_FLAG, out doubts) && doubts.Equals("Y"))
+		{
+			csDoubtPartKaitouSwapData swap = new csDoubtPartKaitouSwapData(csGameManager.SceneState.STORY, 0, 0);
+			swap.setData(stageId);
+			OnMoveToScene(csGameManager.SceneState.DOUBT_PART, swap, true);
+			return;
+		}
+		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, needCoin);
 	}
 
 	/// <summary>

@@ -84,4 +84,22 @@ public class StoryEndTests
 		host.Run("wait");
 		Assert.Equal("STORY_MAP", Play.Scene);
 	}
+
+	// THIEF: the first stage read to its end (its choice, the tutorial at its end); the next stage is marked for doubts,
+	// so its doubt part comes first, with the server's first question; stop asks, and yes leaves for the map.
+	[Fact]
+	public void ThiefDoubtPartFollowsTheStageAndStopLeavesForTheMap()
+	{
+		string[] screens = Play.Screens(Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
+			+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
+			+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\nscreen\n"
+			+ "tap DoubtPartPage(Clone) OnStop\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"));
+
+		Assert.StartsWith("DOUBT_PART", screens[0]);
+		Assert.Contains("DoubtPartStageId=01_01_02", screens[0]);
+		Assert.Contains("_labelNumber: \"1/2\"", screens[0]);
+		Assert.Contains("The guard says the door was locked all night.", screens[0]);
+		Assert.StartsWith("STORY_MAP", screens[1]);
+	}
 }
