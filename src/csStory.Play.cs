@@ -899,6 +899,12 @@ public partial class csStory : csSceneBase
 			{
 				this.sendEndSideScene(_storyDatas.SceneMasterId);
 			}
+			else if (_storyDatas.FirstBadEndFlag)
+			{
+				// A first bad end offers the return to the choice before it, or its end as it is.
+				csFirstBadEndPage page = csFirstBadEndPage.createFromPrefab();
+				page.evNextToEndScene = delegate() { Destroy(page.gameObject); this.checkEndScene(); };
+			}
 			else
 			{
 				this.checkEndScene();

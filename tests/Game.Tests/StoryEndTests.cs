@@ -53,6 +53,16 @@ public class StoryEndTests
 		Assert.DoesNotContain("The museum called this morning.", second[0]);
 	}
 
+	// A THIEF stage started as the map starts it (in process), without auto play.
+	static GameHost ToStory(string stageId)
+	{
+		GameHost host = Play.ToMap();
+		C.GM().GameInfo.AutoPlay = false;
+		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, 0);
+		host.Run("wait");
+		return host;
+	}
+
 	// A tap on the story screen once it takes taps (in process).
 	static void Tap(GameHost host)
 	{
@@ -67,10 +77,7 @@ public class StoryEndTests
 	[Fact]
 	public void ThiefSeasonResultShowsTheServersClearAndOpensTheSideStory()
 	{
-		GameHost host = Play.ToMap();
-		C.GM().GameInfo.AutoPlay = false;
-		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, "01_09_01", 0);
-		host.Run("wait");
+		GameHost host = ToStory("01_09_01");
 		Tap(host);
 		Tap(host);
 		host.Tap("Popup(Clone) OnNo");
@@ -101,5 +108,27 @@ public class StoryEndTests
 		Assert.Contains("_labelNumber: \"1/2\"", screens[0]);
 		Assert.Contains("The guard says the door was locked all night.", screens[0]);
 		Assert.StartsWith("STORY_MAP", screens[1]);
+	}
+
+	// THIEF: a first bad end (the server's first_bad_end_flag) offers the return before its end is sent: the return
+	// goes to the server, the page telling of it leads home (the map), and the bad end is not counted as read.
+	[Fact]
+	public void ThiefFirstBadEndReturnsToTheBranch()
+	{
+		GameHost host = ToStory("01_09_03");
+		Tap(host);
+		Tap(host);
+		Assert.NotNull(GameHost.Find("FirstBadEndPage(Clone)"));
+
+		host.Tap("FirstBadEndPage(Clone) OnReturn");
+		host.Run("wait");
+		var log = host.Server.Log;
+		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/returnToBranchFromBad") + 1]);
+		Assert.DoesNotContain("/apiScenario/endScene", log);
+		Assert.Null(GameHost.Find("FirstBadEndPage(Clone)"));
+		host.Tap("FirstBadEndReturnCompletePage(Clone) OnMoveHome");
+		host.Run("wait");
+		// Home is the map (which sends a player still on the first story back into it).
+		Assert.Contains("/apiMy/getMapUserState", log.Skip(log.IndexOf("/apiScenario/returnToBranchFromBad")));
 	}
 }

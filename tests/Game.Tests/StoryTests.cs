@@ -244,6 +244,8 @@ public class StoryTests
 		host = ToStory("01_09_03");
 		Tap(host);
 		Tap(host);
+		host.Tap("FirstBadEndPage(Clone) OnEndScene");
+		host.Run("wait");
 		host.Tap("Popup(Clone) OnYes");
 		host.Run("wait");
 		Assert.Equal("01_01_02_01_01", User(host).CurrentScene);
