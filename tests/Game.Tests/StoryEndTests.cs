@@ -124,11 +124,27 @@ public class StoryEndTests
 		host.Run("wait");
 		var log = host.Server.Log;
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/returnToBranchFromBad") + 1]);
-		Assert.DoesNotContain("/apiScenario/endScene", log);
+		Assert.DoesNotContain("01_09_03_01_01", host.Server.Users.Values.Single().EndedScenes);
 		Assert.Null(GameHost.Find("FirstBadEndPage(Clone)"));
 		host.Tap("FirstBadEndReturnCompletePage(Clone) OnMoveHome");
 		host.Run("wait");
 		// Home is the map (which sends a player still on the first story back into it).
 		Assert.Contains("/apiMy/getMapUserState", log.Skip(log.IndexOf("/apiScenario/returnToBranchFromBad")));
+	}
+
+	// A movie row (its animation "movie", its content the movie's name) plays the movie, marks it watched, and the
+	// story goes on after it.
+	[Fact]
+	public void AMovieRowPlaysItsMovieAndTheStoryGoesOn()
+	{
+		GameHost host = ToStory("01_09_02");
+		Tap(host);
+		Assert.Contains("Welcome,", host.Screen());
+		Assert.False(PlayerPrefs.HasKey("movie_opening"));
+
+		Tap(host);
+		Tap(host);
+		Assert.True(PlayerPrefs.HasKey("movie_opening"));
+		Assert.Contains("Let's begin.", host.Screen());
 	}
 }
