@@ -12,6 +12,7 @@ namespace GameServer
 		public Dictionary<string, int> DoubtRight = new Dictionary<string, int>();
 		public Dictionary<string, string> DoubtOutcomes = new Dictionary<string, string>();
 		public Dictionary<string, int> DoubtCoins = new Dictionary<string, int>();
+		// The season's clears, with the doubt outcomes, make the season's result (Commands.Story.cs, endScene).
 		public Dictionary<string, int> SeasonClears = new Dictionary<string, int>();
 	}
 
@@ -53,6 +54,7 @@ namespace GameServer
 			var d = UserState(u);
 			if (answer)
 			{
+				if (!u.DoubtRight.ContainsKey(stage)) return Fail(400, "the doubt part is not started");
 				if (done >= questions.Count) return Fail(400, "no question left");
 				if (MapCol(questions[done], "doubt_id") != r["doubt_id"]) return Fail(400, "not the question asked");
 				bool right = MapCol(questions[done], "answer") == r["doubt_select"];
