@@ -1,0 +1,150 @@
+// The story's second half as a person plays it through the host: a SUMATORI chapter read row by row, the back key.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoryEndTests
+{
+	const string Read = "tap MainRoot\nframes 60\nscreen\n";
+
+	// SUMATORI (its story info read as the detective one too): the chapter's rows are shown one by one.
+	[Fact]
+	public void SumatoriChapterIsReadRowByRow()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nframes 60\nscreen\n" + Read));
+
+		Assert.StartsWith("STORY", screens[0]);
+		Assert.Contains("A letter came for the office.", screens[0]);
+		Assert.Contains("Someone wants a lie found out.", screens[1]);
+	}
+
+	// MONEY's back key with no handler of its own: on the top page it asks to quit (no stays, yes quits the game); on the
+	// map it asks to leave, and yes goes to the top page.
+	[Fact]
+	public void MoneyBackKeyLeavesTheMapAndQuitsFromTheTop()
+	{
+		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\nkey escape\nwait\n"
+			+ "tap Popup(Clone) OnNo\nwait\ntap TopPage(Clone) OnTapToStart\nwait\nkey escape\nwait\nscreen\ntap Popup(Clone) OnYes\nwait\nscreen\n"
+			+ "key escape\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"));
+
+		Assert.StartsWith("STORY_MAP", screens[0]);
+		Assert.Contains("_btnYes", screens[0]);
+		Assert.StartsWith("TOPPAGE", screens[1]);
+		Assert.Equal(2, screens.Length);
+	}
+
+	// THIEF: the row read last is kept in the stage's file; a second start on the same device (a new user to the server
+	// until it keeps its users) goes on from that row, not from the first.
+	[Fact]
+	public void ThiefSecondStartResumesAtTheRowLeft()
+	{
+		string documents = "GAME_DATA_PATH=" + Play.NewDocuments();
+		const string Start = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap Popup(Clone) OnOk\nwait\nscreen\n";
+		// A new player reads on by itself (auto play) to the choice, and leaves there.
+		string[] first = Play.Screens(Play.Host("THIEF", Start + "frames 300\nscreen\n", documents));
+		string[] second = Play.Screens(Play.Host("THIEF", Start, documents));
+
+		Assert.Contains("The museum called this morning.", first[0]);
+		Assert.Contains("Where do we start?", first[1]);
+		Assert.StartsWith("STORY", second[0]);
+		Assert.Contains("Where do we start?", second[0]);
+		Assert.DoesNotContain("The museum called this morning.", second[0]);
+	}
+
+	// A THIEF stage started as the map starts it (in process), without auto play.
+	static GameHost ToStory(string stageId)
+	{
+		GameHost host = Play.ToMap();
+		C.GM().GameInfo.AutoPlay = false;
+		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, 0);
+		host.Run("wait");
+		return host;
+	}
+
+	// A tap on the story screen once it takes taps (in process).
+	static void Tap(GameHost host)
+	{
+		host.Run("frames 30");
+		host.Tap("MainRoot");
+		host.Run("wait");
+		host.Run("frames 30");
+	}
+
+	// THIEF: a stage that ends the season; its bad end declined, the season's result shows what the server sent for
+	// the first clear (the count, the side story the season opens) and its side story button opens the map on it.
+	[Fact]
+	public void ThiefSeasonResultShowsTheServersClearAndOpensTheSideStory()
+	{
+		GameHost host = ToStory("01_09_01");
+		Tap(host);
+		Tap(host);
+		host.Tap("Popup(Clone) OnNo");
+		host.Run("wait");
+
+		string screen = host.Screen();
+		Assert.Contains("_labelClearCount: \"1\"", screen);
+		Assert.Contains("_labelSideStory: \"" + C.GM().StrMgr.SceStage.getThiefStageData("01_01_03").StageTitle + "\"", screen);
+		Assert.Equal(1, host.Server.Users.Values.Single().SeasonClears["01"]);
+		host.Tap("StoryResultThiefSeason(Clone) OnSideStory");
+		host.Run("wait");
+		Assert.Equal("STORY_MAP", Play.Scene);
+	}
+
+	// THIEF: the first stage read to its end (its choice, the tutorial at its end); the next stage is marked for doubts,
+	// so its doubt part comes first, with the server's first question; stop asks, and yes leaves for the map.
+	[Fact]
+	public void ThiefDoubtPartFollowsTheStageAndStopLeavesForTheMap()
+	{
+		string[] screens = Play.Screens(Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
+			+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
+			+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\nscreen\n"
+			+ "tap DoubtPartPage(Clone) OnStop\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"));
+
+		Assert.StartsWith("DOUBT_PART", screens[0]);
+		Assert.Contains("DoubtPartStageId=01_01_02", screens[0]);
+		Assert.Contains("_labelNumber: \"1/2\"", screens[0]);
+		Assert.Contains("The guard says the door was locked all night.", screens[0]);
+		Assert.StartsWith("STORY_MAP", screens[1]);
+	}
+
+	// THIEF: a first bad end (the server's first_bad_end_flag) offers the return before its end is sent: the return
+	// goes to the server, the page telling of it leads home (the map), and the bad end is not counted as read.
+	[Fact]
+	public void ThiefFirstBadEndReturnsToTheBranch()
+	{
+		GameHost host = ToStory("01_09_03");
+		Tap(host);
+		Tap(host);
+		Assert.NotNull(GameHost.Find("FirstBadEndPage(Clone)"));
+
+		host.Tap("FirstBadEndPage(Clone) OnReturn");
+		host.Run("wait");
+		var log = host.Server.Log;
+		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/returnToBranchFromBad") + 1]);
+		Assert.DoesNotContain("01_09_03_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.Null(GameHost.Find("FirstBadEndPage(Clone)"));
+		host.Tap("FirstBadEndReturnCompletePage(Clone) OnMoveHome");
+		host.Run("wait");
+		// Home is the map (which sends a player still on the first story back into it).
+		Assert.Contains("/apiMy/getMapUserState", log.Skip(log.IndexOf("/apiScenario/returnToBranchFromBad")));
+	}
+
+	// A movie row (its animation "movie", its content the movie's name) plays the movie, marks it watched, and the
+	// story goes on after it.
+	[Fact]
+	public void AMovieRowPlaysItsMovieAndTheStoryGoesOn()
+	{
+		GameHost host = ToStory("01_09_02");
+		Tap(host);
+		Assert.Contains("Welcome,", host.Screen());
+		Assert.False(PlayerPrefs.HasKey("movie_opening"));
+
+		Tap(host);
+		Tap(host);
+		Assert.True(PlayerPrefs.HasKey("movie_opening"));
+		Assert.Contains("Let's begin.", host.Screen());
+	}
+}
