@@ -86,6 +86,10 @@ public class GameHost
 	static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>
 	{
 		{ "csSelectAgePopup._centerOnChild01", "_wrap01" }, { "csSelectAgePopup._centerOnChild02", "_wrap02" },
+		// THIEF's cover-flow map: the scaler sits on the scroll view's Grid (the one the controller fills), beside its centring.
+		{ "csStoryMapThiefViaCoverFlowController._centerOnChildScale", "_scrollView/Grid" },
+		// The name entry reads the labels its inputs show the typed names on.
+		{ "csRegistNamePopup.lbFirstName", "inputFirstName/Label" }, { "csRegistNamePopup.lbLastName", "inputLastName/Label" },
 	};
 
 	// Fields that a prefab puts under an object of their own, which the game shows or hides by the field's parent:
@@ -93,11 +97,36 @@ public class GameHost
 	static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>
 	{
 		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" },
+		// The download page's pages lie in its scroll view.
+		{ "csResourcesDownloadLoding._grid", "_scrollView" },
+	};
+
+	// The children a prefab holds under a field's object: the download page's pages; DETECT2's reinvestigation
+	// layouts, one suspect card a member.
+	static readonly Dictionary<string, KeyValuePair<int, Type>> Children = new Dictionary<string, KeyValuePair<int, Type>>
+	{
+		{ "csResourcesDownloadLoding._grid", new KeyValuePair<int, Type>(3, typeof(UITexture)) },
+		{ "csStoryResultDetect2Reinvestigation._3members", new KeyValuePair<int, Type>(3, typeof(csStoryResultDetect2ReinvestigationItem)) },
+		{ "csStoryResultDetect2Reinvestigation._4members", new KeyValuePair<int, Type>(4, typeof(csStoryResultDetect2ReinvestigationItem)) },
+	};
+
+	// The handlers a prefab wires to its controls (a slider's or toggle's change, a button's click; ',' between an array's
+	// elements): the option sliders and toggles (only the "on" toggle of each pair reports), SUMATORI's vote button and
+	// popup list cells, the story's bookmark buttons.
+	static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
+	{
+		{ "csMutableOptionSlider._slider", "evSliderValueChanged" },
+		{ "csStoryOptionMenu._sliders", "evSliderValueBGMChanged,evSliderValueSEChanged" }, { "csStoryOptionMenu.vibeToggles", "evVibe" },
+		{ "csStoryOptionMenu.pushToggles", "evPush" }, { "csStoryOptionMenu.ticketToggles", "evTicket" },
+		{ "csStoryOptionMenu.autoToggles", "evAuto" }, { "csStoryOptionMenu.skipToggles", "evSkip" },
+		{ "csSumatoriOpinionOfEveryonePopup.voteButton", "OnPressedConfirmButton" }, { "csSumatoriPopupCaller.template", "OnSelectedButton" },
+		{ "csStorySioriMenu._spriteSioriMenus", "OnSelected,OnSelected,OnSelected,OnSelected" },
 	};
 
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
 	// draws the tutorial's rows, not a story's; an option popup's menu (csMutableOptionPopup) is given the story by its caller.
-	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story" };
+	// THIEF's cover-flow scaler takes the centring on its own object (csCenterOnChildScale.Start).
+	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story", "csCenterOnChildScale._centerOnChild" };
 
 	// A staff-roll credit's eight outline copies of its title and of its text.
 	static readonly Dictionary<string, int> CreditArrays = new Dictionary<string, int>
@@ -111,6 +140,14 @@ public class GameHost
 		{ "csCoinListBase._items", 3 }, { "csPerfectItemListPopup._items", 3 },
 		// THIEF's last chapter selection: one choice a stage of the last season.
 		{ "csStoryMapThiefSelectLastPopup._items", 2 },
+		// A THIEF gacha mission row: one look a mission state (not cleared, cleared, received).
+		{ "csGachaThiefTabMissionItem._widgets", 3 },
+		// SUMATORI's quiz: four answer cards, the timer's two digits.
+		{ "csSumatoriStoryResultQuizGame._cards", 4 }, { "csSumatoriStoryResultQuizGame._spriteTimerSecondList", 2 },
+		// The option page: BGM and SE sliders, an on / off pair of toggles a setting; the story's four bookmark buttons.
+		{ "csStoryOptionMenu._sliders", 2 }, { "csStoryOptionMenu.vibeToggles", 2 }, { "csStoryOptionMenu.pushToggles", 2 },
+		{ "csStoryOptionMenu.ticketToggles", 2 }, { "csStoryOptionMenu.autoToggles", 2 }, { "csStoryOptionMenu.skipToggles", 2 },
+		{ "csStorySioriMenu._objTargets", 4 },
 	};
 
 	// SUMATORI's opinion popups: five opinions each (a group, its label and face; the send popup's buttons).
@@ -127,6 +164,8 @@ public class GameHost
 	{
 		{ "csStoryMapDetectMapDetailPage._normalScenarios.ScenarioType", new object[] { DetectScenarioType.Request, DetectScenarioType.Investigate,
 			DetectScenarioType.SecondInvestigate, DetectScenarioType.Reinvestigate, DetectScenarioType.Ending } },
+		// The story's bookmark buttons are named for what they do (csStorySioriMenu.OnSelected).
+		{ "csStorySioriMenu._spriteSioriMenus.name", new object[] { "Gold", "Silver", "Paper", "Shop" } },
 	};
 
 	// The events the select screens' clips call at their ends: the buttons open after the show clip, the pick is
@@ -150,8 +189,8 @@ public class GameHost
 		{ "StoryResultDetectLiarsCharacter1", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsCharacter2", "OnAmountZero,OnAmountOne" },
 		{ "StoryResultDetectLiarsCharacter3", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsSpeech1", "OnAmountZero,OnAmountOne" },
 		{ "StoryResultDetectLiarsSpeech2", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsSpeech3", "OnAmountZero,OnAmountOne" },
-		// SUMATORI's quiz: its own opening clip opens the play and skip buttons.
-		{ "StoryResultSumatoriQuiz(Clone)", "evFinishOpeningAnimation" },
+		// SUMATORI's quiz: its own opening clip opens the play and skip buttons; the result's clip shows the prize, then lets it be left.
+		{ "StoryResultSumatoriQuiz(Clone)", "evFinishOpeningAnimation" }, { "StoryResultSumatoriQuizResult(Clone)", "evMessageStart,evFinishAnimation" },
 		// THIEF's last chapter selection: the show clips open the choices, a choice's clip reports the pick.
 		{ "LastSelectShow", "evAnimationShowFinished" }, { "LastSelectShowWithoutWord", "evAnimationShowFinished" },
 		{ "LastSelect00", "evAnimationSelectFinished" }, { "LastSelect01", "evAnimationSelectFinished" },
@@ -162,6 +201,8 @@ public class GameHost
 		foreach (KeyValuePair<string, string> clip in ClipEvents) EngineHost.ClipEvents[clip.Key] = clip.Value;
 		foreach (KeyValuePair<string, string> same in SameObjects) EngineHost.SameObjects[same.Key] = same.Value;
 		foreach (KeyValuePair<string, string> nested in NestedObjects) EngineHost.NestedObjects[nested.Key] = nested.Value;
+		foreach (KeyValuePair<string, KeyValuePair<int, Type>> children in Children) EngineHost.Children[children.Key] = children.Value;
+		foreach (KeyValuePair<string, string> wired in Wired) EngineHost.Wired[wired.Key] = wired.Value;
 		foreach (string empty in EmptyFields) EngineHost.EmptyFields.Add(empty);
 		foreach (KeyValuePair<string, int> array in CreditArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in ShopArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
@@ -239,9 +280,10 @@ public class GameHost
 		sb.AppendLine("scene: " + SceneManager.GetActiveScene().name);
 		csGameManager gm = GameObject.FindGameObjectWithTag("GameManager") != null ? C.GM() : null;
 		if (gm != null && gm.SwapData != null) sb.AppendLine("swap: " + SwapText(gm.SwapData));
+		Dictionary<string, int> seen = new Dictionary<string, int>();
 		foreach (GameObject root in EngineHost.Roots)
 		{
-			Print(root.transform, 0, sb);
+			Print(root.transform, 0, sb, seen);
 		}
 		if (EngineHost.GuiButtons.Count > 0) sb.AppendLine("GUI buttons: " + string.Join(", ", EngineHost.GuiButtons));
 		return sb.ToString();
@@ -259,9 +301,12 @@ public class GameHost
 		return string.Join(" ", parts);
 	}
 
-	static void Print(Transform t, int depth, StringBuilder sb)
+	// seen: how many objects of each name came before, in the order `tap NAME#N` counts them.
+	static void Print(Transform t, int depth, StringBuilder sb, Dictionary<string, int> seen)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
+		int n = seen.GetValueOrDefault(t.name) + 1;
+		seen[t.name] = n;
 		string shown = null;
 		foreach (Component c in t.GetComponents<Component>())
 		{
@@ -272,8 +317,30 @@ public class GameHost
 			else if (c is UITexture && ((UITexture)c).enabled && ((UITexture)c).mainTexture != null) shown = "texture " + ((UITexture)c).mainTexture.name;
 			if (shown != null) break;
 		}
-		if (shown != null) sb.Append(' ', depth * 2).Append(t.name).Append(": ").AppendLine(shown);
-		foreach (Transform child in t) Print(child, shown != null ? depth + 1 : depth, sb);
+		if (shown == null) shown = Tappable(t.gameObject);
+		if (shown != null) sb.Append(' ', depth * 2).Append(t.name).Append(n > 1 ? "#" + n : "").Append(": ").AppendLine(shown);
+		foreach (Transform child in t) Print(child, shown != null ? depth + 1 : depth, sb, seen);
+	}
+
+	// What a tap on an object without words does: its button's handlers, a toggle's or slider's value, or OnClick of its scripts.
+	static string Tappable(GameObject go)
+	{
+		UIButton button = go.GetComponent<UIButton>();
+		if (button != null && button.enabled)
+		{
+			List<string> calls = button.onClick.ConvertAll(d => d.methodName);
+			return "[button" + (button.isEnabled ? "" : " disabled") + (calls.Count > 0 ? " " + string.Join(" ", calls) : "") + "]";
+		}
+		if (go.GetComponent<UIToggle>() != null) return "[toggle " + go.GetComponent<UIToggle>().value + "]";
+		if (go.GetComponent<UIProgressBar>() != null) return "[slider " + go.GetComponent<UIProgressBar>().value + "]";
+		foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+		{
+			if (b.GetType().Assembly == typeof(GameObject).Assembly) continue;
+			string handlers = Handlers(b);
+			if (handlers.Length > 0 || b.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+				return "[" + b.GetType().Name + "]" + handlers;
+		}
+		return null;
 	}
 
 	static readonly string[] Messages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnClick", "OnPress", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus" };
@@ -299,6 +366,15 @@ public class GameHost
 		while (go == null && words < parts.Length) go = Find(string.Join(" ", parts, 0, ++words));
 		if (go == null) return false;
 		string method = parts.Length > words ? parts[words] : "OnClick";
+		// A button the prefab wires to the method is tapped itself; a disabled button takes no tap (NGUI turns its collider off).
+		UIButton wired = parts.Length > words ? WiredButton(go.transform, method) : null;
+		if (wired != null) { go = wired.gameObject; method = "OnClick"; }
+		UIButton button = go.GetComponent<UIButton>();
+		if (button != null && !button.isEnabled)
+		{
+			EngineHost.RunFrame();
+			return true;
+		}
 		// A list item's button wired to a handler of the list above it (NGUI's UIButtonMessage) sends the item itself.
 		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		MonoBehaviour list = null;
@@ -307,10 +383,25 @@ public class GameHost
 		for (Transform t = go.transform.parent; !own && t != null && list == null; t = t.parent)
 			foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
 				if (list == null && b.GetType().GetMethod(method, flags, null, new[] { typeof(GameObject) }, null) != null) list = b;
-		if (list != null) list.SendMessage(method, go, SendMessageOptions.DontRequireReceiver);
-		else go.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+		// A handler reached through the tapped object's button sees that button as UIButton.current, as NGUI sets it.
+		UIButton before = UIButton.current;
+		if (method != "OnClick") UIButton.current = button;
+		try
+		{
+			if (list != null) list.SendMessage(method, go, SendMessageOptions.DontRequireReceiver);
+			else go.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+		}
+		finally { UIButton.current = before; }
 		EngineHost.RunFrame();
 		return true;
+	}
+
+	// The active button at or below t whose onClick calls the method.
+	static UIButton WiredButton(Transform t, string method)
+	{
+		foreach (UIButton b in t.GetComponentsInChildren<UIButton>())
+			if (b.onClick.Exists(d => d.methodName == method)) return b;
+		return null;
 	}
 
 	// A press on the debug GUI button (OnGUI) with that text, in the next frame's GUI pass.
@@ -347,23 +438,28 @@ public class GameHost
 		return true;
 	}
 
+	// The active object of that name; "NAME#N": the N-th of several, in the order `screen` lists them.
 	public static GameObject Find(string name)
 	{
+		int hash = name.LastIndexOf('#');
+		int n = 1;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+		else n = 1;
 		foreach (GameObject root in EngineHost.Roots)
 		{
-			GameObject found = Find(root.transform, name);
+			GameObject found = Find(root.transform, name, ref n);
 			if (found != null) return found;
 		}
 		return null;
 	}
 
-	static GameObject Find(Transform t, string name)
+	static GameObject Find(Transform t, string name, ref int n)
 	{
 		if (!t.gameObject.activeInHierarchy) return null;
-		if (t.name == name) return t.gameObject;
+		if (t.name == name && --n == 0) return t.gameObject;
 		foreach (Transform child in t)
 		{
-			GameObject found = Find(child, name);
+			GameObject found = Find(child, name, ref n);
 			if (found != null) return found;
 		}
 		return null;

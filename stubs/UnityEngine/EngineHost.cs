@@ -169,8 +169,14 @@ namespace UnityEngine
 		public static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>();
 		// The method an animation clip's event calls at the clip's end, by clip name (Animation.Play).
 		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>();
-		// A component field ("Class.field") that a prefab puts on the object of another field of the same class ("otherField").
+		// A field ("Class.field") that a prefab puts on the object of another field of the same class ("otherField"), or on a
+		// named child below it ("otherField/Child").
 		public static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>();
+		// The children a prefab puts under a field's object ("Class.field"): how many, and the component each holds (null: none).
+		public static readonly Dictionary<string, KeyValuePair<int, Type>> Children = new Dictionary<string, KeyValuePair<int, Type>>();
+		// The holder's methods a prefab wires to a field's control ("Class.field": one a control, ',' between array elements):
+		// a button's onClick (a GameObject field is a button), a slider's, toggle's or input's onChange.
+		public static readonly Dictionary<string, string> Wired = new Dictionary<string, string>();
 		// A component field ("Class.field") that a prefab puts under an object of its own (named), not straight under the holder.
 		public static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>();
 		// A component field ("Class.field") that a prefab leaves empty: it refers to a holder above or stays null.
@@ -746,20 +752,59 @@ namespace UnityEngine
 					if (!FieldHolds.TryGetValue(f.DeclaringType.Name + "." + f.Name, out held)) held = null;
 					else if (ft != typeof(GameObject)) ft = held;
 					object v = null;
-					if (ft == typeof(GameObject)) { GameObject g = NewChild(c.m_go, f.Name); if (held != null) AddFilled(g, held, depth + 1); v = g; }
-					else if (ft == typeof(Transform)) v = NewChild(c.m_go, f.Name).m_transform;
+					if (ft == typeof(GameObject)) { GameObject g = FieldObject(c, f); if (held != null) AddFilled(g, held, depth + 1); v = g; }
+					else if (ft == typeof(Transform)) v = FieldObject(c, f).m_transform;
 					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft) && !EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) v = AddFilled(FieldObject(c, f), ft, depth + 1); }
 					else if (ft.IsArray) v = FilledArray(c, f, depth);
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft, FilledArray(c, f, depth));
 					else if (ft == typeof(string)) v = "";
 					else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(ft);
 					if (v != null) f.SetValue(c, v);
+					if (v != null) AddChildren(c, f, v, depth);
 				}
+		}
+
+		// The children a prefab holds under the field's object, and the holder's methods wired to its controls.
+		static void AddChildren(Component c, FieldInfo f, object v, int depth)
+		{
+			string key = f.DeclaringType.Name + "." + f.Name;
+			KeyValuePair<int, Type> children;
+			GameObject go = v is Component ? ((Component)v).m_go : v as GameObject;
+			if (go != null && Children.TryGetValue(key, out children))
+				for (int i = 0; i < children.Key; i++)
+				{
+					GameObject child = NewChild(go, f.Name + i);
+					if (children.Value != null) AddFilled(child, children.Value, depth + 1);
+				}
+			// An input field shows its text on its own label (NGUI's input widget: the UIInput and a child label).
+			UIInput input = v as UIInput;
+			if (input != null && input.label == null) input.label = (UILabel)AddFilledComponent(NewChild(go, "Label"), typeof(UILabel));
+			string methods;
+			if (!Wired.TryGetValue(key, out methods) || !(c is MonoBehaviour)) return;
+			IList controls = v as IList ?? new object[] { v };
+			string[] names = methods.Split(',');
+			for (int i = 0; i < names.Length && i < controls.Count; i++)
+			{
+				object control = Control(controls[i]);
+				EventDelegate call = new EventDelegate((MonoBehaviour)c, names[i]);
+				if (control is UIButton) ((UIButton)control).onClick.Add(call);
+				else if (control is UIProgressBar) ((UIProgressBar)control).onChange.Add(call);
+				else if (control is UIToggle) ((UIToggle)control).onChange.Add(call);
+				else if (control is UIInput) ((UIInput)control).onChange.Add(call);
+			}
+		}
+
+		// A field's control: a slider, toggle, input or button itself; any other object is a button (its UIButton).
+		static object Control(object field)
+		{
+			if (field is UIButton || field is UIProgressBar || field is UIToggle || field is UIInput) return field;
+			GameObject go = field is Component ? ((Component)field).m_go : (GameObject)field;
+			return go.FindComponent(typeof(UIButton), false) ?? AddFilledComponent(go, typeof(UIButton));
 		}
 
 		static Array FilledArray(Component c, FieldInfo f, int depth)
 		{
-			Type et = f.FieldType.GetElementType();
+			Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 			int n;
 			if (!ArrayLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n)) n = 0;
 			Array a = Array.CreateInstance(et, n);
@@ -778,8 +823,10 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, object[]> v in ElementValues)
 			{
 				if (!v.Key.StartsWith(prefix) || i >= v.Value.Length) continue;
-				FieldInfo m = e.GetType().GetField(v.Key.Substring(prefix.Length), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				string member = v.Key.Substring(prefix.Length);
+				FieldInfo m = e.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if (m != null) m.SetValue(e, v.Value[i]);
+				else if (member == "name") e.m_go.name = (string)v.Value[i];
 			}
 		}
 
@@ -802,19 +849,30 @@ namespace UnityEngine
 			string other;
 			if (SameObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out other))
 			{
-				FieldInfo of = f.DeclaringType.GetField(other, Declared);
-				Component held = of != null ? of.GetValue(c) as Component : null;
-				if (held != null) return held.m_go;
+				string[] path = other.Split('/');
+				FieldInfo of = f.DeclaringType.GetField(path[0], Declared);
+				object held = of != null ? of.GetValue(c) : null;
+				GameObject go = held is Component ? ((Component)held).m_go : held as GameObject;
+				for (int i = 1; go != null && i < path.Length; i++) go = NamedChild(go, path[i]);
+				if (go != null) return go;
 			}
 			GameObject parent = c.m_go;
 			string holder;
-			if (NestedObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out holder)) parent = NewChild(parent, holder);
+			if (NestedObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out holder)) parent = NamedChild(parent, holder);
 			if ((f.FieldType == typeof(UIWrapContent) || f.FieldType == typeof(UICenterOnChild)) && NGUITools.FindInParents<UIScrollView>(parent) == null)
 			{
 				parent = NewChild(parent, f.Name + "ScrollView");
 				AddFilled(parent, typeof(UIScrollView), FillDepth);
 			}
-			return NewChild(parent, f.Name);
+			return NamedChild(parent, f.Name);
+		}
+
+		// The prefab's child of that name: one already made for another field, or a new one.
+		static GameObject NamedChild(GameObject parent, string name)
+		{
+			foreach (Transform t in parent.m_transform.m_children)
+				if (t.m_go.m_standIn && t.name == name) return t.m_go;
+			return NewChild(parent, name);
 		}
 
 		internal static GameObject NewChild(GameObject parent, string name)
