@@ -301,7 +301,7 @@ public class GameHost
 		return string.Join(" ", parts);
 	}
 
-	// seen: how many objects of each name came before, in the order `tap NAME#N` counts them.
+	// seen: how many objects of each name came before, in the order `tap NAME#N` counts them (a later one is marked [#N]).
 	static void Print(Transform t, int depth, StringBuilder sb, Dictionary<string, int> seen)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
@@ -318,7 +318,7 @@ public class GameHost
 			if (shown != null) break;
 		}
 		if (shown == null) shown = Tappable(t.gameObject);
-		if (shown != null) sb.Append(' ', depth * 2).Append(t.name).Append(n > 1 ? "#" + n : "").Append(": ").AppendLine(shown);
+		if (shown != null) sb.Append(' ', depth * 2).Append(t.name).Append(": ").Append(shown).AppendLine(n > 1 ? " [#" + n + "]" : "");
 		foreach (Transform child in t) Print(child, shown != null ? depth + 1 : depth, sb, seen);
 	}
 

@@ -119,14 +119,14 @@ public class AccountTests
 		GameHost host = Play.ToMap();
 		csThiefOptionPopup.GetPopupWithTitle("Options");
 		host.Tap("MutableOption08RegistNameButton OnSelected");
-		host.Run("set lbLastName ");
+		host.Run("set inputLastName ");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal(csGameManager.GetString("CM000038"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
 		Assert.DoesNotContain("/apiMy/registUserName", host.Server.Log);
 
-		host.Run("set lbLastName 山田");
-		host.Run("set lbFirstName 花子");
+		host.Run("set inputLastName 山田");
+		host.Run("set inputFirstName 花子");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal("山田花子", Me(host).Name);

@@ -186,8 +186,8 @@ public class ResultJobTests
 
 		Assert.Contains("[popup csSumatoriOpinionOfEveryonePopup]", screens[0]);
 		Assert.Contains("opinionLabels1: \"The letter was sent twice.\"", screens[0]);
-		// Not voted yet: the vote button says so, and the vote popup offers the same opinions.
+		// The sub story not read yet: the vote button says so and takes no tap.
 		Assert.Contains("voteButtonSprite: sprite koe_btn_mada", screens[0]);
-		Assert.Contains("[popup csSumatoriSendMyOpinionPopup]", screens[0]);
+		Assert.DoesNotContain("[popup csSumatoriSendMyOpinionPopup]", screens[0]);
 	}
 }

@@ -188,19 +188,20 @@ public class StoryTests
 	{
 		GameHost host = ToStoryAsKnownUser("01_09_02");
 		Assert.NotNull(GameHost.Find("RegistNamePopup(Clone)"));
+		host.Run("set inputLastName ");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal(csGameManager.GetString("CM000038"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
 
-		host.Run("set lbLastName Smith");
-		host.Run("set lbFirstName Jo");
+		host.Run("set inputLastName Smith");
+		host.Run("set inputFirstName Jo");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal(csGameManager.GetString("CM000147"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
 		Assert.DoesNotContain("/apiMy/registUserName", host.Server.Log);
 
-		host.Run("set lbLastName 山田");
-		host.Run("set lbFirstName 花子");
+		host.Run("set inputLastName 山田");
+		host.Run("set inputFirstName 花子");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal("山田花子", User(host).Name);
