@@ -110,9 +110,12 @@ public class GameHost
 		{ "csStoryResultDetect2Reinvestigation._4members", new KeyValuePair<int, Type>(4, typeof(csStoryResultDetect2ReinvestigationItem)) },
 	};
 
+	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills).
+	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members" };
+
 	// The handlers a prefab wires to its controls (a slider's or toggle's change, a button's click; ',' between an array's
 	// elements): the option sliders and toggles (only the "on" toggle of each pair reports), SUMATORI's vote button and
-	// popup list cells, the story's bookmark buttons.
+	// popup list cells, the story's bookmark buttons, the quiz's next button.
 	static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
 	{
 		{ "csMutableOptionSlider._slider", "evSliderValueChanged" },
@@ -121,6 +124,7 @@ public class GameHost
 		{ "csStoryOptionMenu.autoToggles", "evAuto" }, { "csStoryOptionMenu.skipToggles", "evSkip" },
 		{ "csSumatoriOpinionOfEveryonePopup.voteButton", "OnPressedConfirmButton" }, { "csSumatoriPopupCaller.template", "OnSelectedButton" },
 		{ "csStorySioriMenu._spriteSioriMenus", "OnSelected,OnSelected,OnSelected,OnSelected" },
+		{ "csSumatoriStoryResultQuizGame._buttonNext", "OnNextQuestion" },
 	};
 
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
@@ -142,8 +146,8 @@ public class GameHost
 		{ "csStoryMapThiefSelectLastPopup._items", 2 },
 		// A THIEF gacha mission row: one look a mission state (not cleared, cleared, received).
 		{ "csGachaThiefTabMissionItem._widgets", 3 },
-		// SUMATORI's quiz: four answer cards, the timer's two digits.
-		{ "csSumatoriStoryResultQuizGame._cards", 4 }, { "csSumatoriStoryResultQuizGame._spriteTimerSecondList", 2 },
+		// SUMATORI's quiz: the timer's two digits.
+		{ "csSumatoriStoryResultQuizGame._spriteTimerSecondList", 2 },
 		// The option page: BGM and SE sliders, an on / off pair of toggles a setting; the story's four bookmark buttons.
 		{ "csStoryOptionMenu._sliders", 2 }, { "csStoryOptionMenu.vibeToggles", 2 }, { "csStoryOptionMenu.pushToggles", 2 },
 		{ "csStoryOptionMenu.ticketToggles", 2 }, { "csStoryOptionMenu.autoToggles", 2 }, { "csStoryOptionMenu.skipToggles", 2 },
@@ -158,14 +162,17 @@ public class GameHost
 		{ "csSumatoriSendMyOpinionPopup.faces", 5 }, { "csSumatoriSendMyOpinionPopup.opinionButtons", 5 },
 	};
 
-	// A case file's detail page: one chapter card a chapter kind, in the order the page lays them out (the prologue's
-	// positions, csStoryMapDetectMapDetailPage.PROLOGUE_BUTTON_POS); the ending card shows either ending.
-	static readonly Dictionary<string, object[]> FileDetailCards = new Dictionary<string, object[]>
+	// The values a prefab gives each element of an array. A case file's detail page: one chapter card a chapter kind, in the order
+	// the page lays them out (the prologue's positions, csStoryMapDetectMapDetailPage.PROLOGUE_BUTTON_POS); the ending card shows
+	// either ending.
+	static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>
 	{
 		{ "csStoryMapDetectMapDetailPage._normalScenarios.ScenarioType", new object[] { DetectScenarioType.Request, DetectScenarioType.Investigate,
 			DetectScenarioType.SecondInvestigate, DetectScenarioType.Reinvestigate, DetectScenarioType.Ending } },
 		// The story's bookmark buttons are named for what they do (csStorySioriMenu.OnSelected).
 		{ "csStorySioriMenu._spriteSioriMenus.name", new object[] { "Gold", "Silver", "Paper", "Shop" } },
+		// SUMATORI's quiz: the answer cards are choices 1 to 4.
+		{ "csSumatoriStoryResultQuizGame._cards.number", new object[] { 1, 2, 3, 4 } },
 	};
 
 	// The events the select screens' clips call at their ends: the buttons open after the show clip, the pick is
@@ -204,11 +211,12 @@ public class GameHost
 		foreach (KeyValuePair<string, KeyValuePair<int, Type>> children in Children) EngineHost.Children[children.Key] = children.Value;
 		foreach (KeyValuePair<string, string> wired in Wired) EngineHost.Wired[wired.Key] = wired.Value;
 		foreach (string empty in EmptyFields) EngineHost.EmptyFields.Add(empty);
+		foreach (string hidden in HiddenFields) EngineHost.HiddenFields.Add(hidden);
 		foreach (KeyValuePair<string, int> array in CreditArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in ShopArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in OpinionArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in StoryArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
-		foreach (KeyValuePair<string, object[]> cards in FileDetailCards)
+		foreach (KeyValuePair<string, object[]> cards in ElementValues)
 		{
 			EngineHost.ArrayLengths[cards.Key.Substring(0, cards.Key.LastIndexOf('.'))] = cards.Value.Length;
 			EngineHost.ElementValues[cards.Key] = cards.Value;

@@ -181,6 +181,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>();
 		// A component field ("Class.field") that a prefab leaves empty: it refers to a holder above or stays null.
 		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
+		// A field's object ("Class.field") that a prefab keeps hidden until the game shows it.
+		public static readonly HashSet<string> HiddenFields = new HashSet<string>();
 		// The subclass a scene or prefab puts in a component field ("Class.field") declared as a base class; for a
 		// GameObject field (a prefab the holder instantiates), the component that object holds.
 		public static readonly Dictionary<string, Type> FieldHolds = new Dictionary<string, Type>();
@@ -770,6 +772,7 @@ namespace UnityEngine
 			string key = f.DeclaringType.Name + "." + f.Name;
 			KeyValuePair<int, Type> children;
 			GameObject go = v is Component ? ((Component)v).m_go : v as GameObject;
+			if (go != null && HiddenFields.Contains(key)) go.SetActive(false);
 			if (go != null && Children.TryGetValue(key, out children))
 				for (int i = 0; i < children.Key; i++)
 				{
