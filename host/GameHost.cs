@@ -148,9 +148,8 @@ public class GameHost
 		{ "csGachaThiefTabMissionItem._widgets", 3 },
 		// SUMATORI's quiz: the timer's two digits.
 		{ "csSumatoriStoryResultQuizGame._spriteTimerSecondList", 2 },
-		// The option page: BGM and SE sliders, an on / off pair of toggles a setting; the story's four bookmark buttons.
-		{ "csStoryOptionMenu._sliders", 2 }, { "csStoryOptionMenu.vibeToggles", 2 }, { "csStoryOptionMenu.pushToggles", 2 },
-		{ "csStoryOptionMenu.ticketToggles", 2 }, { "csStoryOptionMenu.autoToggles", 2 }, { "csStoryOptionMenu.skipToggles", 2 },
+		// The option page: BGM and SE sliders; the story's four bookmark buttons' places.
+		{ "csStoryOptionMenu._sliders", 2 },
 		{ "csStorySioriMenu._objTargets", 4 },
 	};
 
@@ -171,6 +170,10 @@ public class GameHost
 			DetectScenarioType.SecondInvestigate, DetectScenarioType.Reinvestigate, DetectScenarioType.Ending } },
 		// The story's bookmark buttons are named for what they do (csStorySioriMenu.OnSelected).
 		{ "csStorySioriMenu._spriteSioriMenus.name", new object[] { "Gold", "Silver", "Paper", "Shop" } },
+		// The option page's on / off pairs: one group a setting.
+		{ "csStoryOptionMenu.vibeToggles.group", new object[] { 11, 11 } }, { "csStoryOptionMenu.pushToggles.group", new object[] { 12, 12 } },
+		{ "csStoryOptionMenu.ticketToggles.group", new object[] { 13, 13 } }, { "csStoryOptionMenu.autoToggles.group", new object[] { 14, 14 } },
+		{ "csStoryOptionMenu.skipToggles.group", new object[] { 15, 15 } },
 		// SUMATORI's quiz: the answer cards are choices 1 to 4.
 		{ "csSumatoriStoryResultQuizGame._cards.number", new object[] { 1, 2, 3, 4 } },
 	};

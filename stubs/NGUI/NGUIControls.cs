@@ -105,11 +105,13 @@ public class UIEventListener : MonoBehaviour
 	}
 }
 
-/// <summary>A checkbox: keeps its value and runs onChange when it changes, with current set.</summary>
+/// <summary>A checkbox: keeps its value and runs onChange when it changes, with current set. Toggles of one group
+/// (not 0) are radio buttons: turning one on turns the others off, and a tap on the one that is on does nothing.</summary>
 public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
 
+	public int group = 0;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive;
@@ -117,7 +119,7 @@ public class UIToggle : MonoBehaviour
 	/// <summary>A tap flips the checkbox.</summary>
 	void OnClick()
 	{
-		if (enabled) value = !value;
+		if (enabled && !(group != 0 && value)) value = !value;
 	}
 
 	public bool value
@@ -126,6 +128,9 @@ public class UIToggle : MonoBehaviour
 		set
 		{
 			if (mIsActive == value) return;
+			if (value && group != 0)
+				foreach (UIToggle other in Object.FindObjectsOfType<UIToggle>())
+					if (other != this && other.group == group) other.value = false;
 			mIsActive = value;
 			UIToggle before = current;
 			current = this;

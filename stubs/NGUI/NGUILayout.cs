@@ -147,8 +147,10 @@ public class UIScrollView : MonoBehaviour
 	/// <summary>There is no pointer input, so the view is never being dragged.</summary>
 	public bool isDragging { get { return false; } }
 
+	// A scroll view's panel always clips or at least constrains, as NGUI sets it.
 	void Awake()
 	{
+		if (panel != null && panel.clipping == UIDrawCall.Clipping.None) panel.clipping = UIDrawCall.Clipping.ConstrainButDontClip;
 		SaveStart();
 	}
 

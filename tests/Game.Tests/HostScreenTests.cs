@@ -8,29 +8,68 @@ using Xunit;
 public class HostScreenTests
 {
 	// The game's log while the action runs (exceptions included).
-	static string Log(Action action)
+	static string Log(GameHost host, params string[] commands)
 	{
 		TextWriter before = Console.Error;
 		StringWriter log = new StringWriter();
 		Console.SetError(log);
-		try { action(); }
+		try { foreach (string c in commands) host.Run(c); }
 		finally { Console.SetError(before); }
 		return log.ToString();
+	}
+
+	static GameObject Centred()
+	{
+		return UnityEngine.Object.FindObjectOfType<csCenterOnChildScale>().centeredObject;
 	}
 
 	[Fact]
 	public void ThiefMapCentresACardAndItsArrowsMoveTheCentre()
 	{
 		GameHost host = Play.ReturningPlayer();
-		string screen = null;
-		string log = Log(() =>
-		{
-			host.Run("frames 50");
-			host.Tap("_viaCoverFlowController OnNextItem");
-			host.Run("frames 50");
-			screen = host.Screen();
-		});
-		File.WriteAllText("/tmp/p14screen.txt", screen + "\n----\n" + log);
+		string log = Log(host, "frames 50");
+		GameObject first = Centred();
+		Assert.NotNull(first);
+		Assert.Contains("_labelChapterNumber: \"", host.Screen());
+
+		log += Log(host, "tap _viaCoverFlowController OnNextItem", "frames 50");
+		Assert.NotEqual(first, Centred());
+		log += Log(host, "tap _viaCoverFlowController OnPrevItem", "frames 50");
+		Assert.Equal(first, Centred());
 		Assert.DoesNotContain("Exception:", log);
+	}
+
+	[Fact]
+	public void ThiefGachaMissionRowsShowTheirMissions()
+	{
+		GameHost host = Play.ReturningPlayer();
+		string log = Log(host, "tap _viaCoverFlowController OnMoveGachaMission", "wait", "tap GachaThiefMainPage(Clone) OnAddTicket", "wait");
+		csGachaThiefTabMissionItem[] rows = UnityEngine.Object.FindObjectsOfType<csGachaThiefTabMissionItem>();
+		Assert.NotEmpty(rows);
+		Assert.All(rows, r => Assert.Contains(r.GetComponentsInChildren<UILabel>(), l => l.text.Length > 0));
+		Assert.DoesNotContain("Exception:", log);
+	}
+
+	// A slider of the THIEF option popup moves the volume as it is dragged.
+	[Fact]
+	public void OptionSliderSetsTheVolume()
+	{
+		GameHost host = Play.ToMap();
+		csThiefOptionPopup.GetPopupWithTitle("Options");
+		host.Run("set MutableOption01BGMSlider/_slider 0.25");
+		Assert.Equal(0.25f, C.GM().GameInfo.Bgm);
+	}
+
+	// DETECT's other-settings page: its sliders and on / off pairs, set and kept when it is opened again.
+	[Fact]
+	public void DetectOptionsPageShowsItsControlsAndKeepsWhatIsSet()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT", Play.EditionStart + "tap DetectStoryMapPage(Clone) OnEtc\nwait\n"
+			+ "tap vibeToggles1\nset _sliders0 0.25\ntap OptionSetting(Clone) OnClose\nwait\ntap DetectStoryMapPage(Clone) OnEtc\nwait\nscreen"));
+
+		Assert.Contains("_sliders0: [slider 0.25]", screens[0]);
+		Assert.Contains("_sliders1: [slider 0.5]", screens[0]);
+		Assert.Contains("vibeToggles0: [toggle False]", screens[0]);
+		Assert.Contains("skipToggles1: [toggle True]", screens[0]);
 	}
 }
