@@ -72,4 +72,45 @@ public class HostScreenTests
 		Assert.Contains("vibeToggles0: [toggle False]", screens[0]);
 		Assert.Contains("skipToggles1: [toggle True]", screens[0]);
 	}
+
+	const string Read = "frames 30\ntap MainRoot\nwait\n";
+
+	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
+	// are cards, and the one picked is read.
+	[Fact]
+	public void Detect2ReinvestigationShowsTheSuspectsAndReadsThePickedOne()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
+			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ Read + Read + Read + Read + Read + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\ntap _3members1 OnTouchItem\nwait\nscreen"));
+
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[0]);
+		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[0]);
+		Assert.DoesNotContain("_4members0", screens[0]);
+		Assert.StartsWith("STORY\n", screens[1]);
+	}
+
+	// SUMATORI: the quiz after the first file's answer is played: four choices a question, a wrong pick shows the next button,
+	// and the result page, its prize shown, is left for the map.
+	[Fact]
+	public void SumatoriQuizIsPlayedToItsResultAndLeft()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+			+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\ntap _cards2 OnButtonSelected\nwait\nscreen\ntap _buttonNext\nwait\n"
+			+ "tap _cards1 OnButtonSelected\nwait\ntap _buttonNext\nwait\nscreen\ntap StoryResultSumatoriQuizResult(Clone) OnButtonSelected\nwait\nscreen"));
+
+		Assert.Contains("[page csSumatoriStoryResultQuizGame]", screens[0]);
+		Assert.Contains("_cards3: [button disabled]", screens[0]);
+		Assert.Contains("_spriteTimerSecondList1: sprite quiz_time_", screens[0]);
+		Assert.Equal(4, screens[0].Split("_labelContent: ").Length - 1);
+		Assert.Contains("_buttonNext: [button OnNextQuestion]", screens[0]);
+		Assert.Contains("[page csSumatoriStoryResultQuizResult]", screens[1]);
+		Assert.StartsWith("STORY_MAP", screens[2]);
+	}
 }
