@@ -243,6 +243,13 @@ public class GameHost
 		}
 	}
 
+	// What a scene holds that no code creates: the story's auto-play and skip buttons (the story tells the skip button to
+	// redraw, "kobstoryautobtnstatus").
+	static readonly Dictionary<Type, Type[]> SceneParts = new Dictionary<Type, Type[]>
+	{
+		{ typeof(csStory), new[] { typeof(csStoryAutoPlayBtn), typeof(csStorySkipBtn) } },
+	};
+
 	// A scene as Unity would load it: the UI root tagged "MainRoot" holding the scene's class
 	// (the scene class creates the GameManager object when there is none yet).
 	static void BuildScene(Type sceneType)
@@ -257,6 +264,14 @@ public class GameHost
 		// The video ad SDK's object that each scene holds (csAdfuriManager finds it in the scene).
 		new GameObject("AdfurikunMovieRewardUtility").AddComponent<AdfurikunMovieRewardUtility>();
 		EngineHost.AddFilledComponent(root, sceneType);
+		Type[] parts;
+		if (SceneParts.TryGetValue(sceneType, out parts))
+			foreach (Type part in parts)
+			{
+				GameObject go = new GameObject(part.Name.Substring(2));
+				go.transform.SetParent(root.transform, false);
+				EngineHost.AddFilledComponent(go, part);
+			}
 		// The login page's download part waits for the page (after the terms) instead of starting by itself.
 		if (sceneType == typeof(csLogin))
 			foreach (csResourcesDownload part in root.GetComponentsInChildren<csResourcesDownload>(true)) part.playAutomatically = false;
