@@ -113,9 +113,16 @@ public class GameHost
 	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills).
 	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members" };
 
+	// Where a prefab places an object: SUMATORI's mind-liar targets, side by side above the suspects.
+	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>
+	{
+		{ "csSumatoriStoryResultMindLiarItemManager._mindArea", new Vector3(-150f, 300f, 0f) },
+		{ "csSumatoriStoryResultMindLiarItemManager._bodyArea", new Vector3(150f, 300f, 0f) },
+	};
+
 	// The handlers a prefab wires to its controls (a slider's or toggle's change, a button's click; ',' between an array's
 	// elements): the option sliders and toggles (only the "on" toggle of each pair reports), SUMATORI's vote button and
-	// popup list cells, the story's bookmark buttons, the quiz's next button.
+	// popup list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision.
 	static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
 	{
 		{ "csMutableOptionSlider._slider", "evSliderValueChanged" },
@@ -124,7 +131,7 @@ public class GameHost
 		{ "csStoryOptionMenu.autoToggles", "evAuto" }, { "csStoryOptionMenu.skipToggles", "evSkip" },
 		{ "csSumatoriOpinionOfEveryonePopup.voteButton", "OnPressedConfirmButton" }, { "csSumatoriPopupCaller.template", "OnSelectedButton" },
 		{ "csStorySioriMenu._spriteSioriMenus", "OnSelected,OnSelected,OnSelected,OnSelected" },
-		{ "csSumatoriStoryResultQuizGame._buttonNext", "OnNextQuestion" },
+		{ "csSumatoriStoryResultQuizGame._buttonNext", "OnNextQuestion" }, { "csSumatoriStoryResultMindLiar._buttonDicision", "OnDicision" },
 	};
 
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
@@ -215,6 +222,7 @@ public class GameHost
 		foreach (KeyValuePair<string, string> wired in Wired) EngineHost.Wired[wired.Key] = wired.Value;
 		foreach (string empty in EmptyFields) EngineHost.EmptyFields.Add(empty);
 		foreach (string hidden in HiddenFields) EngineHost.HiddenFields.Add(hidden);
+		foreach (KeyValuePair<string, Vector3> position in Positions) EngineHost.Positions[position.Key] = position.Value;
 		foreach (KeyValuePair<string, int> array in CreditArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in ShopArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
 		foreach (KeyValuePair<string, int> array in OpinionArrays) EngineHost.ArrayLengths[array.Key] = array.Value;
@@ -260,7 +268,10 @@ public class GameHost
 		// Each scene has its camera tagged MainCamera, as a Unity scene does.
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		// NGUI's UI camera: orthographic, one unit from the centre to the top of the screen.
+		Camera cam = camera.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 1f;
 		// The video ad SDK's object that each scene holds (csAdfuriManager finds it in the scene).
 		new GameObject("AdfurikunMovieRewardUtility").AddComponent<AdfurikunMovieRewardUtility>();
 		EngineHost.AddFilledComponent(root, sceneType);
@@ -295,8 +306,9 @@ public class GameHost
 		case "tap": return Tap(arg) || PressGuiButton(arg) ? "" : "no active object or GUI button named " + arg;
 		case "set": return Set(arg) ? "" : "no active field named " + arg.Split(' ')[0];
 		case "key": EngineHost.KeyUp = arg; EngineHost.RunFrame(); return "";
+		case "drag": return Drag(arg) ? "" : "no active objects named " + arg;
 		case "": return "";
-		default: return "commands: frames N, wait, screen, tap NAME, set NAME VALUE, key NAME (a key pressed and released, e.g. escape), quit";
+		default: return "commands: frames N, wait, screen, tap NAME, set NAME VALUE, key NAME (a key pressed and released, e.g. escape), drag NAME TARGET, quit";
 		}
 	}
 
@@ -366,6 +378,9 @@ public class GameHost
 			if (handlers.Length > 0 || b.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
 				return "[" + b.GetType().Name + "]" + handlers;
 		}
+		// What a touch manager's player drags (its items) and where to (its areas).
+		Component[] parts = go.GetComponents<Component>();
+		if (parts.Length > 1 && NGUITools.FindInParents<csTouchItemManager>(go) != null) return "[" + parts[1].GetType().Name + "]";
 		return null;
 	}
 
@@ -428,6 +443,46 @@ public class GameHost
 		foreach (UIButton b in t.GetComponentsInChildren<UIButton>())
 			if (b.onClick.Exists(d => d.methodName == method)) return b;
 		return null;
+	}
+
+	// A finger put on NAME and lifted where TARGET is. In a scroll view the content moves by that much and, let go, the view
+	// centres its nearest child (NGUI's UICenterOnChild after a drag); elsewhere the finger is a touch (Input.touches) that
+	// moves over frames.
+	public bool Drag(string what)
+	{
+		string[] parts = what.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		GameObject go = parts.Length == 2 ? Find(parts[0]) : null, target = parts.Length == 2 ? Find(parts[1]) : null;
+		if (go == null || target == null) return false;
+		UIScrollView view = NGUITools.FindInParents<UIScrollView>(go);
+		if (view != null)
+		{
+			Transform frame = view.transform.parent ?? view.transform;
+			view.MoveRelative(frame.InverseTransformPoint(target.transform.position) - frame.InverseTransformPoint(go.transform.position));
+			EngineHost.RunFrame();
+			foreach (UICenterOnChild centre in view.GetComponentsInChildren<UICenterOnChild>()) centre.Recenter();
+			EngineHost.RunFrames(30);
+			return true;
+		}
+		Vector2 from = ScreenPoint(go, go), to = ScreenPoint(target, go);
+		const int steps = 10;
+		for (int i = 0; i <= steps + 1; i++)
+		{
+			TouchPhase phase = i == 0 ? TouchPhase.Began : i <= steps ? TouchPhase.Moved : TouchPhase.Ended;
+			EngineHost.Touches = new[] { new Touch { position = Vector2.Lerp(from, to, Mathf.Min(i, steps) / (float)steps), phase = phase } };
+			EngineHost.RunFrame();
+		}
+		EngineHost.Touches = null;
+		EngineHost.RunFrame();
+		return true;
+	}
+
+	// Where on the screen an object is, in the frame of what is dragged: the scene's UI root scales its contents to the screen's
+	// height (NGUI's UIRoot, C.kSC_HEIGHT high), which the UI camera shows.
+	static Vector2 ScreenPoint(GameObject go, GameObject dragged)
+	{
+		Transform frame = dragged.transform.parent ?? dragged.transform;
+		Vector3 local = frame.InverseTransformPoint(go.transform.position) * (2f / C.kSC_HEIGHT);
+		return Camera.main.WorldToScreenPoint(local);
 	}
 
 	// A press on the debug GUI button (OnGUI) with that text, in the next frame's GUI pass.

@@ -50,6 +50,8 @@ namespace UnityEngine
 
 		// The key released during the next frame (Input.GetKeyUp), given by the host; null: none.
 		public static string KeyUp;
+		// The fingers on the screen during the next frames (Input.touches), given by the host; null: none.
+		public static Touch[] Touches;
 
 		// The text of the GUI button pressed in the next OnGUI pass, given by the host; null: none. GUI.Button with that text
 		// answers true once (PressedGuiButton turns true); a press no button takes is dropped at the end of the pass.
@@ -181,6 +183,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>();
 		// A component field ("Class.field") that a prefab leaves empty: it refers to a holder above or stays null.
 		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
+		// Where a prefab places a field's object ("Class.field"), in its parent (a new child is at the parent's origin).
+		public static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
 		// A field's object ("Class.field") that a prefab keeps hidden until the game shows it.
 		public static readonly HashSet<string> HiddenFields = new HashSet<string>();
 		// The subclass a scene or prefab puts in a component field ("Class.field") declared as a base class; for a
@@ -773,6 +777,8 @@ namespace UnityEngine
 			KeyValuePair<int, Type> children;
 			GameObject go = v is Component ? ((Component)v).m_go : v as GameObject;
 			if (go != null && HiddenFields.Contains(key)) go.SetActive(false);
+			Vector3 position;
+			if (go != null && Positions.TryGetValue(key, out position)) go.m_transform.localPosition = position;
 			if (go != null && Children.TryGetValue(key, out children))
 				for (int i = 0; i < children.Key; i++)
 				{

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine input (Input, Touch, TouchPhase, Gyroscope): the headless host has no pointer, keys or sensors, so nothing is pressed but the key the host releases (EngineHost.KeyUp).
+// Stand-in for UnityEngine input (Input, Touch, TouchPhase, Gyroscope): the headless host has no pointer, keys or sensors, so nothing is pressed but the key the host releases (EngineHost.KeyUp) and the finger it drags (EngineHost.Touches).
 using System;
 
 namespace UnityEngine
@@ -26,9 +26,13 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return s_none; } }
-		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch " + index); }
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch[] touches { get { return EngineHost.Touches ?? s_none; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index >= touchCount) throw new ArgumentOutOfRangeException("index", "no touch " + index);
+			return touches[index];
+		}
 		public static bool anyKey { get { return false; } }
 		public static bool GetKeyUp(string name) { return name == EngineHost.KeyUp; }
 		public static bool GetButtonDown(string name) { return false; }
