@@ -92,15 +92,18 @@ public class HostScreenTests
 		Assert.StartsWith("STORY\n", screens[1]);
 	}
 
+	// SUMATORI: the first file played, its liar found and its answer read.
+	const string SumatoriFirstFileSolved = Play.EditionStart
+		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+		+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+		+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read;
+
 	// SUMATORI: the quiz after the first file's answer is played: four choices a question, a wrong pick shows the next button,
 	// and the result page, its prize shown, is left for the map.
 	[Fact]
 	public void SumatoriQuizIsPlayedToItsResultAndLeft()
 	{
-		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
-			+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
-			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read
+		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
 			+ "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\ntap _cards2 OnButtonSelected\nwait\nscreen\ntap _buttonNext\nwait\n"
 			+ "tap _cards1 OnButtonSelected\nwait\ntap _buttonNext\nwait\nscreen\ntap StoryResultSumatoriQuizResult(Clone) OnButtonSelected\nwait\nscreen"));
@@ -112,5 +115,22 @@ public class HostScreenTests
 		Assert.Contains("_buttonNext: [button OnNextQuestion]", screens[0]);
 		Assert.Contains("[page csSumatoriStoryResultQuizResult]", screens[1]);
 		Assert.StartsWith("STORY_MAP", screens[2]);
+	}
+
+	// SUMATORI's second file ends in the mind-liar: suspects dragged onto the mind and the body open the decision, which is sent.
+	[Fact]
+	public void SumatoriMindLiarSuspectsAreDraggedOntoTheTargetsAndDecided()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n"
+			+ "drag LiarItem0000_1 _mindArea\nwait\nscreen\ndrag LiarItem0002_3 _bodyArea\nwait\nscreen\ntap _buttonDicision\nwait\nscreen"));
+
+		Assert.Contains("LiarItem0002_3: [csSumatoriStoryResultMindLiarItem]", screens[0]);
+		Assert.Contains("_buttonDicision: [button disabled OnDicision]", screens[1]);
+		Assert.Contains("_buttonDicision: [button OnDicision]", screens[2]);
+		Assert.Contains("StoryResultSumatoriLiarsOutro", screens[3]);
 	}
 }
