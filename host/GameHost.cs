@@ -1,6 +1,6 @@
 // The start: plays Unity's part for the game, headless. It starts the game server stand-in on 127.0.0.1,
 // registers one builder per scene, loads the first scene and runs frames; a person or a script drives it
-// with text commands (frames N, wait, screen, tap NAME, quit). It holds no game logic.
+// with text commands (frames N, wait, screen, tap NAME, set, key, drag, quit). It holds no game logic.
 using System;
 using System.Collections.Generic;
 using System.IO;

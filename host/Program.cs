@@ -11,7 +11,7 @@ static class Program
 		string documents = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine("run", "data");
 		GameHost host = new GameHost(dataDir, documents);
 		host.Boot();
-		Console.WriteLine("ready: frames N, wait, screen, tap NAME, quit");
+		Console.WriteLine("ready: frames N, wait, screen, tap NAME, set NAME VALUE, key NAME, drag NAME TARGET, quit");
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit" && !EngineHost.QuitRequested)
 		{

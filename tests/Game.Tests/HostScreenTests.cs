@@ -133,4 +133,20 @@ public class HostScreenTests
 		Assert.Contains("_buttonDicision: [button OnDicision]", screens[2]);
 		Assert.Contains("StoryResultSumatoriLiarsOutro", screens[3]);
 	}
+
+	// The date-of-birth wheel: the year dragged to the middle is the one picked.
+	[Fact]
+	public void AgePickerTakesTheYearDraggedToTheMiddle()
+	{
+		GameHost host = Play.ToMap();
+		csSelectAgePopup.createInstanceFromPrefab();
+		host.Run("wait");
+		int year = 0;
+		UnityEngine.Object.FindObjectOfType<csSelectAgePopup>().evSelected += (y, m, d) => year = y;
+		Assert.Contains("_label: \"1984\" [#2]", host.Screen());
+
+		host.Run("drag _label#2 _label");
+		host.Tap("SelectAgePopup(Clone) OnSelected");
+		Assert.Equal(1984, year);
+	}
 }
