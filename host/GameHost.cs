@@ -355,7 +355,7 @@ public class GameHost
 			else if (c is UITexture && ((UITexture)c).enabled && ((UITexture)c).mainTexture != null) shown = "texture " + ((UITexture)c).mainTexture.name;
 			if (shown != null) break;
 		}
-		if (shown == null) shown = Tappable(t.gameObject);
+		if (shown == null && !t.gameObject.CompareTag("GameManager")) shown = Tappable(t.gameObject);
 		if (shown != null) sb.Append(' ', depth * 2).Append(t.name).Append(": ").Append(shown).AppendLine(n > 1 ? " [#" + n + "]" : "");
 		foreach (Transform child in t) Print(child, shown != null ? depth + 1 : depth, sb, seen);
 	}

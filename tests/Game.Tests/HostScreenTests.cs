@@ -149,4 +149,13 @@ public class HostScreenTests
 		host.Tap("SelectAgePopup(Clone) OnSelected");
 		Assert.Equal(1984, year);
 	}
+
+	// SUMATORI's debug list of popups: a cell's tap reaches the list's handler through the cell's button (UIButton.current).
+	[Fact]
+	public void SumatoriPopupListCellOpensItsPopup()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap POPUP LIST\nwait\ntap 009:Option\nwait\nscreen", "GAME_DEBUG=1"));
+
+		Assert.Contains("[popup csSumatoriOptionPopup]", screens[0]);
+	}
 }
