@@ -165,7 +165,7 @@ namespace UnityEngine
 
 		// The component class a prefab (by its Resources path) holds, where callers ask it for a base class.
 		public static readonly Dictionary<string, Type> PrefabHolds = new Dictionary<string, Type>();
-		// The length a scene or prefab gives a serialized array ("Class.field"); its elements are filled as single fields are.
+		// The length a scene or prefab gives a serialized array or list ("Class.field"); its elements are filled as single fields are.
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		// The value a scene or prefab gives a field of each element of such an array ("Class.field.member": one value an element).
 		public static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>();
@@ -732,7 +732,8 @@ namespace UnityEngine
 		}
 
 		// Creates the component and, before its Awake, fills the game's null serialized fields: GameObject, Transform and component
-		// fields with new child objects named after the field, arrays and lists empty, strings "", [Serializable] objects new.
+		// fields with new child objects named after the field, arrays and lists as long as ArrayLengths says (else empty),
+		// strings "", [Serializable] objects new.
 		public static Component AddFilledComponent(GameObject go, Type t) { return AddFilled(go, t, 0); }
 
 		static Component AddFilled(GameObject go, Type type, int depth, Action<Component> preset = null)
@@ -794,6 +795,7 @@ namespace UnityEngine
 			string[] names = methods.Split(',');
 			for (int i = 0; i < names.Length && i < controls.Count; i++)
 			{
+				if (controls[i] == null) continue;
 				object control = Control(controls[i]);
 				EventDelegate call = new EventDelegate((MonoBehaviour)c, names[i]);
 				if (control is UIButton) ((UIButton)control).onClick.Add(call);
