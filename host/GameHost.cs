@@ -121,11 +121,12 @@ public class GameHost
 	};
 
 	// The handlers a prefab wires to its controls (a slider's or toggle's change, a button's click; ',' between an array's
-	// elements): the option sliders and toggles (only the "on" toggle of each pair reports), SUMATORI's vote button and
-	// popup list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision.
+	// elements): the download page's arrows, the option sliders and toggles (only the "on" toggle of each pair reports),
+	// SUMATORI's vote button and popup list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision.
 	static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
 	{
 		{ "csMutableOptionSlider._slider", "evSliderValueChanged" },
+		{ "csResourcesDownloadLoding._objBtnRight", "OnRight" }, { "csResourcesDownloadLoding._objBtnLeft", "OnLeft" },
 		{ "csStoryOptionMenu._sliders", "evSliderValueBGMChanged,evSliderValueSEChanged" }, { "csStoryOptionMenu.vibeToggles", "evVibe" },
 		{ "csStoryOptionMenu.pushToggles", "evPush" }, { "csStoryOptionMenu.ticketToggles", "evTicket" },
 		{ "csStoryOptionMenu.autoToggles", "evAuto" }, { "csStoryOptionMenu.skipToggles", "evSkip" },
