@@ -158,4 +158,18 @@ public class HostScreenTests
 
 		Assert.Contains("[popup csSumatoriOptionPopup]", screens[0]);
 	}
+
+	// The story scene's auto-play button: turned off, the story waits for taps; turned on again, it reads on to the choice.
+	[Fact]
+	public void StoryAutoPlayButtonStopsAndStartsTheReading()
+	{
+		string[] screens = Play.Screens(Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\n"
+			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap StoryAutoPlayBtn OnTouchBtn\nframes 300\nscreen\ntap StoryAutoPlayBtn OnTouchBtn\nframes 300\nscreen"));
+
+		Assert.StartsWith("STORY\n", screens[0]);
+		Assert.Contains("StorySkipBtn: [csStorySkipBtn]", screens[0]);
+		Assert.DoesNotContain("_labelQuestion", screens[0]);
+		Assert.Contains("_labelQuestion: \"Where do we start?\"", screens[1]);
+	}
 }
