@@ -121,11 +121,12 @@ public class GameHost
 	};
 
 	// The handlers a prefab wires to its controls (a slider's or toggle's change, a button's click; ',' between an array's
-	// elements): the download page's arrows, the option sliders and toggles (only the "on" toggle of each pair reports),
-	// SUMATORI's vote button and popup list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision.
+	// elements; the nearest script above that has the handler takes it): THIEF's card play buttons, the download page's
+	// arrows, the option sliders and toggles (only the "on" toggle of each pair reports), SUMATORI's vote button and popup
+	// list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision.
 	static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
 	{
-		{ "csMutableOptionSlider._slider", "evSliderValueChanged" },
+		{ "csMutableOptionSlider._slider", "evSliderValueChanged" }, { "csStoryMapThiefPlayBtn._button", "OnPlayCurrent" },
 		{ "csResourcesDownloadLoding._objBtnRight", "OnRight" }, { "csResourcesDownloadLoding._objBtnLeft", "OnLeft" },
 		{ "csStoryOptionMenu._sliders", "evSliderValueBGMChanged,evSliderValueSEChanged" }, { "csStoryOptionMenu.vibeToggles", "evVibe" },
 		{ "csStoryOptionMenu.pushToggles", "evPush" }, { "csStoryOptionMenu.ticketToggles", "evTicket" },

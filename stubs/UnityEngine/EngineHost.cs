@@ -672,6 +672,9 @@ namespace UnityEngine
 			if (map.TryGetValue(v, out done)) return done;
 			Type t = v.GetType();
 			if (v is Object || t.IsValueType || v is string || v is Delegate) return v;
+			// A wired handler inside the copied tree is the copy's.
+			EventDelegate call = v as EventDelegate;
+			if (call != null && call.target != null && map.TryGetValue(call.target, out done)) return new EventDelegate((MonoBehaviour)done, call.methodName);
 			if (t.IsArray)
 			{
 				Array a = (Array)v;
@@ -797,12 +800,22 @@ namespace UnityEngine
 			{
 				if (controls[i] == null) continue;
 				object control = Control(controls[i]);
-				EventDelegate call = new EventDelegate((MonoBehaviour)c, names[i]);
+				EventDelegate call = new EventDelegate(Receiver((MonoBehaviour)c, names[i]), names[i]);
 				if (control is UIButton) ((UIButton)control).onClick.Add(call);
 				else if (control is UIProgressBar) ((UIProgressBar)control).onChange.Add(call);
 				else if (control is UIToggle) ((UIToggle)control).onChange.Add(call);
 				else if (control is UIInput) ((UIInput)control).onChange.Add(call);
 			}
+		}
+
+		// The script a wired control calls: the holder, or the nearest one above it that has the method (a card's play button
+		// plays the card).
+		static MonoBehaviour Receiver(MonoBehaviour holder, string method)
+		{
+			for (Transform t = holder.m_go.m_transform; t != null; t = t.m_parent)
+				foreach (Component k in t.m_go.m_components)
+					if (k is MonoBehaviour && FindMethod(k.GetType(), method, false) != null) return (MonoBehaviour)k;
+			return holder;
 		}
 
 		// A field's control: a slider, toggle, input or button itself; any other object is a button (its UIButton).

@@ -37,6 +37,13 @@ public class HostScreenTests
 		log += Log(host, "tap _viaCoverFlowController OnPrevItem", "frames 50");
 		Assert.Equal(first, Centred());
 		Assert.DoesNotContain("Exception:", log);
+
+		// A locked card's play button takes no tap.
+		csStoryMapThiefViaCoverFlowItem locked = UnityEngine.Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().First(c => !c._playBtn._button.isEnabled);
+		host.Tap(locked.name + " OnPlayCurrent");
+		host.Run("frames 60");
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Null(GameHost.Find("Popup(Clone)"));
 	}
 
 	[Fact]
