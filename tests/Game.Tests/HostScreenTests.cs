@@ -23,6 +23,8 @@ public class HostScreenTests
 		return UnityEngine.Object.FindObjectOfType<csCenterOnChildScale>().centeredObject;
 	}
 
+	// THIEF's cover-flow map: a card is centred and its chapter named, the arrows move the centre, and a locked card's play
+	// button takes no tap.
 	[Fact]
 	public void ThiefMapCentresACardAndItsArrowsMoveTheCentre()
 	{
@@ -38,7 +40,6 @@ public class HostScreenTests
 		Assert.Equal(first, Centred());
 		Assert.DoesNotContain("Exception:", log);
 
-		// A locked card's play button takes no tap.
 		csStoryMapThiefViaCoverFlowItem locked = UnityEngine.Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().First(c => !c._playBtn._button.isEnabled);
 		host.Tap(locked.name + " OnPlayCurrent");
 		host.Run("frames 60");
@@ -46,6 +47,7 @@ public class HostScreenTests
 		Assert.Null(GameHost.Find("Popup(Clone)"));
 	}
 
+	// THIEF's gacha missions: each row shows its mission in the look of its state.
 	[Fact]
 	public void ThiefGachaMissionRowsShowTheirMissions()
 	{
