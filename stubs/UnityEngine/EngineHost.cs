@@ -50,6 +50,8 @@ namespace UnityEngine
 
 		// The key released during the next frame (Input.GetKeyUp), given by the host; null: none.
 		public static string KeyUp;
+		// The fingers on the screen during the next frames (Input.touches), given by the host; null: none.
+		public static Touch[] Touches;
 
 		// The text of the GUI button pressed in the next OnGUI pass, given by the host; null: none. GUI.Button with that text
 		// answers true once (PressedGuiButton turns true); a press no button takes is dropped at the end of the pass.
@@ -163,18 +165,28 @@ namespace UnityEngine
 
 		// The component class a prefab (by its Resources path) holds, where callers ask it for a base class.
 		public static readonly Dictionary<string, Type> PrefabHolds = new Dictionary<string, Type>();
-		// The length a scene or prefab gives a serialized array ("Class.field"); its elements are filled as single fields are.
+		// The length a scene or prefab gives a serialized array or list ("Class.field"); its elements are filled as single fields are.
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		// The value a scene or prefab gives a field of each element of such an array ("Class.field.member": one value an element).
 		public static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>();
 		// The method an animation clip's event calls at the clip's end, by clip name (Animation.Play).
 		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>();
-		// A component field ("Class.field") that a prefab puts on the object of another field of the same class ("otherField").
+		// A field ("Class.field") that a prefab puts on the object of another field of the same class ("otherField"), or on a
+		// named child below it ("otherField/Child").
 		public static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>();
+		// The children a prefab puts under a field's object ("Class.field"): how many, and the component each holds (null: none).
+		public static readonly Dictionary<string, KeyValuePair<int, Type>> Children = new Dictionary<string, KeyValuePair<int, Type>>();
+		// The holder's methods a prefab wires to a field's control ("Class.field": one a control, ',' between array elements):
+		// a button's onClick (a GameObject field is a button), a slider's, toggle's or input's onChange.
+		public static readonly Dictionary<string, string> Wired = new Dictionary<string, string>();
 		// A component field ("Class.field") that a prefab puts under an object of its own (named), not straight under the holder.
 		public static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>();
 		// A component field ("Class.field") that a prefab leaves empty: it refers to a holder above or stays null.
 		public static readonly HashSet<string> EmptyFields = new HashSet<string>();
+		// Where a prefab places a field's object ("Class.field"), in its parent (a new child is at the parent's origin).
+		public static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
+		// A field's object ("Class.field") that a prefab keeps hidden until the game shows it.
+		public static readonly HashSet<string> HiddenFields = new HashSet<string>();
 		// The subclass a scene or prefab puts in a component field ("Class.field") declared as a base class; for a
 		// GameObject field (a prefab the holder instantiates), the component that object holds.
 		public static readonly Dictionary<string, Type> FieldHolds = new Dictionary<string, Type>();
@@ -660,6 +672,9 @@ namespace UnityEngine
 			if (map.TryGetValue(v, out done)) return done;
 			Type t = v.GetType();
 			if (v is Object || t.IsValueType || v is string || v is Delegate) return v;
+			// A wired handler inside the copied tree is the copy's.
+			EventDelegate call = v as EventDelegate;
+			if (call != null && call.target != null && map.TryGetValue(call.target, out done)) return new EventDelegate((MonoBehaviour)done, call.methodName);
 			if (t.IsArray)
 			{
 				Array a = (Array)v;
@@ -720,7 +735,8 @@ namespace UnityEngine
 		}
 
 		// Creates the component and, before its Awake, fills the game's null serialized fields: GameObject, Transform and component
-		// fields with new child objects named after the field, arrays and lists empty, strings "", [Serializable] objects new.
+		// fields with new child objects named after the field, arrays and lists as long as ArrayLengths says (else empty),
+		// strings "", [Serializable] objects new.
 		public static Component AddFilledComponent(GameObject go, Type t) { return AddFilled(go, t, 0); }
 
 		static Component AddFilled(GameObject go, Type type, int depth, Action<Component> preset = null)
@@ -746,20 +762,73 @@ namespace UnityEngine
 					if (!FieldHolds.TryGetValue(f.DeclaringType.Name + "." + f.Name, out held)) held = null;
 					else if (ft != typeof(GameObject)) ft = held;
 					object v = null;
-					if (ft == typeof(GameObject)) { GameObject g = NewChild(c.m_go, f.Name); if (held != null) AddFilled(g, held, depth + 1); v = g; }
-					else if (ft == typeof(Transform)) v = NewChild(c.m_go, f.Name).m_transform;
+					if (ft == typeof(GameObject)) { GameObject g = FieldObject(c, f); if (held != null) AddFilled(g, held, depth + 1); v = g; }
+					else if (ft == typeof(Transform)) v = FieldObject(c, f).m_transform;
 					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft) && !EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) v = AddFilled(FieldObject(c, f), ft, depth + 1); }
 					else if (ft.IsArray) v = FilledArray(c, f, depth);
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft, FilledArray(c, f, depth));
 					else if (ft == typeof(string)) v = "";
 					else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(ft);
 					if (v != null) f.SetValue(c, v);
+					if (v != null) AddChildren(c, f, v, depth);
 				}
+		}
+
+		// The children a prefab holds under the field's object, and the holder's methods wired to its controls.
+		static void AddChildren(Component c, FieldInfo f, object v, int depth)
+		{
+			string key = f.DeclaringType.Name + "." + f.Name;
+			KeyValuePair<int, Type> children;
+			GameObject go = v is Component ? ((Component)v).m_go : v as GameObject;
+			if (go != null && HiddenFields.Contains(key)) go.SetActive(false);
+			Vector3 position;
+			if (go != null && Positions.TryGetValue(key, out position)) go.m_transform.localPosition = position;
+			if (go != null && Children.TryGetValue(key, out children))
+				for (int i = 0; i < children.Key; i++)
+				{
+					GameObject child = NewChild(go, f.Name + i);
+					if (children.Value != null) AddFilled(child, children.Value, depth + 1);
+				}
+			// An input field shows its text on its own label (NGUI's input widget: the UIInput and a child label).
+			UIInput input = v as UIInput;
+			if (input != null && input.label == null) input.label = (UILabel)AddFilledComponent(NewChild(go, "Label"), typeof(UILabel));
+			string methods;
+			if (!Wired.TryGetValue(key, out methods) || !(c is MonoBehaviour)) return;
+			IList controls = v as IList ?? new object[] { v };
+			string[] names = methods.Split(',');
+			for (int i = 0; i < names.Length && i < controls.Count; i++)
+			{
+				if (controls[i] == null) continue;
+				object control = Control(controls[i]);
+				EventDelegate call = new EventDelegate(Receiver((MonoBehaviour)c, names[i]), names[i]);
+				if (control is UIButton) ((UIButton)control).onClick.Add(call);
+				else if (control is UIProgressBar) ((UIProgressBar)control).onChange.Add(call);
+				else if (control is UIToggle) ((UIToggle)control).onChange.Add(call);
+				else if (control is UIInput) ((UIInput)control).onChange.Add(call);
+			}
+		}
+
+		// The script a wired control calls: the holder, or the nearest one above it that has the method (a card's play button
+		// plays the card).
+		static MonoBehaviour Receiver(MonoBehaviour holder, string method)
+		{
+			for (Transform t = holder.m_go.m_transform; t != null; t = t.m_parent)
+				foreach (Component k in t.m_go.m_components)
+					if (k is MonoBehaviour && FindMethod(k.GetType(), method, false) != null) return (MonoBehaviour)k;
+			return holder;
+		}
+
+		// A field's control: a slider, toggle, input or button itself; any other object is a button (its UIButton).
+		static object Control(object field)
+		{
+			if (field is UIButton || field is UIProgressBar || field is UIToggle || field is UIInput) return field;
+			GameObject go = field is Component ? ((Component)field).m_go : (GameObject)field;
+			return go.FindComponent(typeof(UIButton), false) ?? AddFilledComponent(go, typeof(UIButton));
 		}
 
 		static Array FilledArray(Component c, FieldInfo f, int depth)
 		{
-			Type et = f.FieldType.GetElementType();
+			Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 			int n;
 			if (!ArrayLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n)) n = 0;
 			Array a = Array.CreateInstance(et, n);
@@ -778,8 +847,10 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, object[]> v in ElementValues)
 			{
 				if (!v.Key.StartsWith(prefix) || i >= v.Value.Length) continue;
-				FieldInfo m = e.GetType().GetField(v.Key.Substring(prefix.Length), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				string member = v.Key.Substring(prefix.Length);
+				FieldInfo m = e.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if (m != null) m.SetValue(e, v.Value[i]);
+				else if (member == "name") e.m_go.name = (string)v.Value[i];
 			}
 		}
 
@@ -802,19 +873,30 @@ namespace UnityEngine
 			string other;
 			if (SameObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out other))
 			{
-				FieldInfo of = f.DeclaringType.GetField(other, Declared);
-				Component held = of != null ? of.GetValue(c) as Component : null;
-				if (held != null) return held.m_go;
+				string[] path = other.Split('/');
+				FieldInfo of = f.DeclaringType.GetField(path[0], Declared);
+				object held = of != null ? of.GetValue(c) : null;
+				GameObject go = held is Component ? ((Component)held).m_go : held as GameObject;
+				for (int i = 1; go != null && i < path.Length; i++) go = NamedChild(go, path[i]);
+				if (go != null) return go;
 			}
 			GameObject parent = c.m_go;
 			string holder;
-			if (NestedObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out holder)) parent = NewChild(parent, holder);
+			if (NestedObjects.TryGetValue(f.DeclaringType.Name + "." + f.Name, out holder)) parent = NamedChild(parent, holder);
 			if ((f.FieldType == typeof(UIWrapContent) || f.FieldType == typeof(UICenterOnChild)) && NGUITools.FindInParents<UIScrollView>(parent) == null)
 			{
 				parent = NewChild(parent, f.Name + "ScrollView");
 				AddFilled(parent, typeof(UIScrollView), FillDepth);
 			}
-			return NewChild(parent, f.Name);
+			return NamedChild(parent, f.Name);
+		}
+
+		// The prefab's child of that name: one already made for another field, or a new one.
+		static GameObject NamedChild(GameObject parent, string name)
+		{
+			foreach (Transform t in parent.m_transform.m_children)
+				if (t.m_go.m_standIn && t.name == name) return t.m_go;
+			return NewChild(parent, name);
 		}
 
 		internal static GameObject NewChild(GameObject parent, string name)

@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Screens whose contents the stand-in prefabs hold as the real ones do, and the controls a prefab wires, reached as a person does.
+public class HostScreenTests
+{
+	// The game's log while the action runs (exceptions included).
+	static string Log(GameHost host, params string[] commands)
+	{
+		TextWriter before = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try { foreach (string c in commands) host.Run(c); }
+		finally { Console.SetError(before); }
+		return log.ToString();
+	}
+
+	static GameObject Centred()
+	{
+		return UnityEngine.Object.FindObjectOfType<csCenterOnChildScale>().centeredObject;
+	}
+
+	// THIEF's cover-flow map: a card is centred and its chapter named, the arrows move the centre, and a locked card's play
+	// button takes no tap.
+	[Fact]
+	public void ThiefMapCentresACardAndItsArrowsMoveTheCentre()
+	{
+		GameHost host = Play.ReturningPlayer();
+		string log = Log(host, "frames 50");
+		GameObject first = Centred();
+		Assert.NotNull(first);
+		Assert.Contains("_labelChapterNumber: \"", host.Screen());
+
+		log += Log(host, "tap _viaCoverFlowController OnNextItem", "frames 50");
+		Assert.NotEqual(first, Centred());
+		log += Log(host, "tap _viaCoverFlowController OnPrevItem", "frames 50");
+		Assert.Equal(first, Centred());
+		Assert.DoesNotContain("Exception:", log);
+
+		csStoryMapThiefViaCoverFlowItem locked = UnityEngine.Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().First(c => !c._playBtn._button.isEnabled);
+		host.Tap(locked.name + " OnPlayCurrent");
+		host.Run("frames 60");
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Null(GameHost.Find("Popup(Clone)"));
+	}
+
+	// THIEF's gacha missions: each row shows its mission in the look of its state.
+	[Fact]
+	public void ThiefGachaMissionRowsShowTheirMissions()
+	{
+		GameHost host = Play.ReturningPlayer();
+		string log = Log(host, "tap _viaCoverFlowController OnMoveGachaMission", "wait", "tap GachaThiefMainPage(Clone) OnAddTicket", "wait");
+		csGachaThiefTabMissionItem[] rows = UnityEngine.Object.FindObjectsOfType<csGachaThiefTabMissionItem>();
+		Assert.NotEmpty(rows);
+		Assert.All(rows, r => Assert.Contains(r.GetComponentsInChildren<UILabel>(), l => l.text.Length > 0));
+		Assert.DoesNotContain("Exception:", log);
+	}
+
+	// A slider of the THIEF option popup moves the volume as it is dragged.
+	[Fact]
+	public void OptionSliderSetsTheVolume()
+	{
+		GameHost host = Play.ToMap();
+		csThiefOptionPopup.GetPopupWithTitle("Options");
+		host.Run("set MutableOption01BGMSlider/_slider 0.25");
+		Assert.Equal(0.25f, C.GM().GameInfo.Bgm);
+	}
+
+	// DETECT's other-settings page: its sliders and on / off pairs, set and kept when it is opened again.
+	[Fact]
+	public void DetectOptionsPageShowsItsControlsAndKeepsWhatIsSet()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT", Play.EditionStart + "tap DetectStoryMapPage(Clone) OnEtc\nwait\n"
+			+ "tap vibeToggles1\nset _sliders0 0.25\ntap OptionSetting(Clone) OnClose\nwait\ntap DetectStoryMapPage(Clone) OnEtc\nwait\nscreen"));
+
+		Assert.Contains("_sliders0: [slider 0.25]", screens[0]);
+		Assert.Contains("_sliders1: [slider 0.5]", screens[0]);
+		Assert.Contains("vibeToggles0: [toggle False]", screens[0]);
+		Assert.Contains("skipToggles1: [toggle True]", screens[0]);
+	}
+
+	const string Read = "frames 30\ntap MainRoot\nwait\n";
+
+	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
+	// are cards, and the one picked is read.
+	[Fact]
+	public void Detect2ReinvestigationShowsTheSuspectsAndReadsThePickedOne()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
+			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ Read + Read + Read + Read + Read + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\ntap _3members1 OnTouchItem\nwait\nscreen"));
+
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[0]);
+		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[0]);
+		Assert.DoesNotContain("_4members0", screens[0]);
+		Assert.StartsWith("STORY\n", screens[1]);
+	}
+
+	// SUMATORI: the first file played, its liar found and its answer read.
+	const string SumatoriFirstFileSolved = Play.EditionStart
+		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+		+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+		+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read;
+
+	// SUMATORI: the quiz after the first file's answer is played: four choices a question, a wrong pick shows the next button,
+	// and the result page, its prize shown, is left for the map.
+	[Fact]
+	public void SumatoriQuizIsPlayedToItsResultAndLeft()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\ntap _cards2 OnButtonSelected\nwait\nscreen\ntap _buttonNext\nwait\n"
+			+ "tap _cards1 OnButtonSelected\nwait\ntap _buttonNext\nwait\nscreen\ntap StoryResultSumatoriQuizResult(Clone) OnButtonSelected\nwait\nscreen"));
+
+		Assert.Contains("[page csSumatoriStoryResultQuizGame]", screens[0]);
+		Assert.Contains("_cards3: [button disabled]", screens[0]);
+		Assert.Contains("_spriteTimerSecondList1: sprite quiz_time_", screens[0]);
+		Assert.Equal(4, screens[0].Split("_labelContent: ").Length - 1);
+		Assert.Contains("_buttonNext: [button OnNextQuestion]", screens[0]);
+		Assert.Contains("[page csSumatoriStoryResultQuizResult]", screens[1]);
+		Assert.StartsWith("STORY_MAP", screens[2]);
+	}
+
+	// SUMATORI's second file ends in the mind-liar: suspects dragged onto the mind and the body open the decision, which is sent.
+	[Fact]
+	public void SumatoriMindLiarSuspectsAreDraggedOntoTheTargetsAndDecided()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n"
+			+ "drag LiarItem0000_1 _mindArea\nwait\nscreen\ndrag LiarItem0002_3 _bodyArea\nwait\nscreen\ntap _buttonDicision\nwait\nscreen"));
+
+		Assert.Contains("LiarItem0002_3: [csSumatoriStoryResultMindLiarItem]", screens[0]);
+		Assert.Contains("_buttonDicision: [button disabled OnDicision]", screens[1]);
+		Assert.Contains("_buttonDicision: [button OnDicision]", screens[2]);
+		Assert.Contains("StoryResultSumatoriLiarsOutro", screens[3]);
+	}
+
+	// The date-of-birth wheel: the year dragged to the middle is the one picked.
+	[Fact]
+	public void AgePickerTakesTheYearDraggedToTheMiddle()
+	{
+		GameHost host = Play.ToMap();
+		csSelectAgePopup.createInstanceFromPrefab();
+		host.Run("wait");
+		int year = 0;
+		UnityEngine.Object.FindObjectOfType<csSelectAgePopup>().evSelected += (y, m, d) => year = y;
+		Assert.Contains("_label: \"1984\" [#2]", host.Screen());
+
+		host.Run("drag _label#2 _label");
+		host.Tap("SelectAgePopup(Clone) OnSelected");
+		Assert.Equal(1984, year);
+	}
+
+	// SUMATORI's debug list of popups: a cell's tap reaches the list's handler through the cell's button (UIButton.current).
+	[Fact]
+	public void SumatoriPopupListCellOpensItsPopup()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap POPUP LIST\nwait\ntap 009:Option\nwait\nscreen", "GAME_DEBUG=1"));
+
+		Assert.Contains("[popup csSumatoriOptionPopup]", screens[0]);
+	}
+
+	// The story scene's auto-play button: turned off, the story waits for taps; turned on again, it reads on to the choice.
+	[Fact]
+	public void StoryAutoPlayButtonStopsAndStartsTheReading()
+	{
+		string[] screens = Play.Screens(Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\n"
+			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap StoryAutoPlayBtn OnTouchBtn\nframes 300\nscreen\ntap StoryAutoPlayBtn OnTouchBtn\nframes 300\nscreen"));
+
+		Assert.StartsWith("STORY\n", screens[0]);
+		Assert.Contains("StorySkipBtn: [csStorySkipBtn]", screens[0]);
+		Assert.DoesNotContain("_labelQuestion", screens[0]);
+		Assert.Contains("_labelQuestion: \"Where do we start?\"", screens[1]);
+	}
+}
