@@ -82,7 +82,7 @@ public class HostScreenTests
 		Assert.Contains("skipToggles1: [toggle True]", screens[0]);
 	}
 
-	const string Read = "frames 30\ntap MainRoot\nwait\n";
+	const string Read = Play.Read;
 
 	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
 	// are cards, and the one picked is read.
@@ -102,9 +102,7 @@ public class HostScreenTests
 	}
 
 	// SUMATORI: the first file played, its liar found and its answer read.
-	const string SumatoriFirstFileSolved = Play.EditionStart
-		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
-		+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+	const string SumatoriFirstFileSolved = Play.SumatoriToLiars
 		+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read;
 
 	// SUMATORI: the quiz after the first file's answer is played: four choices a question, a wrong pick shows the next button,

@@ -72,6 +72,14 @@ public static class Play
 	public const string EditionStart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
 		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
 
+	// A tap on the story screen once it takes taps.
+	public const string Read = "frames 30\ntap MainRoot\nwait\n";
+
+	// SUMATORI's first file played from the map, its first chapter read through its choice; the map's play goes on with the liar selection.
+	public const string SumatoriToLiars = EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n"
+		+ Read + Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Read + Read + "frames 30\n"
+		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n";
+
 	// The host's output cut into the screens printed by each `screen`.
 	public static string[] Screens(string output)
 	{

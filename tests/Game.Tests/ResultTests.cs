@@ -59,8 +59,7 @@ public class ResultJobTests
 {
 	const string Start = Play.EditionStart;
 
-	// A tap on the story screen once it takes taps.
-	const string Read = "frames 30\ntap MainRoot\nwait\n";
+	const string Read = Play.Read;
 
 	// DETECT2: file 21_01_01 bought with a ticket, its two chapters read; the search chapter ends in the liar selection,
 	// which the file's detail page goes on with.
@@ -71,10 +70,7 @@ public class ResultJobTests
 		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\n";
 
 	// SUMATORI: file 11_01_01 played from the map, its first chapter read; the map's play goes on with the liar selection.
-	const string SumatoriToLiars = Start + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n"
-		+ Read + Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Read + Read + "frames 30\n"
-		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n";
-
+	const string SumatoriToLiars = Play.SumatoriToLiars + "screen\n";
 
 	[Fact]
 	public void Detect2RightLiarAndLieGoOnWithTheTrueEnding()
