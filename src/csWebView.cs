@@ -1,10 +1,13 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
 /// The web view over the game's screens. There is no browser here: loadurl opens a web view object
-/// under the main root that holds the URL (every URL loaded is kept in LoadedUrls) and reports the
-/// load back to the callback; CloseWebview removes it. The Show* methods open the game's pages in a
+/// under the main root that holds the URL (every URL loaded is kept in LoadedUrls), loads the page
+/// and shows its words in a label, and reports the load back to the callback (a failed load as an
+/// error); CloseWebview removes it. The Show* methods open the game's pages in a
 /// web view popup.
 /// </summary>
 public class csWebView : MonoBehaviour
@@ -33,7 +36,22 @@ public class csWebView : MonoBehaviour
 		_current._url = url;
 		_current._callback = callback;
 		LoadedUrls.Add(url);
-		if (callback != null) callback.callback(url);
+		_current.StartCoroutine(_current.load());
+	}
+
+	private IEnumerator load()
+	{
+		WWW www = new WWW(_url);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			if (_callback != null) _callback.callbackError(www.error);
+			yield break;
+		}
+		UILabel label = NGUITools.AddChild(gameObject).AddComponent<UILabel>();
+		label.name = "Page";
+		label.text = Regex.Replace(Regex.Replace(System.Text.Encoding.UTF8.GetString(www.bytes), "<[^>]*>", " "), "\\s+", " ").Trim();
+		if (_callback != null) _callback.callback(_url);
 	}
 
 	public static void CloseWebview()

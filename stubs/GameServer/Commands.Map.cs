@@ -155,6 +155,22 @@ namespace GameServer
 			return "";
 		}
 
+		// A THIEF play of a stage that costs coins pays them (Spend, Commands.Shop.cs): a season not bought yet is bought
+		// whole, a locked side story's key item becomes the user's. Null when paid or free, a refusal when the coins are too few.
+		public Reply PayForStage(User u, string stageId)
+		{
+			if (Edition != "THIEF" || stageId.Length < 2) return null;
+			Dictionary<string, string> item = SideLocked(u, stageId) ? MapSideItem(stageId) : null;
+			int price = item != null ? MapInt(MapCol(item, "coin")) : StageCoin(u, stageId);
+			if (price <= 0) return null;
+			if (!Spend(u, price)) return Fail(400, "You do not have enough coins.");
+			if (item != null) u.Items[MapCol(item, "item_id")] = u.Items.GetValueOrDefault(MapCol(item, "item_id")) + 1;
+			else
+				foreach (Dictionary<string, string> s in MapStages("M"))
+					if (MapCol(s, "sce_stage_id").StartsWith(stageId.Substring(0, 2))) u.PurchasedStages.Add(MapCol(s, "sce_stage_id"));
+			return null;
+		}
+
 		// A side story's unlocking item (t_ss_master.item_id) and its coins (t_items.coin).
 		Dictionary<string, string> MapSideItem(string stageId)
 		{
@@ -278,7 +294,7 @@ namespace GameServer
 				d["investigation_progress"] = 0;
 				list.Add(d);
 			}
-			return new Dictionary<string, object> { { "ss_list_cnt", list.Count }, { "ss_list", list }, { "mission_flag", "N" }, { "unread_notice_cnt", 0 } };
+			return new Dictionary<string, object> { { "ss_list_cnt", list.Count }, { "ss_list", list }, { "mission_flag", "N" }, { "unread_notice_cnt", UnreadNotices(u) } };
 		}
 	}
 }

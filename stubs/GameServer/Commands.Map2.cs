@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 
 namespace GameServer
@@ -147,8 +148,8 @@ namespace GameServer
 			var res = new Dictionary<string, object>();
 			res["bought_free_stage_id"] = u.BoughtFreeStageId;
 			res["sale_end_time"] = "";
-			res["notice_latest_idx"] = 0;
-			res["unread_notice_cnt"] = "0";
+			res["notice_latest_idx"] = Notices().ConvertAll(n => MapInt(n[0])).DefaultIfEmpty(0).Max();
+			res["unread_notice_cnt"] = UnreadNotices(u).ToString();
 			res["focus_stage_id"] = "";
 			res["file_list"] = list;
 			return res;
@@ -164,11 +165,10 @@ namespace GameServer
 			if (!int.TryParse(r["cnt"], out cnt) || cnt <= 0) return Fail(400, "bad cnt");
 			Dictionary<string, string> file = Files().Find(f => f["coin_id"] == r["coin_id"] || f["end_coin_id"] == r["coin_id"]);
 			if (file == null || r["coin_id"] == "-1") return Fail(404, "no file sold under coin " + r["coin_id"]);
-			if (u.FreeCoin < cnt) return Fail(400, "not enough free coins");
 			string stageId = file["sce_stage_id"];
 			bool isEnding = file["end_coin_id"] == r["coin_id"];
 			if (isEnding ? u.BoughtEndings.Contains(stageId) : u.BoughtFiles.Contains(stageId)) return Fail(400, "already bought");
-			u.FreeCoin -= cnt;
+			if (!Spend(u, cnt, true)) return Fail(400, "not enough free coins");
 			if (isEnding) u.BoughtEndings.Add(stageId);
 			else
 			{
@@ -246,12 +246,20 @@ namespace GameServer
 			foreach (KeyValuePair<string, string> s in u.StageStates)
 				list.Add(new Dictionary<string, object>
 				{
-					{ "sce_stage_id", s.Key }, { "ed_type", s.Value == "read" ? "GG" : "" }, { "next_type", "" }, { "consumed_hp", "1" },
+					{ "sce_stage_id", s.Key }, { "ed_type", s.Value == "read" ? "GG" : "" }, { "next_type", DetectNextType(u, s.Key) }, { "consumed_hp", "1" },
 					{ "consumed_suspect_hp", "1" }, { "initial_consumed_hp", "1" }, { "is_purchased", u.PurchasedStages.Contains(s.Key) ? "Y" : "N" },
 					{ "good_end_clear", s.Value == "read" ? "Y" : "N" },
 				});
 			d["map_user_list_cnt"] = list.Count;
 			d["map_user_list"] = list;
+		}
+
+		// What a DETECT case goes on with (csStoryMapDetectMapPage): the liar selection once its story is read
+		// (ResultNextType, Commands.Result.cs), the suspects once the user went back to the investigation from it.
+		string DetectNextType(User u, string stageId)
+		{
+			string next = ResultNextType(u, stageId);
+			return next == "liar" && u.ReturnedToInvestigation.Contains(stageId) ? "suspect" : next;
 		}
 
 		// MONEY's scenes in play order: the stages of t_sce_stage marked side_type "money", by sort, each stage's scenes
@@ -279,6 +287,16 @@ namespace GameServer
 			if (u.ScenarioStatus.ContainsKey(id)) return true;
 			if (i == 0 || MapCol(scenes[i - 1], "sce_master_id").Substring(0, 2) != id.Substring(0, 2)) return id.Substring(0, 2) == MapCol(scenes[0], "sce_master_id").Substring(0, 2);
 			return Status(u.ScenarioStatus, MapCol(scenes[i - 1], "sce_master_id")) == "Z";
+		}
+
+		// A MONEY scene read spends its HP (t_sce_master consumed_hp): null when paid, a refusal when the HP is too little.
+		public Reply PayForScene(User u, string sceMasterId)
+		{
+			if (Edition != "MONEY" || sceMasterId.Length == 0) return null;
+			int hp = MapInt(MapCol(MoneyScenes().Find(m => MapCol(m, "sce_master_id") == sceMasterId) ?? new Dictionary<string, string>(), "consumed_hp"));
+			if (u.Hp < hp) return Fail(400, "Not enough HP.");
+			u.Hp -= hp;
+			return null;
 		}
 
 		// MONEY's map (csStoryMapMoneyMapPageOneScreen): the scene the user goes on with (sce_master_id, its HP and

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace GameServer
@@ -24,6 +25,8 @@ namespace GameServer
 		public Dictionary<string, int> Opinions = new Dictionary<string, int>();
 		// sce_stage_id -> the quiz score ("skip" when skipped).
 		public Dictionary<string, string> QuizResults = new Dictionary<string, string>();
+		// sce_stage_id -> the suspects the user may still look into again (ReinvestigationLooks until changed).
+		public Dictionary<string, int> ReinvestigationLimits = new Dictionary<string, int>();
 	}
 
 	public partial class Server
@@ -38,6 +41,7 @@ namespace GameServer
 			_commands["/apiReinvestigation/endReinvestigationStage"] = EndReinvestigation;
 			_commands["/apiOpinion/getOpinionList"] = GetOpinionList;
 			_commands["/apiOpinion/SetOpinionSelect"] = SetOpinionSelect;
+			_commands["/apiShop/useARItem"] = UseARItem;
 			_commands["/apiQuiz/getQuizSelection"] = GetQuiz;
 			_commands["/apiQuiz/SetQuizSkip"] = r => { r.User.QuizResults[r["sce_stage_id"]] = "skip"; return Ok(); };
 			_commands["/apiQuiz/endQuizSelection"] = EndQuiz;
@@ -155,7 +159,12 @@ namespace GameServer
 					{ "char_no", LiarCol(c, "char_no") }, { "sce_master_id", scene }, { "card_img", LiarCol(c, "char_thumb_char") },
 					{ "status", r.User.EndedScenes.Contains(scene) ? "Y" : "N" }, { "consume_hp", 0 },
 				});
+			int limit = r.User.ReinvestigationLimits.GetValueOrDefault(stageId, ReinvestigationLooks);
 			Dictionary<string, object> d = UserState(r.User);
+			d["limit"] = limit;
+			d["reinvestigation_read_cnt"] = r.User.EndedScenes.Contains(scene) ? suspects.Count : 0;
+			d["agent_img"] = "agent";
+			d["agent_line"] = limit > 0 ? "Whom will you look into again? You may look " + limit + " more time(s)." : "No looks are left. A magnifier gives one more.";
 			d["next_sce_master_id"] = scene;
 			d["next_consume_hp"] = 0;
 			d["suspect_cnt"] = suspects.Count;
@@ -163,15 +172,38 @@ namespace GameServer
 			return d;
 		}
 
-		// sce_master_id: the chapter to read again; the reply names it (sce_master_id) with the user's state, pt and level.
+		// sce_master_id: the chapter to read again, one look of the stage's when not read yet; the reply names it
+		// (sce_master_id) with the user's state, pt and level.
 		object EndReinvestigation(Request r)
 		{
-			string scene = r["sce_master_id"];
-			if (!r.User.ReturnedToInvestigation.Contains(StStageOf(scene))) return Fail(400, "not back at the investigation of " + scene);
+			string scene = r["sce_master_id"], stageId = StStageOf(scene);
+			if (!r.User.ReturnedToInvestigation.Contains(stageId)) return Fail(400, "not back at the investigation of " + scene);
+			int limit = r.User.ReinvestigationLimits.GetValueOrDefault(stageId, ReinvestigationLooks);
+			if (!r.User.EndedScenes.Contains(scene))
+			{
+				if (limit <= 0) return Fail(400, "No looks are left.");
+				r.User.ReinvestigationLimits[stageId] = limit - 1;
+			}
 			Dictionary<string, object> d = UserState(r.User);
 			d["sce_master_id"] = scene;
 			d["pt"] = 0;
 			d["level"] = 1;
+			return d;
+		}
+
+		// The looks a return to the investigation gives; a magnifier (item "rupe", useARItem) gives one more each.
+		const int ReinvestigationLooks = 1;
+
+		// sce_stage_id, cnt: cnt magnifiers used for the stage's looks; res_data: the user's items and limit.
+		object UseARItem(Request r)
+		{
+			int cnt = Math.Max(1, MapIntOf(r["cnt"]));
+			if (r.User.Items.GetValueOrDefault("rupe") < cnt) return Fail(400, "You have no magnifier.");
+			r.User.Items["rupe"] -= cnt;
+			int limit = r.User.ReinvestigationLimits.GetValueOrDefault(r["sce_stage_id"], ReinvestigationLooks) + cnt;
+			r.User.ReinvestigationLimits[r["sce_stage_id"]] = limit;
+			Dictionary<string, object> d = UserState(r.User);
+			d["limit"] = limit;
 			return d;
 		}
 
@@ -228,30 +260,35 @@ namespace GameServer
 					{ "correct_message", LiarCol(q, "correct_message") }, { "failure_message", LiarCol(q, "failure_message") },
 				});
 			if (questions.Count == 0) return Fail(404, "no quiz for " + r["sce_stage_id"]);
-			var ranks = new List<object>
-			{
-				new Dictionary<string, object> { { "rank", "A" }, { "tickets_reward", 1 }, { "points_reward", 10 }, { "upper_border", 100 }, { "lower_border", 50 } },
-				new Dictionary<string, object> { { "rank", "B" }, { "tickets_reward", 0 }, { "points_reward", 5 }, { "upper_border", 49 }, { "lower_border", 0 } },
-			};
-			return new Dictionary<string, object> { { "character_image", "" }, { "introduct_message", "" }, { "ranks", ranks }, { "questions", questions } };
+			return new Dictionary<string, object> { { "character_image", "" }, { "introduct_message", "" }, { "ranks", QuizRanks }, { "questions", questions } };
 		}
 
-		// selected_numbers: the answers given, one a question, joined with ','; the score is the sum of the right ones.
+		// The quiz's ranks by score: a score from lower_border to upper_border gets the rank and its rewards.
+		static readonly List<Dictionary<string, object>> QuizRanks = new List<Dictionary<string, object>>
+		{
+			new Dictionary<string, object> { { "rank", "A" }, { "tickets_reward", 1 }, { "points_reward", 10 }, { "upper_border", 100 }, { "lower_border", 50 } },
+			new Dictionary<string, object> { { "rank", "B" }, { "tickets_reward", 0 }, { "points_reward", 5 }, { "upper_border", 49 }, { "lower_border", 0 } },
+		};
+
+		// selected_numbers: the answers given as the game writes them (csSumatoriStoryResultQuizGameUserSelect.ToJson), an
+		// object of question id: the number chosen (left empty on a time-out); the score is the sum of the right ones.
 		object EndQuiz(Request r)
 		{
 			string stageId = r["sce_stage_id"];
-			List<Dictionary<string, string>> qs = LiarRows("quiz", stageId);
-			string[] answers = r["selected_numbers"].Split(',');
+			var answers = new Dictionary<string, string>();
+			foreach (Match m in Regex.Matches(r["selected_numbers"], "\"([^\"]*)\"\\s*:\\s*\"?([^,}\"]*)"))
+				answers[m.Groups[1].Value] = m.Groups[2].Value.Trim();
 			int score = 0;
-			for (int i = 0; i < qs.Count && i < answers.Length; i++)
-				if (answers[i].Trim() == LiarCol(qs[i], "answer")) score += MapIntOf(LiarCol(qs[i], "score"));
+			foreach (Dictionary<string, string> q in LiarRows("quiz", stageId))
+				if (answers.GetValueOrDefault(LiarCol(q, "question_id")) == LiarCol(q, "answer")) score += MapIntOf(LiarCol(q, "score"));
 			r.User.QuizResults[stageId] = score.ToString();
-			bool a = score >= 50;
-			if (a) r.User.Ticket += 1;
+			Dictionary<string, object> rank = QuizRanks.Find(k => (int)k["lower_border"] <= score && score <= (int)k["upper_border"]) ?? QuizRanks[QuizRanks.Count - 1];
+			r.User.Ticket += (int)rank["tickets_reward"];
+			r.User.AsPoint += (int)rank["points_reward"];
 			var d = UserState(r.User);
-			d["rank"] = a ? "A" : "B";
-			d["tickets_reward"] = a ? 1 : 0;
-			d["points_reward"] = a ? 10 : 5;
+			d["rank"] = rank["rank"];
+			d["tickets_reward"] = rank["tickets_reward"];
+			d["points_reward"] = rank["points_reward"];
 			d["character_image"] = "";
 			d["conclusion_message"] = "";
 			return d;

@@ -24,6 +24,10 @@ namespace GameServer
 		public Dictionary<string, int> Packages = new Dictionary<string, int>();
 		// Coins added and spent: { coin, registdate, deletedate }.
 		public List<Dictionary<string, object>> CoinRecord = new List<Dictionary<string, object>>();
+		// The coins bought in the month (yyyyMM) of the last purchase, and its date.
+		public string BoughtMonth = "";
+		public int BoughtInMonth;
+		public string LastPurchaseDate = "";
 		public HashSet<string> UsedSerialCodes = new HashSet<string>();
 		public HashSet<string> SharedTypes = new HashSet<string>();
 		public int MovieViews;
@@ -114,10 +118,44 @@ namespace GameServer
 			return t.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 		}
 
+		// Coins added: a lot of the coin record, kept for days (free coins FreeCoinDays).
 		void Record(User u, int coin, int days)
 		{
 			DateTime now = DateTime.Now;
-			u.CoinRecord.Add(new Dictionary<string, object> { { "coin", coin }, { "registdate", Date(now) }, { "deletedate", Date(now.AddDays(days)) } });
+			u.CoinRecord.Add(new Dictionary<string, object> { { "coin", coin }, { "registdate", Date(now) }, { "deletedate", Date(now.AddDays(days)) }, { "free", days == FreeCoinDays ? "Y" : "N" } });
+		}
+
+		// Coins spent (free ones only where freeOnly): the free coins first, then the bought ones, each from the lots of the
+		// coin record that expire first, so the record lists the coins still kept; false when the user has too few.
+		bool Spend(User u, int price, bool freeOnly = false)
+		{
+			if ((freeOnly ? 0 : u.Coin) + u.FreeCoin < price) return false;
+			int fromFree = Math.Min(u.FreeCoin, price);
+			u.FreeCoin -= fromFree;
+			u.Coin -= price - fromFree;
+			UseLots(u, fromFree, "Y");
+			UseLots(u, price - fromFree, "N");
+			return true;
+		}
+
+		void UseLots(User u, int count, string free)
+		{
+			var lots = u.CoinRecord.FindAll(rec => ((string)rec.GetValueOrDefault("free") == "Y" ? "Y" : "N") == free);
+			lots.Sort((x, y) => string.CompareOrdinal((string)x["deletedate"], (string)y["deletedate"]));
+			for (int i = 0; i < lots.Count && count > 0; i++)
+			{
+				int take = Math.Min(count, (int)lots[i]["coin"]);
+				lots[i]["coin"] = (int)lots[i]["coin"] - take;
+				count -= take;
+				if ((int)lots[i]["coin"] == 0) u.CoinRecord.Remove(lots[i]);
+			}
+		}
+
+		// can_billing_coin: the coins the user may still buy this month under the cap of its age (PayPossible); -1: no cap.
+		static int CanBillingCoin(User u)
+		{
+			if (u.PayPossible < 0) return -1;
+			return Math.Max(0, u.PayPossible - (u.BoughtMonth == DateTime.Now.ToString("yyyyMM", CultureInfo.InvariantCulture) ? u.BoughtInMonth : 0));
 		}
 
 		// The balances after a payment (csBuyCoin2.parsingReceiveDataAndSend), with the owned items and packages.
@@ -145,15 +183,19 @@ namespace GameServer
 		{
 			User u = r.User;
 			if (string.IsNullOrEmpty(u.Age)) return Fail(400, "age not set");
-			if (r["org_data"].Length == 0 || r["payment_id"].Length == 0) return Fail(400, "no receipt");
+			if (!Sold(r)) return Fail(400, "no receipt");
 			Dictionary<string, string> coin;
 			if (!Table("t_coins", "coin_id").TryGetValue(r["item_id"], out coin)) return Fail(400, "unknown coin " + r["item_id"]);
-			if (!u.ChargedOrders.Add(r["payment_id"])) return Fail(400, "order already charged");
+			if (Credited(r["payment_id"]) || !u.ChargedOrders.Add(r["payment_id"])) return Fail(400, "order already charged");
 			int cnt = Int(coin["cnt"]);
 			if (coin.GetValueOrDefault("type") == "P")
 				u.Packages[coin["coin_id"]] = u.Packages.GetValueOrDefault(coin["coin_id"]) + 1;
 			u.Coin += cnt;
 			Record(u, cnt, 365);
+			string month = DateTime.Now.ToString("yyyyMM", CultureInfo.InvariantCulture);
+			u.BoughtInMonth = (u.BoughtMonth == month ? u.BoughtInMonth : 0) + cnt;
+			u.BoughtMonth = month;
+			u.LastPurchaseDate = Date(DateTime.Now);
 			var d = PaymentState(u);
 			d["market"] = r["market"];
 			d["payment_id"] = r["payment_id"];
@@ -162,15 +204,32 @@ namespace GameServer
 			return d;
 		}
 
-		// A non-consumable (scenario set) order; restore=Y re-reports one bought earlier: the set is owned once.
+		// A receipt the billing stand-in sold: the order id (payment_id), the receipt (org_data) and its signature (enc_data).
+		static bool Sold(Request r)
+		{
+			return Prime31.GoogleIAB.IsSold(r["payment_id"], r["org_data"], r["enc_data"]);
+		}
+
+		// An order credited already, to any user.
+		bool Credited(string orderId)
+		{
+			foreach (User u in Users.Values)
+				if (u.ChargedOrders.Contains(orderId)) return true;
+			return false;
+		}
+
+		// A non-consumable (scenario set) order, reported first or in a restore (restore=Y): an order is credited once.
 		object NonConsumableBuy(Request r)
 		{
 			User u = r.User;
 			if (string.IsNullOrEmpty(u.Age)) return Fail(400, "age not set");
-			if (r["org_data"].Length == 0) return Fail(400, "no receipt");
+			if (!Sold(r)) return Fail(400, "no receipt");
 			Dictionary<string, string> coin;
 			if (!Table("t_coins", "coin_id").TryGetValue(r["item_id"], out coin)) return Fail(400, "unknown coin " + r["item_id"]);
-			if (r["restore"] != "Y") u.ChargedOrders.Add(r["payment_id"]);
+			// A restore of an order credited to this user already gives nothing new: it lists the sets owned.
+			bool again = r["restore"] == "Y" && u.ChargedOrders.Contains(r["payment_id"]);
+			if (!again && Credited(r["payment_id"])) return Fail(400, "order already charged");
+			u.ChargedOrders.Add(r["payment_id"]);
 			if (!u.OwnedSets.Contains(coin["coin_id"])) u.OwnedSets.Add(coin["coin_id"]);
 			var ids = new List<object>();
 			foreach (string id in u.OwnedSets) ids.Add(new Dictionary<string, object> { { "item_id", id } });
@@ -267,12 +326,7 @@ namespace GameServer
 			Dictionary<string, string> it;
 			if (!OnSale().TryGetValue(r["sale_id"], out it) || it.GetValueOrDefault("item_id") != r["item_id"]) return Fail(400, "item not on sale");
 			int n = Math.Max(1, Int(r["cnt"]));
-			int price = Int(it.GetValueOrDefault("coin")) * n;
-			if (u.Coin + u.FreeCoin < price) return Fail(400, "You do not have enough coins.");
-			int fromFree = Math.Min(u.FreeCoin, price);
-			u.FreeCoin -= fromFree;
-			u.Coin -= price - fromFree;
-			if (price > 0) u.CoinRecord.Add(new Dictionary<string, object> { { "coin", -price }, { "registdate", Date(DateTime.Now) }, { "deletedate", Date(DateTime.Now) } });
+			if (!Spend(u, Int(it.GetValueOrDefault("coin")) * n)) return Fail(400, "You do not have enough coins.");
 			string itemId = it["item_id"];
 			u.Items[itemId] = u.Items.GetValueOrDefault(itemId) + Int(it.GetValueOrDefault("cnt", "1")) * n;
 			var d = PaymentState(u);

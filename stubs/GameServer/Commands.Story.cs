@@ -158,7 +158,9 @@ namespace GameServer
 			if (id.Length == 0) id = r["sce_master_id"];
 			if (id.Length == 0) id = r["stage_no"];
 			string scene = StSceneFor(r, id);
-			return StScenario(r.User, scene, r["retry"] == "Y");
+			// A stage that costs coins is paid (Commands.Map.cs), a MONEY scene its HP (Commands.Map2.cs).
+			Reply refused = PayForStage(r.User, StStageOf(scene)) ?? PayForScene(r.User, r["sce_master_id"]);
+			return (object)refused ?? StScenario(r.User, scene, r["retry"] == "Y");
 		}
 
 		Dictionary<string, object> StScenario(User u, string scene, bool retry)

@@ -41,6 +41,7 @@ namespace GameServer
 			_commands["/apiMy/getUserState"] = r => UserState(r.User);
 			_commands["/apiMy/pushConnectUsers"] = r => Ok();
 			_commands["/apiUser/setActiveLog"] = r => Ok();
+			_commands["/apiTracking/doTrack"] = r => Ok();
 			_commands["/apiUserValues/getValueAll"] = r => new Dictionary<string, object> { { "values", Values(r.User) } };
 			_commands["/apiUserValues/setValue"] = r => { r.User.Values[r["key"]] = r["value"]; return Ok(); };
 			_commands["/apiNotice/getNotice"] = r => NoticePopups(r.User);
@@ -106,8 +107,7 @@ namespace GameServer
 			{
 				int n = Users.Count + 1001;
 				while (Users.ContainsKey(n.ToString())) n++;
-				u = new User { Id = n.ToString(), Uuid = r["_uuid"], RegistDate = Now() };
-				Users[u.Id] = u;
+				u = NewUser(n.ToString(), r["_uuid"]);
 			}
 			var d = UserState(u);
 			d["user_id"] = u.Id;
@@ -116,6 +116,14 @@ namespace GameServer
 			d["registdate"] = u.RegistDate;
 			d["push_status"] = u.PushStatus;
 			return d;
+		}
+
+		// A new user: the free coins it starts with are a lot of its coin record.
+		User NewUser(string id, string uuid)
+		{
+			User u = new User { Id = id, Uuid = uuid, RegistDate = Now() };
+			Record(u, u.FreeCoin, FreeCoinDays);
+			return Users[id] = u;
 		}
 
 		// tutorial_master_ids: the ids finished on the device, joined with ':'; the reply gives them back.
@@ -134,8 +142,7 @@ namespace GameServer
 			return d;
 		}
 
-		// The fields of csGameManager.jsoParsingUserStatus. can_billing_coin -1: no cap on coins bought;
-		// the age (empty until set) keeps the game's age check before paying.
+		// The fields of csGameManager.jsoParsingUserStatus. The age (empty until set) keeps the game's age check before paying.
 		Dictionary<string, object> UserState(User u)
 		{
 			var items = new List<object>();
@@ -152,6 +159,8 @@ namespace GameServer
 			d["ticket_update_time"] = "";
 			d["ticket_update_max_time"] = "";
 			d["stardust_ticket"] = u.Ticket;
+			// The detect editions' magnifiers (Commands.Result.cs).
+			d["rupe"] = u.Items.GetValueOrDefault("rupe");
 			// Whether the user has entered a name (UserInfo.RegistName: Y / N).
 			d["regist_name"] = u.Name.Length > 0 ? "Y" : "N";
 			d["first_name"] = u.FirstName;
@@ -159,8 +168,8 @@ namespace GameServer
 			d["paypossible"] = u.PayPossible;
 			d["favo_char_no"] = u.FavoCharNo;
 			d["age"] = u.Age;
-			d["last_purchase_date"] = "";
-			d["can_billing_coin"] = -1;
+			d["last_purchase_date"] = u.LastPurchaseDate;
+			d["can_billing_coin"] = CanBillingCoin(u);
 			d["unread_notice_cnt"] = UnreadNotices(u);
 			d["item_list"] = items;
 			return d;

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the API commands csNetManager sends,
-// from the request's own fields and a small in-memory state per user; master data and resources come from data/.
+// from the request's own fields and a small state per user, kept in a file (State.cs); master data and resources come from data/.
 // It is not the real server: it lets the game's code run. The request/reply encoding is the game's own
 // (csFileManager.EncriptString/DecriptString), handed in by the host.
 using System;
@@ -32,6 +32,7 @@ namespace GameServer
 			_encode = encode;
 			_decode = decode;
 			RegisterCommands();
+			LoadState();
 		}
 
 		public Server Start()
@@ -75,6 +76,11 @@ namespace GameServer
 				ServeFile(ctx, path.Substring("/files/".Length));
 				return;
 			}
+			if (path.StartsWith("/webview/"))
+			{
+				ServePage(ctx, path.Substring("/webview/".Length));
+				return;
+			}
 			string body = new StreamReader(ctx.Request.InputStream, Encoding.ASCII).ReadToEnd();
 			Request req = new Request(path, ParseForm(body));
 			object reply;
@@ -87,6 +93,7 @@ namespace GameServer
 				// Without a user the command can't be served: 8000 sends the game back to the title, which logs in again.
 				else if (req.User == null && !_withoutUser.Contains(path)) reply = Fail(8000, "Your user was not found. Please start again.");
 				else reply = cmd(req);
+				SaveState();
 			}
 			Reply r = reply as Reply ?? new Reply { Code = 200, Data = reply };
 			var root = new Dictionary<string, object>();
@@ -108,6 +115,18 @@ namespace GameServer
 			lock (_lock) bytes = name == ArchiveName + ".zip" ? Archive() : null;
 			if (bytes == null) ctx.Response.StatusCode = 404;
 			else ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			ctx.Response.Close();
+		}
+
+		// The web pages the game opens (csWebView): data/server/webview/<page>.html.
+		void ServePage(HttpListenerContext ctx, string page)
+		{
+			string file = Path.Combine(DataDir, "server", "webview", page + ".html");
+			bool known = page.Length > 0 && page.IndexOfAny(new[] { '/', '\\', '.' }) < 0 && File.Exists(file);
+			byte[] bytes = known ? File.ReadAllBytes(file) : new byte[0];
+			ctx.Response.StatusCode = known ? 200 : 404;
+			ctx.Response.ContentType = "text/html; charset=utf-8";
+			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();
 		}
 
@@ -136,19 +155,14 @@ namespace GameServer
 			return Encoding.UTF8.GetString(b);
 		}
 
-		// The state lives in memory only: an id that an earlier run of the server gave out is taken
-		// back with a fresh state, so a later start of the game finds its user again.
+		// An id that the server does not know (its state file removed) is taken back with a fresh state,
+		// so a later start of the game finds its user again.
 		User UserFor(Request req)
 		{
 			User u;
 			string id = req["_user_id"];
 			if (id.Length == 0) return null;
-			if (!Users.TryGetValue(id, out u))
-			{
-				u = new User { Id = id, Uuid = req["_uuid"], RegistDate = Now() };
-				Users[id] = u;
-			}
-			return u;
+			return Users.TryGetValue(id, out u) ? u : NewUser(id, req["_uuid"]);
 		}
 
 		public static Reply Fail(int code, string message)

@@ -1,5 +1,9 @@
 // Stands in for Prime31's GoogleIAB (Google Play in-app billing calls). It answers unpaid: a purchase fails unless a test sets StandInPaidForTests.
+// Each order it sells is signed and kept in its record of sold orders, which the server stand-in checks a receipt against.
+using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace Prime31
 {
@@ -10,7 +14,14 @@ namespace Prime31
 
 		static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
 		static readonly Dictionary<string, List<GooglePurchase>> ownedByDevice = new Dictionary<string, List<GooglePurchase>>();
-		static int orderCount;
+		static readonly Dictionary<string, GooglePurchase> sold = new Dictionary<string, GooglePurchase>();
+
+		/// <summary>Whether this store sold the order with that receipt and signature.</summary>
+		public static bool IsSold(string orderId, string originalJson, string signature)
+		{
+			GooglePurchase p;
+			lock (sold) return sold.TryGetValue(orderId, out p) && p.originalJson == originalJson && p.signature == signature;
+		}
 
 		// The store account is the device's: each documents folder (a device) owns its own purchases.
 		static List<GooglePurchase> owned
@@ -72,12 +83,13 @@ namespace Prime31
 				GoogleIABManager.Later(() => GoogleIABManager.RaisePurchaseFailed("User canceled. (response: -1005:User cancelled)", -1005));
 				return;
 			}
-			orderCount++;
+			string token = Guid.NewGuid().ToString("N");
 			GooglePurchase p = new GooglePurchase();
 			p.productId = sku;
-			p.orderId = "GPA.0000-0000-0000-" + orderCount.ToString("D5");
-			p.signature = string.Empty;
-			p.originalJson = "{\"orderId\":\"" + p.orderId + "\",\"productId\":\"" + sku + "\",\"purchaseState\":0,\"purchaseToken\":\"token-" + orderCount + "\"}";
+			p.orderId = "GPA." + token.Substring(0, 4) + "-" + token.Substring(4, 4) + "-" + token.Substring(8, 4) + "-" + token.Substring(12, 5);
+			p.originalJson = "{\"orderId\":\"" + p.orderId + "\",\"productId\":\"" + sku + "\",\"purchaseState\":0,\"purchaseToken\":\"" + token + "\"}";
+			using (SHA256 sha = SHA256.Create()) p.signature = Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(p.originalJson)));
+			lock (sold) sold[p.orderId] = p;
 			owned.Add(p);
 			GoogleIABManager.Later(() => GoogleIABManager.RaisePurchaseSucceeded(p));
 		}

@@ -101,7 +101,17 @@ public class EconomyTests
 		GameServer.User user = Me(first);
 		user.Age = "30";
 		// What csBuyCoin2 keeps when the store has paid and the app stops before the server answers.
-		PaymentChacker.SetPaymentInfo("coin_50", "GPA.1111-2222-3333-44444", "signature", "{\"orderId\":\"GPA.1111-2222-3333-44444\"}", true);
+		GooglePurchase order = null;
+		System.Action<GooglePurchase> paid = p => order = p;
+		GoogleIABManager.purchaseSucceededEvent += paid;
+		try
+		{
+			GoogleIAB.StandInPaidForTests = true;
+			GoogleIAB.purchaseProduct("coin_50");
+			first.Run("frames 1");
+		}
+		finally { GoogleIAB.StandInPaidForTests = false; GoogleIABManager.purchaseSucceededEvent -= paid; }
+		PaymentChacker.SetPaymentInfo(order.productId, order.orderId, order.signature, order.originalJson, true);
 		PlayerPrefs.Save();
 
 		GameHost host = Play.Boot(documents);
@@ -112,7 +122,7 @@ public class EconomyTests
 		Assert.Equal(50, user.Coin);
 		Assert.False(PaymentChacker.ProductInfoCheck());
 
-		PaymentChacker.SetPaymentInfo("coin_50", "GPA.1111-2222-3333-44444", "signature", "{\"orderId\":\"GPA.1111-2222-3333-44444\"}", true);
+		PaymentChacker.SetPaymentInfo(order.productId, order.orderId, order.signature, order.originalJson, true);
 		PlayerPrefs.Save();
 		host = Play.Boot(documents);
 		host.Run("wait");

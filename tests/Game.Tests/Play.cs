@@ -14,6 +14,8 @@ public static class Play
 	static Play()
 	{
 		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(Root, "data", "Resources"));
+		// The server's users are kept in a file of the tests' own, not in the developer's run/.
+		Environment.SetEnvironmentVariable("GAME_SERVER_STATE", NewDocuments() + ".json");
 	}
 
 	// The checkout this file was built from.
@@ -79,7 +81,8 @@ public static class Play
 	}
 
 	// The host program run with an edition's setting, fed a script: what a person sees.
-	// settings: further settings of the run, "NAME=VALUE" (e.g. "GAME_DEBUG=1").
+	// settings: further settings of the run, "NAME=VALUE" (e.g. "GAME_DEBUG=1"). Each run has a server state file of its
+	// own unless a setting names one (GAME_SERVER_STATE) for two runs to share.
 	public static string Host(string project, string script, params string[] settings)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
@@ -88,6 +91,7 @@ public static class Play
 		};
 		info.Environment["GAME_PROJECT"] = project;
 		info.Environment["GAME_DATA_PATH"] = NewDocuments();
+		info.Environment["GAME_SERVER_STATE"] = NewDocuments() + ".json";
 		foreach (string s in settings) info.Environment[s.Substring(0, s.IndexOf('='))] = s.Substring(s.IndexOf('=') + 1);
 		using (Process p = Process.Start(info))
 		{
