@@ -127,6 +127,9 @@ public class GameHost
 	{
 		{ "csStoryMapDetectMapDetailPage._normalScenarios.ScenarioType", new object[] { DetectScenarioType.Request, DetectScenarioType.Investigate,
 			DetectScenarioType.SecondInvestigate, DetectScenarioType.Reinvestigate, DetectScenarioType.Ending } },
+		// SUMATORI's quiz: its four answer cards, numbered from 1, and the two digits of its timer.
+		{ "csSumatoriStoryResultQuizGame._cards.number", new object[] { 1, 2, 3, 4 } },
+		{ "csSumatoriStoryResultQuizGame._spriteTimerSecondList.mSpriteName", new object[] { "quiz_time_1", "quiz_time_0" } },
 	};
 
 	// The events the select screens' clips call at their ends: the buttons open after the show clip, the pick is

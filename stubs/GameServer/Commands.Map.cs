@@ -264,6 +264,8 @@ namespace GameServer
 			d["new_sidestory_flag"] = pickup.Count > 0 ? "Y" : "N";
 			// The rewarded videos left (Commands.Shop.cs).
 			d["moviereward_view_limit"] = MovieViewLimit - u.MovieViews;
+			// The share / review prompt due (Commands.Shop.cs).
+			if (Edition == "THIEF") Prompt(u, d);
 			OtherMapUserState(u, d);
 			return d;
 		}

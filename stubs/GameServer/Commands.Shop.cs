@@ -28,6 +28,8 @@ namespace GameServer
 		public string BoughtMonth = "";
 		public int BoughtInMonth;
 		public string LastPurchaseDate = "";
+		// The stages whose share / review prompt was named (data/server/t_prompt.xml).
+		public HashSet<string> ShownPrompts = new HashSet<string>();
 		public HashSet<string> UsedSerialCodes = new HashSet<string>();
 		public HashSet<string> SharedTypes = new HashSet<string>();
 		public int MovieViews;
@@ -515,9 +517,22 @@ namespace GameServer
 			d["badge_gacha_mission_cnt"] = waiting;
 			d["mission_cnt"] = news.Count;
 			d["mission"] = news;
-			d["pop_id"] = "";
-			d["pop_kind"] = "";
+			if (news.Count == 0) Prompt(u, d);
 			return d;
+		}
+
+		// The share / review prompt (csShowSNSorReview) due: the first row of data/server/t_prompt.xml whose stage the user has
+		// read and which was not named yet, named once (pop_id, pop_kind); none: both empty.
+		void Prompt(User u, Dictionary<string, object> d)
+		{
+			d["pop_id"] = d["pop_kind"] = "";
+			foreach (Dictionary<string, string> row in ServerRows("t_prompt.xml"))
+				if (StageStatus(u, row["after_stage"]) == "read" && u.ShownPrompts.Add(row["after_stage"]))
+				{
+					d["pop_id"] = row["pop_id"];
+					d["pop_kind"] = row["pop_kind"];
+					return;
+				}
 		}
 
 		// A map mission is cleared with its item (t_mission.require_item_id): every mission not cleared yet whose item the user

@@ -750,7 +750,7 @@ namespace UnityEngine
 					else if (ft == typeof(Transform)) v = NewChild(c.m_go, f.Name).m_transform;
 					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft) && !EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) v = AddFilled(FieldObject(c, f), ft, depth + 1); }
 					else if (ft.IsArray) v = FilledArray(c, f, depth);
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft, FilledArray(c, f, depth));
 					else if (ft == typeof(string)) v = "";
 					else if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(ft);
 					if (v != null) f.SetValue(c, v);
@@ -759,7 +759,7 @@ namespace UnityEngine
 
 		static Array FilledArray(Component c, FieldInfo f, int depth)
 		{
-			Type et = f.FieldType.GetElementType();
+			Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 			int n;
 			if (!ArrayLengths.TryGetValue(f.DeclaringType.Name + "." + f.Name, out n)) n = 0;
 			Array a = Array.CreateInstance(et, n);
@@ -771,7 +771,7 @@ namespace UnityEngine
 			return a;
 		}
 
-		// The values a prefab gives a field of each element of a serialized array: ElementValues["Class.field.member"][i].
+		// The values a prefab gives a field of each element of a serialized array (or list): ElementValues["Class.field.member"][i].
 		static void SetElementValues(Component e, FieldInfo array, int i)
 		{
 			string prefix = array.DeclaringType.Name + "." + array.Name + ".";
