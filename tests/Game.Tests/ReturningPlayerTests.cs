@@ -1,0 +1,120 @@
+// The server's state kept between starts (a returning player, a transfer to another device) and the reply fields
+// that follow the user's state: what a play costs, the quiz's score, the store's receipts, the web pages.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ReturningPlayerTests
+{
+	const string Notices = "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
+
+	// Settings for starts that share a device (its documents) and the server's state file.
+	static string[] Device(string id, string state)
+	{
+		return new[] { "GAME_DEVICE_ID=" + id, "GAME_DATA_PATH=" + state + "-" + id, "GAME_SERVER_STATE=" + state };
+	}
+
+	// Job 1: a second start of the host on the same device is the same user: the notices read and the story begun stay so,
+	// the map comes with the day's login gacha.
+	[Fact]
+	public void ASecondStartIsTheSameUser()
+	{
+		string[] device = Device("one", Play.NewDocuments() + ".json");
+		string first = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\n" + Notices + "screen", device);
+		string second = Play.Host("THIEF", "wait\nscreen", device);
+
+		Assert.StartsWith("STORY", Play.Screens(first)[0]);
+		string map = Play.Screens(second)[0];
+		Assert.StartsWith("STORY_MAP", map);
+		Assert.Contains("[popup csThiefStarLoginPopop]", map);
+		Assert.DoesNotContain("Welcome", map);
+	}
+
+	// Job 4: the code and password issued on device A move that user to device B (a wrong code is refused first); device A,
+	// started again, is a new user who is shown the notices.
+	[Fact]
+	public void ATransferMovesTheUserToTheSecondDevice()
+	{
+		string state = Play.NewDocuments() + ".json";
+		string[] a = Device("a", state), b = Device("b", state);
+		const string ToHelp = Play.EditionStart + "tap DetectStoryMapPage(Clone) OnHelp\nwait\n";
+		Play.Host("DETECT", ToHelp + "tap HelpPage(Clone) OnMoveDevice\nwait\nset inputAuthPass 12ab\ntap MoveDevicePage(Clone) OnOk\nwait", a);
+		string[] enter = { "tap HelpPage(Clone) OnMoveDeviceTop\ntap MoveDeviceTop(Clone) OnMoveDevicePopup\nset MoveDevicePopup(Clone)/inputAuthCode ",
+			"\nset MoveDevicePopup(Clone)/inputAuthPass 12ab\ntap MoveDevicePopup(Clone) OnOk\nwait\nscreen\n" };
+		string moved = Play.Host("DETECT", ToHelp + enter[0] + "666667668" + enter[1] + enter[0] + "666667667" + enter[1] + "tap Popup(Clone) OnOk\nwait\nscreen", b);
+		string again = Play.Host("DETECT", "wait\ntap TopPage(Clone) OnTapToStart\nwait\nscreen", a);
+
+		string[] screens = Play.Screens(moved);
+		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", screens[0]);
+		Assert.DoesNotContain("lbAlert: \"The transfer code or the password is wrong.\"", screens[1]);
+		Assert.StartsWith("LOGIN", screens[2]);
+		Assert.Contains("Welcome", Play.Screens(again)[0]);
+	}
+
+	// Job 19: the quiz is scored by the answers given: both right gives the top rank, both wrong the lowest.
+	[Fact]
+	public void RightAndWrongQuizAnswersGetDifferentRanks()
+	{
+		const string Read = "frames 30\ntap MainRoot\nwait\n";
+		const string Continue = "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n";
+		string toQuiz = Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+			+ "frames 30\n" + Continue + "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
+			+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read + Continue
+			+ "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\nframes 200\n";
+		const string Answer = "tap _cards{0} OnButtonSelected\nwait\ntap StoryResultSumatoriQuizGame(Clone) OnNextQuestion\nwait\nframes 200\n";
+
+		string right = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 1) + string.Format(Answer, 2) + "screen");
+		string wrong = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 0) + string.Format(Answer, 0) + "screen");
+
+		Assert.Contains("_spriteRank: sprite quiz_img_a", right);
+		Assert.Contains("_spriteRank: sprite quiz_img_b", wrong);
+	}
+
+	// Job 7: a THIEF season paid with coins stays bought, and the coins stay spent, at the next start.
+	[Fact]
+	public void ASeasonBoughtWithCoinsStaysBought()
+	{
+		GameHost host = Play.ReturningPlayer(u => u.FreeCoin = 300);
+		string documents = Application.persistentDataPath;
+		host.Tap(Card("04_01_01").name + " OnPlayCurrent");
+		host.Run("wait");
+
+		Play.Boot(documents).Run("wait");
+
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Equal(100, C.GM().GameInfo.StatusInfo.FreeCoin);
+		Assert.Equal(0, Card("04_01_02").StageData.NeedCoin);
+	}
+
+	static csStoryMapThiefViaCoverFlowItem Card(string stageId)
+	{
+		return Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == stageId);
+	}
+
+	// Job 23: an order the store never sold (a made-up receipt left for the next login) adds no coins.
+	[Fact]
+	public void AMadeUpReceiptIsRefused()
+	{
+		string documents = Play.NewDocuments();
+		GameHost first = Play.ToMap(documents);
+		GameServer.User user = first.Server.Users[C.GM().GameInfo.UserInfo.UserID];
+		user.Age = "30";
+		PaymentChacker.SetPaymentInfo("coin_50", "GPA.1111-2222-3333-44444", "signature", "{\"orderId\":\"GPA.1111-2222-3333-44444\"}", true);
+		PlayerPrefs.Save();
+
+		GameHost host = Play.Boot(documents);
+		host.Run("wait");
+
+		Assert.Equal(0, user.Coin);
+		Assert.DoesNotContain("GPA.1111-2222-3333-44444", user.ChargedOrders);
+	}
+
+	// Job 3: the terms page opened from the terms popup is loaded from the server and its words are shown.
+	[Fact]
+	public void TheTermsPageShowsItsWords()
+	{
+		string output = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnShowTerm\nwait\nscreen");
+
+		Assert.Contains("Page: \"Terms of use", output);
+	}
+}
