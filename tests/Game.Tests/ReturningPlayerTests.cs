@@ -117,4 +117,71 @@ public class ReturningPlayerTests
 
 		Assert.Contains("Page: \"Terms of use", output);
 	}
+
+	// Job 13 (MONEY): each play spends the scene's HP at the server; with none left the map's next play opens the HP charge popup.
+	[Fact]
+	public void PlaysSpendTheHpUntilTheChargePopupOpens()
+	{
+		const string Select = "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
+			+ "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\n";
+		// The scene has no scenario in data/: its load fails and the game goes back to the ready page, the HP spent.
+		const string Play1 = Select + "wait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap ReadyStoryPage(Clone) OnMoveMap\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n";
+		string output = Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+			+ Select + "screen\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\ntap Popup(Clone) OnOk\nwait\n"
+			+ "tap ReadyStoryPage(Clone) OnMoveMap\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n" + Play1 + Play1 + Play1 + Play1 + Select + "screen");
+		string[] screens = Play.Screens(output);
+
+		Assert.DoesNotContain("[popup csHpChargePopupBase]", screens[0]);
+		Assert.Contains("[popup csHpChargePopupBase]", screens[1]);
+	}
+
+	// Job 23: the monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few
+	// to buy the next pack, which the game refuses.
+	[Fact]
+	public void TheMonthlyCapOfTheAgeRefusesMoreCoins()
+	{
+		GameHost host = Play.ReturningPlayer(u =>
+		{
+			u.Age = "15";
+			u.PayPossible = 5000;
+			u.BoughtMonth = System.DateTime.Now.ToString("yyyyMM");
+			u.BoughtInMonth = 4995;
+		});
+		host.Tap("_viaCoverFlowController OnMoveShop");
+		host.Run("wait");
+		host.Tap(GameHost.Find("ShopThiefMainPage(Clone)").name + " OnCoins");
+		host.Run("wait");
+		host.Tap("CoinListPopup(Clone) OnPressedTicketTab");
+		try
+		{
+			Prime31.GoogleIAB.StandInPaidForTests = true;
+			host.Tap("_items0 OnTouchItem");
+			host.Run("wait");
+		}
+		finally { Prime31.GoogleIAB.StandInPaidForTests = false; }
+
+		Assert.Equal(5, C.GM().GameInfo.StatusInfo.canBillingCoin);
+		Assert.Equal(0, host.Server.Users[C.GM().GameInfo.UserInfo.UserID].Coin);
+		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text.Contains("SH000026"));
+	}
+
+	// Job 31: the coin history lists the free coins a new user starts with, and a spend takes from them instead of being
+	// listed as coins kept until today.
+	[Fact]
+	public void TheCoinHistoryListsTheCoinsStillKept()
+	{
+		GameHost host = Play.ReturningPlayer(u => { u.FreeCoin = 300; u.CoinRecord[0]["coin"] = 300; });
+		host.Tap(Card("04_01_01").name + " OnPlayCurrent");
+		host.Run("wait");
+		host = Play.Boot(Application.persistentDataPath);
+		host.Run("wait");
+		host.Tap("_viaCoverFlowController OnHelp");
+		host.Run("wait");
+		host.Tap("HelpPage(Clone) OnGemHistroy");
+		host.Run("wait");
+
+		string history = string.Join("\n", Object.FindObjectsOfType<UILabel>().Select(l => l.text).Where(t => t.Contains("kept until")));
+		Assert.Equal("100 coins, kept until " + System.DateTime.Now.AddDays(GameServer.Server.FreeCoinDays).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), history.Trim());
+	}
 }
