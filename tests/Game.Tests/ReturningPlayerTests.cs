@@ -184,4 +184,16 @@ public class ReturningPlayerTests
 		string history = string.Join("\n", Object.FindObjectsOfType<UILabel>().Select(l => l.text).Where(t => t.Contains("kept until")));
 		Assert.Equal("100 coins, kept until " + System.DateTime.Now.AddDays(GameServer.Server.FreeCoinDays).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), history.Trim());
 	}
+
+	// Job 36: once the stage the server's prompt table names is read, the map opens the share prompt, once.
+	[Fact]
+	public void TheSharePromptOpensOnceAfterItsStage()
+	{
+		GameHost host = Play.ReturningPlayer(u => u.StageStates["01_01_01"] = "read");
+		Assert.NotNull(Object.FindObjectOfType<csShareSnsPopup>());
+
+		Play.Boot(Application.persistentDataPath).Run("wait");
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Null(Object.FindObjectOfType<csShareSnsPopup>());
+	}
 }
