@@ -96,8 +96,9 @@ public class GameHost
 	};
 
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
-	// draws the tutorial's rows, not a story's; an option popup's menu (csMutableOptionPopup) is given the story by its caller.
-	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story" };
+	// draws the tutorial's rows, not a story's; an option popup's menu (csMutableOptionPopup) is given the story by its caller;
+	// the cover flow's scaler (csCenterOnChildScale) takes the centring of its own object.
+	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story", "csCenterOnChildScale._centerOnChild" };
 
 	// A staff-roll credit's eight outline copies of its title and of its text.
 	static readonly Dictionary<string, int> CreditArrays = new Dictionary<string, int>

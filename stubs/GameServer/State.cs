@@ -43,7 +43,7 @@ namespace GameServer
 				switch (reader.TokenType)
 				{
 					case JsonTokenType.String: return reader.GetString();
-					case JsonTokenType.Number: return reader.TryGetInt32(out n) ? n : reader.GetDouble();
+					case JsonTokenType.Number: return reader.TryGetInt32(out n) ? (object)n : reader.GetDouble();
 					case JsonTokenType.True: return true;
 					case JsonTokenType.False: return false;
 				}

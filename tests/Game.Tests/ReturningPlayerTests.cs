@@ -196,4 +196,20 @@ public class ReturningPlayerTests
 		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Null(Object.FindObjectOfType<csShareSnsPopup>());
 	}
+
+	// Job 9 (DETECT2): on a second start the free coins kept in the state (and their record) pay for a file as on the first.
+	[Fact]
+	public void ASecondStartPaysWithTheCoinsKept()
+	{
+		string[] device = Device("one", Play.NewDocuments() + ".json");
+		Play.Host("DETECT2", Play.EditionStart, device);
+		string output = Play.Host("DETECT2", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\nscreen\n"
+			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\nscreen", device);
+		string[] screens = Play.Screens(output);
+
+		Assert.Contains("TicketCountLabel: \"100\"", screens[0]);
+		Assert.StartsWith("STORY_MAP", screens[1]);
+		Assert.DoesNotContain("[popup", screens[1]);
+	}
 }
