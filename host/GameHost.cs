@@ -82,10 +82,12 @@ public class GameHost
 		{ "csSelectMoneyNormal._labelSelects", 2 }, { "csSelectMoneyDoubt._labelSelects", 2 },
 	};
 
-	// Components that a prefab puts together on one object: a picker wheel centres the children its wrap lays out.
+	// Components that a prefab puts together on one object: a picker wheel centres the children its wrap lays out; the
+	// DETECT reinvestigation's suspect cards are laid out and centred in its scroll view.
 	static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>
 	{
 		{ "csSelectAgePopup._centerOnChild01", "_wrap01" }, { "csSelectAgePopup._centerOnChild02", "_wrap02" },
+		{ "csStoryResultDetectReinvestigation._grid", "_scrollView" }, { "csStoryResultDetectReinvestigation._centerOnChild", "_grid" },
 	};
 
 	// Fields that a prefab puts under an object of their own, which the game shows or hides by the field's parent:
