@@ -82,7 +82,8 @@ public class GameHost
 		{ "csSelectMoneyNormal._labelSelects", 2 }, { "csSelectMoneyDoubt._labelSelects", 2 },
 	};
 
-	// Components that a prefab puts together on one object: a picker wheel centres the children its wrap lays out.
+	// Components that a prefab puts together on one object: a picker wheel centres the children its wrap lays out; the
+	// DETECT reinvestigation's suspect cards are laid out and centred in its scroll view.
 	static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>
 	{
 		{ "csSelectAgePopup._centerOnChild01", "_wrap01" }, { "csSelectAgePopup._centerOnChild02", "_wrap02" },
@@ -90,6 +91,7 @@ public class GameHost
 		{ "csStoryMapThiefViaCoverFlowController._centerOnChildScale", "_scrollView/Grid" },
 		// The name entry reads the labels its inputs show the typed names on.
 		{ "csRegistNamePopup.lbFirstName", "inputFirstName/Label" }, { "csRegistNamePopup.lbLastName", "inputLastName/Label" },
+		{ "csStoryResultDetectReinvestigation._grid", "_scrollView" }, { "csStoryResultDetectReinvestigation._centerOnChild", "_grid" },
 	};
 
 	// Fields that a prefab puts under an object of their own, which the game shows or hides by the field's parent:
@@ -237,6 +239,8 @@ public class GameHost
 		StartServer(dataDir);
 		// The story header's menu is the edition's own: THIEF's (csStoryMenuThief). (C reads its settings once, after the server is up.)
 		if (C.kPROJECT == C.PROJECT.THIEF) EngineHost.FieldHolds["csStoryUserStatusView._optionMenu"] = typeof(csStoryMenuThief);
+		// MONEY's story scene holds no progress bar: the bar reads THIEF's story data (csStoryThiefPlayProgressBar), which MONEY's is not.
+		if (C.kPROJECT == C.PROJECT.MONEY) EngineHost.EmptyFields.Add("csStoryUserStatusView._progressBar");
 		// The history's entries: the prefabs the history popup instantiates, one a line with the speaker's name, one without.
 		EngineHost.FieldHolds["csStoryHistory2Popup._prefabMessage"] = typeof(csStoryHistoryMessageItem);
 		EngineHost.FieldHolds["csStoryHistory2Popup._prefabOnlyMessage"] = typeof(csStoryHistoryOnlyMessage);

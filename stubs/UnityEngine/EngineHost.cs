@@ -840,7 +840,7 @@ namespace UnityEngine
 			return a;
 		}
 
-		// The values a prefab gives a field of each element of a serialized array: ElementValues["Class.field.member"][i].
+		// The values a prefab gives a field of each element of a serialized array (or list): ElementValues["Class.field.member"][i].
 		static void SetElementValues(Component e, FieldInfo array, int i)
 		{
 			string prefix = array.DeclaringType.Name + "." + array.Name + ".";
