@@ -177,6 +177,8 @@ public class GameHost
 	// either ending.
 	static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>
 	{
+		// THIEF's character room: one item a character of t_char_profile.
+		{ "csInformationPerson._personItems.charNo", new object[] { 1, 2 } },
 		{ "csStoryMapDetectMapDetailPage._normalScenarios.ScenarioType", new object[] { DetectScenarioType.Request, DetectScenarioType.Investigate,
 			DetectScenarioType.SecondInvestigate, DetectScenarioType.Reinvestigate, DetectScenarioType.Ending } },
 		// The story's bookmark buttons are named for what they do (csStorySioriMenu.OnSelected).

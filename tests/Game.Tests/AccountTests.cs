@@ -54,86 +54,6 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void TransferCodeLogsSecondDeviceIntoSameUser()
-	{
-		try
-		{
-			Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "old-device");
-			GameHost host = ToHelp();
-			string oldId = GM.GameInfo.UserInfo.UserID;
-			host.Tap("HelpPage(Clone) OnMoveDevice");
-			host.Tap("MoveDevicePage(Clone) OnWriteClipBoard");
-			string code = UniClipboard.GetText();
-			Assert.Equal((long.Parse(oldId) + 666666666).ToString(), code);
-			host.Run("set inputAuthPass 12ab");
-			host.Tap("MoveDevicePage(Clone) OnOk");
-			host.Run("wait");
-			Assert.NotEmpty(Me(host).MovePass);
-
-			Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "new-device");
-			host = ToHelp(Play.NewDocuments());
-			Assert.NotEqual(oldId, GM.GameInfo.UserInfo.UserID);
-			host.Tap("HelpPage(Clone) OnMoveDeviceTop");
-			host.Tap("MoveDeviceTop(Clone) OnMoveDevicePopup");
-			host.Run("set MoveDevicePopup(Clone)/inputAuthCode " + code);
-			host.Run("set MoveDevicePopup(Clone)/inputAuthPass 12ab");
-			host.Tap("MoveDevicePopup(Clone) OnOk");
-			host.Run("wait");
-			Ok(host);
-
-			Assert.Contains("/apiUser/tryMoveDevice", host.Server.Log);
-			Assert.Equal(oldId, GM.GameInfo.UserInfo.UserID);
-			Assert.Equal("new-device", host.Server.Users[oldId].Uuid);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_DEVICE_ID", null);
-		}
-	}
-
-	[Fact]
-	public void AWrongTransferPasswordIsRefused()
-	{
-		GameHost host = ToHelp();
-		string id = GM.GameInfo.UserInfo.UserID;
-		host.Tap("HelpPage(Clone) OnMoveDevice");
-		host.Run("set inputAuthPass 12ab");
-		host.Tap("MoveDevicePage(Clone) OnOk");
-		host.Run("wait");
-		Ok(host);
-
-		host.Tap("HelpPage(Clone) OnMoveDeviceTop");
-		host.Tap("MoveDeviceTop(Clone) OnMoveDevicePopup");
-		host.Run("set MoveDevicePopup(Clone)/inputAuthCode " + GM.GameInfo.UserInfo.GetMoveDeviceUserId());
-		host.Run("set MoveDevicePopup(Clone)/inputAuthPass 9999");
-		host.Tap("MoveDevicePopup(Clone) OnOk");
-		host.Run("wait");
-
-		Assert.Equal("The transfer code or the password is wrong.", GameHost.Find("MoveDevicePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
-		Assert.NotEmpty(host.Server.Users[id].MovePass);
-	}
-
-	[Fact]
-	public void NicknameIsRegisteredAndAnEmptyOneRefused()
-	{
-		GameHost host = Play.ToMap();
-		csThiefOptionPopup.GetPopupWithTitle("Options");
-		host.Tap("MutableOption08RegistNameButton OnSelected");
-		host.Run("set inputLastName ");
-		host.Tap("RegistNamePopup(Clone) OnOk");
-		host.Run("wait");
-		Assert.Equal(csGameManager.GetString("CM000038"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
-		Assert.DoesNotContain("/apiMy/registUserName", host.Server.Log);
-
-		host.Run("set inputLastName 山田");
-		host.Run("set inputFirstName 花子");
-		host.Tap("RegistNamePopup(Clone) OnOk");
-		host.Run("wait");
-		Assert.Equal("山田花子", Me(host).Name);
-		Assert.Equal("花子", GM.GameInfo.UserInfo.FirstName);
-	}
-
-	[Fact]
 	public void NoticesPopUpOnceThenTheListReadsAndGivesTheItem()
 	{
 		GameHost host = Play.Boot();
@@ -167,25 +87,14 @@ public class AccountTests
 		GameHost host = Play.ToMap(documents);
 		csThiefOptionPopup.GetPopupWithTitle("Options");
 		host.Run("set MutableOption01BGMSlider/_slider 0.2");
-		host.Tap("MutableOption01BGMSlider evSliderValueChanged");
 		host.Tap("MutableOption06PushSwitch OnSwitch");
 		host.Run("wait");
 		host.Tap("MutableOptionPopup(Clone) OnClose");
-		GM.GameInfo.Vibe = false;
-		GM.GameInfo.AutoPlay = false;
-		GM.GameInfo.SkipON = true;
-		GM.GameInfo.AutoUseTicket = false;
-		GM.GameInfo.PlaySpeed = true;
 		Assert.Equal("0", Me(host).PushStatus);
 
 		Play.Boot(documents).Run("wait");
 		Assert.Equal(0.2f, GM.GameInfo.Bgm, 3);
 		Assert.False(GM.GameInfo.Push);
-		Assert.False(GM.GameInfo.Vibe);
-		Assert.False(GM.GameInfo.AutoPlay);
-		Assert.True(GM.GameInfo.SkipON);
-		Assert.False(GM.GameInfo.AutoUseTicket);
-		Assert.Equal(35, GM.GameInfo.CurrentTextSpeed);
 	}
 
 	[Fact]

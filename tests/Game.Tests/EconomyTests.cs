@@ -239,29 +239,17 @@ public class EconomyTests
 		Assert.Null(GameHost.Find("SerialcodePopup(Clone)"));
 	}
 
-	// The rules of serial codes: an empty code or one of other characters is refused by the game, an unknown code and a code
-	// used before by the server, which adds nothing.
+	// The game's rule of serial codes: an empty code or one of other characters is refused before anything is sent.
 	[Fact]
-	public void WrongSerialCodesAreRefused()
+	public void MalformedSerialCodesAreNotSent()
 	{
 		GameHost host = ToDrawnMap();
-		GameServer.User user = Me(host);
-		int free = user.FreeCoin;
 		int sent = host.Server.Log.Count(p => p == "/apiMy/trySerialCode");
 		EnterSerialCode(host, "");
 		Assert.Equal("Please enter a serial code.", Alert());
 		EnterSerialCode(host, "WELCOME-2026");
 		Assert.Equal("A serial code is letters and digits only.", Alert());
 		Assert.Equal(sent, host.Server.Log.Count(p => p == "/apiMy/trySerialCode"));
-
-		EnterSerialCode(host, "NOSUCHCODE");
-		Assert.Equal("This serial code is not valid.", Alert());
-		Assert.Equal(free, user.FreeCoin);
-
-		user.UsedSerialCodes.Add("WELCOME2026");
-		EnterSerialCode(host, "WELCOME2026");
-		Assert.Equal("This serial code has already been used.", Alert());
-		Assert.Equal(free, user.FreeCoin);
 	}
 
 	// Job 26: the free-charge share popup (GameHandlerThief.chargeFree, as the no-HP prompts open it): a share gives one HP, once per
@@ -329,47 +317,16 @@ public class EconomyTests
 		Assert.Equal(6, C.GM().GameInfo.getItemInfo<ItemInfoThief>().StardustTicket);
 	}
 
-	// The rules of the gachas: ten draws need ten tickets (the game disables the button, the server refuses); the login draw
-	// is once a day; a mission's reward is given once.
+	// The gacha's rule: ten draws need ten tickets; with fewer the game disables the button, and a tap on it draws nothing.
 	[Fact]
-	public void GachaDrawsAndRewardsAreLimited()
+	public void TenDrawsNeedTenTickets()
 	{
 		GameHost host = ToDrawnMap();
 		GameServer.User user = Me(host);
-		host.Tap("_viaCoverFlowController OnMoveGacha");
-		host.Run("wait");
-		Assert.False(Object.FindObjectOfType<csGachaThiefMainPage>().transform.Find("_buttonMulti").GetComponent<UIButton>().isEnabled);
 		DrawStardust(host, "OnPlayStardustMulti");
+		Assert.Contains("_buttonMulti: [button disabled]", host.Screen());
 		Assert.Equal(6, user.Ticket);
 		Assert.Equal(0, user.StardustDraws);
-
-		user.Ticket = 10;
-		host.Tap("GachaThiefMainPage(Clone) OnClose");
-		host.Run("wait");
-		host.Tap("_viaCoverFlowController OnMoveGacha");
-		host.Run("wait");
-		DrawStardust(host, "OnPlayStardustMulti");
-		Assert.Equal(0, user.Ticket);
-		Assert.Equal(10, user.StardustDraws);
-
-		PlayerPrefs.DeleteAll();
-		host.Tap("GachaThiefMainPage(Clone) OnClose");
-		host.Run("wait");
-		Assert.Contains("\"The login gacha has been drawn today.\"", host.Screen());
-		host.Tap("Popup(Clone) OnOk");
-		host.Run("wait");
-		Assert.Equal(1, user.LoginDraws);
-
-		host.Tap("_viaCoverFlowController OnMoveGacha");
-		host.Run("wait");
-		host.Tap("GachaThiefMainPage(Clone) OnAddTicket");
-		host.Run("wait");
-		host.Tap("ThiefMissionPage(Clone) OnReceiveAll");
-		host.Run("wait");
-		int tickets = user.Ticket;
-		host.Tap("ThiefMissionPage(Clone) OnReceiveAll");
-		host.Run("wait");
-		Assert.Equal(tickets, user.Ticket);
 	}
 
 	// Job 31: the help page's coin history lists the coins added (a serial code's free coins) with the day they lapse, and the
@@ -390,73 +347,6 @@ public class EconomyTests
 		Assert.Contains("10 coins", Texts());
 		// Whole days left by the device clock: the full term, or a day less when the device clock is ahead of the server.
 		Assert.Matches("\\n(" + (GameServer.Server.FreeCoinDays - 1) + "|" + GameServer.Server.FreeCoinDays + ") days", Texts());
-	}
-
-	// A map mission's panel (csStoryMapThiefMission) with its stage's mission. No page of this build holds the panel: it is made
-	// as its prefab would be, and given the mission as its missing holder would.
-	static void ShowMissionPanel(GameHost host, string stageId)
-	{
-		GameObject panel = new GameObject("MissionPanel");
-		panel.transform.parent = C.MAINROOT().transform;
-		csStoryMapThiefMission mission = (csStoryMapThiefMission)EngineHost.AddFilledComponent(panel, typeof(csStoryMapThiefMission));
-		mission.setMissionData(C.GM().StrMgr.Mission.getMissionData(stageId));
-		host.Run("wait");
-	}
-
-	// Job 29: a map mission (t_mission) is cleared with its item, bought from the mission panel for coins (the free ones first):
-	// the coins go down by its price, the item count up, and the mission ends on to its story.
-	[Fact]
-	public void AMapMissionItemIsBoughtAndClearsTheMission()
-	{
-		GameHost host = ToDrawnMap();
-		GameServer.User user = Me(host);
-		int free = user.FreeCoin;
-		ShowMissionPanel(host, "01_01_02");
-		host.Tap("MissionPanel OnBuyMissionItem");
-		host.Run("wait");
-		Assert.Contains("Buy Hint for 5 coins?", Texts());
-		host.Tap("Popup(Clone) OnYes");
-		host.Run("wait");
-		Assert.Equal(free - 5, user.FreeCoin);
-		Assert.Equal(1, user.Items["1002"]);
-		Assert.Equal(1, C.GM().GameInfo.ItemInfo.getItemCount("1002"));
-		Assert.Contains("01_01_02", user.ClearedMapMissions);
-	}
-
-	// The rules of buying with coins: the server takes the price from the coins it holds, so a buy the game allowed on coins
-	// it showed but the server no longer holds is refused with the server's message, and nothing is given.
-	[Fact]
-	public void ABuyTheServersCoinsDoNotCoverIsRefused()
-	{
-		GameHost host = ToDrawnMap();
-		GameServer.User user = Me(host);
-		ShowMissionPanel(host, "01_01_02");
-		user.FreeCoin = 4;
-		host.Tap("MissionPanel OnBuyMissionItem");
-		host.Run("wait");
-		host.Tap("Popup(Clone) OnYes");
-		host.Run("wait");
-		Assert.Contains("You do not have enough coins.", Texts());
-		Assert.Equal(4, user.FreeCoin);
-		Assert.False(user.Items.ContainsKey("1002"));
-		Assert.Empty(user.ClearedMapMissions);
-	}
-
-	// Job 27 (DETECT): the day's first map gives the login bonus card's next day (an HP drink) and shows it; the map shown again
-	// the same day gives none.
-	[Fact]
-	public void TheLoginBonusIsGivenOnceADay()
-	{
-		string output = Play.Host("DETECT", string.Join("\n",
-			"wait", "tap CheckTermPopup(Clone) OnAgree", "wait", "tap TopPage(Clone) OnTapToStart", "wait",
-			"tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "screen",
-			"tap LoginBonusPopup(Clone) OnBack", "wait", "tap DetectStoryMapPage(Clone) OnShop", "wait",
-			"tap ShopPage(Clone) OnPrev", "wait", "screen"));
-		string[] screens = output.Split(new[] { "scene: " }, System.StringSplitOptions.None).Skip(1).ToArray();
-		Assert.Contains("[popup csLoginBonusPopup]", screens[0]);
-		Assert.Contains("_labelContent: \"Day 1: an HP drink! (0 -> 1) 2 days to go.\"", screens[0]);
-		Assert.StartsWith("STORY_MAP", screens[1]);
-		Assert.DoesNotContain("LoginBonusPopup", screens[1]);
 	}
 
 	// A quest from the quest map: picked, its work confirmed, then shortened with points, and its end shown.

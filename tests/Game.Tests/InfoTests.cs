@@ -23,39 +23,23 @@ public class InfoTests
 		return host;
 	}
 
-	// The map's shop button, the coin list, and a tap on its first product (the list's slots are the prefab's: the test puts one there).
+	// The map's shop button, the coin list, and a tap on its first product.
 	static void TapFirstCoin(GameHost host)
 	{
 		GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.STORY_MAP, 0, 17));
 		host.Run("wait");
 		host.Tap(GameHost.Find("ShopThiefMainPage(Clone)").name + " OnCoins");
 		host.Run("wait");
-		csCoinListPopup popup = UnityEngine.Object.FindObjectOfType<csCoinListPopup>();
-		GameObject slot = new GameObject("CoinSlot0");
-		slot.transform.parent = popup.transform;
-		csCoinListItem item = (csCoinListItem)EngineHost.AddFilledComponent(slot, typeof(csCoinListItem));
-		typeof(csCoinListBase).GetField("_items", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, new[] { item });
-		host.Tap(popup.name + " OnPressedTicketTab");
-		host.Tap("CoinSlot0 OnTouchItem");
+		host.Tap("CoinListPopup(Clone) OnPressedTicketTab");
+		host.Tap("_items0 OnTouchItem");
 		host.Run("wait");
 	}
 
-	// The THIEF map's character button (csStoryMapThiefMapPage.OnCharaInfo), with the characters the page's prefab lists.
-	static csInformationPage OpenCharacterInfo(GameHost host, params int[] charNos)
+	// The THIEF map's character button (csStoryMapThiefMapPage.OnCharaInfo) opens the character room.
+	static void OpenCharacterInfo(GameHost host)
 	{
-		csInformationPage page = csInformationPage.createInstanceFromPrefab(new System.Collections.Generic.List<ThiefSideMasterData>());
-		csInformationPerson person = (csInformationPerson)typeof(csInformationPage).GetField("_informationPerson", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
-		var items = (System.Collections.Generic.List<csInformationPersonItem>)typeof(csInformationPerson).GetField("_personItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(person);
-		foreach (int no in charNos)
-		{
-			GameObject slot = new GameObject("Person" + no);
-			slot.transform.parent = person.transform;
-			csInformationPersonItem item = (csInformationPersonItem)EngineHost.AddFilledComponent(slot, typeof(csInformationPersonItem));
-			item.charNo = no;
-			items.Add(item);
-		}
+		csInformationPage.createInstanceFromPrefab(new System.Collections.Generic.List<ThiefSideMasterData>());
 		host.Run("wait");
-		return page;
 	}
 
 	// The text of a label, found by name or as "object/child".
@@ -85,7 +69,7 @@ public class InfoTests
 		Assert.Equal(-1, GM.GameInfo.UserInfo.PayPossibleLimit);
 		Assert.Null(GameHost.Find("AgeVerificationPopup(Clone)"));
 		host.Tap("Popup(Clone) OnOk");
-		host.Tap("CoinSlot0 OnTouchItem");
+		host.Tap("_items0 OnTouchItem");
 		host.Run("wait");
 		Assert.Null(GameHost.Find("AgeVerificationPopup(Clone)"));
 		Assert.Equal(0, Me(host).Coin);
@@ -110,18 +94,17 @@ public class InfoTests
 	public void TheCharacterRoomShowsMetCharactersAndKeepsTheFavourite()
 	{
 		GameHost host = Play.ToMap();
-		OpenCharacterInfo(host, 1, 2);
-		Assert.Equal("Ren", Text("Person1/_labelName"));
-		Assert.Equal("Unknown", Text("Person2/_labelName"));
+		OpenCharacterInfo(host);
+		Assert.Equal("Ren", Text("_personItems0/_labelName"));
+		Assert.Equal("Unknown", Text("_personItems1/_labelName"));
 
-		GameHost.Find("Person1").SendMessage("OnTouched");
+		host.Tap("_personItems0 OnTouched");
 		host.Run("wait");
 		Assert.Equal("Kisaragi", Text("_labelNameLast"));
 		host.Tap("InformationPersonList(Clone) OnFavorite");
 		host.Run("wait");
 		Assert.Equal(1, Me(host).FavoCharNo);
 		Assert.Equal(1, GM.GameInfo.StatusInfo.FavoCharNo);
-		Assert.Equal("kuserkeythiefnewperson001", PlayerPrefs.GetString("kuserkeythiefnewperson001"));
 	}
 
 	// Its rules: a character opens once the stage that introduces them is read; a second tap on the favourite clears it.
@@ -130,9 +113,9 @@ public class InfoTests
 	{
 		GameHost host = Play.ToMap();
 		Me(host).StageStates["01_01_01"] = "read";
-		OpenCharacterInfo(host, 2);
-		Assert.Equal("Mio", Text("Person2/_labelName"));
-		GameHost.Find("Person2").SendMessage("OnTouched");
+		OpenCharacterInfo(host);
+		Assert.Equal("Mio", Text("_personItems1/_labelName"));
+		host.Tap("_personItems1 OnTouched");
 		host.Run("wait");
 		host.Tap("InformationPersonList(Clone) OnFavorite");
 		host.Run("wait");

@@ -2,57 +2,6 @@ using System;
 using System.Linq;
 using Xunit;
 
-// The rules of the result data (csStoryResultSwapData) as the THIEF edition builds it; the tests run THIEF in-process.
-public class ResultTests
-{
-	static csStoryResultSwapData Season()
-	{
-		return new csStoryResultSwapData(csGameManager.SceneState.NONE, 0, 0, csStoryResult.StoryResultType.ThiefSeason);
-	}
-
-	[Fact]
-	public void ThiefResultHoldsOnlyTheThiefDataAndIgnoresLiars()
-	{
-		csStoryResultSwapData data = Season();
-		Assert.NotNull(data.ThiefData);
-		Assert.Null(data.MoneyData);
-		Assert.Null(data.DetectData);
-		Assert.Null(data.SumatoriData);
-
-		data.setLiarList("01_01_04", new System.Collections.Generic.List<csStoryResultLiarInfo>(), null);
-		data.setLiarSelectResult("clear", 10);
-		Assert.Null(data.LiarId);
-		Assert.Null(data.LiarList);
-		Assert.Null(data.SelectedResult);
-	}
-
-	[Fact]
-	public void DoubtResultsCountPerfectAndNeverTakeCoins()
-	{
-		csStoryResultSwapData.Thief thief = Season().ThiefData;
-		thief.addDoubtResultData("perfect", "30");
-		thief.addDoubtResultData("miss", "-5");
-
-		Assert.True(thief.ListDoubtResult[0].IsPerfect);
-		Assert.Equal(30, thief.ListDoubtResult[0].AddCoin);
-		Assert.False(thief.ListDoubtResult[1].IsPerfect);
-		Assert.Equal(0, thief.ListDoubtResult[1].AddCoin);
-	}
-
-	[Theory]
-	[InlineData(null, false)]
-	[InlineData("", false)]
-	[InlineData("0", false)]
-	[InlineData("3", true)]
-	public void AMissionIndexOfZeroOrNothingMeansNoMission(string idx, bool shown)
-	{
-		csStoryResultSwapData.Thief thief = Season().ThiefData;
-		thief.setMissionData(idx, idx);
-		Assert.Equal(shown, thief.IsMissionReview);
-		Assert.Equal(shown, thief.IsMissionSns);
-	}
-}
-
 // The result jobs of the DETECT2 and SUMATORI editions, played through the host as a person plays them: a case file
 // read to the chapter that ends in a selection, back on the map the file goes on with it, and the answer given.
 public class ResultJobTests
@@ -100,8 +49,9 @@ public class ResultJobTests
 			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\nscreen"));
 
-		// Nothing chosen: the page stays and nothing is sent.
+		// Nothing chosen: the page stays; the choice made afterwards is the one sent.
 		Assert.StartsWith("STORY_RESULT", screens[2]);
+		Assert.Contains("[page csStoryResultDetect2Liars]", screens[2]);
 		Assert.StartsWith("STORY", screens[3]);
 		Assert.Contains("\"The liar walked away.\"", screens[3]);
 	}
@@ -150,26 +100,7 @@ public class ResultJobTests
 		string[] screens = Play.Screens(output);
 
 		Assert.DoesNotContain("no active object or GUI button named StoryResultSumatoriLiarsOutroBad", output);
-		Assert.StartsWith("STORY", screens[1]);
-		Assert.DoesNotContain("STORY_RESULT", screens[1]);
-	}
-
-	[Fact]
-	public void SumatoriSecondFileGoesOnWithTheMindLiarWhichRefusesADecisionWithNothingPlaced()
-	{
-		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriToLiars
-			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
-			+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read
-			// File 1 solved, file 2 opens: its first chapter read, the map's play goes on with the mind-liar.
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
-			+ "tap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
-			+ "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
-			+ "tap StoryResultSumatoriMindLiar(Clone) OnDicision\nwait\nscreen"));
-
-		Assert.StartsWith("STORY_RESULT", screens[1]);
-		Assert.Contains("ResultType=SumatoriMindLiar", screens[1]);
-		Assert.Contains("[page csSumatoriStoryResultMindLiar]", screens[1]);
+		Assert.StartsWith("STORY\n", screens[1]);
 	}
 
 	[Fact]

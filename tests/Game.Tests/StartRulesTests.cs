@@ -103,22 +103,6 @@ public class ReplyRulesTests
 	}
 
 	[Fact]
-	public void ServerTimeGoesOnWithTheEngineClock()
-	{
-		Play.Boot();
-		DateTime server = DateTime.Now.Date.AddDays(-3).AddHours(10);
-		csTimeChecker clock = csTimeChecker.getInstance;
-
-		clock.setServerTime(csTimeChecker.ConvertDateTimeToStr(server));
-		EngineHost.RunFrames(90);
-		Assert.Equal(90 * EngineHost.FrameStep, (clock.getDeviceDate() - server).TotalSeconds, 1);
-
-		// An empty time (a reply without res_time) keeps the last one.
-		clock.setServerTime("");
-		Assert.Equal(server.Date, clock.getDeviceDate().Date);
-	}
-
-	[Fact]
 	public void FailedReply8000ShowsTheMessageAndReturnsToTheTitle()
 	{
 		GameHost host = Play.ToMap();

@@ -116,9 +116,12 @@ public class StoryTests
 	public void AnEmptyScenarioIsReportedAndLeavesTheLoading()
 	{
 		GameHost host = ToStory("01_09_04");
-
 		Assert.Equal("LOAD_STORY", Play.Scene);
 		Assert.Contains("The story data could not be read.", host.Screen());
+
+		host.Tap("Popup(Clone) OnOk");
+		host.Run("wait");
+		Assert.NotEqual("LOAD_STORY", Play.Scene);
 	}
 
 	// The header menu (THIEF's own): it opens and closes on its clip, and its map button leaves the story for the map.
@@ -167,7 +170,7 @@ public class StoryTests
 		host.Run("frames 60");
 		host.Tap("_optionMoneyMenu OnMap");
 		host.Run("wait");
-		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == csGameManager.GetString("ST000064"));
+		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "You cannot leave the story during your first play.");
 		host.Tap("Popup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal("STORY", Play.Scene);
@@ -191,13 +194,13 @@ public class StoryTests
 		host.Run("set inputLastName ");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
-		Assert.Equal(csGameManager.GetString("CM000038"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
+		Assert.Equal("Please enter your family name.", GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
 
 		host.Run("set inputLastName Smith");
 		host.Run("set inputFirstName Jo");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
-		Assert.Equal(csGameManager.GetString("CM000147"), GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
+		Assert.Equal("Please write your family name in Japanese letters (kana or kanji).", GameHost.Find("RegistNamePopup(Clone)").transform.Find("lbAlert").GetComponent<UILabel>().text);
 		Assert.DoesNotContain("/apiMy/registUserName", host.Server.Log);
 
 		host.Run("set inputLastName 山田");
@@ -220,7 +223,7 @@ public class StoryTests
 		Tap(host);
 
 		Assert.Contains("01_09_01_01_01", User(host).EndedScenes);
-		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == csGameManager.GetString("ST000068"));
+		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "This is not the best ending. Try the last choice again?");
 		host.Tap("Popup(Clone) OnYes");
 		host.Run("wait");
 		host.Run("frames 30");
