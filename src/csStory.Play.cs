@@ -1140,11 +1140,18 @@ public partial class csStory : csSceneBase
 			OnMoveToHome(true, null);
 			return;
 		}
-		int needHp = GM.GameInfo.CurrentStoryInfo.NeedHPTicket;
-		GameHandlerMoney.useTicket(needHp, GM.GameInfo.StatusInfo.HP, GM.GameInfo.AutoUseTicket, GM.GameInfo.StatusInfo.Coin,
+		StoryInfo info = GM.GameInfo.CurrentStoryInfo;
+		if (!GameHandlerMoney.useTicket(info.NeedHPTicket, GM.GameInfo.StatusInfo.HP, GM.GameInfo.AutoUseTicket, GM.GameInfo.StatusInfo.Coin,
 			delegate() { reloadNextMoney(next, false); },
 			delegate() { reloadNextMoney(next, true); },
-			delegate() { OnMoveToHome(true, null); });
+			delegate() { OnMoveToHome(true, null); }))
+		{
+			// Too little HP for the next scene: its ready page offers the HP charge before it plays.
+			stopStory();
+			csReadyStorySwapData ready = new csReadyStorySwapData(csGameManager.SceneState.TOPPAGE, 0, 0);
+			ready.MoneyData.setData(next, info.NeedHPTicket, info.StageTitle, info.StageSubTitle, info.SceneSubTitle, info.SceneThumbnail, info.SceneThumbnailUrl, info.SceneThumbnailVer);
+			GM.MoveSceneNoStack(csGameManager.SceneState.READY_STORY, ready);
+		}
 	}
 
 	private void reloadNextMoney(string sceMasterId, bool isUsedTicket)

@@ -117,19 +117,26 @@ public class ReturningPlayerTests
 		Assert.Contains("Page: \"Terms of use", output);
 	}
 
-	// Job 13 (MONEY): a play spends the scene's HP at the server, kept for the next start, and the stage read goes back to the map.
+	// Job 13 (MONEY): each play spends its scenes' HP at the server; the third play runs out after its first scene, so the
+	// next scene's ready page opens the HP charge popup, which repairs HP with coins before the scene plays.
 	[Fact]
-	public void APlaySpendsTheHpAtTheServer()
+	public void PlaysSpendTheHpUntilTheChargePopupOpens()
 	{
 		const string Select = "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
 			+ "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\nwait\n";
+		string play = "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + string.Concat(Enumerable.Repeat(Play.Read, 6));
+		string again = Select + "tap Popup(Clone) OnYes\nwait\n" + play;
 		string state = Play.NewDocuments() + ".json";
-		string first = Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
-			+ Select + "screen\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + string.Concat(Enumerable.Repeat(Play.Read, 6)) + "screen", Device("one", state));
+		string output = Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+			+ Select + play + "screen\n" + again + again + "screen\ntap ReadyStoryPage(Clone) OnMoveStory\nscreen\nwait", Device("one", state));
+		string[] screens = Play.Screens(output);
 
-		Assert.StartsWith("READY_STORY", Play.Screens(first)[0]);
-		Assert.StartsWith("STORY_MAP", Play.Screens(first)[1]);
-		Assert.Contains("\"Hp\":3", System.IO.File.ReadAllText(state));
+		Assert.StartsWith("STORY_MAP", screens[0]);
+		Assert.StartsWith("READY_STORY", screens[1]);
+		Assert.Contains("[popup csHpChargePopupBase]", screens[2]);
+		string kept = System.IO.File.ReadAllText(state);
+		Assert.Contains("\"Hp\":4", kept);
+		Assert.Contains("\"FreeCoin\":90", kept);
 	}
 
 	// Job 23: the monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few
