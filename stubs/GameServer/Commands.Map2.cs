@@ -244,12 +244,16 @@ namespace GameServer
 			LoginBonus(u, d);
 			var list = new List<object>();
 			foreach (KeyValuePair<string, string> s in u.StageStates)
+			{
+				// A case read up to its selection has no ending yet (its play menu goes on with the selection); a wrong choice ends it bad.
+				string next = DetectNextType(u, s.Key), end = s.Value != "read" || next != "" ? "" : u.LiarResults.GetValueOrDefault(s.Key) == "fail" ? "BB" : "GG";
 				list.Add(new Dictionary<string, object>
 				{
-					{ "sce_stage_id", s.Key }, { "ed_type", s.Value == "read" ? "GG" : "" }, { "next_type", DetectNextType(u, s.Key) }, { "consumed_hp", "1" },
+					{ "sce_stage_id", s.Key }, { "ed_type", end }, { "next_type", next }, { "consumed_hp", "1" },
 					{ "consumed_suspect_hp", "1" }, { "initial_consumed_hp", "1" }, { "is_purchased", u.PurchasedStages.Contains(s.Key) ? "Y" : "N" },
-					{ "good_end_clear", s.Value == "read" ? "Y" : "N" },
+					{ "good_end_clear", end == "GG" ? "Y" : "N" },
 				});
+			}
 			d["map_user_list_cnt"] = list.Count;
 			d["map_user_list"] = list;
 		}

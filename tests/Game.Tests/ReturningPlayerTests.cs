@@ -139,6 +139,20 @@ public class ReturningPlayerTests
 		Assert.Contains("\"FreeCoin\":90", kept);
 	}
 
+	// Job 13 (DETECT): the case 01_01_04 (a free side story) read up to its selection is not solved yet: the map's play menu
+	// offers to go on with it, and going on opens the liar selection.
+	[Fact]
+	public void TheMapLeadsToTheLiarPageAfterTheCasesStory()
+	{
+		const string Case = "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n";
+		string[] screens = Play.Screens(Play.Host("DETECT", Play.EditionStart + Case + "tap _playMenu OnPlayStart\nwait\n"
+			+ string.Concat(Enumerable.Repeat(Play.Read, 4)) + Case + "screen\ntap _playMenu OnPlayContinue\nwait\nscreen"));
+
+		Assert.Contains("_labelButtonContinue: \"Continue reading\"", screens[0]);
+		Assert.Contains("[page csStoryResultDetectLiars]", screens[1]);
+		Assert.Contains("ResultType=DetectLiars LiarId=01_01_04", screens[1]);
+	}
+
 	// Job 23: the monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few
 	// to buy the next pack, which the game refuses.
 	[Fact]
