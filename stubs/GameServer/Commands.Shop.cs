@@ -344,7 +344,9 @@ namespace GameServer
 		{
 			User u = r.User;
 			if (u.SharedTypes.Add(r["social_type"])) u.Hp += 1;
-			return new Dictionary<string, object> { { "hp", u.Hp }, { "ticket_update_time", "" }, { "ticket_update_max_time", "" } };
+			var d = new Dictionary<string, object>();
+			HpState(u, d);
+			return d;
 		}
 
 		// serialcode: a known code adds its free coins, once per user; any other is refused.

@@ -22,6 +22,7 @@ namespace GameServer
 		public int FreeCoin = 100;
 		public int Ticket = 5;
 		public int Hp = 5;
+		public string HpFrom = "";
 		public List<string> EndedTutorials = new List<string>();
 		public Dictionary<string, int> Items = new Dictionary<string, int>();
 		public Dictionary<string, string> Values = new Dictionary<string, string>();
@@ -39,6 +40,7 @@ namespace GameServer
 			_commands["/apiUser/loginWithoutId"] = LoginWithoutId;
 			_commands["/apiMy/endTutorial"] = EndTutorial;
 			_commands["/apiMy/getUserState"] = r => UserState(r.User);
+			_commands["/apiMy/getUserHp"] = r => UserState(r.User);
 			_commands["/apiMy/pushConnectUsers"] = r => Ok();
 			_commands["/apiUser/setActiveLog"] = r => Ok();
 			_commands["/apiTracking/doTrack"] = r => Ok();
@@ -155,9 +157,7 @@ namespace GameServer
 			// The points that open another stories (User.AsPoint, Commands.Story.cs): none paid, the rest free.
 			d["my_as_point"] = 0;
 			d["free_as_point"] = u.AsPoint;
-			d["hp"] = u.Hp;
-			d["ticket_update_time"] = "";
-			d["ticket_update_max_time"] = "";
+			HpState(u, d);
 			d["stardust_ticket"] = u.Ticket;
 			// The detect editions' magnifiers (Commands.Result.cs).
 			d["rupe"] = u.Items.GetValueOrDefault("rupe");
@@ -173,6 +173,24 @@ namespace GameServer
 			d["unread_notice_cnt"] = UnreadNotices(u);
 			d["item_list"] = items;
 			return d;
+		}
+
+		// HP comes back one every hp_intarval_sec (t_keyitems) up to max_hp, counted from when it fell below max_hp (User.HpFrom):
+		// hp, and when the next one (ticket_update_time) and the last one (ticket_update_max_time) come back; none when full.
+		void HpState(User u, Dictionary<string, object> d)
+		{
+			Dictionary<string, Dictionary<string, string>> keys = Table("t_keyitems", "key");
+			int max = Int(keys["max_hp"]["value"]), sec = Int(keys["hp_intarval_sec"]["value"]);
+			DateTime from;
+			if (u.Hp >= max || !DateTime.TryParseExact(u.HpFrom, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out from)) from = DateTime.Now;
+			int back = Math.Max(0, Math.Min(max - u.Hp, (int)((DateTime.Now - from).TotalSeconds / sec)));
+			u.Hp += back;
+			from = from.AddSeconds(back * sec);
+			bool full = u.Hp >= max;
+			u.HpFrom = full ? "" : Now(from);
+			d["hp"] = u.Hp;
+			d["ticket_update_time"] = full ? "" : Now(from.AddSeconds(sec));
+			d["ticket_update_max_time"] = full ? "" : Now(from.AddSeconds(sec * (max - u.Hp)));
 		}
 
 		byte[] _archive;

@@ -139,6 +139,19 @@ public class ReturningPlayerTests
 		Assert.Contains("\"FreeCoin\":90", kept);
 	}
 
+	// Job 13: HP comes back one every half hour (t_keyitems) from when it fell: 65 minutes after it fell to 1 the next start
+	// finds 3, and the next one is due 90 minutes after the fall.
+	[Fact]
+	public void HpComesBackWithTime()
+	{
+		System.DateTime fell = System.DateTime.Now.AddMinutes(-65);
+		const string Format = "yyyy/MM/dd HH:mm:ss";
+		Play.ReturningPlayer(u => { u.Hp = 1; u.HpFrom = fell.ToString(Format, System.Globalization.CultureInfo.InvariantCulture); });
+
+		Assert.Equal(3, C.GM().GameInfo.StatusInfo.HP);
+		Assert.Equal(fell.AddMinutes(90).ToString(Format, System.Globalization.CultureInfo.InvariantCulture), C.GM().GameInfo.StatusInfo.NextHPRecoveryDateTime);
+	}
+
 	// Job 13 (DETECT): the case 01_01_04 (a free side story) read up to its selection is not solved yet: the map's play menu
 	// offers to go on with it, and going on opens the liar selection.
 	[Fact]
