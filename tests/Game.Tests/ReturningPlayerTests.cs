@@ -117,19 +117,53 @@ public class ReturningPlayerTests
 		Assert.Contains("Page: \"Terms of use", output);
 	}
 
-	// Job 13 (MONEY): a play spends the scene's HP at the server, kept for the next start, and the stage read goes back to the map.
+	// Job 13 (MONEY): each play spends its scenes' HP at the server; the third play runs out after its first scene, so the
+	// next scene's ready page opens the HP charge popup, which repairs HP with coins before the scene plays.
 	[Fact]
-	public void APlaySpendsTheHpAtTheServer()
+	public void PlaysSpendTheHpUntilTheChargePopupOpens()
 	{
 		const string Select = "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
 			+ "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\nwait\n";
+		string play = "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + string.Concat(Enumerable.Repeat(Play.Read, 6));
+		string again = Select + "tap Popup(Clone) OnYes\nwait\n" + play;
 		string state = Play.NewDocuments() + ".json";
-		string first = Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
-			+ Select + "screen\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + string.Concat(Enumerable.Repeat(Play.Read, 6)) + "screen", Device("one", state));
+		string output = Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+			+ Select + play + "screen\n" + again + again + "screen\ntap ReadyStoryPage(Clone) OnMoveStory\nscreen\nwait", Device("one", state));
+		string[] screens = Play.Screens(output);
 
-		Assert.StartsWith("READY_STORY", Play.Screens(first)[0]);
-		Assert.StartsWith("STORY_MAP", Play.Screens(first)[1]);
-		Assert.Contains("\"Hp\":3", System.IO.File.ReadAllText(state));
+		Assert.StartsWith("STORY_MAP", screens[0]);
+		Assert.StartsWith("READY_STORY", screens[1]);
+		Assert.Contains("[popup csHpChargePopupBase]", screens[2]);
+		string kept = System.IO.File.ReadAllText(state);
+		Assert.Contains("\"Hp\":4", kept);
+		Assert.Contains("\"FreeCoin\":90", kept);
+	}
+
+	// Job 13: HP comes back one every half hour (t_keyitems) from when it fell: 65 minutes after it fell to 1 the next start
+	// finds 3, and the next one is due 90 minutes after the fall.
+	[Fact]
+	public void HpComesBackWithTime()
+	{
+		System.DateTime fell = System.DateTime.Now.AddMinutes(-65);
+		const string Format = "yyyy/MM/dd HH:mm:ss";
+		Play.ReturningPlayer(u => { u.Hp = 1; u.HpFrom = fell.ToString(Format, System.Globalization.CultureInfo.InvariantCulture); });
+
+		Assert.Equal(3, C.GM().GameInfo.StatusInfo.HP);
+		Assert.Equal(fell.AddMinutes(90).ToString(Format, System.Globalization.CultureInfo.InvariantCulture), C.GM().GameInfo.StatusInfo.NextHPRecoveryDateTime);
+	}
+
+	// Job 13 (DETECT): the case 01_01_04 (a free side story) read up to its selection is not solved yet: the map's play menu
+	// offers to go on with it, and going on opens the liar selection.
+	[Fact]
+	public void TheMapLeadsToTheLiarPageAfterTheCasesStory()
+	{
+		const string Case = "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n";
+		string[] screens = Play.Screens(Play.Host("DETECT", Play.EditionStart + Case + "tap _playMenu OnPlayStart\nwait\n"
+			+ string.Concat(Enumerable.Repeat(Play.Read, 4)) + Case + "screen\ntap _playMenu OnPlayContinue\nwait\nscreen"));
+
+		Assert.Contains("_labelButtonContinue: \"Continue reading\"", screens[0]);
+		Assert.Contains("[page csStoryResultDetectLiars]", screens[1]);
+		Assert.Contains("ResultType=DetectLiars LiarId=01_01_04", screens[1]);
 	}
 
 	// Job 23: the monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few
