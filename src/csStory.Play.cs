@@ -1154,10 +1154,24 @@ public partial class csStory : csSceneBase
 		this.loadStory("evCompleteLoad", false, sceMasterId);
 	}
 
+	/// <summary>
+	/// MONEY: a route's end shows its result with the server's clear flag, advice and end animations; a route with
+	/// nothing after it ("ED") is the all clear.
+	/// </summary>
 	private void receiveEndRouteProcMoney(JSONObject jso)
 	{
 		csGameManager.jsoParsingSenarioDefaultInfo(jso);
-		OnMoveToHome(true, null);
+		string clearFlag = jsoUtil.jsoStringRead(jso, "res_data", "clear_flag");
+		string itemTitle = jsoUtil.jsoStringRead(jso, "res_data", "clear_item_title");
+		csStoryResultSwapData swap = new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0,
+			clearFlag.Equals("ED") ? csStoryResult.StoryResultType.MoneyAllClear : csStoryResult.StoryResultType.MoneyPage);
+		swap.MoneyData.setData(_storyDatas.SceneMasterId, ((csStoryDatasMoney)_storyDatas).SceEndType,
+			jsoUtil.jsoStringRead(jso, "res_data", "end_ani_file"), jsoUtil.jsoStringRead(jso, "res_data", "end_ani"), jsoUtil.jsoStringRead(jso, "res_data", "end_se"),
+			jsoUtil.jsoStringRead(jso, "res_data", "advice"), jsoUtil.jsoIntRead(jso, "res_data", "advice_x"), jsoUtil.jsoIntRead(jso, "res_data", "advice_y"),
+			jsoUtil.jsoStringRead(jso, "res_data", "advice_img"), jsoUtil.jsoIntRead(jso, "res_data", "advice_img_x"), jsoUtil.jsoIntRead(jso, "res_data", "advice_img_y"),
+			jsoUtil.jsoStringRead(jso, "res_data", "advice_bg"), clearFlag, !string.IsNullOrEmpty(itemTitle), itemTitle,
+			jsoUtil.jsoStringRead(jso, "res_data", "clear_item_message"), jsoUtil.jsoStringRead(jso, "res_data", "all_end_ani_file"), jsoUtil.jsoStringRead(jso, "res_data", "all_end_ani"));
+		OnMoveToScene(csGameManager.SceneState.STORY_RESULT, swap, true);
 	}
 
 	private void receiveEndSceneProcDetect(JSONObject jso)

@@ -322,11 +322,21 @@ namespace GameServer
 			return StNextScene(r.User, scene);
 		}
 
+		// MONEY's route result (csStory.receiveEndRouteProcMoney): the end's advice and animations as the scenario's header
+		// names them; the clear flag "ED" (all clear) when no scene follows the route, else "NR".
 		object StEndRoute(Request r)
 		{
+			string scene = r.User.CurrentScene;
 			r.User.EndedRoutes++;
-			StEnded(r.User, r.User.CurrentScene, true);
-			return StNextScene(r.User, r.User.CurrentScene);
+			StEnded(r.User, scene, true);
+			var d = StNextScene(r.User, scene);
+			Dictionary<string, object> header;
+			Dictionary<string, List<object>> lists;
+			StReadScenario(scene, out header, out lists);
+			foreach (string key in new[] { "advice", "advice_img", "advice_bg", "end_ani_file", "end_ani", "end_se" })
+				d[key] = header.ContainsKey(key) ? header[key] : "";
+			d["clear_flag"] = d.ContainsKey("scene_title") ? "NR" : "ED";
+			return d;
 		}
 
 		object StEndSideScene(Request r)

@@ -147,4 +147,20 @@ public class StoryEndTests
 		Assert.True(PlayerPrefs.HasKey("movie_opening"));
 		Assert.Contains("Let's begin.", host.Screen());
 	}
+
+	// MONEY: stage 2 (after stage 1 is read) ends its route; its result shows the server's advice for that end, and
+	// the advice's button goes on to the ready page of the scene after it.
+	[Fact]
+	public void MoneyRouteEndShowsItsAdviceAndGoesOn()
+	{
+		const string Stage = "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\n";
+		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + Play.Read
+			+ "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + "frames 200\nscreen\n"
+			+ "tap StoryResultMoneyGoodNormalAdvice(Clone) OnNextProc\nwait\nscreen\n"));
+
+		Assert.StartsWith("STORY_RESULT", screens[0]);
+		Assert.Contains("_typeEffect: \"Pay the highest interest first.\"", screens[0]);
+		Assert.StartsWith("READY_STORY", screens[1]);
+	}
 }
