@@ -80,6 +80,8 @@ public class GameHost
 		{ "csStoryDraw._spriteBtns", 1 }, { "csStoryDraw._particles", 2 }, { "csStoryDraw._objAnimViews", 2 },
 		{ "csSelectThiefNormal._labelSelects", 2 }, { "csSelectThiefNormal._boxBtns", 2 },
 		{ "csSelectMoneyNormal._labelSelects", 2 }, { "csSelectMoneyDoubt._labelSelects", 2 },
+		// The DETECT perfect result's thumbnails of the cases opened: three in a row, or the centre one, or a pair.
+		{ "csStoryResultDetectPerfect._texOpenFiles", 5 },
 	};
 
 	// Components that a prefab puts together on one object: a picker wheel centres the children its wrap lays out; the

@@ -1216,11 +1216,33 @@ public partial class csStory : csSceneBase
 	private void receiveEndStageProcDetect(JSONObject jso)
 	{
 		csGameManager.jsoParsingSenarioDefaultInfo(jso);
-		OnMoveToHome(true, getCurrentStageId());
+		moveDetectResult(jso);
 	}
 
 	/// <summary>
-	/// DETECT2: a first bad end unlocks the stage end on the server before the map.
+	/// DETECT / DETECT2: a case's ending shows its result: the bad end ("BB") the fail page, whose retry goes back to the
+	/// liar selection, any other the perfect page; with the points, level, scenes read and retry cost the server sends.
+	/// </summary>
+	private void moveDetectResult(JSONObject jso)
+	{
+		bool isFail = _storyDatas.EndTypeStr.Equals("BB");
+		csStoryResultSwapData swap = new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0,
+			isFail ? csStoryResult.StoryResultType.DetectFail : csStoryResult.StoryResultType.DetectPerfect);
+		List<ResultStageData> list = new List<ResultStageData>();
+		int count = jsoUtil.jsoIntRead(jso, "res_data", "result_stage_cnt");
+		for (int i = 0; i < count; i++)
+		{
+			list.Add(new ResultStageData(jsoUtil.jsoStringRead(jso, "res_data", "result_stage_list", i, "sce_master_id"),
+				jsoUtil.jsoStringRead(jso, "res_data", "result_stage_list", i, "thumbnail")));
+		}
+		swap.DetectData.setResultData(getCurrentStageId(), jsoUtil.jsoIntRead(jso, "res_data", "add_pt"), jsoUtil.jsoIntRead(jso, "res_data", "cur_pt"),
+			jsoUtil.jsoIntRead(jso, "res_data", "add_level"), jsoUtil.jsoIntRead(jso, "res_data", "cur_level"), list,
+			jsoUtil.jsoIntRead(jso, "res_data", "need_retry_hp"), false, null);
+		OnMoveToScene(csGameManager.SceneState.STORY_RESULT, swap, true);
+	}
+
+	/// <summary>
+	/// DETECT2: a first bad end unlocks the stage end on the server before the map; any other end shows its result.
 	/// </summary>
 	private void receiveEndStageProcDetect2(JSONObject jso)
 	{
@@ -1231,7 +1253,7 @@ public partial class csStory : csSceneBase
 		}
 		else
 		{
-			OnMoveToHome(true, getCurrentStageId());
+			moveDetectResult(jso);
 		}
 	}
 

@@ -24,6 +24,7 @@ namespace GameServer
 		public HashSet<string> UnlockedAnother = new HashSet<string>();
 		public int AsPoint = 1;
 		public int DoOvers;
+		public int DetectPt;
 	}
 
 	public partial class Server
@@ -315,11 +316,32 @@ namespace GameServer
 			d["mission_sns_idx"] = "0";
 		}
 
+		// The case's result (DETECT / DETECT2, csStory.moveDetectResult): ten points a scene of the stage the user has read,
+		// a level each hundred points, the HP of the stage's first scene for a retry, and the case its clear opens: the
+		// stage after it (of the same series, its id's first digit) when the user has not begun it.
 		object StEndStage(Request r)
 		{
-			string scene = r["sce_master_id"].Length > 0 ? r["sce_master_id"] : r.User.CurrentScene;
-			StEnded(r.User, scene, true);
-			return StNextScene(r.User, scene);
+			User u = r.User;
+			string scene = r["sce_master_id"].Length > 0 ? r["sce_master_id"] : u.CurrentScene;
+			StEnded(u, scene, true);
+			var d = StNextScene(u, scene);
+			var read = StSceneMasters().FindAll(m => StCol(m, "sce_stage_id") == StStageOf(scene) && u.EndedScenes.Contains(StCol(m, "sce_master_id")));
+			int level = 1 + u.DetectPt / 100;
+			u.DetectPt += 10 * read.Count;
+			d["add_pt"] = 10 * read.Count;
+			d["cur_pt"] = u.DetectPt;
+			d["cur_level"] = 1 + u.DetectPt / 100;
+			d["add_level"] = 1 + u.DetectPt / 100 - level;
+			var scenes = StSceneMasters();
+			int i = scenes.FindLastIndex(m => StCol(m, "sce_stage_id") == StStageOf(scene));
+			var opened = new List<object>();
+			if (i >= 0 && i + 1 < scenes.Count && StCol(scenes[i + 1], "sce_stage_id").StartsWith(scene.Substring(0, 1))
+				&& !u.StageStates.ContainsKey(StCol(scenes[i + 1], "sce_stage_id")))
+				opened.Add(new Dictionary<string, object> { { "sce_master_id", StCol(scenes[i + 1], "sce_master_id") }, { "thumbnail", StCol(scenes[i + 1], "thumbnail") } });
+			d["result_stage_cnt"] = opened.Count;
+			d["result_stage_list"] = opened;
+			d["need_retry_hp"] = read.Count > 0 ? StNum(read[0], "consumed_hp") : 0;
+			return d;
 		}
 
 		// MONEY's route result (csStory.receiveEndRouteProcMoney): the end's advice and animations as the scenario's header

@@ -163,4 +163,22 @@ public class StoryEndTests
 		Assert.Contains("_typeEffect: \"Pay the highest interest first.\"", screens[0]);
 		Assert.StartsWith("READY_STORY", screens[1]);
 	}
+
+	// DETECT2: the wrong liar's ending read to its end shows the fail page with the server's points for the case; its
+	// retry goes back to the liar selection.
+	[Fact]
+	public void Detect2BadEndingShowsTheFailPageAndRetriesTheLiars()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
+			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ string.Concat(Enumerable.Repeat(Play.Read, 5)) + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + string.Concat(Enumerable.Repeat(Play.Read, 4))
+			+ "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"));
+
+		Assert.Contains("[page csStoryResultDetectFail]", screens[0]);
+		Assert.Contains("_labelAddExp: \"+30 points\"", screens[0]);
+		Assert.Contains("ResultType=DetectLiars", screens[1]);
+	}
 }
