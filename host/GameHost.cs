@@ -54,6 +54,7 @@ public class GameHost
 		{ "Money/Prefabs/StoryResult/StoryResultMoneyGoodNormalAdvice", typeof(csStoryResultMoneyGoodNormalAdvice) },
 		{ "Money/Prefabs/StoryResult/StoryResultMoneyAllClear", typeof(csStoryResultMoneyAllClear) },
 		{ "Thief/Prefabs/StoryResult/StoryResultKaitouLiars", typeof(csStoryResultKaitouLiars) },
+		{ "Thief/Prefabs/StoryResult/StoryResultKaitouFail", typeof(csStoryResultPage) },
 		{ "Thief/Prefabs/StoryResult/StoryResultKaitouSpeeches", typeof(csStoryResultSpeeches) },
 		{ "Detect/Prefabs/StoryResult/StoryResultDetectReinvestigation", typeof(csStoryResultDetectReinvestigation) },
 		{ "Detect/Prefabs/StoryResult/StoryResultDetectLiars", typeof(csStoryResultDetectLiars) },

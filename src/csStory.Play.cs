@@ -1082,6 +1082,13 @@ public partial class csStory : csSceneBase
 	/// </summary>
 	private void useCoinForThief()
 	{
+		// A bad end (a named end type other than the good "GG") before the season's end shows the fail result, which
+		// offers the stage again.
+		if (!_storyDatas.SeasonEndFlag && !string.IsNullOrEmpty(_storyDatas.EndTypeStr) && !_storyDatas.EndTypeStr.Equals("GG"))
+		{
+			OnMoveToScene(csGameManager.SceneState.STORY_RESULT, new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0, csStoryResult.StoryResultType.KaitouFail), true);
+			return;
+		}
 		string next = getNextSceMasterId();
 		if (next == null)
 		{

@@ -181,4 +181,24 @@ public class StoryEndTests
 		Assert.Contains("_labelAddExp: \"+30 points\"", screens[0]);
 		Assert.Contains("ResultType=DetectLiars", screens[1]);
 	}
+
+	// THIEF: a first bad end before the season's end, its return declined: the end goes to the server and the fail result
+	// offers the stage again; the retry sends it and the player's state, then goes to the top page.
+	[Fact]
+	public void ThiefBadEndsFailResultRetriesTheStage()
+	{
+		GameHost host = ToStory("01_09_05");
+		Tap(host);
+		Tap(host);
+		host.Tap("FirstBadEndPage(Clone) OnEndScene");
+		host.Run("wait");
+		Assert.Contains("[page csStoryResultPage]", host.Screen());
+		Assert.Contains("01_09_05_01_01", host.Server.Users.Values.Single().EndedScenes);
+
+		host.Tap("StoryResultKaitouFail(Clone) OnReplay");
+		host.Run("wait");
+		var log = host.Server.Log;
+		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/doOverAgain") + 1]);
+		Assert.DoesNotContain("01_09_05_01_01", host.Server.Users.Values.Single().EndedScenes);
+	}
 }
