@@ -118,9 +118,11 @@ public class GameHost
 	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills).
 	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members" };
 
-	// Where a prefab places an object: SUMATORI's mind-liar targets, side by side above the suspects.
+	// Where a prefab places an object: SUMATORI's mind-liar targets, side by side above the suspects; THIEF's doubt doors.
 	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>
 	{
+		// THIEF's doubt part: the true door on the left, the doubt door on the right, the key between them.
+		{ "csDoubtPartPage._leftTrueDoor", new Vector3(-200f, 0f, 0f) }, { "csDoubtPartPage._rightDoubtDoor", new Vector3(200f, 0f, 0f) },
 		{ "csSumatoriStoryResultMindLiarItemManager._mindArea", new Vector3(-150f, 300f, 0f) },
 		{ "csSumatoriStoryResultMindLiarItemManager._bodyArea", new Vector3(150f, 300f, 0f) },
 	};
@@ -190,6 +192,12 @@ public class GameHost
 		{ "csStoryOptionMenu.skipToggles.group", new object[] { 15, 15 } },
 		// SUMATORI's quiz: the answer cards are choices 1 to 4.
 		{ "csSumatoriStoryResultQuizGame._cards.number", new object[] { 1, 2, 3, 4 } },
+		// THIEF's doubt part: the key and the closing swipe follow a finger anywhere on the screen; each door takes the key over
+		// its own area.
+		{ "csDoubtPartKey._touchFollow.touchArea", new object[] { new Rect(-640f, -1136f, 1280f, 2272f) } },
+		{ "csDoubtPartAction._touchFollow.touchArea", new object[] { new Rect(-640f, -1136f, 1280f, 2272f) } },
+		{ "csDoubtPartPage._leftTrueDoor._doorArea", new object[] { new Rect(-300f, -150f, 200f, 300f) } },
+		{ "csDoubtPartPage._rightDoubtDoor._doorArea", new object[] { new Rect(100f, -150f, 200f, 300f) } },
 	};
 
 	// The events the select screens' clips call at their ends: the buttons open after the show clip, the pick is

@@ -167,7 +167,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Type> PrefabHolds = new Dictionary<string, Type>();
 		// The length a scene or prefab gives a serialized array or list ("Class.field"); its elements are filled as single fields are.
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
-		// The value a scene or prefab gives a field of each element of such an array ("Class.field.member": one value an element).
+		// The value a scene or prefab gives a field of each element of such an array ("Class.field.member": one value an element;
+		// a single component field's object is its one element).
 		public static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>();
 		// The method an animation clip's event calls at the clip's end, by clip name (Animation.Play).
 		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>();
@@ -764,7 +765,7 @@ namespace UnityEngine
 					object v = null;
 					if (ft == typeof(GameObject)) { GameObject g = FieldObject(c, f); if (held != null) AddFilled(g, held, depth + 1); v = g; }
 					else if (ft == typeof(Transform)) v = FieldObject(c, f).m_transform;
-					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft) && !EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) v = AddFilled(FieldObject(c, f), ft, depth + 1); }
+					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft) && !EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) v = AddFilled(FieldObject(c, f), ft, depth + 1, e => SetElementValues(e, f, 0)); }
 					else if (ft.IsArray) v = FilledArray(c, f, depth);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft, FilledArray(c, f, depth));
 					else if (ft == typeof(string)) v = "";

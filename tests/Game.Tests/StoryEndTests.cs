@@ -94,13 +94,15 @@ public class StoryEndTests
 
 	// THIEF: the first stage read to its end (its choice, the tutorial at its end); the next stage is marked for doubts,
 	// so its doubt part comes first, with the server's first question; stop asks, and yes leaves for the map.
+	const string ToDoubtPart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
+		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
+		+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
+		+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\n";
+
 	[Fact]
 	public void ThiefDoubtPartFollowsTheStageAndStopLeavesForTheMap()
 	{
-		string[] screens = Play.Screens(Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
-			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
-			+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
-			+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\nscreen\n"
+		string[] screens = Play.Screens(Play.Host("THIEF", ToDoubtPart + "screen\n"
 			+ "tap DoubtPartPage(Clone) OnStop\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"));
 
 		Assert.StartsWith("DOUBT_PART", screens[0]);
@@ -200,5 +202,21 @@ public class StoryEndTests
 		var log = host.Server.Log;
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/doOverAgain") + 1]);
 		Assert.DoesNotContain("01_09_05_01_01", host.Server.Users.Values.Single().EndedScenes);
+	}
+
+	// THIEF's doubt part played to its end: the key dragged to the true door, then to the doubt door, each answer as the
+	// server judges it; both right, the closing swipe breaks the glass, the end goes to the server and the stage's story follows.
+	[Fact]
+	public void ThiefDoubtPartIsAnsweredByTheDoorsToItsEndAndTheStoryFollows()
+	{
+		const string Next = "wait\nframes 120\nscreen\ntap _doubtPartResult OnNext\nwait\nframes 120\n";
+		string[] screens = Play.Screens(Play.Host("THIEF", ToDoubtPart + "drag _touchFollow _leftTrueDoor\n" + Next
+			+ "drag _touchFollow _rightDoubtDoor\n" + Next + "frames 180\ntap DoubtPartActionTutorialPopup(Clone) OnClose\nwait\n"
+			+ "drag _leftTrueDoor _rightDoubtDoor\nwait\nscreen\n"));
+
+		Assert.Contains("_labelResult: \"He told the truth.\"", screens[0]);
+		Assert.Contains("_labelResult: \"A lie: the key was his.\"", screens[1]);
+		Assert.StartsWith("STORY", screens[2]);
+		Assert.Contains("\"Another letter from the museum.\"", screens[2]);
 	}
 }
