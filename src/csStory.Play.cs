@@ -1082,6 +1082,13 @@ public partial class csStory : csSceneBase
 	/// </summary>
 	private void useCoinForThief()
 	{
+		// A bad end (a named end type other than the good "GG") before the season's end shows the fail result, which
+		// offers the stage again.
+		if (!_storyDatas.SeasonEndFlag && !string.IsNullOrEmpty(_storyDatas.EndTypeStr) && !_storyDatas.EndTypeStr.Equals("GG"))
+		{
+			OnMoveToScene(csGameManager.SceneState.STORY_RESULT, new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0, csStoryResult.StoryResultType.KaitouFail), true);
+			return;
+		}
 		string next = getNextSceMasterId();
 		if (next == null)
 		{
@@ -1161,10 +1168,24 @@ public partial class csStory : csSceneBase
 		this.loadStory("evCompleteLoad", false, sceMasterId);
 	}
 
+	/// <summary>
+	/// MONEY: a route's end shows its result with the server's clear flag, advice and end animations; a route with
+	/// nothing after it ("ED") is the all clear.
+	/// </summary>
 	private void receiveEndRouteProcMoney(JSONObject jso)
 	{
 		csGameManager.jsoParsingSenarioDefaultInfo(jso);
-		OnMoveToHome(true, null);
+		string clearFlag = jsoUtil.jsoStringRead(jso, "res_data", "clear_flag");
+		string itemTitle = jsoUtil.jsoStringRead(jso, "res_data", "clear_item_title");
+		csStoryResultSwapData swap = new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0,
+			clearFlag.Equals("ED") ? csStoryResult.StoryResultType.MoneyAllClear : csStoryResult.StoryResultType.MoneyPage);
+		swap.MoneyData.setData(_storyDatas.SceneMasterId, ((csStoryDatasMoney)_storyDatas).SceEndType,
+			jsoUtil.jsoStringRead(jso, "res_data", "end_ani_file"), jsoUtil.jsoStringRead(jso, "res_data", "end_ani"), jsoUtil.jsoStringRead(jso, "res_data", "end_se"),
+			jsoUtil.jsoStringRead(jso, "res_data", "advice"), jsoUtil.jsoIntRead(jso, "res_data", "advice_x"), jsoUtil.jsoIntRead(jso, "res_data", "advice_y"),
+			jsoUtil.jsoStringRead(jso, "res_data", "advice_img"), jsoUtil.jsoIntRead(jso, "res_data", "advice_img_x"), jsoUtil.jsoIntRead(jso, "res_data", "advice_img_y"),
+			jsoUtil.jsoStringRead(jso, "res_data", "advice_bg"), clearFlag, !string.IsNullOrEmpty(itemTitle), itemTitle,
+			jsoUtil.jsoStringRead(jso, "res_data", "clear_item_message"), jsoUtil.jsoStringRead(jso, "res_data", "all_end_ani_file"), jsoUtil.jsoStringRead(jso, "res_data", "all_end_ani"));
+		OnMoveToScene(csGameManager.SceneState.STORY_RESULT, swap, true);
 	}
 
 	private void receiveEndSceneProcDetect(JSONObject jso)
@@ -1209,11 +1230,33 @@ public partial class csStory : csSceneBase
 	private void receiveEndStageProcDetect(JSONObject jso)
 	{
 		csGameManager.jsoParsingSenarioDefaultInfo(jso);
-		OnMoveToHome(true, getCurrentStageId());
+		moveDetectResult(jso);
 	}
 
 	/// <summary>
-	/// DETECT2: a first bad end unlocks the stage end on the server before the map.
+	/// DETECT / DETECT2: a case's ending shows its result: the bad end ("BB") the fail page, whose retry goes back to the
+	/// liar selection, any other the perfect page; with the points, level, scenes read and retry cost the server sends.
+	/// </summary>
+	private void moveDetectResult(JSONObject jso)
+	{
+		bool isFail = _storyDatas.EndTypeStr.Equals("BB");
+		csStoryResultSwapData swap = new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0,
+			isFail ? csStoryResult.StoryResultType.DetectFail : csStoryResult.StoryResultType.DetectPerfect);
+		List<ResultStageData> list = new List<ResultStageData>();
+		int count = jsoUtil.jsoIntRead(jso, "res_data", "result_stage_cnt");
+		for (int i = 0; i < count; i++)
+		{
+			list.Add(new ResultStageData(jsoUtil.jsoStringRead(jso, "res_data", "result_stage_list", i, "sce_master_id"),
+				jsoUtil.jsoStringRead(jso, "res_data", "result_stage_list", i, "thumbnail")));
+		}
+		swap.DetectData.setResultData(getCurrentStageId(), jsoUtil.jsoIntRead(jso, "res_data", "add_pt"), jsoUtil.jsoIntRead(jso, "res_data", "cur_pt"),
+			jsoUtil.jsoIntRead(jso, "res_data", "add_level"), jsoUtil.jsoIntRead(jso, "res_data", "cur_level"), list,
+			jsoUtil.jsoIntRead(jso, "res_data", "need_retry_hp"), false, null);
+		OnMoveToScene(csGameManager.SceneState.STORY_RESULT, swap, true);
+	}
+
+	/// <summary>
+	/// DETECT2: a first bad end unlocks the stage end on the server before the map; any other end shows its result.
 	/// </summary>
 	private void receiveEndStageProcDetect2(JSONObject jso)
 	{
@@ -1224,7 +1267,7 @@ public partial class csStory : csSceneBase
 		}
 		else
 		{
-			OnMoveToHome(true, getCurrentStageId());
+			moveDetectResult(jso);
 		}
 	}
 

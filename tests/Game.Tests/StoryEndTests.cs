@@ -94,13 +94,15 @@ public class StoryEndTests
 
 	// THIEF: the first stage read to its end (its choice, the tutorial at its end); the next stage is marked for doubts,
 	// so its doubt part comes first, with the server's first question; stop asks, and yes leaves for the map.
+	const string ToDoubtPart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
+		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
+		+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
+		+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\n";
+
 	[Fact]
 	public void ThiefDoubtPartFollowsTheStageAndStopLeavesForTheMap()
 	{
-		string[] screens = Play.Screens(Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
-			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
-			+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
-			+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\nscreen\n"
+		string[] screens = Play.Screens(Play.Host("THIEF", ToDoubtPart + "screen\n"
 			+ "tap DoubtPartPage(Clone) OnStop\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"));
 
 		Assert.StartsWith("DOUBT_PART", screens[0]);
@@ -146,5 +148,75 @@ public class StoryEndTests
 		Tap(host);
 		Assert.True(PlayerPrefs.HasKey("movie_opening"));
 		Assert.Contains("Let's begin.", host.Screen());
+	}
+
+	// MONEY: stage 2 (after stage 1 is read) ends its route; its result shows the server's advice for that end, and
+	// the advice's button goes on to the ready page of the scene after it.
+	[Fact]
+	public void MoneyRouteEndShowsItsAdviceAndGoesOn()
+	{
+		const string Stage = "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\n";
+		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + Play.Read
+			+ "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + "frames 200\nscreen\n"
+			+ "tap StoryResultMoneyGoodNormalAdvice(Clone) OnNextProc\nwait\nscreen\n"));
+
+		Assert.StartsWith("STORY_RESULT", screens[0]);
+		Assert.Contains("_typeEffect: \"Pay the highest interest first.\"", screens[0]);
+		Assert.StartsWith("READY_STORY", screens[1]);
+	}
+
+	// DETECT2: the wrong liar's ending read to its end shows the fail page with the server's points for the case; its
+	// retry goes back to the liar selection.
+	[Fact]
+	public void Detect2BadEndingShowsTheFailPageAndRetriesTheLiars()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
+			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ string.Concat(Enumerable.Repeat(Play.Read, 5)) + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + string.Concat(Enumerable.Repeat(Play.Read, 4))
+			+ "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"));
+
+		Assert.Contains("[page csStoryResultDetectFail]", screens[0]);
+		Assert.Contains("_labelAddExp: \"+30 points\"", screens[0]);
+		Assert.Contains("ResultType=DetectLiars", screens[1]);
+	}
+
+	// THIEF: a first bad end before the season's end, its return declined: the end goes to the server and the fail result
+	// offers the stage again; the retry sends it and the player's state, then goes to the top page.
+	[Fact]
+	public void ThiefBadEndsFailResultRetriesTheStage()
+	{
+		GameHost host = ToStory("01_09_05");
+		Tap(host);
+		Tap(host);
+		host.Tap("FirstBadEndPage(Clone) OnEndScene");
+		host.Run("wait");
+		Assert.Contains("[page csStoryResultPage]", host.Screen());
+		Assert.Contains("01_09_05_01_01", host.Server.Users.Values.Single().EndedScenes);
+
+		host.Tap("StoryResultKaitouFail(Clone) OnReplay");
+		host.Run("wait");
+		var log = host.Server.Log;
+		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/doOverAgain") + 1]);
+		Assert.DoesNotContain("01_09_05_01_01", host.Server.Users.Values.Single().EndedScenes);
+	}
+
+	// THIEF's doubt part played to its end: the key dragged to the true door, then to the doubt door, each answer as the
+	// server judges it; both right, the closing swipe breaks the glass, the end goes to the server and the stage's story follows.
+	[Fact]
+	public void ThiefDoubtPartIsAnsweredByTheDoorsToItsEndAndTheStoryFollows()
+	{
+		const string Next = "wait\nframes 120\nscreen\ntap _doubtPartResult OnNext\nwait\nframes 120\n";
+		string[] screens = Play.Screens(Play.Host("THIEF", ToDoubtPart + "drag _touchFollow _leftTrueDoor\n" + Next
+			+ "drag _touchFollow _rightDoubtDoor\n" + Next + "frames 180\ntap DoubtPartActionTutorialPopup(Clone) OnClose\nwait\n"
+			+ "drag _leftTrueDoor _rightDoubtDoor\nwait\nscreen\n"));
+
+		Assert.Contains("_labelResult: \"He told the truth.\"", screens[0]);
+		Assert.Contains("_labelResult: \"A lie: the key was his.\"", screens[1]);
+		Assert.StartsWith("STORY", screens[2]);
+		Assert.Contains("\"Another letter from the museum.\"", screens[2]);
 	}
 }
