@@ -1234,11 +1234,17 @@ public partial class csStory : csSceneBase
 	}
 
 	/// <summary>
-	/// DETECT / DETECT2: a case's ending shows its result: the bad end ("BB") the fail page, whose retry goes back to the
-	/// liar selection, any other the perfect page; with the points, level, scenes read and retry cost the server sends.
+	/// DETECT / DETECT2: a case's ending (a named end type) shows its result: the bad end ("BB") the fail page, whose retry
+	/// goes back to the liar selection, any other the perfect page; with the points, level, scenes read and retry cost the
+	/// server sends. A stage end without one (the story before a liar selection) goes back to the map.
 	/// </summary>
 	private void moveDetectResult(JSONObject jso)
 	{
+		if (string.IsNullOrEmpty(_storyDatas.EndTypeStr))
+		{
+			OnMoveToHome(true, getCurrentStageId());
+			return;
+		}
 		bool isFail = _storyDatas.EndTypeStr.Equals("BB");
 		csStoryResultSwapData swap = new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0,
 			isFail ? csStoryResult.StoryResultType.DetectFail : csStoryResult.StoryResultType.DetectPerfect);
