@@ -53,33 +53,14 @@ public class StoryEndTests
 		Assert.DoesNotContain("The museum called this morning.", second[0]);
 	}
 
-	// A THIEF stage started as the map starts it (in process), without auto play.
-	static GameHost ToStory(string stageId)
-	{
-		GameHost host = Play.ToMap();
-		C.GM().GameInfo.AutoPlay = false;
-		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, 0);
-		host.Run("wait");
-		return host;
-	}
-
-	// A tap on the story screen once it takes taps (in process).
-	static void Tap(GameHost host)
-	{
-		host.Run("frames 30");
-		host.Tap("MainRoot");
-		host.Run("wait");
-		host.Run("frames 30");
-	}
-
 	// THIEF: a stage that ends the season; its bad end declined, the season's result shows what the server sent for
 	// the first clear (the count, the side story the season opens) and its side story button opens the map on it.
 	[Fact]
 	public void ThiefSeasonResultShowsTheServersClearAndOpensTheSideStory()
 	{
-		GameHost host = ToStory("01_09_01");
-		Tap(host);
-		Tap(host);
+		GameHost host = StoryTests.ToStory("01_09_01");
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
 		host.Tap("Popup(Clone) OnNo");
 		host.Run("wait");
 
@@ -117,9 +98,9 @@ public class StoryEndTests
 	[Fact]
 	public void ThiefFirstBadEndReturnsToTheBranch()
 	{
-		GameHost host = ToStory("01_09_03");
-		Tap(host);
-		Tap(host);
+		GameHost host = StoryTests.ToStory("01_09_03");
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
 		Assert.NotNull(GameHost.Find("FirstBadEndPage(Clone)"));
 
 		host.Tap("FirstBadEndPage(Clone) OnReturn");
@@ -139,13 +120,13 @@ public class StoryEndTests
 	[Fact]
 	public void AMovieRowPlaysItsMovieAndTheStoryGoesOn()
 	{
-		GameHost host = ToStory("01_09_02");
-		Tap(host);
+		GameHost host = StoryTests.ToStory("01_09_02");
+		StoryTests.Tap(host);
 		Assert.Contains("Welcome,", host.Screen());
 		Assert.False(PlayerPrefs.HasKey("movie_opening"));
 
-		Tap(host);
-		Tap(host);
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
 		Assert.True(PlayerPrefs.HasKey("movie_opening"));
 		Assert.Contains("Let's begin.", host.Screen());
 	}
@@ -189,9 +170,9 @@ public class StoryEndTests
 	[Fact]
 	public void ThiefBadEndsFailResultRetriesTheStage()
 	{
-		GameHost host = ToStory("01_09_05");
-		Tap(host);
-		Tap(host);
+		GameHost host = StoryTests.ToStory("01_09_05");
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
 		host.Tap("FirstBadEndPage(Clone) OnEndScene");
 		host.Run("wait");
 		Assert.Contains("[page csStoryResultPage]", host.Screen());
