@@ -202,6 +202,8 @@ public class GameHost
 		{ "csDoubtPartAction._touchFollow.touchArea", new object[] { new Rect(-640f, -1136f, 1280f, 2272f) } },
 		{ "csDoubtPartPage._leftTrueDoor._doorArea", new object[] { new Rect(-300f, -150f, 200f, 300f) } },
 		{ "csDoubtPartPage._rightDoubtDoor._doorArea", new object[] { new Rect(100f, -150f, 200f, 300f) } },
+		// SUMATORI's story result: the paper animation's frames are drawn through its texture's material.
+		{ "csTexturePaperAnimation._tex.mMat", new object[] { new Material((Shader)null) } },
 	};
 
 	// The events the select screens' clips call at their ends: the buttons open after the show clip, the pick is
@@ -227,6 +229,8 @@ public class GameHost
 		{ "StoryResultDetectLiarsSpeech2", "OnAmountZero,OnAmountOne" }, { "StoryResultDetectLiarsSpeech3", "OnAmountZero,OnAmountOne" },
 		// SUMATORI's quiz: its own opening clip opens the play and skip buttons; the result's clip shows the prize, then lets it be left.
 		{ "StoryResultSumatoriQuiz(Clone)", "evFinishOpeningAnimation" }, { "StoryResultSumatoriQuizResult(Clone)", "evMessageStart,evFinishAnimation" },
+		// SUMATORI's story result: its Animator's entry state shows the character, the trigger then shows the cards to flip.
+		{ "StoryResultSumatoriStoryResult(Clone)", "evFinishedCharacterAnimation" }, { "showContent", "PlayFlipAnimation" },
 		// THIEF's last chapter selection: the show clips open the choices, a choice's clip reports the pick.
 		{ "LastSelectShow", "evAnimationShowFinished" }, { "LastSelectShowWithoutWord", "evAnimationShowFinished" },
 		{ "LastSelect00", "evAnimationSelectFinished" }, { "LastSelect01", "evAnimationSelectFinished" },
@@ -235,6 +239,8 @@ public class GameHost
 	public GameHost(string dataDir, string documentsPath)
 	{
 		foreach (KeyValuePair<string, string> clip in ClipEvents) EngineHost.ClipEvents[clip.Key] = clip.Value;
+		// The prefabs that hold an Animator (its entry state's events in ClipEvents).
+		EngineHost.Animators.Add("StoryResultSumatoriStoryResult(Clone)");
 		foreach (KeyValuePair<string, string> same in SameObjects) EngineHost.SameObjects[same.Key] = same.Value;
 		foreach (KeyValuePair<string, string> nested in NestedObjects) EngineHost.NestedObjects[nested.Key] = nested.Value;
 		foreach (KeyValuePair<string, KeyValuePair<int, Type>> children in Children) EngineHost.Children[children.Key] = children.Value;

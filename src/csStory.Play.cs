@@ -1284,9 +1284,27 @@ public partial class csStory : csSceneBase
 		{
 			this.sendUnlockStageEnd(getCurrentStageId(), this.receiveDataSumatoriFirstBadEdResult);
 		}
-		else
+		else if (string.IsNullOrEmpty(_storyDatas.EndTypeStr))
 		{
 			OnMoveToHome(true, getCurrentStageId());
 		}
+		else
+		{
+			moveSumatoriResult(jso);
+		}
+	}
+
+	/// <summary>
+	/// SUMATORI: a file's ending (a named end type) shows the story result with the server's word on the quiz that follows
+	/// and the stories the clear opens.
+	/// </summary>
+	private void moveSumatoriResult(JSONObject jso)
+	{
+		csStoryResultSwapData swap = new csStoryResultSwapData(csGameManager.SceneState.STORY, 0, 0, csStoryResult.StoryResultType.SumatoriStoryResult);
+		csStoryResultSwapData.Sumatori.UnlockASDataWrapper unlock = JsonUtility.FromJson<csStoryResultSwapData.Sumatori.UnlockASDataWrapper>(jsoUtil.jsoStringRead(jso, "res_data"));
+		swap.SumatoriData.setResultData(getCurrentStageId(), jsoUtil.jsoStringRead(jso, "res_data", "is_next_quiz").Equals("Y"),
+			jsoUtil.jsoIntRead(jso, "res_data", "quiz_play_cnt"), new List<csStoryResultSwapData.Sumatori.UnlockASData>(unlock.as_unlock_list));
+		swap.SumatoriData.SceStoryType = _storyType;
+		OnMoveToScene(csGameManager.SceneState.STORY_RESULT, swap, true);
 	}
 }

@@ -316,7 +316,7 @@ namespace GameServer
 			d["mission_sns_idx"] = "0";
 		}
 
-		// The case's result (DETECT / DETECT2, csStory.moveDetectResult): ten points a scene of the stage the user has read,
+		// The case's result (DETECT / DETECT2, csStory.moveDetectResult; SUMATORI's below): ten points a scene of the stage the user has read,
 		// a level each hundred points, the HP of the stage's first scene for a retry, and the case its clear opens: the
 		// stage after it (of the same series, its id's first digit) when the user has not begun it.
 		object StEndStage(Request r)
@@ -341,6 +341,15 @@ namespace GameServer
 			d["result_stage_cnt"] = opened.Count;
 			d["result_stage_list"] = opened;
 			d["need_retry_hp"] = read.Count > 0 ? StNum(read[0], "consumed_hp") : 0;
+			// SUMATORI's story result (csStory.moveSumatoriResult): whether the stage's quiz follows and was played, and the
+			// files its clear opens (t_file.xml open_after), each with its first chapter.
+			d["is_next_quiz"] = ResultNextType(u, StStageOf(scene)) == "quiz" ? "Y" : "N";
+			d["quiz_play_cnt"] = u.QuizResults.ContainsKey(StStageOf(scene)) ? 1 : 0;
+			var unlocked = new List<object>();
+			foreach (var f in Files().FindAll(f => f["open_after"] == StStageOf(scene)))
+				unlocked.Add(new Dictionary<string, object> { { "unlock_sce_stage_id", f["sce_stage_id"] },
+					{ "unlock_sce_master_id", Chapters(f["sce_stage_id"]).Select(c => c["sce_master_id"]).FirstOrDefault() ?? "" } });
+			d["as_unlock_list"] = unlocked;
 			return d;
 		}
 

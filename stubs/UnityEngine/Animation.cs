@@ -113,24 +113,24 @@ namespace UnityEngine
 			foreach (AnimationState s in m_states) if (s != st) s.Stop();
 			if (wrapMode != WrapMode.Default && st.wrapMode == WrapMode.Default) st.wrapMode = wrapMode;
 			st.Start();
-			ClipEvent(n, st.length);
+			ClipEvent(this, n, st.length);
 			return true;
 		}
 
 		// The events a clip calls at its end, as the scene or prefab gives them (EngineHost.ClipEvents, several joined
-		// with ',', in order): each sent to the first component up from this object that has the method (a stand-in's
+		// with ',', in order): each sent to the first component up from the player's object that has the method (a stand-in's
 		// serialized parts sit on children).
-		void ClipEvent(string n, float at)
+		internal static void ClipEvent(Component player, string n, float at)
 		{
 			string methods;
 			if (!EngineHost.ClipEvents.TryGetValue(n, out methods)) return;
 			foreach (string method in methods.Split(','))
-				ClipEventCall(method, at);
+				ClipEventCall(player, method, at);
 		}
 
-		void ClipEventCall(string method, float at)
+		static void ClipEventCall(Component player, string method, float at)
 		{
-			for (Transform t = transform; t != null; t = t.parent)
+			for (Transform t = player.transform; t != null; t = t.parent)
 				foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
 					if (b.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null)
 					{
@@ -143,12 +143,15 @@ namespace UnityEngine
 		public void Stop(string n) { AnimationState s = Find(n); if (s != null) s.Stop(); }
 	}
 
+	// A state played, or the one a trigger leads to (named as the trigger), runs on the clock as a clip of no length and
+	// calls the events its clip calls at its end (EngineHost.ClipEvents); the entry state is named as the object.
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
 
 		public void SetBool(string n, bool v) { m_params[n] = v; }
-		public void SetTrigger(string n) { m_params[n] = true; }
+		public void SetTrigger(string n) { m_params[n] = true; Play(n); }
+		public void Play(string n) { Animation.ClipEvent(this, n, 0f); }
 	}
 
 	public class ParticleSystem : Component

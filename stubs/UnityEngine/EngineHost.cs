@@ -170,8 +170,10 @@ namespace UnityEngine
 		// The value a scene or prefab gives a field of each element of such an array ("Class.field.member": one value an element;
 		// a single component field's object is its one element).
 		public static readonly Dictionary<string, object[]> ElementValues = new Dictionary<string, object[]>();
-		// The method an animation clip's event calls at the clip's end, by clip name (Animation.Play).
+		// The method an animation clip's event calls at the clip's end, by clip name (Animation.Play; Animator.Play and SetTrigger by state or trigger name).
 		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string>();
+		// The prefab objects (by name) that hold an Animator: its entry state plays when the object's first script wakes.
+		public static readonly HashSet<string> Animators = new HashSet<string>();
 		// A field ("Class.field") that a prefab puts on the object of another field of the same class ("otherField"), or on a
 		// named child below it ("otherField/Child").
 		public static readonly Dictionary<string, string> SameObjects = new Dictionary<string, string>();
@@ -330,6 +332,8 @@ namespace UnityEngine
 			if (b.m_destroyed || !b.m_enabled || b.m_enableCalled || !b.m_go.m_wasActive) return;
 			b.m_enableCalled = true;
 			CallLife(b, "OnEnable");
+			if (b.m_go.m_standIn && Animators.Contains(b.m_go.name) && b.m_go.FindComponent(typeof(Animator), false) == null)
+				((Animator)b.m_go.FindComponent(typeof(Animator), true)).Play(b.m_go.name);
 		}
 
 		static void Deactivate(MonoBehaviour b)

@@ -101,9 +101,8 @@ public class HostScreenTests
 		Assert.StartsWith("STORY\n", screens[1]);
 	}
 
-	// SUMATORI: the first file played, its liar found and its answer read.
-	const string SumatoriFirstFileSolved = Play.SumatoriToLiars
-		+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read;
+	// SUMATORI: the first file played, its liar found, its answer read and its story result left for its quiz.
+	const string SumatoriFirstFileSolved = Play.SumatoriToQuiz;
 
 	// SUMATORI: the quiz after the first file's answer is played: four choices a question, a wrong pick shows the next button,
 	// and the result page, its prize shown, is left for the map.
@@ -111,7 +110,6 @@ public class HostScreenTests
 	public void SumatoriQuizIsPlayedToItsResultAndLeft()
 	{
 		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
 			+ "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\ntap _cards2 OnButtonSelected\nwait\nscreen\ntap _buttonNext\nwait\n"
 			+ "tap _cards1 OnButtonSelected\nwait\ntap _buttonNext\nwait\nscreen\ntap StoryResultSumatoriQuizResult(Clone) OnButtonSelected\nwait\nscreen"));
 
@@ -129,7 +127,7 @@ public class HostScreenTests
 	public void SumatoriMindLiarSuspectsAreDraggedOntoTheTargetsAndDecided()
 	{
 		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\ntap Popup(Clone) OnYes\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
 			+ "tap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
 			+ "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n"

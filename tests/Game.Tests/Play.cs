@@ -82,6 +82,16 @@ public static class Play
 		+ Read + Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Read + Read + "frames 30\n"
 		+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n";
 
+	// SUMATORI's first file: the right liar found and the answer read to the file's ending, whose story result shows.
+	public const string SumatoriAnswerRead = SumatoriToLiars + "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
+		+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read;
+
+	// SUMATORI's story result, its cards flipped, left: on to the quiz the server says follows, else to the map.
+	public const string SumatoriResultNext = "tap StoryResultSumatoriStoryResult(Clone) OnPressedNextButton\nwait\n";
+
+	// SUMATORI's first file solved and its story result left: the file's quiz.
+	public const string SumatoriToQuiz = SumatoriAnswerRead + SumatoriResultNext;
+
 	// The host's output cut into the screens printed by each `screen`.
 	public static string[] Screens(string output)
 	{

@@ -72,8 +72,7 @@ public class ResultJobTests
 		string output = Play.Host("SUMATORI", SumatoriToLiars
 			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
 			+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\nscreen\n"
-			+ Read + Read + Read
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n"
+			+ Read + Read + Read + Play.SumatoriResultNext
 			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\nscreen\ntap Popup(Clone) OnYes\nwait\nscreen");
 		string[] screens = Play.Screens(output);
 

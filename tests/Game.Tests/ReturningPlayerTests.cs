@@ -55,11 +55,7 @@ public class ReturningPlayerTests
 	[Fact]
 	public void RightAndWrongQuizAnswersGetDifferentRanks()
 	{
-		const string Read = Play.Read;
-		const string Continue = "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\n";
-		string toQuiz = Play.SumatoriToLiars + "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter2\nwait\n"
-			+ "tap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n" + Read + Read + Read + Continue
-			+ "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\nframes 200\n";
+		string toQuiz = Play.SumatoriToQuiz + "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\nframes 200\n";
 		const string Answer = "tap _cards{0} OnButtonSelected\nwait\ntap StoryResultSumatoriQuizGame(Clone) OnNextQuestion\nwait\nframes 200\n";
 
 		string right = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 1) + string.Format(Answer, 2) + "screen");

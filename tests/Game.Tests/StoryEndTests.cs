@@ -19,6 +19,19 @@ public class StoryEndTests
 		Assert.Contains("Someone wants a lie found out.", screens[1]);
 	}
 
+	// SUMATORI: the first file's ending read shows its story result with what the server sent: the file its clear opens (a
+	// card) and the file's messages; once the cards have flipped, next goes on with the quiz the server says follows.
+	[Fact]
+	public void SumatoriFileEndingShowsItsStoryResultAndGoesOnWithTheQuiz()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.SumatoriAnswerRead + "screen\n" + Play.SumatoriResultNext + "screen\n"));
+
+		Assert.Contains("[page csSumatoriStoryResultStoryResult]", screens[0]);
+		Assert.Single(screens[0].Split('\n'), line => line.StartsWith("  storyItemPrefab(Clone)"));
+		Assert.Contains("messageLabel: \"A new file has come in.\"", screens[0]);
+		Assert.Contains("[page csSumatoriStoryResultQuiz]", screens[1]);
+	}
+
 	// MONEY's back key with no handler of its own: on the top page it asks to quit (no stays, yes quits the game); on the
 	// map it asks to leave, and yes goes to the top page.
 	[Fact]
