@@ -7,7 +7,7 @@ public class StoryTests
 {
 	// The map's way into a THIEF stage (csStoryMapThiefViaCoverFlowItem.OnPlayCurrent → GameHandlerThief), with
 	// auto play (on until the options turn it off) as given.
-	public static GameHost ToStory(string stageId, string documents = null, bool autoPlay = false)
+	internal static GameHost ToStory(string stageId, string documents = null, bool autoPlay = false)
 	{
 		GameHost host = Play.ToMap(documents);
 		C.GM().GameInfo.AutoPlay = autoPlay;
@@ -33,7 +33,7 @@ public class StoryTests
 	}
 
 	// A tap on the story screen once it takes taps; the row is drawn over the next frames.
-	public static void Tap(GameHost host)
+	internal static void Tap(GameHost host)
 	{
 		host.Run("frames 30");
 		host.Tap("MainRoot");
