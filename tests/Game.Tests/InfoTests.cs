@@ -89,7 +89,8 @@ public class InfoTests
 		Assert.NotNull(GameHost.Find("AgeVerificationPopup(Clone)"));
 	}
 
-	// Job 35: the character room shows who the user has met; a character's page marks the favourite on the server.
+	// Job 35: the character room shows who the user has met; a character's page marks the favourite on the server, and a
+	// second tap clears it.
 	[Fact]
 	public void TheCharacterRoomShowsMetCharactersAndKeepsTheFavourite()
 	{
@@ -105,25 +106,20 @@ public class InfoTests
 		host.Run("wait");
 		Assert.Equal(1, Me(host).FavoCharNo);
 		Assert.Equal(1, GM.GameInfo.StatusInfo.FavoCharNo);
+		host.Tap("InformationPersonList(Clone) OnFavorite");
+		host.Run("wait");
+		Assert.Equal(0, Me(host).FavoCharNo);
+		Assert.Equal(0, GM.GameInfo.StatusInfo.FavoCharNo);
 	}
 
-	// Its rules: a character opens once the stage that introduces them is read; a second tap on the favourite clears it.
+	// Its rule: a character opens once the stage that introduces them is read.
 	[Fact]
-	public void ACharacterOpensWithTheirStageAndTheFavouriteToggles()
+	public void ACharacterOpensWithTheirStage()
 	{
 		GameHost host = Play.ToMap();
 		Me(host).StageStates["01_01_01"] = "read";
 		OpenCharacterInfo(host);
 		Assert.Equal("Mio", Text("_personItems1/_labelName"));
-		host.Tap("_personItems1 OnTouched");
-		host.Run("wait");
-		host.Tap("InformationPersonList(Clone) OnFavorite");
-		host.Run("wait");
-		Assert.Equal(2, Me(host).FavoCharNo);
-		host.Tap("InformationPersonList(Clone) OnFavorite");
-		host.Run("wait");
-		Assert.Equal(0, Me(host).FavoCharNo);
-		Assert.Equal(0, GM.GameInfo.StatusInfo.FavoCharNo);
 	}
 
 	// Job 36: the options' review button offers sharing; a share is rewarded by the server, then the share page opens.
