@@ -197,18 +197,25 @@ namespace GameServer
 		}
 
 		// data/server/qna.tsv: title, content (one tab-separated line each).
-		object QuestionAndAnswerList()
+		List<string[]> QuestionsAndAnswers()
 		{
-			var list = new List<object>();
+			var list = new List<string[]>();
 			string path = Path.Combine(DataDir, "server", "qna.tsv");
 			if (File.Exists(path))
 				foreach (string line in File.ReadAllLines(path))
 				{
 					if (line.Length == 0 || line.StartsWith("#")) continue;
 					string[] f = line.Split('\t');
-					if (f.Length < 2) continue;
-					list.Add(new Dictionary<string, object> { { "title", f[0] }, { "content", f[1].Replace("\\n", "\n") } });
+					if (f.Length >= 2) list.Add(f);
 				}
+			return list;
+		}
+
+		object QuestionAndAnswerList()
+		{
+			var list = new List<object>();
+			foreach (string[] f in QuestionsAndAnswers())
+				list.Add(new Dictionary<string, object> { { "title", f[0] }, { "content", f[1].Replace("\\n", "\n") } });
 			return new Dictionary<string, object> { { "question_and_answer_list_cnt", list.Count }, { "question_and_answer_list", list } };
 		}
 

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: THIEF's doubt part (csDoubtPartPage). Its questions are data/server/t_doubt.xml,
 // one row a question (sce_stage_id, doubt_id, content, correct_msg, failure_msg, chain_count, consumed_hp, answer
-// T left door / D right door, hint Y / N, add_free_coin for a right answer), in file order. A run with no wrong
-// answer ends GG (perfect), one with some right answers NN (normal), one without BB (bad: the retry).
+// T left door / D right door, add_free_coin for a right answer), in file order; the hint (Y / N) is the player's while
+// the player holds the hint item (t_keyitems doubtpart_hint_sale_id). A run with no wrong answer ends GG (perfect),
+// one with some right answers NN (normal), one without BB (bad: the retry).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -74,6 +75,7 @@ namespace GameServer
 			{
 				foreach (var kv in questions[done]) d[kv.Key] = kv.Value;
 				d["next_doubt_id"] = MapCol(questions[done], "doubt_id");
+				d["hint"] = u.Items.GetValueOrDefault(KeyItem("doubtpart_hint_sale_id")) > 0 ? "Y" : "N";
 			}
 			else
 			{

@@ -263,7 +263,7 @@ namespace GameServer
 			d["side_pickup_info"] = pickupInfo;
 			d["new_sidestory_flag"] = pickup.Count > 0 ? "Y" : "N";
 			// The rewarded videos left (Commands.Shop.cs).
-			d["moviereward_view_limit"] = MovieViewLimit - u.MovieViews;
+			d["moviereward_view_limit"] = MoviesLeft(u);
 			// The share / review prompt due (Commands.Shop.cs).
 			if (Edition == "THIEF") Prompt(u, d);
 			OtherMapUserState(u, d);

@@ -193,13 +193,15 @@ namespace GameServer
 			return new Dictionary<string, object> { { "result", "S" } };
 		}
 
-		// The info room's front page: character_image, character_message, is_as_new ("Y" while a sub story is unread).
+		// The info room's front page: character_image, character_message (data/server/t_info_room.xml), is_as_new ("Y" while a
+		// sub story is unread).
 		object InfoCenterMain(User u)
 		{
 			bool unread = false;
 			foreach (Dictionary<string, string> file in Files())
 				if (file["page_group"] != "0" && !FileLocked(u, file) && Status(u.FileStatus, file["sce_stage_id"]) == "U") unread = true;
-			return new Dictionary<string, object> { { "character_image", "" }, { "character_message", "" }, { "is_as_new", unread ? "Y" : "N" } };
+			Dictionary<string, string> room = ServerRows("t_info_room.xml").FirstOrDefault() ?? new Dictionary<string, string>();
+			return new Dictionary<string, object> { { "character_image", MapCol(room, "character_image") }, { "character_message", MapCol(room, "character_message") }, { "is_as_new", unread ? "Y" : "N" } };
 		}
 
 		// The info room's sub stories (files outside the main group): infocerter_list [ { ... } ].
@@ -232,14 +234,14 @@ namespace GameServer
 			return new Dictionary<string, object> { { "infocerter_list", list } };
 		}
 
-		// DETECT's map (csStoryMapDetectMapPage): the detective's points and level, the login bonus (the day's, once), and
+		// DETECT's map (csStoryMapDetectMapPage): the detective's points and level (Commands.Story.cs), the login bonus (the day's, once), and
 		// map_user_list, one entry a stage the user has begun (stages not listed read as unread; a new user has none).
 		partial void OtherMapUserState(User u, Dictionary<string, object> d)
 		{
 			if (Edition == "MONEY") MoneyMapUserState(u, d);
 			if (Edition != "DETECT") return;
-			d["pt"] = 0;
-			d["level"] = 1;
+			d["pt"] = u.DetectPt;
+			d["level"] = DetectLevel(u);
 			// The login bonus of the day (Commands.Shop.cs).
 			LoginBonus(u, d);
 			var list = new List<object>();

@@ -27,6 +27,8 @@ namespace GameServer
 		public Dictionary<string, string> QuizResults = new Dictionary<string, string>();
 		// sce_stage_id -> the suspects the user may still look into again (ReinvestigationLooks until changed).
 		public Dictionary<string, int> ReinvestigationLimits = new Dictionary<string, int>();
+		// sce_stage_id -> the chapter last picked on the reinvestigation page, read until the selection is made.
+		public Dictionary<string, string> ReinvestigationScenes = new Dictionary<string, string>();
 	}
 
 	public partial class Server
@@ -104,8 +106,9 @@ namespace GameServer
 
 		// Right when the chosen suspect is the liar and, where a statement is sent, it is the lie; SUMATORI's
 		// mind-liar also names the body. The user's result is recorded; the reply names the scene that follows
-		// (the case's clear or fail scene): sce_master_id, stage_title, consumed_hp / consumed_coin, is_correct,
-		// liar_result, u_sce_status, old_exp / exp.
+		// (the case's clear or fail scene): sce_master_id, stage_title, consumed_hp / consumed_coin (the HP of that scene
+		// in t_sce_master, the coins its stage still costs), is_correct, liar_result, u_sce_status, old_exp / exp (the
+		// detective's points before and after: the choice gives none, the ending read after it does).
 		object EndLiarSelection(Request r)
 		{
 			string stageId = r["sce_stage_id"];
@@ -128,12 +131,15 @@ namespace GameServer
 			}
 			string result = right ? "clear" : "fail";
 			r.User.LiarResults[stageId] = result;
+			r.User.ReinvestigationScenes.Remove(stageId);
 			Dictionary<string, string> st = stage[0];
+			string next = LiarCol(st, result + "_sce_master_id");
 			return new Dictionary<string, object>
 			{
-				{ "u_sce_status", right ? "C" : "F" }, { "sce_master_id", LiarCol(st, result + "_sce_master_id") },
-				{ "stage_title", LiarCol(st, "stage_title") }, { "consumed_hp", 0 }, { "consumed_coin", 0 },
-				{ "is_correct", right ? 1 : 0 }, { "liar_result", result }, { "old_exp", 0 }, { "exp", 0 },
+				{ "u_sce_status", right ? "C" : "F" }, { "sce_master_id", next },
+				{ "stage_title", LiarCol(st, "stage_title") }, { "consumed_hp", MapIntOf(StCol(StSceneMaster(next), "consumed_hp")) },
+				{ "consumed_coin", StageCoin(r.User, stageId) }, { "is_correct", right ? 1 : 0 }, { "liar_result", result },
+				{ "old_exp", r.User.DetectPt }, { "exp", r.User.DetectPt },
 			};
 		}
 
@@ -144,7 +150,7 @@ namespace GameServer
 		}
 
 		// Back to the investigation: the chapter read again (the stage row's after_sce_master_id) as next_sce_master_id,
-		// and the suspects' cards, each that chapter (status Y once read). res_data: the user's state, next_sce_master_id,
+		// and the suspects' cards, each its char row's chapter (status Y once read). res_data: the user's state, next_sce_master_id,
 		// next_consume_hp, suspect_cnt, suspect [ { char_no, sce_master_id, card_img, status, consume_hp } ].
 		object GetReinvestigationInfo(Request r)
 		{
@@ -153,16 +159,21 @@ namespace GameServer
 			if (stage.Count == 0) return Fail(404, "no investigation for " + stageId);
 			string scene = LiarCol(stage[0], "after_sce_master_id");
 			var suspects = new List<object>();
+			int read = 0;
 			foreach (Dictionary<string, string> c in LiarRows("char", stageId))
+			{
+				string look = LiarCol(c, "sce_master_id");
+				if (r.User.EndedScenes.Contains(look)) read++;
 				suspects.Add(new Dictionary<string, object>
 				{
-					{ "char_no", LiarCol(c, "char_no") }, { "sce_master_id", scene }, { "card_img", LiarCol(c, "char_thumb_char") },
-					{ "status", r.User.EndedScenes.Contains(scene) ? "Y" : "N" }, { "consume_hp", 0 },
+					{ "char_no", LiarCol(c, "char_no") }, { "sce_master_id", look }, { "card_img", LiarCol(c, "char_thumb_char") },
+					{ "status", r.User.EndedScenes.Contains(look) ? "Y" : "N" }, { "consume_hp", 0 },
 				});
+			}
 			int limit = r.User.ReinvestigationLimits.GetValueOrDefault(stageId, ReinvestigationLooks);
 			Dictionary<string, object> d = UserState(r.User);
 			d["limit"] = limit;
-			d["reinvestigation_read_cnt"] = r.User.EndedScenes.Contains(scene) ? suspects.Count : 0;
+			d["reinvestigation_read_cnt"] = read;
 			d["agent_img"] = "agent";
 			d["agent_line"] = limit > 0 ? "Whom will you look into again? You may look " + limit + " more time(s)." : "No looks are left. A magnifier gives one more.";
 			d["next_sce_master_id"] = scene;
@@ -172,8 +183,8 @@ namespace GameServer
 			return d;
 		}
 
-		// sce_master_id: the chapter to read again, one look of the stage's when not read yet; the reply names it
-		// (sce_master_id) with the user's state, pt and level.
+		// sce_master_id: the chapter to read again, one look of the stage's when not read yet; the stage's next scenario
+		// is that chapter (ResultNextScene). The reply names it (sce_master_id) with the user's state, pt and level.
 		object EndReinvestigation(Request r)
 		{
 			string scene = r["sce_master_id"], stageId = StStageOf(scene);
@@ -184,22 +195,24 @@ namespace GameServer
 				if (limit <= 0) return Fail(400, "No looks are left.");
 				r.User.ReinvestigationLimits[stageId] = limit - 1;
 			}
+			r.User.ReinvestigationScenes[stageId] = scene;
 			Dictionary<string, object> d = UserState(r.User);
 			d["sce_master_id"] = scene;
-			d["pt"] = 0;
-			d["level"] = 1;
+			d["pt"] = r.User.DetectPt;
+			d["level"] = DetectLevel(r.User);
 			return d;
 		}
 
-		// The looks a return to the investigation gives; a magnifier (item "rupe", useARItem) gives one more each.
+		// The looks a return to the investigation gives; a magnifier (the item of sale_rupe, useARItem) gives one more each.
 		const int ReinvestigationLooks = 1;
 
 		// sce_stage_id, cnt: cnt magnifiers used for the stage's looks; res_data: the user's items and limit.
 		object UseARItem(Request r)
 		{
 			int cnt = Math.Max(1, MapIntOf(r["cnt"]));
-			if (r.User.Items.GetValueOrDefault("rupe") < cnt) return Fail(400, "You have no magnifier.");
-			r.User.Items["rupe"] -= cnt;
+			string rupe = KeyItem("sale_rupe");
+			if (r.User.Items.GetValueOrDefault(rupe) < cnt) return Fail(400, "You have no magnifier.");
+			r.User.Items[rupe] -= cnt;
 			int limit = r.User.ReinvestigationLimits.GetValueOrDefault(r["sce_stage_id"], ReinvestigationLooks) + cnt;
 			r.User.ReinvestigationLimits[r["sce_stage_id"]] = limit;
 			Dictionary<string, object> d = UserState(r.User);
@@ -208,8 +221,8 @@ namespace GameServer
 		}
 
 		// res_data: opinion_info (OpinionData's fields as an object: the game reads it back as JSON text; an escaped JSON
-		// string would lose its quotes in csNetManager.ReadSlashedString), opinion_User_List [ { opinion_select_number, rate_list } ]
-		// from the choices users made, opinion_whether_voted Y/N.
+		// string would lose its quotes in csNetManager.ReadSlashedString; the stage's opinion_reward row gives the reward's
+		// fields), opinion_User_List [ { opinion_select_number, rate_list } ] from the choices users made, opinion_whether_voted Y/N.
 		object GetOpinionList(Request r)
 		{
 			string stageId = r["sce_stage_id"];
@@ -220,6 +233,8 @@ namespace GameServer
 				info["opinion" + (i + 1)] = LiarCol(rows[i], "opinion");
 				info["opinion" + (i + 1) + "_img"] = LiarCol(rows[i], "img");
 			}
+			foreach (Dictionary<string, string> reward in LiarRows("opinion_reward", stageId))
+				foreach (KeyValuePair<string, object> col in LiarFields(reward)) info[col.Key] = col.Value;
 			var counts = new int[rows.Count + 1];
 			int all = 0;
 			foreach (User u in Users.Values)
@@ -237,38 +252,34 @@ namespace GameServer
 			};
 		}
 
+		// select_num: the opinion chosen (1-based); the first vote of a stage gives its reward's points (reward_item_cnt).
 		object SetOpinionSelect(Request r)
 		{
 			int n;
 			if (!int.TryParse(r["select_num"], out n) || n < 1 || n > LiarRows("opinion", r["sce_stage_id"]).Count) return Fail(400, "no such opinion");
+			if (!r.User.Opinions.ContainsKey(r["sce_stage_id"]))
+				foreach (Dictionary<string, string> reward in LiarRows("opinion_reward", r["sce_stage_id"])) r.User.AsPoint += MapIntOf(LiarCol(reward, "reward_item_cnt"));
 			r.User.Opinions[r["sce_stage_id"]] = n;
 			return UserState(r.User);
 		}
 
-		// res_data: character_image, introduct_message, ranks [], questions [ { question_id, content, selection1-4,
-		// answer, score, limited_seconds, ... } ]
+		// res_data: character_image, introduct_message, ranks [ the stage's "rank" rows ], questions [ its "quiz" rows: question_id,
+		// content, selection1-4, answer, score, limited_seconds, correct_message, failure_message, timeup_message ], each row's columns.
 		object GetQuiz(Request r)
 		{
-			var questions = new List<object>();
-			foreach (Dictionary<string, string> q in LiarRows("quiz", r["sce_stage_id"]))
-				questions.Add(new Dictionary<string, object>
-				{
-					{ "question_id", LiarCol(q, "question_id") }, { "content", LiarCol(q, "content") },
-					{ "selection1", LiarCol(q, "selection1") }, { "selection2", LiarCol(q, "selection2") },
-					{ "selection3", LiarCol(q, "selection3") }, { "selection4", LiarCol(q, "selection4") },
-					{ "answer", LiarCol(q, "answer") }, { "score", LiarCol(q, "score") }, { "limited_seconds", 10 },
-					{ "correct_message", LiarCol(q, "correct_message") }, { "failure_message", LiarCol(q, "failure_message") },
-				});
+			List<object> questions = LiarRows("quiz", r["sce_stage_id"]).ConvertAll(q => (object)LiarFields(q));
 			if (questions.Count == 0) return Fail(404, "no quiz for " + r["sce_stage_id"]);
-			return new Dictionary<string, object> { { "character_image", "" }, { "introduct_message", "" }, { "ranks", QuizRanks }, { "questions", questions } };
+			return new Dictionary<string, object> { { "character_image", "" }, { "introduct_message", "" }, { "ranks", LiarRows("rank", r["sce_stage_id"]).ConvertAll(q => (object)LiarFields(q)) }, { "questions", questions } };
 		}
 
-		// The quiz's ranks by score: a score from lower_border to upper_border gets the rank and its rewards.
-		static readonly List<Dictionary<string, object>> QuizRanks = new List<Dictionary<string, object>>
+		// A row's columns but its kind and stage.
+		static Dictionary<string, object> LiarFields(Dictionary<string, string> row)
 		{
-			new Dictionary<string, object> { { "rank", "A" }, { "tickets_reward", 1 }, { "points_reward", 10 }, { "upper_border", 100 }, { "lower_border", 50 } },
-			new Dictionary<string, object> { { "rank", "B" }, { "tickets_reward", 0 }, { "points_reward", 5 }, { "upper_border", 49 }, { "lower_border", 0 } },
-		};
+			var d = new Dictionary<string, object>();
+			foreach (KeyValuePair<string, string> col in row)
+				if (col.Key != "kind" && col.Key != "sce_stage_id") d[col.Key] = col.Value;
+			return d;
+		}
 
 		// selected_numbers: the answers given as the game writes them (csSumatoriStoryResultQuizGameUserSelect.ToJson), an
 		// object of question id: the number chosen (left empty on a time-out); the score is the sum of the right ones.
@@ -282,13 +293,18 @@ namespace GameServer
 			foreach (Dictionary<string, string> q in LiarRows("quiz", stageId))
 				if (answers.GetValueOrDefault(LiarCol(q, "question_id")) == LiarCol(q, "answer")) score += MapIntOf(LiarCol(q, "score"));
 			r.User.QuizResults[stageId] = score.ToString();
-			Dictionary<string, object> rank = QuizRanks.Find(k => (int)k["lower_border"] <= score && score <= (int)k["upper_border"]) ?? QuizRanks[QuizRanks.Count - 1];
-			r.User.Ticket += (int)rank["tickets_reward"];
-			r.User.AsPoint += (int)rank["points_reward"];
+			// The stage's rank whose borders hold the score (its last when none does) gives its tickets, SUMATORI's coins
+			// (free coins), and its points.
+			List<Dictionary<string, string>> ranks = LiarRows("rank", stageId);
+			if (ranks.Count == 0) return Fail(404, "no quiz for " + stageId);
+			Dictionary<string, string> rank = ranks.Find(k => MapIntOf(LiarCol(k, "lower_border")) <= score && score <= MapIntOf(LiarCol(k, "upper_border"))) ?? ranks[ranks.Count - 1];
+			int tickets = MapIntOf(LiarCol(rank, "tickets_reward")), points = MapIntOf(LiarCol(rank, "points_reward"));
+			if (tickets > 0) Give(r.User, new Dictionary<string, string> { { "item_id", "free_coin" }, { "cnt", tickets.ToString() } });
+			r.User.AsPoint += points;
 			var d = UserState(r.User);
-			d["rank"] = rank["rank"];
-			d["tickets_reward"] = rank["tickets_reward"];
-			d["points_reward"] = rank["points_reward"];
+			d["rank"] = LiarCol(rank, "rank");
+			d["tickets_reward"] = tickets;
+			d["points_reward"] = points;
 			d["character_image"] = "";
 			d["conclusion_message"] = "";
 			return d;
@@ -308,10 +324,12 @@ namespace GameServer
 			return "";
 		}
 
-		// The chapter a stage goes on with after its selection: the clear or fail scene, until it is read.
+		// The chapter a stage goes on with: the one picked on the reinvestigation page until the selection is made; after
+		// its selection the clear or fail scene, until it is read.
 		public string ResultNextScene(User u, string stageId)
 		{
 			string result;
+			if (u.ReinvestigationScenes.TryGetValue(stageId, out result)) return result;
 			if (!u.LiarResults.TryGetValue(stageId, out result)) return null;
 			foreach (Dictionary<string, string> st in LiarRows("stage", stageId))
 			{

@@ -32,7 +32,9 @@ namespace GameServer
 		public HashSet<string> ShownPrompts = new HashSet<string>();
 		public HashSet<string> UsedSerialCodes = new HashSet<string>();
 		public HashSet<string> SharedTypes = new HashSet<string>();
+		// The rewarded videos watched on the day (yyyyMMdd) of the last one.
 		public int MovieViews;
+		public string MovieDay = "";
 		// The gachas: the day (yyyyMMdd) of the last login draw, how many login and stardust draws were made.
 		public string LoginGachaDay = "";
 		public int LoginDraws;
@@ -339,6 +341,15 @@ namespace GameServer
 			return d;
 		}
 
+		// The item of the sale (t_items sale_id) that a t_keyitems key names: the magnifier (sale_rupe), the doubt part's hint
+		// (doubtpart_hint_sale_id); empty when none is named.
+		string KeyItem(string key)
+		{
+			Dictionary<string, string> sale;
+			Dictionary<string, Dictionary<string, string>> keys = Table("t_keyitems", "key");
+			return keys.ContainsKey(key) && Table("t_items", "sale_id").TryGetValue(keys[key]["value"], out sale) ? sale.GetValueOrDefault("item_id", "") : "";
+		}
+
 		// social_type: a share gives one HP, once per kind of share.
 		object ShareCharge(Request r)
 		{
@@ -362,17 +373,25 @@ namespace GameServer
 			return PaymentState(u);
 		}
 
-		// A rewarded video watched: one stardust ticket, up to MovieViewLimit times.
+		// A rewarded video watched: one stardust ticket, up to MovieViewLimit times a day.
 		object MovieReward(Request r)
 		{
 			User u = r.User;
-			if (u.MovieViews >= MovieViewLimit) return Fail(400, "no more videos today");
+			if (MoviesLeft(u) <= 0) return Fail(400, "no more videos today");
 			u.MovieViews++;
 			u.Ticket += 1;
 			var d = UserState(u);
 			d["added_reward_item_cnt"] = 1;
-			d["moviereward_view_limit"] = MovieViewLimit - u.MovieViews;
+			d["moviereward_view_limit"] = MoviesLeft(u);
 			return d;
+		}
+
+		// The rewarded videos the user may still watch today: the count starts again each day.
+		public static int MoviesLeft(User u)
+		{
+			string today = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+			if (u.MovieDay != today) { u.MovieDay = today; u.MovieViews = 0; }
+			return MovieViewLimit - u.MovieViews;
 		}
 
 		// The gacha prizes of one gacha (data/server/t_gacha.xml), in their draw order.
@@ -387,13 +406,20 @@ namespace GameServer
 			return list;
 		}
 
-		// One prize given: stardust tickets, free coins or an item.
+		// One prize given: stardust tickets, free coins, points (as_point) or an item.
 		void Give(User u, Dictionary<string, string> prize)
 		{
 			int cnt = Int(prize["cnt"]);
 			if (prize["item_id"] == "stardust") u.Ticket += cnt;
 			else if (prize["item_id"] == "free_coin") { u.FreeCoin += cnt; Record(u, cnt, FreeCoinDays); }
+			else if (prize["item_id"] == "as_point") u.AsPoint += cnt;
 			else u.Items[prize["item_id"]] = u.Items.GetValueOrDefault(prize["item_id"]) + cnt;
+		}
+
+		// How many of a prize the user holds.
+		static int Held(User u, string item)
+		{
+			return item == "free_coin" ? u.FreeCoin : item == "as_point" ? u.AsPoint : u.Items.GetValueOrDefault(item);
 		}
 
 		// The draws' prizes as the gacha popups show them: one name and its count, or the names with their counts.
@@ -553,22 +579,29 @@ namespace GameServer
 			return UserState(u);
 		}
 	
-		// The first login of a day gives the next row of the login bonus card (data/server/t_login_bonus.xml); null when
-		// today's bonus was given already. The row, with the count of its item before and after.
+		// The edition's login bonus card (data/server/t_login_bonus.xml), by day.
+		List<Dictionary<string, string>> LoginBonusCard()
+		{
+			var card = new List<Dictionary<string, string>>(Rows(Path.Combine(DataDir, "server", "t_login_bonus.xml"), "bonus_id").Values).FindAll(b => b.GetValueOrDefault("edition") == Edition);
+			card.Sort((a, b) => Int(a["day"]).CompareTo(Int(b["day"])));
+			return card;
+		}
+
+		// The first login of a day gives the next row of the login bonus card; null when today's bonus was given already.
+		// The row, with the count of its item before and after.
 		Dictionary<string, string> GiveLoginBonus(User u, out int before, out int after)
 		{
 			before = after = 0;
 			string today = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
-			var card = new List<Dictionary<string, string>>(Rows(Path.Combine(DataDir, "server", "t_login_bonus.xml"), "day").Values);
+			List<Dictionary<string, string>> card = LoginBonusCard();
 			if (card.Count == 0 || u.LoginBonusDay == today) return null;
-			card.Sort((a, b) => Int(a["day"]).CompareTo(Int(b["day"])));
 			Dictionary<string, string> row = card[u.LoginBonusDays % card.Count];
 			u.LoginBonusDay = today;
 			u.LoginBonusDays++;
 			string item = row.GetValueOrDefault("item_id", "");
-			before = item == "free_coin" ? u.FreeCoin : u.Items.GetValueOrDefault(item);
+			before = Held(u, item);
 			Give(u, new Dictionary<string, string> { { "item_id", item }, { "cnt", row.GetValueOrDefault("cnt", "0") } });
-			after = item == "free_coin" ? u.FreeCoin : u.Items.GetValueOrDefault(item);
+			after = Held(u, item);
 			row["card_days"] = card.Count.ToString(CultureInfo.InvariantCulture);
 			return row;
 		}
@@ -591,14 +624,13 @@ namespace GameServer
 		}
 
 		// SUMATORI's login bonus (csSumatoriLoginBonusChecker): the coins and points now, what was added (nothing when today's
-		// bonus was given already) and what tomorrow's adds.
+		// bonus was given already) and what tomorrow's adds; its card gives points (item_id as_point).
 		object FreeCoinAndAsPoint(Request r)
 		{
 			User u = r.User;
 			int before, after;
 			Dictionary<string, string> row = GiveLoginBonus(u, out before, out after);
-			var card = new List<Dictionary<string, string>>(Rows(Path.Combine(DataDir, "server", "t_login_bonus.xml"), "day").Values);
-			card.Sort((a, b) => Int(a["day"]).CompareTo(Int(b["day"])));
+			List<Dictionary<string, string>> card = LoginBonusCard();
 			Dictionary<string, string> next = card.Count == 0 ? null : card[u.LoginBonusDays % card.Count];
 			// The popup's fields are read as text (csSumatoriLoginBonusChecker.LoginBonusData).
 			var d = PaymentState(u);
@@ -607,10 +639,10 @@ namespace GameServer
 			d["as_point"] = "0";
 			d["free_as_point"] = u.AsPoint.ToString(CultureInfo.InvariantCulture);
 			d["add_free_coin"] = (row != null && row["item_id"] == "free_coin" ? after - before : 0).ToString(CultureInfo.InvariantCulture);
-			d["add_free_as_point"] = "0";
-			d["item_id"] = row != null && row["item_id"] != "free_coin" ? row["item_id"] : "";
+			d["add_free_as_point"] = (row != null && row["item_id"] == "as_point" ? after - before : 0).ToString(CultureInfo.InvariantCulture);
+			d["item_id"] = row != null && row["item_id"] != "free_coin" && row["item_id"] != "as_point" ? row["item_id"] : "";
 			d["next_add_free_coin"] = next != null && next["item_id"] == "free_coin" ? next["cnt"] : "0";
-			d["next_add_free_as_point"] = "0";
+			d["next_add_free_as_point"] = next != null && next["item_id"] == "as_point" ? next["cnt"] : "0";
 			return d;
 		}
 	

@@ -25,6 +25,8 @@ namespace GameServer
 		public int AsPoint = 1;
 		public int DoOvers;
 		public int DetectPt;
+		// The case endings that gave their points (StEndStage).
+		public HashSet<string> EndingsWithPoints = new HashSet<string>();
 	}
 
 	public partial class Server
@@ -279,7 +281,8 @@ namespace GameServer
 			string scene = r["sce_master_id"].Length > 0 ? r["sce_master_id"] : r.User.CurrentScene;
 			StEnded(r.User, scene, StCol(StSceneMaster(scene), "stage_ed_flag") == "Y");
 			var d = StNextScene(r.User, scene);
-			d["moviereward_view_limit"] = 0;
+			// The rewarded videos left today (Commands.Shop.cs).
+			d["moviereward_view_limit"] = MoviesLeft(r.User);
 			Dictionary<string, object> header;
 			Dictionary<string, List<object>> lists;
 			if (StReadScenario(scene, out header, out lists) && header.ContainsKey("season_end_flag") && (string)header["season_end_flag"] == "Y")
@@ -316,9 +319,11 @@ namespace GameServer
 			d["mission_sns_idx"] = "0";
 		}
 
-		// The case's result (DETECT / DETECT2, csStory.moveDetectResult; SUMATORI's below): ten points a scene of the stage the user has read,
-		// a level each hundred points, the HP of the stage's first scene for a retry, and the case its clear opens: the
-		// stage after it (of the same series, its id's first digit) when the user has not begun it.
+		// The case's result (DETECT / DETECT2, csStory.moveDetectResult; SUMATORI's below): a case's ending (a scenario that
+		// names its end_type) gives ten points a scene of the case the user has read, the first time it is read; the total is
+		// the points of the endings read, a level each hundred points (DetectLevel). With them the HP of the stage's first
+		// scene for a retry, and the case its clear opens: the stage after it (of the same series, its id's first digit)
+		// when the user has not begun it.
 		object StEndStage(Request r)
 		{
 			User u = r.User;
@@ -326,12 +331,16 @@ namespace GameServer
 			StEnded(u, scene, true);
 			var d = StNextScene(u, scene);
 			var read = StSceneMasters().FindAll(m => StCol(m, "sce_stage_id") == StStageOf(scene) && u.EndedScenes.Contains(StCol(m, "sce_master_id")));
-			int level = 1 + u.DetectPt / 100;
-			u.DetectPt += 10 * read.Count;
-			d["add_pt"] = 10 * read.Count;
+			int level = DetectLevel(u), add = 0;
+			Dictionary<string, object> header;
+			Dictionary<string, List<object>> lists;
+			if (StReadScenario(scene, out header, out lists) && header.ContainsKey("end_type") && (string)header["end_type"] != "" && u.EndingsWithPoints.Add(scene))
+				add = 10 * u.EndedScenes.Count(s => StStageOf(s) == StStageOf(scene));
+			u.DetectPt += add;
+			d["add_pt"] = add;
 			d["cur_pt"] = u.DetectPt;
-			d["cur_level"] = 1 + u.DetectPt / 100;
-			d["add_level"] = 1 + u.DetectPt / 100 - level;
+			d["cur_level"] = DetectLevel(u);
+			d["add_level"] = DetectLevel(u) - level;
 			var scenes = StSceneMasters();
 			int i = scenes.FindLastIndex(m => StCol(m, "sce_stage_id") == StStageOf(scene));
 			var opened = new List<object>();
@@ -351,6 +360,12 @@ namespace GameServer
 					{ "unlock_sce_master_id", Chapters(f["sce_stage_id"]).Select(c => c["sce_master_id"]).FirstOrDefault() ?? "" } });
 			d["as_unlock_list"] = unlocked;
 			return d;
+		}
+
+		// The detective's level (DETECT, DETECT2): one each hundred points.
+		static int DetectLevel(User u)
+		{
+			return 1 + u.DetectPt / 100;
 		}
 
 		// MONEY's route result (csStory.receiveEndRouteProcMoney): the end's advice and animations as the scenario's header
@@ -411,13 +426,18 @@ namespace GameServer
 			return UserState(r.User);
 		}
 
-		// sce_master_id: the another story opened (DETECT2: result S; SUMATORI: its point cost).
+		// sce_master_id: the another story opened for the points of its file (t_file.xml consumed_coin), taken once; without
+		// enough points it fails. DETECT2 reads result S, SUMATORI the points taken (consumed_point).
 		object StUnlockAnotherStory(Request r)
 		{
 			string id = r["sce_master_id"];
 			if (id.Length == 0) return Fail(400, "no scene");
+			Dictionary<string, string> file = FileByStage(StStageOf(id));
+			int cost = file == null || r.User.UnlockedAnother.Contains(id) ? 0 : StNum(file, "consumed_coin");
+			if (r.User.AsPoint < cost) return Fail(400, "Not enough points.");
+			r.User.AsPoint -= cost;
 			r.User.UnlockedAnother.Add(id);
-			return new Dictionary<string, object> { { "result", "S" }, { "sce_master_id", id }, { "consumed_point", 1 } };
+			return new Dictionary<string, object> { { "result", "S" }, { "sce_master_id", id }, { "consumed_point", cost } };
 		}
 
 		// The points of sce_stage_id's file (t_file.xml consumed_coin, as the info room lists it) open its another

@@ -159,8 +159,8 @@ namespace GameServer
 			d["free_as_point"] = u.AsPoint;
 			HpState(u, d);
 			d["stardust_ticket"] = u.Ticket;
-			// The detect editions' magnifiers (Commands.Result.cs).
-			d["rupe"] = u.Items.GetValueOrDefault("rupe");
+			// The detect editions' magnifiers (Commands.Result.cs): the items t_keyitems' sale_rupe sells.
+			d["rupe"] = u.Items.GetValueOrDefault(KeyItem("sale_rupe"));
 			// Whether the user has entered a name (UserInfo.RegistName: Y / N).
 			d["regist_name"] = u.Name.Length > 0 ? "Y" : "N";
 			d["first_name"] = u.FirstName;

@@ -118,16 +118,29 @@ namespace GameServer
 			ctx.Response.Close();
 		}
 
-		// The web pages the game opens (csWebView): data/server/webview/<page>.html.
+		// The web pages the game opens (csWebView): data/server/webview/<page>.html. The notice and Q&A pages list the
+		// server's notices and questions (Commands.Account.cs) where the page holds <!--entries-->.
 		void ServePage(HttpListenerContext ctx, string page)
 		{
 			string file = Path.Combine(DataDir, "server", "webview", page + ".html");
 			bool known = page.Length > 0 && page.IndexOfAny(new[] { '/', '\\', '.' }) < 0 && File.Exists(file);
-			byte[] bytes = known ? File.ReadAllBytes(file) : new byte[0];
+			string text = known ? File.ReadAllText(file) : "";
+			if (page == "notice") text = text.Replace("<!--entries-->", PageEntries(Notices(), 2, 3));
+			if (page == "qna") text = text.Replace("<!--entries-->", PageEntries(QuestionsAndAnswers(), 0, 1));
+			byte[] bytes = Encoding.UTF8.GetBytes(text);
 			ctx.Response.StatusCode = known ? 200 : 404;
 			ctx.Response.ContentType = "text/html; charset=utf-8";
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();
+		}
+
+		// Each row's title and content (\n: a new line) as a heading and a paragraph.
+		static string PageEntries(List<string[]> rows, int title, int content)
+		{
+			var html = new StringBuilder();
+			foreach (string[] f in rows)
+				html.Append("<h2>" + WebUtility.HtmlEncode(f[title]) + "</h2><p>" + WebUtility.HtmlEncode(f[content]).Replace("\\n", "<br>") + "</p>");
+			return html.ToString();
 		}
 
 		Dictionary<string, string> ParseForm(string body)
