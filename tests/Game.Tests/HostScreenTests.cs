@@ -85,7 +85,7 @@ public class HostScreenTests
 	const string Read = Play.Read;
 
 	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
-	// are cards, and the one picked is read.
+	// are cards, and the one picked leads to its own chapter.
 	[Fact]
 	public void Detect2ReinvestigationShowsTheSuspectsAndReadsThePickedOne()
 	{
@@ -99,6 +99,7 @@ public class HostScreenTests
 		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[0]);
 		Assert.DoesNotContain("_4members0", screens[0]);
 		Assert.StartsWith("STORY\n", screens[1]);
+		Assert.Contains("\"The cook wiped the knife again.\"", screens[1]);
 	}
 
 	// SUMATORI: the first file played, its liar found, its answer read and its story result left for its quiz.

@@ -88,7 +88,7 @@ public class StoryEndTests
 
 	// THIEF: the first stage read to its end (its choice, the tutorial at its end); the next stage is marked for doubts,
 	// so its doubt part comes first, with the server's first question; stop asks, and yes leaves for the map.
-	const string ToDoubtPart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
+	internal const string ToDoubtPart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
 		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
 		+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
 		+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\n";

@@ -292,7 +292,7 @@ public class StoryTests
 			.Split(new[] { "scene: " }, System.StringSplitOptions.None).Skip(1).ToArray();
 
 		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
-		Assert.Contains("userPointLabel: \"1\"", screens[0]);
+		Assert.Contains("userPointLabel: \"6\"", screens[0]);
 		Assert.Contains("usePointLabel: \"1\"", screens[0]);
 		Assert.Contains("[popup csSumatoriSucessBuyingAS]", screens[1]);
 		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[1]);

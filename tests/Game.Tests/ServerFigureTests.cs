@@ -1,0 +1,137 @@
+// The figures the server gives (points, levels, items, rewards) as a player sees them follow from what the player did.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ServerFigureTests
+{
+	const string Read = Play.Read;
+
+	// DETECT: the case 01_01_04 (a free side story) read to its liar selection.
+	const string DetectToLiars = "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n";
+	static readonly string DetectCaseToLiars = Play.EditionStart + DetectToLiars + "tap _playMenu OnPlayStart\nwait\n"
+		+ string.Concat(Enumerable.Repeat(Read, 4)) + DetectToLiars + "tap _playMenu OnPlayContinue\nwait\n";
+
+	// DETECT: back to the investigation, the first suspect's card is read; on the page again no look is left, a magnifier
+	// bought there is counted and used, and the third card is read with the look it gives.
+	[Fact]
+	public void DetectMagnifierBoughtOnTheReinvestigationPageGivesACardItsLook()
+	{
+		const string Add = "tap StoryResultDetectReinvestigation(Clone) OnBtnAdd\nwait\ntap Popup(Clone) OnYes\nwait\nframes 30\n";
+		string[] screens = Play.Screens(Play.Host("DETECT", DetectCaseToLiars
+			+ "tap StoryResultDetectLiars(Clone) OnReturnReinvestigation\nwait\nframes 100\ntap DetectReinvestigationItem(Clone) OnTouchItem\nwait\nscreen\n"
+			+ Read + Read + DetectToLiars + "tap _playMenu OnPlayContinue\nwait\ntap Popup(Clone) OnYes\nwait\nframes 100\nscreen\n"
+			+ Add + "screen\ntap Popup(Clone) OnOk\nwait\n" + Add + "screen\ntap DetectReinvestigationItem(Clone)#3 OnTouchItem\nwait\nscreen"));
+
+		Assert.Contains("\"The gardener was trimming the roses.\"", screens[0]);
+		Assert.Contains("_labelRupe: \"Questions left: 0\"", screens[1]);
+		Assert.Contains("_labelMyRupe: \"1\"", screens[2]);
+		Assert.Contains("_labelRupe: \"Questions left: 1\"", screens[3]);
+		Assert.Contains("_labelMyRupe: \"0\"", screens[3]);
+		Assert.Contains("\"The driver polished the car.\"", screens[4]);
+	}
+
+	// DETECT: the case's chapter before the selection gives no points; its ending gives ten a chapter read, the total their sum.
+	[Fact]
+	public void DetectCaseEndingGivesItsPoints()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT", DetectCaseToLiars
+			+ "tap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n"
+			+ Read + Read + Read + "frames 200\nscreen"));
+
+		Assert.Contains("[page csStoryResultDetectPerfect]", screens[0]);
+		Assert.Contains("_labelAddPoint: \"+20 points\"", screens[0]);
+		Assert.Contains("_labelAllPoint: \"Total: 20 points\"", screens[0]);
+	}
+
+	// SUMATORI: a right answer says the question's own message; both right, the rank's ticket is one more coin.
+	[Fact]
+	public void SumatoriQuizSaysItsMessageAndItsTicketIsACoin()
+	{
+		const string Answer = "tap _cards{0} OnButtonSelected\nwait\nscreen\ntap StoryResultSumatoriQuizGame(Clone) OnNextQuestion\nwait\nframes 200\n";
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.SumatoriToQuiz + "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\nframes 200\n"
+			+ string.Format(Answer, 1) + string.Format(Answer, 2) + "screen"));
+
+		Assert.Contains("_typeEffectContent: \"Right: the landlord lied.\"", screens[0]);
+		Assert.Contains("_labelBeforeCoin: \"100\"", screens[2]);
+		Assert.Contains("_labelAfterCoin: \"101\"", screens[2]);
+	}
+
+	// SUMATORI: the first start's login bonus gives the points of its card, which the point shop shows.
+	[Fact]
+	public void SumatoriLoginBonusGivesItsPoints()
+	{
+		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPointShop\nwait\nscreen");
+
+		Assert.Contains("MessageLabelPoint: \"5\"", screen);
+		Assert.Contains("nextLabel: \"From 8:00 tomorrow: 5 free coins\"", screen);
+		Assert.Contains("pointCountLabel: \"6\"", screen);
+	}
+
+	// SUMATORI's info room: its character says the server's words.
+	[Fact]
+	public void SumatoriInfoRoomCharacterSpeaks()
+	{
+		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\nframes 100\nscreen");
+
+		Assert.Contains("_objLabelCharacterMessage: \"Welcome to the info room. / The sub stories wait here.\"", screen);
+	}
+
+	// SUMATORI: the sub story read, the vote on everyone's opinions gives its reward's points, which the point shop shows
+	// (1 at the start, 5 of the login bonus, 1 for the sub story, 5 of the vote).
+	[Fact]
+	public void SumatoriVoteGivesItsRewardsPoints()
+	{
+		const string ToList = "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\nframes 100\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n";
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + ToList
+			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\ntap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\n"
+			+ "tap SumatoriSucessBuyingAS(Clone) OnPressedPlayButton\nwait\n" + Read + Read + Read + ToList
+			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedOpinionButton\nwait\ntap SumatoriOpinionOfEveryonePopup(Clone) OnPressedConfirmButton\nwait\n"
+			+ "tap opinionButtons0 OnPressedSendButton\nwait\nscreen\ntap SumatoriGetPointPopup(Clone) OnPressedCancelButton\nwait\n"
+			+ "tap SumatoriOpinionOfEveryonePopup(Clone) OnPressedCancelButton\nwait\ntap SumatoriAnotherStoryListPopup(Clone) OnPressedCancelButton\nwait\n"
+			+ "tap SumatoriInfoRoomPage(Clone) OnClose\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPointShop\nwait\nscreen"));
+
+		Assert.Contains("messageLabel: \"You got 5 points!\"", screens[0]);
+		Assert.Contains("pointCountLabel: \"10\"", screens[1]);
+	}
+
+	// The rewarded videos are counted per day: a player who watched all of them yesterday is offered one today.
+	[Fact]
+	public void RewardedVideosAreCountedPerDay()
+	{
+		GameHost host = Play.ReturningPlayer(u =>
+		{
+			u.Age = "30";
+			u.MovieViews = GameServer.Server.MovieViewLimit;
+			u.MovieDay = System.DateTime.Now.AddDays(-1).ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+		});
+		host.Tap("ViaCoverFlowItem0002 OnPlayCurrent");
+		host.Run("wait");
+		host.Tap("NoCoinWithAddFreePopup(Clone) OnPlayMovie");
+		host.Run("wait");
+
+		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "You received 1 stardust ticket(s).");
+	}
+
+	// DETECT2: the map's notice page and the help's Q&A page list the server's notices and questions.
+	[Fact]
+	public void NoticeAndQuestionPagesListTheServersEntries()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedNoticeButton\nwait\nscreen\n"
+			+ "tap WebviewPage(Clone) OnClose\nwait\ntap Detect2StoryMapPage(Clone) OnHelp\nwait\ntap HelpPage(Clone) OnQuestion\nwait\nscreen"));
+
+		Assert.Contains("Maintenance finished The maintenance of April 10 has finished.", screens[0]);
+		Assert.Contains("What are stardust tickets? Tickets for the stardust draw.", screens[1]);
+	}
+
+	// THIEF's doubt part: the hint bought at the first question is the player's item, so the second question has it too.
+	[Fact]
+	public void DoubtPartHintIsThePlayersWhileTheItemIsHeld()
+	{
+		string screen = Play.Host("THIEF", StoryEndTests.ToDoubtPart + "tap DoubtPartPage(Clone) OnHint\nwait\ntap Popup(Clone) OnYes\nwait\nframes 60\n"
+			+ "drag _touchFollow _leftTrueDoor\nwait\nframes 120\ntap _doubtPartResult OnNext\nwait\nframes 120\ntap DoubtPartPage(Clone) OnHint\nwait\nscreen");
+
+		Assert.Contains("_labelNumber: \"2/2\"", screen);
+		Assert.Contains("lbMessageOnly: \"You already have this hint.\"", screen);
+	}
+}
