@@ -234,8 +234,9 @@ namespace GameServer
 			return new Dictionary<string, object> { { "infocerter_list", list } };
 		}
 
-		// DETECT's map (csStoryMapDetectMapPage): the detective's points and level (Commands.Story.cs), the login bonus (the day's, once), and
-		// map_user_list, one entry a stage the user has begun (stages not listed read as unread; a new user has none).
+		// DETECT's map (csStoryMapDetectMapPage): the detective's points and level (Commands.Story.cs), the login bonus (the
+		// day's, once), and map_user_list, one entry a stage the user has begun (stages not listed read as unread; a new user
+		// has none).
 		partial void OtherMapUserState(User u, Dictionary<string, object> d)
 		{
 			if (Edition == "MONEY") MoneyMapUserState(u, d);

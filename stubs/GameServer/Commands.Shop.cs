@@ -387,7 +387,7 @@ namespace GameServer
 		}
 
 		// The rewarded videos the user may still watch today: the count starts again each day.
-		public static int MoviesLeft(User u)
+		static int MoviesLeft(User u)
 		{
 			string today = DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
 			if (u.MovieDay != today) { u.MovieDay = today; u.MovieViews = 0; }
