@@ -23,6 +23,7 @@ public partial class csStory : csSceneBase
 	private csStoryUserStatusView _userStatusView;
 
 	private csStoryBgmManager _bgmManager;
+	private csStoryUnlockASAtMessage _unlockAS;
 
 	//---------------------------------
 	// データ
@@ -149,6 +150,11 @@ public partial class csStory : csSceneBase
 		if (_bgmManager == null)
 		{
 			_bgmManager = this.gameObject.AddComponent<csStoryBgmManager>();
+		}
+		// DETECT2 and SUMATORI: a message may open an another story (t_unlock_as_master).
+		if (C.kPROJECT == C.PROJECT.DETECT2 || C.kPROJECT == C.PROJECT.SUMATORI)
+		{
+			_unlockAS = this.gameObject.AddComponent<csStoryUnlockASAtMessage>();
 		}
 
 		_userStatusView.Story = this;
@@ -381,6 +387,14 @@ public partial class csStory : csSceneBase
 	}
 
 	/// <summary>
+	/// The header's bookmark button: the bookmark menu opens.
+	/// </summary>
+	public void OnSiori()
+	{
+		_userStatusView.SioriMenu.OpenMenu(true);
+	}
+
+	/// <summary>
 	/// Bookmark the current row (its idx) on the server, with the choices taken so far; sioriNo names
 	/// the menu's bookmark (siori01..03), which the request does not carry.
 	/// </summary>
@@ -412,7 +426,7 @@ public partial class csStory : csSceneBase
 	/// </summary>
 	public bool checkUpdateEnable()
 	{
-		if (_isPlayText || _isWaitAnimation || _isSelectNow || _isFinished || _isStoryReloading)
+		if (_isPlayText || _isWaitAnimation || _isSelectNow || _isFinished || _isStoryReloading || _userStatusView.IsOptionOpened)
 		{
 			return false;
 		}
@@ -650,6 +664,10 @@ public partial class csStory : csSceneBase
 			}
 
 			saveRow();
+			if (_unlockAS != null)
+			{
+				_unlockAS.sendUnlockId(_storyDatas.SceneMasterId, Row.Idx, null);
+			}
 			setPage();
 			_playPhase = PLAY_PHASE.STEP_04_END;
 			break;

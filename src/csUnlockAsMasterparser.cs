@@ -37,6 +37,11 @@ public class csUnlockAsMasterparser:csXmlParserBase
         return true;
     }
 
+	protected override string listKey()
+	{
+		return kKEY_SCE_ID;
+	}
+
 	protected override string getXmlFileName()
 	{
 		return "XML/t_unlock_as_master";

@@ -222,8 +222,8 @@ namespace GameServer
 				d["price"] = file["price"];
 				d["coin_id"] = FileBought(u, file) ? "-1" : file["coin_id"];
 				d["next_type"] = "";
-				// An another story opened with points (Commands.Story.cs) costs nothing more.
-				d["consumed_as_point"] = u.UnlockedAnother.Contains(stageId) ? "0" : file["consumed_coin"];
+				// An another story opened with points or at a story's message (its scene, Commands.Story.cs) costs nothing more.
+				d["consumed_as_point"] = u.UnlockedAnother.Any(a => StStageOf(a) == stageId) ? "0" : file["consumed_coin"];
 				d["is_new"] = "0";
 				d["is_lock"] = FileLocked(u, file) ? "1" : "0";
 				d["as_type"] = file["page_group"];

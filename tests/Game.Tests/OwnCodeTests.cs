@@ -1,0 +1,50 @@
+// The game's own code under its menus, bookmarks, story unlocks, result pages and popups, played as a person plays them.
+using System.Linq;
+using Xunit;
+
+public class OwnCodeTests
+{
+	static GameServer.User User(GameHost host) { return host.Server.Users.Values.Single(); }
+
+	// THIEF: with the story's menu open (its options over it) auto play waits; the options closed, it reads on to the choice.
+	[Fact]
+	public void TheStoryWaitsWhileItsMenuIsOpen()
+	{
+		GameHost host = StoryTests.ToStory("01_01_01", autoPlay: true);
+		host.Tap("_optionMoneyMenu OnOpenClose");
+		host.Tap("_optionMoneyMenu OnSetting");
+		host.Run("frames 300");
+		Assert.DoesNotContain("Where do we start?", host.Screen());
+
+		host.Tap("MutableOptionPopup(Clone) OnClose");
+		host.Run("frames 300");
+		Assert.Contains("\"Where do we start?\"", host.Screen());
+	}
+
+	// The header's bookmark button opens the bookmark menu; a bookmark chosen there is set at the server on the row read.
+	[Fact]
+	public void ABookmarkIsSetFromTheStorysMenu()
+	{
+		GameHost host = StoryTests.ToStory("01_01_01");
+		StoryTests.Tap(host);
+		host.Tap("MainRoot OnSiori");
+		host.Run("wait");
+		host.Tap("Silver");
+		host.Run("wait");
+
+		Assert.Equal("2", User(host).Sioris["01_01_01_01_01"]["siori_idx"]);
+	}
+
+	// SUMATORI: the first file's message that t_unlock_as_master names opens the sub story "The letter" at the server, so
+	// the info room offers it to read without its points.
+	[Fact]
+	public void AStorysMessageOpensAnAnotherStory()
+	{
+		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap Popup(Clone) OnYes\nwait\n" + Play.Read + Play.Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Play.Read + Play.Read
+			+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen\n");
+
+		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screen);
+		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screen);
+	}
+}
