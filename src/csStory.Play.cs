@@ -1253,8 +1253,9 @@ public partial class csStory : csSceneBase
 
 	/// <summary>
 	/// DETECT / DETECT2: a case's ending (a named end type) shows its result: the bad end ("BB") the fail page, whose retry
-	/// goes back to the liar selection, any other the perfect page; with the points, level, scenes read and retry cost the
-	/// server sends. A stage end without one (the story before a liar selection) goes back to the map.
+	/// goes back to the reinvestigation where the server says so (is_retry_reinvestigation), else to the liar selection, any
+	/// other the perfect page; with the points, level, scenes read, retry cost and coin offer (recommand_idx) the server
+	/// sends. A stage end without one (the story before a liar selection) goes back to the map.
 	/// </summary>
 	private void moveDetectResult(JSONObject jso)
 	{
@@ -1275,7 +1276,8 @@ public partial class csStory : csSceneBase
 		}
 		swap.DetectData.setResultData(getCurrentStageId(), jsoUtil.jsoIntRead(jso, "res_data", "add_pt"), jsoUtil.jsoIntRead(jso, "res_data", "cur_pt"),
 			jsoUtil.jsoIntRead(jso, "res_data", "add_level"), jsoUtil.jsoIntRead(jso, "res_data", "cur_level"), list,
-			jsoUtil.jsoIntRead(jso, "res_data", "need_retry_hp"), false, null);
+			jsoUtil.jsoIntRead(jso, "res_data", "need_retry_hp"), jsoUtil.jsoStringRead(jso, "res_data", "is_retry_reinvestigation").Equals("Y"),
+			GM.StrMgr.SceSubAttribute.getRecommandCoinDetectInfo(jsoUtil.jsoStringRead(jso, "res_data", "recommand_idx")));
 		OnMoveToScene(csGameManager.SceneState.STORY_RESULT, swap, true);
 	}
 

@@ -12,7 +12,7 @@ public class ResultJobTests
 
 	// DETECT2: file 21_01_01 bought with a ticket, its two chapters read; the search chapter ends in the liar selection,
 	// which the file's detail page goes on with.
-	const string Detect2ToLiars = Start + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+	internal const string Detect2ToLiars = Start + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
 		+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
 		+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
 		+ Read + Read + Read + Read + Read + "frames 30\nscreen\n"
