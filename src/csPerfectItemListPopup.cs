@@ -70,6 +70,7 @@ public class csPerfectItemListPopup : csPopupComponentBase
 				item.setCoinInfo(list[i], evBuyCoin);
 			else
 				item.setCoinInfo(null, evBuyCoin);
+			item.UpdateContent();
 		}
 
 		// Tweens from 0.01 to 1 over 0.3 s, calling updateVal each step for both alpha and scale.

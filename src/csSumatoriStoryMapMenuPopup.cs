@@ -23,6 +23,21 @@ public class csSumatoriStoryMapMenuPopup : csPopupComponentBase
 		return popup;
 	}
 
+	protected override void Awake()
+	{
+		base.Awake();
+		// The back key closes the menu as its close button does.
+		SingletonMonoBehaviour<AndroidBackButtonEvent>.Instance.AddCheckBackButtonEvent(OnClose);
+	}
+
+	private void OnDestroy()
+	{
+		if (SingletonMonoBehaviour<AndroidBackButtonEvent>.Instance != null)
+		{
+			SingletonMonoBehaviour<AndroidBackButtonEvent>.Instance.RemoveCheckBackButtonEvent(OnClose);
+		}
+	}
+
 	public void OnInfoRoom()
 	{
 		OnClose();

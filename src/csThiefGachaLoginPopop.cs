@@ -75,6 +75,7 @@ public class csThiefGachaLoginPopop : csThiefGachaPopupBase
 		if (jsoUtil.jsoResultCheck(jso))
 		{
 			csGameManager.parsingCoin(jso);
+			csGameManager.jsoParsingUserItem(jso);
 			string itemName = jsoUtil.jsoStringRead(jso, "res_data", "get_item_name");
 			int itemCnt = jsoUtil.jsoIntRead(jso, "res_data", "get_item_cnt");
 			_labelResult.text = (itemCnt > 1) ? itemName + " x" + itemCnt : itemName;

@@ -25,7 +25,7 @@ public class EconomyTests
 	}
 
 	// The map's shop button.
-	static void ToShop(GameHost host)
+	internal static void ToShop(GameHost host)
 	{
 		host.Tap("_viaCoverFlowController OnMoveShop");
 		host.Run("wait");
@@ -277,7 +277,7 @@ public class EconomyTests
 	}
 
 	// The gacha page from the map, a stardust draw confirmed and its result tapped away.
-	static void DrawStardust(GameHost host, string button)
+	internal static void DrawStardust(GameHost host, string button)
 	{
 		if (Play.Scene != "GACHA")
 		{

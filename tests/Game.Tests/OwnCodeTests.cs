@@ -77,4 +77,44 @@ public class OwnCodeTests
 		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[2]);
 		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[3]);
 	}
+
+	// THIEF: with no stardust ticket left but the one the day's login draw gives, the gacha's single draw is open; that draw
+	// spends it, and the button closes.
+	[Fact]
+	public void TheGachaButtonsFollowTheTicketsTheDrawsLeave()
+	{
+		GameHost host = Play.ReturningPlayer(u => { u.Age = "30"; u.Ticket = 0; });
+		host.Tap("_viaCoverFlowController OnMoveGacha");
+		host.Run("wait");
+		Assert.Contains("_buttonSingle: [button]", host.Screen());
+
+		EconomyTests.DrawStardust(host, "OnPlayStardustSingle");
+		Assert.Contains("_buttonSingle: [button disabled]", host.Screen());
+	}
+
+	// THIEF's shop: the perfect list shows its pack in the first slot and hides the slots left empty.
+	[Fact]
+	public void ThePerfectListShowsItsPacks()
+	{
+		GameHost host = Play.ReturningPlayer(u => u.Age = "30");
+		EconomyTests.ToShop(host);
+		host.Tap("ShopThiefMainPage(Clone) OnPerfect");
+		host.Run("wait");
+
+		string screen = host.Screen();
+		Assert.Contains("_labelCoinName: \"Story set\"", screen);
+		Assert.DoesNotContain("_items1", screen);
+	}
+
+	// SUMATORI: the back key closes the map's menu and leaves the map's own question to quit unasked.
+	[Fact]
+	public void TheBackKeyClosesTheSumatoriMapMenu()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedMenuOpenButton\nwait\n"
+			+ "screen\nkey escape\nwait\nscreen\n"));
+
+		Assert.Contains("[popup csSumatoriStoryMapMenuPopup]", screens[0]);
+		Assert.DoesNotContain("[popup csSumatoriStoryMapMenuPopup]", screens[1]);
+		Assert.DoesNotContain("Quit the game?", screens[1]);
+	}
 }
