@@ -483,6 +483,8 @@ public partial class csStory : csSceneBase
                 break;
             case csNetManager.Url_Type.STEndSideScene:
                 {
+                    // As at a scene's end, the side story is read again from its beginning.
+                    _saveManager.reset();
                     this.receiveEndSideSceneProcThief(jso);
                 }
                 break;

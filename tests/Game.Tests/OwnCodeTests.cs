@@ -117,4 +117,23 @@ public class OwnCodeTests
 		Assert.DoesNotContain("[popup csSumatoriStoryMapMenuPopup]", screens[1]);
 		Assert.DoesNotContain("Quit the game?", screens[1]);
 	}
+
+	// THIEF: a side story read to its end and played again from the map's side story list starts at its beginning.
+	[Fact]
+	public void ASideStoryReadAgainStartsAtItsBeginning()
+	{
+		GameHost host = Play.ReturningPlayer();
+		C.GM().GameInfo.AutoPlay = false;
+		for (int play = 0; play < 2; play++)
+		{
+			host.Tap("_viaCoverFlowController OnMoveSideStoryList");
+			host.Run("frames 120");
+			host.Tap("AnotherStoryListPage(Clone) OnPlay");
+			host.Run("wait");
+			host.Run("frames 30");
+			Assert.Contains("\"A quiet day at the cafe.\"", host.Screen());
+			StoryTests.Tap(host);
+			StoryTests.Tap(host);
+		}
+	}
 }
