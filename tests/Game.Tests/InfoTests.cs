@@ -189,7 +189,7 @@ public class InfoTests
 		Assert.Equal("HELP", Play.Scene);
 	}
 
-	// Job 38: the back key closes the options popup; the options page leaves to the top page.
+	// Job 38: the back key closes the options popup; the options page leaves to the top page, which moves on to the map.
 	[Fact]
 	public void TheBackKeyClosesTheOptionsAndTheTopPageIsLeftTo()
 	{
@@ -202,9 +202,10 @@ public class InfoTests
 
 		csOptionMainPage.createFromFrefab();
 		host.Run("wait");
+		int sent = host.Server.Log.Count;
 		host.Tap("OptionMainPage(Clone) OnTopPage");
 		host.Run("wait");
-		Assert.Equal("TOPPAGE", Play.Scene);
+		Assert.Contains("/apiMy/getMapUserState", host.Server.Log.Skip(sent));
 	}
 
 	// Job 39: tutorials finished on the device (tt.ztx) are reported at the next start; the file then holds those the server
