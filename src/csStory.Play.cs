@@ -23,6 +23,7 @@ public partial class csStory : csSceneBase
 	private csStoryUserStatusView _userStatusView;
 
 	private csStoryBgmManager _bgmManager;
+	private csStoryUnlockASAtMessage _unlockAS;
 
 	//---------------------------------
 	// データ
@@ -149,6 +150,11 @@ public partial class csStory : csSceneBase
 		if (_bgmManager == null)
 		{
 			_bgmManager = this.gameObject.AddComponent<csStoryBgmManager>();
+		}
+		// DETECT2 and SUMATORI: a message may open an another story (t_unlock_as_master).
+		if (C.kPROJECT == C.PROJECT.DETECT2 || C.kPROJECT == C.PROJECT.SUMATORI)
+		{
+			_unlockAS = this.gameObject.AddComponent<csStoryUnlockASAtMessage>();
 		}
 
 		_userStatusView.Story = this;
@@ -381,6 +387,14 @@ public partial class csStory : csSceneBase
 	}
 
 	/// <summary>
+	/// The header's bookmark button: the bookmark menu opens.
+	/// </summary>
+	public void OnSiori()
+	{
+		_userStatusView.SioriMenu.OpenMenu(true);
+	}
+
+	/// <summary>
 	/// Bookmark the current row (its idx) on the server, with the choices taken so far; sioriNo names
 	/// the menu's bookmark (siori01..03), which the request does not carry.
 	/// </summary>
@@ -412,7 +426,7 @@ public partial class csStory : csSceneBase
 	/// </summary>
 	public bool checkUpdateEnable()
 	{
-		if (_isPlayText || _isWaitAnimation || _isSelectNow || _isFinished || _isStoryReloading)
+		if (_isPlayText || _isWaitAnimation || _isSelectNow || _isFinished || _isStoryReloading || _userStatusView.IsOptionOpened)
 		{
 			return false;
 		}
@@ -650,6 +664,10 @@ public partial class csStory : csSceneBase
 			}
 
 			saveRow();
+			if (_unlockAS != null)
+			{
+				_unlockAS.sendUnlockId(_storyDatas.SceneMasterId, Row.Idx, null);
+			}
 			setPage();
 			_playPhase = PLAY_PHASE.STEP_04_END;
 			break;
@@ -1235,8 +1253,9 @@ public partial class csStory : csSceneBase
 
 	/// <summary>
 	/// DETECT / DETECT2: a case's ending (a named end type) shows its result: the bad end ("BB") the fail page, whose retry
-	/// goes back to the liar selection, any other the perfect page; with the points, level, scenes read and retry cost the
-	/// server sends. A stage end without one (the story before a liar selection) goes back to the map.
+	/// goes back to the reinvestigation where the server says so (is_retry_reinvestigation), else to the liar selection, any
+	/// other the perfect page; with the points, level, scenes read, retry cost and coin offer (recommand_idx) the server
+	/// sends. A stage end without one (the story before a liar selection) goes back to the map.
 	/// </summary>
 	private void moveDetectResult(JSONObject jso)
 	{
@@ -1257,7 +1276,8 @@ public partial class csStory : csSceneBase
 		}
 		swap.DetectData.setResultData(getCurrentStageId(), jsoUtil.jsoIntRead(jso, "res_data", "add_pt"), jsoUtil.jsoIntRead(jso, "res_data", "cur_pt"),
 			jsoUtil.jsoIntRead(jso, "res_data", "add_level"), jsoUtil.jsoIntRead(jso, "res_data", "cur_level"), list,
-			jsoUtil.jsoIntRead(jso, "res_data", "need_retry_hp"), false, null);
+			jsoUtil.jsoIntRead(jso, "res_data", "need_retry_hp"), jsoUtil.jsoStringRead(jso, "res_data", "is_retry_reinvestigation").Equals("Y"),
+			GM.StrMgr.SceSubAttribute.getRecommandCoinDetectInfo(jsoUtil.jsoStringRead(jso, "res_data", "recommand_idx")));
 		OnMoveToScene(csGameManager.SceneState.STORY_RESULT, swap, true);
 	}
 

@@ -1,0 +1,139 @@
+// The game's own code under its menus, bookmarks, story unlocks, result pages and popups, played as a person plays them.
+using System.Linq;
+using Xunit;
+
+public class OwnCodeTests
+{
+	static GameServer.User User(GameHost host) { return host.Server.Users.Values.Single(); }
+
+	// THIEF: with the story's menu open (its options over it) auto play waits; the options closed, it reads on to the choice.
+	[Fact]
+	public void TheStoryWaitsWhileItsMenuIsOpen()
+	{
+		GameHost host = StoryTests.ToStory("01_01_01", autoPlay: true);
+		host.Tap("_optionMoneyMenu OnOpenClose");
+		host.Tap("_optionMoneyMenu OnSetting");
+		host.Run("frames 300");
+		Assert.DoesNotContain("Where do we start?", host.Screen());
+
+		host.Tap("MutableOptionPopup(Clone) OnClose");
+		host.Run("frames 300");
+		Assert.Contains("\"Where do we start?\"", host.Screen());
+	}
+
+	// The header's bookmark button opens the bookmark menu; a bookmark chosen there is set at the server on the row read.
+	[Fact]
+	public void ABookmarkIsSetFromTheStorysMenu()
+	{
+		GameHost host = StoryTests.ToStory("01_01_01");
+		StoryTests.Tap(host);
+		host.Tap("MainRoot OnSiori");
+		host.Run("wait");
+		host.Tap("Silver");
+		host.Run("wait");
+
+		Assert.Equal("2", User(host).Sioris["01_01_01_01_01"]["siori_idx"]);
+	}
+
+	// SUMATORI: the first file's message that t_unlock_as_master names opens the sub story "The letter" at the server, so
+	// the info room offers it to read without its points.
+	[Fact]
+	public void AStorysMessageOpensAnAnotherStory()
+	{
+		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap Popup(Clone) OnYes\nwait\n" + Play.Read + Play.Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Play.Read + Play.Read
+			+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen\n");
+
+		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screen);
+		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screen);
+	}
+
+	// THIEF: the fail result's retry moves to the top page, which starts as after the login and moves on to the map.
+	[Fact]
+	public void TheTopPageAfterARetryMovesOnToTheMap()
+	{
+		GameHost host = StoryTests.ToStory("01_09_05");
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
+		host.Tap("FirstBadEndPage(Clone) OnEndScene");
+		host.Run("wait");
+		host.Tap("StoryResultKaitouFail(Clone) OnReplay");
+		host.Run("wait");
+
+		Assert.Equal("STORY_MAP", Play.Scene);
+	}
+
+	// DETECT2: back at the reinvestigation, a suspect looked into again, then the wrong liar named: the fail page offers the
+	// reinvestigation again, and its retry leads there.
+	[Fact]
+	public void TheFailPageLeadsBackToTheReinvestigation()
+	{
+		string read4 = string.Concat(Enumerable.Repeat(Play.Read, 4));
+		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\n"
+			+ "tap _3members1 OnTouchItem\nwait\n" + read4 + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + read4 + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"));
+
+		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[2]);
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[3]);
+	}
+
+	// THIEF: with no stardust ticket left but the one the day's login draw gives, the gacha's single draw is open; that draw
+	// spends it, and the button closes.
+	[Fact]
+	public void TheGachaButtonsFollowTheTicketsTheDrawsLeave()
+	{
+		GameHost host = Play.ReturningPlayer(u => { u.Age = "30"; u.Ticket = 0; });
+		host.Tap("_viaCoverFlowController OnMoveGacha");
+		host.Run("wait");
+		Assert.Contains("_buttonSingle: [button]", host.Screen());
+
+		EconomyTests.DrawStardust(host, "OnPlayStardustSingle");
+		Assert.Contains("_buttonSingle: [button disabled]", host.Screen());
+	}
+
+	// THIEF's shop: the perfect list shows its pack in the first slot and hides the slots left empty.
+	[Fact]
+	public void ThePerfectListShowsItsPacks()
+	{
+		GameHost host = Play.ReturningPlayer(u => u.Age = "30");
+		EconomyTests.ToShop(host);
+		host.Tap("ShopThiefMainPage(Clone) OnPerfect");
+		host.Run("wait");
+
+		string screen = host.Screen();
+		Assert.Contains("_labelCoinName: \"Story set\"", screen);
+		Assert.DoesNotContain("_items1", screen);
+	}
+
+	// SUMATORI: the back key closes the map's menu and leaves the map's own question to quit unasked.
+	[Fact]
+	public void TheBackKeyClosesTheSumatoriMapMenu()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedMenuOpenButton\nwait\n"
+			+ "screen\nkey escape\nwait\nscreen\n"));
+
+		Assert.Contains("[popup csSumatoriStoryMapMenuPopup]", screens[0]);
+		Assert.DoesNotContain("[popup csSumatoriStoryMapMenuPopup]", screens[1]);
+		Assert.DoesNotContain("Quit the game?", screens[1]);
+	}
+
+	// THIEF: a side story read to its end and played again from the map's side story list starts at its beginning.
+	[Fact]
+	public void ASideStoryReadAgainStartsAtItsBeginning()
+	{
+		GameHost host = Play.ReturningPlayer();
+		C.GM().GameInfo.AutoPlay = false;
+		for (int play = 0; play < 2; play++)
+		{
+			host.Tap("_viaCoverFlowController OnMoveSideStoryList");
+			host.Run("frames 120");
+			host.Tap("AnotherStoryListPage(Clone) OnPlay");
+			host.Run("wait");
+			host.Run("frames 30");
+			Assert.Contains("\"A quiet day at the cafe.\"", host.Screen());
+			StoryTests.Tap(host);
+			StoryTests.Tap(host);
+		}
+	}
+}
