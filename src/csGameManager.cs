@@ -453,6 +453,7 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 
 	/// <summary>
 	/// Text of the master string table (t_string); the key itself while the table is not loaded.
+	/// Before the first download, the text shipped with the app (GetLocalString).
 	/// </summary>
 	public static string GetString(string key)
 	{
@@ -460,6 +461,11 @@ public class csGameManager : SingletonMonoBehaviour<csGameManager>
 		if(gm == null || gm._strMgr == null || gm._strMgr.TString == null || gm._strMgr.TString.Dic == null)
 		{
 			return key;
+		}
+		// Before the first download the table is not there yet: the text shipped with the app.
+		if(gm._strMgr.TString.IsFileNotFound)
+		{
+			return GetLocalString(key);
 		}
 		return gm._strMgr.GetStringFromXML(key);
 	}
