@@ -729,7 +729,8 @@ namespace GameServer
 			return d;
 		}
 
-		// series_id: a series whose items were all found gives its story (reward_sce_stage_id), once.
+		// series_id: a series whose items were all found gives its story (reward_sce_stage_id), once: the story opens as its
+		// points would open it (Commands.Story.cs).
 		object ReceiveQuestReward(Request r)
 		{
 			User u = r.User;
@@ -738,6 +739,7 @@ namespace GameServer
 			if (!QuestTable("items").TrueForAll(x => x.GetValueOrDefault("series_id") != s["series_id"] || u.QuestItems.GetValueOrDefault(x["item_id"]) > 0))
 				return Fail(400, "The series is not complete.");
 			if (!u.ReceivedSeries.Add(s["series_id"])) return Fail(400, "The reward has been received.");
+			u.UnlockedAnother.Add(s.GetValueOrDefault("reward_sce_stage_id", ""));
 			return new Dictionary<string, object> { { "reward_sce_stage_id", s.GetValueOrDefault("reward_sce_stage_id", "") } };
 		}
 	}
