@@ -132,9 +132,10 @@ public class GameHost
 	// The handlers a prefab wires to its controls (a slider's or toggle's change, a button's click; ',' between an array's
 	// elements; the nearest script above that has the handler takes it): THIEF's card play buttons, the download page's
 	// arrows, the option sliders and toggles (only the "on" toggle of each pair reports), SUMATORI's vote button and popup
-	// list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision.
+	// list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision, help's staff roll button.
 	static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
 	{
+		{ "csHelpPage._objStaffRollButton", "OnStaffRoll" },
 		{ "csMutableOptionSlider._slider", "evSliderValueChanged" }, { "csStoryMapThiefPlayBtn._button", "OnPlayCurrent" },
 		{ "csResourcesDownloadLoding._objBtnRight", "OnRight" }, { "csResourcesDownloadLoding._objBtnLeft", "OnLeft" },
 		{ "csStoryOptionMenu._sliders", "evSliderValueBGMChanged,evSliderValueSEChanged" }, { "csStoryOptionMenu.vibeToggles", "evVibe" },
@@ -268,6 +269,9 @@ public class GameHost
 		EngineHost.Reset(documentsPath);
 		foreach (KeyValuePair<string, Type> page in TopPages) EngineHost.PrefabHolds[page.Key] = page.Value;
 		foreach (KeyValuePair<string, Type> view in ResultViews) EngineHost.PrefabHolds["Project/" + view.Key] = view.Value;
+		// THIEF's first bad end: its page and the page telling of the return are loaded as base pages.
+		EngineHost.PrefabHolds["Prefabs/Story/FirstBadEndPage"] = typeof(csFirstBadEndPage);
+		EngineHost.PrefabHolds["Prefabs/Story/FirstBadEndReturnCompletePage"] = typeof(csFirstBadEndReturnCompletePage);
 		// The free coin list (help page) is loaded as a base page.
 		foreach (string edition in new[] { "Thief", "Detect", "Detect2", "Sumatori", "Money" })
 			EngineHost.PrefabHolds["Project/" + edition + "/Prefabs/Help/Detect2FreeCoinListPage"] = typeof(csDetect2FreeCoinListPage);

@@ -3,7 +3,7 @@
 // attributes are the reply's header fields (stage_title, scene_end_flag, ...), each <row> and <select> element's
 // attributes are one entry of "rows" / "selects" in the shape csLoadStoryManager reads. The scenes of a stage and their
 // order come from the master table t_sce_master (data/documents/XML), the case files' chapters from
-// data/server/t_file_scenario.xml.
+// data/server/t_file_scenario.xml; a choice whose <select> names a scene (sce_master_id) leads to that scene.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -241,6 +241,9 @@ namespace GameServer
 			var d = UserState(u);
 			var scenes = StSceneMasters();
 			int i = scenes.FindIndex(m => StCol(m, "sce_master_id") == sceMasterId);
+			// The scene a choice taken in it names comes next.
+			string chosen = StChosenScene(u, sceMasterId);
+			if (i >= 0 && chosen != null) scenes.Insert(i + 1, StSceneMaster(chosen));
 			// A chapter that leads to a selection (Commands.Result.cs) names no next chapter: the selection comes first.
 			if (i >= 0 && i + 1 < scenes.Count && StCol(scenes[i + 1], "sce_stage_id") != "" && !StIsSide(StCol(scenes[i + 1], "sce_stage_id"))
 				&& ResultNextType(u, StStageOf(sceMasterId)) == "")
@@ -252,6 +255,18 @@ namespace GameServer
 				d["consumed_hp"] = StNum(n, "consumed_hp");
 			}
 			return d;
+		}
+
+		// The scene the user's last choice leads to, when the scene's <select> of that choice names one (its sce_master_id).
+		string StChosenScene(User u, string sceMasterId)
+		{
+			Dictionary<string, object> header;
+			Dictionary<string, List<object>> lists;
+			List<object> selects;
+			if (u.Choices.Count == 0 || !StReadScenario(sceMasterId, out header, out lists) || !lists.TryGetValue("select", out selects)) return null;
+			foreach (Dictionary<string, object> s in selects)
+				if (Equals(s.GetValueOrDefault("master_id"), u.Choices[u.Choices.Count - 1]) && s.ContainsKey("sce_master_id")) return (string)s["sce_master_id"];
+			return null;
 		}
 
 		// A side story stage is one that t_ss_master lists.

@@ -86,7 +86,7 @@ public class DataRowsTests
 		host.Run("frames 30");
 
 		Assert.Equal("STORY", Play.Scene);
-		Assert.Contains("\"The thief left a card this time.\"", host.Screen());
+		Assert.Contains("\"The letter asks who is on the case.\"", host.Screen());
 	}
 
 	[Fact]

@@ -28,7 +28,7 @@ public class DebugAndTutorialTests
 		GameHost host = ToFirstStage();
 		Tap(host);
 		Tap(host);
-		Tap(host, "SelectThiefNormal(Clone) OnSelect02");
+		Tap(host, "SelectThiefNormal(Clone) OnSelect01");
 		Tap(host);
 		Tap(host);
 		Tap(host);

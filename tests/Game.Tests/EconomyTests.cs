@@ -397,6 +397,7 @@ public class EconomyTests
 		host.Tap("QuestSeries(Clone) OnReceive");
 		host.Run("wait");
 		Assert.Contains("1", user.ReceivedSeries);
+		Assert.Contains("15_01_01", user.UnlockedAnother);
 		Assert.Equal(10, user.AsPoint);
 	}
 }

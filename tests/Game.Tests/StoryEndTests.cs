@@ -66,16 +66,12 @@ public class StoryEndTests
 		Assert.DoesNotContain("The museum called this morning.", second[0]);
 	}
 
-	// THIEF: a stage that ends the season; its bad end declined, the season's result shows what the server sent for
-	// the first clear (the count, the side story the season opens) and its side story button opens the map on it.
+	// THIEF: the season's last scene ends the season; the season's result shows what the server sent for the first clear
+	// (the count, the side story the season opens) and its side story button opens the map on it.
 	[Fact]
 	public void ThiefSeasonResultShowsTheServersClearAndOpensTheSideStory()
 	{
-		GameHost host = StoryTests.ToStory("01_09_01");
-		StoryTests.Tap(host);
-		StoryTests.Tap(host);
-		host.Tap("Popup(Clone) OnNo");
-		host.Run("wait");
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToSeasonEnd);
 
 		string screen = host.Screen();
 		Assert.Contains("_labelClearCount: \"1\"", screen);
@@ -88,7 +84,7 @@ public class StoryEndTests
 
 	// THIEF: the first stage read to its end (its choice, the tutorial at its end); the next stage is marked for doubts,
 	// so its doubt part comes first, with the server's first question; stop asks, and yes leaves for the map.
-	const string ToDoubtPart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
+	internal const string ToDoubtPart = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\n"
 		+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
 		+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\ntap Tutorial(Clone) OnUpdateToStory\nwait\nframes 300\n"
 		+ "tap DoubtPartDoorTutorialPopup(Clone) OnClose\nwait\nframes 120\n";
@@ -106,34 +102,38 @@ public class StoryEndTests
 		Assert.StartsWith("STORY_MAP", screens[1]);
 	}
 
-	// THIEF: a first bad end (the server's first_bad_end_flag) offers the return before its end is sent: the return
-	// goes to the server, the page telling of it leads home (the map), and the bad end is not counted as read.
+	// THIEF: a first bad end (the server's first_bad_end_flag; the first choice's wrong answer) offers the return before
+	// its end is sent: the return goes to the server, the page telling of it leads home (the map), and the bad end is not
+	// counted as read.
 	[Fact]
 	public void ThiefFirstBadEndReturnsToTheBranch()
 	{
-		GameHost host = StoryTests.ToStory("01_09_03");
-		StoryTests.Tap(host);
-		StoryTests.Tap(host);
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToFirstBadEnd);
 		Assert.NotNull(GameHost.Find("FirstBadEndPage(Clone)"));
 
 		host.Tap("FirstBadEndPage(Clone) OnReturn");
 		host.Run("wait");
 		var log = host.Server.Log;
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/returnToBranchFromBad") + 1]);
-		Assert.DoesNotContain("01_09_03_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.DoesNotContain("01_09_01_01_01", host.Server.Users.Values.Single().EndedScenes);
 		Assert.Null(GameHost.Find("FirstBadEndPage(Clone)"));
 		host.Tap("FirstBadEndReturnCompletePage(Clone) OnMoveHome");
 		host.Run("wait");
-		// Home is the map (which sends a player still on the first story back into it).
-		Assert.Contains("/apiMy/getMapUserState", log.Skip(log.IndexOf("/apiScenario/returnToBranchFromBad")));
+		// Home is the map.
+		Assert.Equal("STORY_MAP", Play.Scene);
 	}
 
-	// A movie row (its animation "movie", its content the movie's name) plays the movie, marks it watched, and the
-	// story goes on after it.
+	// A movie row (its animation "movie", its content the movie's name; the second stage's, after the greeting) plays the
+	// movie, marks it watched, and the story goes on after it.
 	[Fact]
 	public void AMovieRowPlaysItsMovieAndTheStoryGoesOn()
 	{
-		GameHost host = StoryTests.ToStory("01_09_02");
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToNameEntry);
+		C.GM().GameInfo.AutoPlay = false;
+		host.Run("set inputLastName 山田");
+		host.Run("set inputFirstName 花子");
+		host.Tap("RegistNamePopup(Clone) OnOk");
+		host.Run("wait");
 		StoryTests.Tap(host);
 		Assert.Contains("Welcome,", host.Screen());
 		Assert.False(PlayerPrefs.HasKey("movie_opening"));
@@ -141,7 +141,7 @@ public class StoryEndTests
 		StoryTests.Tap(host);
 		StoryTests.Tap(host);
 		Assert.True(PlayerPrefs.HasKey("movie_opening"));
-		Assert.Contains("Let's begin.", host.Screen());
+		Assert.Contains("Who printed it?", host.Screen());
 	}
 
 	// MONEY: stage 2 (after stage 1 is read) ends its route; its result shows the server's advice for that end, and
@@ -183,19 +183,17 @@ public class StoryEndTests
 	[Fact]
 	public void ThiefBadEndsFailResultRetriesTheStage()
 	{
-		GameHost host = StoryTests.ToStory("01_09_05");
-		StoryTests.Tap(host);
-		StoryTests.Tap(host);
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToFirstBadEnd);
 		host.Tap("FirstBadEndPage(Clone) OnEndScene");
 		host.Run("wait");
 		Assert.Contains("[page csStoryResultPage]", host.Screen());
-		Assert.Contains("01_09_05_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.Contains("01_09_01_01_01", host.Server.Users.Values.Single().EndedScenes);
 
 		host.Tap("StoryResultKaitouFail(Clone) OnReplay");
 		host.Run("wait");
 		var log = host.Server.Log;
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/doOverAgain") + 1]);
-		Assert.DoesNotContain("01_09_05_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.DoesNotContain("01_09_01_01_01", host.Server.Users.Values.Single().EndedScenes);
 	}
 
 	// THIEF's doubt part played to its end: the key dragged to the true door, then to the doubt door, each answer as the

@@ -76,11 +76,11 @@ public class StoryTests
 		Tap(host);
 		Assert.Contains("\"Where do we start?\"", host.Screen());
 
-		host.Tap("SelectThiefNormal(Clone) OnSelect02");
+		host.Tap("SelectThiefNormal(Clone) OnSelect01");
 		host.Run("wait");
 		host.Run("frames 30");
-		Assert.Contains("1002", User(host).Choices);
-		Assert.Contains("\"The guard, then.\"", host.Screen());
+		Assert.Contains("1001", User(host).Choices);
+		Assert.Contains("\"The gallery, then.\"", host.Screen());
 		Tap(host);
 		Assert.Contains("\"Let's go.\"", host.Screen());
 		Tap(host);
@@ -184,12 +184,13 @@ public class StoryTests
 		Assert.Contains("_labelQuestion: \"Where do we start?\"", host.Screen());
 	}
 
-	// Name entry: a row that asks for the name waits for the popup; a name it refuses (not Japanese) is told and
-	// not sent; the name taken is registered and read into the next row.
+	// Name entry (the second stage, after its doubt part): a row that asks for the name waits for the popup; a name it
+	// refuses (not Japanese) is told and not sent; the name taken is registered and read into the next row.
 	[Fact]
 	public void AStoryAsksForTheNameAndGreetsThePlayerByIt()
 	{
-		GameHost host = ToStoryAsKnownUser("01_09_02");
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToNameEntry);
+		C.GM().GameInfo.AutoPlay = false;
 		Assert.NotNull(GameHost.Find("RegistNamePopup(Clone)"));
 		host.Run("set inputLastName ");
 		host.Tap("RegistNamePopup(Clone) OnOk");
@@ -212,35 +213,31 @@ public class StoryTests
 		Assert.Contains("Welcome, 山田 花子.", host.Screen());
 	}
 
-	// A bad end (a named end type) that ends the season offers to try the last choice again: yes reads the choice's
-	// scene again in the story.
+	// A bad end (a named end type) that ends the season (the last choice's wrong answer) offers to try the last choice
+	// again: yes reads the choice's scene again in the story.
 	[Fact]
 	public void ABadEndOffersToRetryTheLastChoice()
 	{
-		GameHost host = ToStory("01_09_01");
-		Assert.Contains("\"The alarm rings.\"", host.Screen());
-		Tap(host);
-		Tap(host);
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToSeasonBadEnd);
 
-		Assert.Contains("01_09_01_01_01", User(host).EndedScenes);
+		Assert.Contains("2002", User(host).Choices);
+		Assert.Contains("01_09_05_01_01", User(host).EndedScenes);
 		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "This is not the best ending. Try the last choice again?");
 		host.Tap("Popup(Clone) OnYes");
 		host.Run("wait");
 		host.Run("frames 30");
 
 		Assert.Equal("STORY", Play.Scene);
-		Assert.Equal("01_01_01_01_01", User(host).CurrentScene);
-		Assert.Contains("\"The museum called this morning.\"", host.Screen());
+		Assert.Equal("01_01_02_01_01", User(host).CurrentScene);
+		Assert.Equal("Another letter from the museum.", Story.ListStoryData[0].content);
 	}
 
-	// The bad end's other answers: declining shows the season's result; a retry whose scene has no rows is told
-	// (NODATA) and leaves for the map.
+	// The bad end's other answers: declining shows the season's result; a retry whose scene has no rows (data no choice
+	// leads to) is told (NODATA) and leaves for the map.
 	[Fact]
 	public void ABadEndDeclinedShowsTheResultAndARetryWithoutRowsIsTold()
 	{
-		GameHost host = ToStory("01_09_01");
-		Tap(host);
-		Tap(host);
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToSeasonBadEnd);
 		host.Tap("Popup(Clone) OnNo");
 		host.Run("wait");
 		Assert.NotNull(Object.FindObjectOfType<csStoryResultThiefSeason>());

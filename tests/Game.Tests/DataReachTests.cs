@@ -1,0 +1,200 @@
+// What the data lets a player reach from a first start: THIEF's first season played through (its name entry, movie, choices,
+// bad ends and season end), the end roll and help's staff roll, SUMATORI's opened file, point packs, the rows the screens read
+// and their words.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DataReachTests
+{
+	// THIEF's first start read to the second stage's name entry: the first stage's right choice, its doubt part answered right.
+	internal const string ThiefToNameEntry = StoryEndTests.ToDoubtPart + "drag _touchFollow _leftTrueDoor\nwait\nframes 120\n"
+		+ "tap _doubtPartResult OnNext\nwait\nframes 120\ndrag _touchFollow _rightDoubtDoor\nwait\nframes 120\ntap _doubtPartResult OnNext\n"
+		+ "wait\nframes 300\ntap DoubtPartActionTutorialPopup(Clone) OnClose\nwait\ndrag _leftTrueDoor _rightDoubtDoor\nwait\nframes 300\n";
+
+	// The name given: the stage reads on (auto play) through the greeting and the movie to its choice.
+	internal const string ThiefToLastChoice = ThiefToNameEntry + "set inputLastName 山田\nset inputFirstName 花子\n"
+		+ "tap RegistNamePopup(Clone) OnOk\nwait\nframes 600\nwait\n";
+
+	// The last choice's right answer: the season's last scene is read to the season's result.
+	internal const string ThiefToSeasonEnd = ThiefToLastChoice + "tap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 900\nwait\n";
+
+	// The last choice's wrong answer: its bad end, which ends the season, is read to its end.
+	internal const string ThiefToSeasonBadEnd = ThiefToLastChoice + "tap SelectThiefNormal(Clone) OnSelect02\nwait\nframes 900\nwait\n";
+
+	// THIEF's first start: the first choice's wrong answer leads to the first bad end, read to its end.
+	internal const string ThiefToFirstBadEnd = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
+		+ "tap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect02\nwait\nframes 600\nwait\n";
+
+	// A first start on a new device played in this process by the host's commands.
+	internal static GameHost Playing(string script)
+	{
+		GameHost host = Play.Boot();
+		foreach (string line in script.Split('\n')) host.Run(line);
+		return host;
+	}
+
+	static GameServer.User User(GameHost host) { return host.Server.Users.Values.Single(); }
+
+	static string Text(string name) { return GameHost.Find(name).GetComponent<UILabel>().text; }
+
+	// THIEF's last card names its ending; the true ending picked plays the end roll before its last row and ends the last
+	// season; from then on help offers the staff roll.
+	[Fact]
+	public void ThiefsLastChapterPlaysTheEndRollAndHelpThenOffersTheStaffRoll()
+	{
+		GameHost host = Play.ReturningPlayer();
+		for (int i = 0; i < 4; i++) HostScreenTests.Log(host, "tap _viaCoverFlowController OnNextItem", "frames 50");
+		Assert.Equal("The true ending", Text("_labelChapterNumber"));
+		host.Run("tap _viaCoverFlowController OnHelp");
+		host.Run("wait");
+		Assert.Null(GameHost.Find("_objStaffRollButton"));
+		host.Run("tap HelpPage(Clone) OnPrev");
+		host.Run("frames 120");
+
+		host.Run("tap ViaCoverFlowItem0004 OnPlayCurrent");
+		host.Run("frames 60");
+		host.Run("tap _items0 OnTapStage");
+		host.Run("tap _items0 OnTapStage");
+		host.Run("wait");
+		host.Run("frames 600");
+		host.Run("wait");
+		host.Run("tap StoryResultThiefSeason(Clone) OnStoryMap");
+		host.Run("wait");
+		host.Run("tap _viaCoverFlowController OnHelp");
+		host.Run("wait");
+		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", host.Screen());
+	}
+
+	// DETECT and DETECT2: a case's good ending plays the end roll; help then offers the staff roll.
+	[Theory]
+	[InlineData("DETECT", "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\ntap _playMenu OnPlayStart\nwait\n"
+		+ Play.Read + Play.Read + Play.Read + Play.Read + "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n"
+		+ "tap _playMenu OnPlayContinue\nwait\ntap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\n"
+		+ "tap _speechItems0 OnSelectSpeech\nwait\n", "tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap DetectStoryMapPage(Clone) OnHelp\n")]
+	[InlineData("DETECT2", "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\ntap StoryMapDetectItem011 OnItemSelect\nwait\n"
+		+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\ntap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\n"
+		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n" + Play.Read + Play.Read + Play.Read + Play.Read + Play.Read
+		+ "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\ntap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
+		+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\ntap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n",
+		"tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap Detect2StoryMapPage(Clone) OnHelp\n")]
+	public void AnEditionsEndingPlaysTheEndRollAndHelpThenOffersTheStaffRoll(string edition, string toEnding, string toHelp)
+	{
+		string[] screens = Play.Screens(Play.Host(edition, Play.EditionStart + toEnding + Play.Read + Play.Read + "frames 600\nwait\n"
+			+ Play.Read + Play.Read + toHelp + "wait\nscreen"));
+
+		Assert.StartsWith("HELP", screens.Last());
+		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
+	}
+
+	// MONEY: the last route's story plays the end roll; help, opened from the next story's menu, then offers the staff roll.
+	[Fact]
+	public void MoneysLastRoutePlaysTheEndRoll()
+	{
+		const string Stage = "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\nwait\n";
+		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
+			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage
+			+ "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + Play.Read + Play.Read + "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n"
+			+ Stage + "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + Play.Read + "frames 200\n"
+			+ "tap StoryResultMoneyGoodNormalAdvice(Clone) OnNextProc\nwait\ntap ReadyStorySelectRetry(Clone) OnMoveStory\nwait\n" + Play.Read + Play.Read
+			+ "frames 600\nwait\n" + Play.Read + Play.Read + "frames 200\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage
+			+ "tap Popup(Clone) OnYes\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\nframes 30\ntap _optionMoneyMenu OnOpenClose\nframes 60\n"
+			+ "tap _optionMoneyMenu OnHelp\nwait\nscreen"));
+
+		Assert.StartsWith("HELP", screens.Last());
+		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
+	}
+
+	// SUMATORI: the new file its first file's story result opens shows on its card's tap; the second file, solved, plays the
+	// end roll, and its story result has its own message; help then offers the staff roll.
+	[Fact]
+	public void SumatorisFilesOpenOnTheirCardsAndTheSecondPlaysTheEndRoll()
+	{
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.SumatoriAnswerRead + "frames 200\ntap storyItemPrefab(Clone) OnTouchItem\nwait\nscreen\n"
+			+ "tap StoryResultSumatoryOpenedStoryPopup(Clone) OnPressedCancelButton\nwait\n" + Play.SumatoriResultNext
+			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\ntap Popup(Clone) OnYes\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Play.Read + Play.Read + Play.Read
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\ndrag LiarItem0000_1 _mindArea\nwait\n"
+			+ "drag LiarItem0001_2 _bodyArea\nwait\ntap _buttonDicision\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n"
+			+ Play.Read + Play.Read + "frames 600\nwait\n" + Play.Read + "frames 200\nscreen\n" + Play.SumatoriResultNext
+			+ "tap SumatoriStoryMapPage(Clone) OnHelp\nwait\nscreen"));
+
+		Assert.Contains("titleLabel: \"The second request\"", screens[0]);
+		Assert.Contains("messageLabel: \"No new file for now. Well done.\"", screens[1]);
+		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens[2]);
+	}
+
+	// SUMATORI's point tab lists the point packs.
+	[Fact]
+	public void SumatorisPointTabListsItsPacks()
+	{
+		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPointShop\nwait\nscreen");
+
+		Assert.Contains("_labelCoinName: \"10 points\"", screen);
+		Assert.Contains("_labelCoinName: \"50 points\"", screen);
+	}
+
+	// THIEF's review prompt (once the second stage is read) opens the store's review page.
+	[Fact]
+	public void TheReviewPromptOpensTheReviewPage()
+	{
+		GameHost host = Play.ReturningPlayer(u => u.StageStates["01_01_02"] = "read");
+		int opened = EngineHost.OpenedUrls.Count;
+		host.Tap("ReviewPleasePopup(Clone) OnReview");
+
+		Assert.Equal("https://example.com/review/ios", EngineHost.OpenedUrls.Skip(opened).Single());
+	}
+
+	// THIEF's doubt part: the hint not owned offers its shop item at its price.
+	[Fact]
+	public void TheDoubtPartsHintNamesItsItemAndPrice()
+	{
+		GameHost host = Playing(StoryEndTests.ToDoubtPart + "tap DoubtPartPage(Clone) OnHint\nwait");
+
+		Assert.Equal("Buy Hint for 5 coins?", Text("lbMessageOnly"));
+	}
+
+	// The images a scenario names have their rows: a side story's cafe is drawn (blank) without a data error.
+	[Fact]
+	public void ASideStorysImagesHaveTheirRows()
+	{
+		GameHost host = Play.ReturningPlayer();
+		string log = HostScreenTests.Log(host, "tap _viaCoverFlowController OnMoveSideStoryList", "frames 120", "tap AnotherStoryListPage(Clone) OnPlay", "wait", "frames 60");
+
+		Assert.Equal("STORY", Play.Scene);
+		Assert.DoesNotContain("Error: data is", log);
+	}
+
+	// The resend popup of a request the server refuses: its Retry button sends the request again, its Title button goes
+	// to the title.
+	[Fact]
+	public void TheResendPopupsButtonsDoWhatTheySay()
+	{
+		GameHost host = Play.ReturningPlayer();
+		int sent = host.Server.Log.Count;
+		C.GM().NetMgr.SendPacket(new string[] { }, csNetManager.Url_Type.EndSelect, new GameObject("asker"), (type, json) => true);
+		host.Run("wait");
+		Assert.Equal("Retry", Text("_btnYes"));
+		Assert.Equal("Title", Text("_btnNo"));
+
+		host.Tap("Popup(Clone) OnYes");
+		host.Run("wait");
+		Assert.Equal(2, host.Server.Log.Skip(sent).Count(p => p == "/apiDoubt/endSelect"));
+		host.Tap("Popup(Clone) OnNo");
+		Assert.Equal(csGameManager.SceneState.TITLE, C.GM().SwapData.PrevScene);
+	}
+
+	// Before the first download: the terms refused, and the back key on the terms popup (MONEY), show words.
+	[Fact]
+	public void TheFirstStartsPopupsSpeakWordsBeforeTheDownload()
+	{
+		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnNO\nwait\nscreen\ntap Popup(Clone) OnOk\nwait\n"
+			+ "key escape\nwait\nscreen"));
+
+		Assert.Contains("lbTitle: \"Terms of use\"", screens[0]);
+		Assert.Contains("lbMessage: \"Please agree to the terms of use to play.\"", screens[0]);
+		Assert.Contains("lbMessageOnly: \"Quit the game?\"", screens[1]);
+		Assert.Contains("_btnYes: \"Yes\"", screens[1]);
+	}
+}
