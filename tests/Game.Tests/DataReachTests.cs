@@ -34,8 +34,6 @@ public class DataReachTests
 		return host;
 	}
 
-	static GameServer.User User(GameHost host) { return host.Server.Users.Values.Single(); }
-
 	static string Text(string name) { return GameHost.Find(name).GetComponent<UILabel>().text; }
 
 	// THIEF's last card names its ending; the true ending picked plays the end roll before its last row and ends the last
