@@ -52,9 +52,7 @@ public class OwnCodeTests
 	[Fact]
 	public void TheTopPageAfterARetryMovesOnToTheMap()
 	{
-		GameHost host = StoryTests.ToStory("01_09_05");
-		StoryTests.Tap(host);
-		StoryTests.Tap(host);
+		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToFirstBadEnd);
 		host.Tap("FirstBadEndPage(Clone) OnEndScene");
 		host.Run("wait");
 		host.Tap("StoryResultKaitouFail(Clone) OnReplay");
