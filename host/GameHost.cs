@@ -169,6 +169,8 @@ public class GameHost
 		// The option page: BGM and SE sliders; the story's four bookmark buttons' places.
 		{ "csStoryOptionMenu._sliders", 2 },
 		{ "csStorySioriMenu._objTargets", 4 },
+		// THIEF's character room: its three pages of characters.
+		{ "csInformationPerson._objPersonPages", 3 },
 	};
 
 	// SUMATORI's opinion popups: five opinions each (a group, its label and face; the send popup's buttons).
