@@ -36,9 +36,11 @@ public class GameHost
 		return _server;
 	}
 
-	// Prefabs whose callers ask for a base class hold the edition's own page.
+	// Prefabs whose callers ask for a base class hold the edition's own page; the story's first bad-end pages hold their own.
 	static readonly Dictionary<string, Type> TopPages = new Dictionary<string, Type>
 	{
+		{ "Prefabs/Story/FirstBadEndPage", typeof(csFirstBadEndPage) },
+		{ "Prefabs/Story/FirstBadEndReturnCompletePage", typeof(csFirstBadEndReturnCompletePage) },
 		{ "Project/Thief/Prefabs/TopPage", typeof(csTopThiefTopPage) },
 		{ "Project/Detect/Prefabs/TopPage", typeof(csTopEditionTopPage) },
 		{ "Project/Detect2/Prefabs/TopPage", typeof(csTopEditionTopPage) },
@@ -106,6 +108,8 @@ public class GameHost
 		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" },
 		// The download page's pages lie in its scroll view.
 		{ "csResourcesDownloadLoding._grid", "_scrollView" },
+		// The staff roll's developer speed label and slider.
+		{ "csStaffRollPage._labelSpeed", "_objLabel" }, { "csStaffRollPage._labelFrame", "_objLabel" }, { "csStaffRollPage._sliderSpeed", "_objSlider" },
 	};
 
 	// The children a prefab holds under a field's object: the download page's pages; DETECT2's reinvestigation
@@ -117,8 +121,11 @@ public class GameHost
 		{ "csStoryResultDetect2Reinvestigation._4members", new KeyValuePair<int, Type>(4, typeof(csStoryResultDetect2ReinvestigationItem)) },
 	};
 
-	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills).
-	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members" };
+	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills); its file
+	// page's chapter cards (those of the file's chapters) and its watch-ending buttons (once an ending is earned).
+	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members",
+		"csStoryMapDetectMapDetailPage._normalScenarios", "csStoryMapDetectMapDetailPage._watchTrueEndningButton",
+		"csStoryMapDetectMapDetailPage._watchAnotherEndningButton" };
 
 	// Where a prefab places an object: SUMATORI's mind-liar targets, side by side above the suspects; THIEF's doubt doors.
 	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>
@@ -143,12 +150,48 @@ public class GameHost
 		{ "csSumatoriOpinionOfEveryonePopup.voteButton", "OnPressedConfirmButton" }, { "csSumatoriPopupCaller.template", "OnSelectedButton" },
 		{ "csStorySioriMenu._spriteSioriMenus", "OnSelected,OnSelected,OnSelected,OnSelected" },
 		{ "csSumatoriStoryResultQuizGame._buttonNext", "OnNextQuestion" }, { "csSumatoriStoryResultMindLiar._buttonDicision", "OnDicision" },
+		// The buttons a page's code shows, hides or disables, each wired to the handler it calls.
+		{ "csPopup.imgbtnOk", "OnOk" }, { "csPopup.imgbtnYes", "OnYes" }, { "csPopup.imgbtnNo", "OnNo" }, { "csPopup.imgBtnClose", "OnBack" },
+		{ "csRegistNamePopup.imgbtnCancel", "OnCancel" }, { "csCoinListItem._objBtnBuy", "OnTouchItem" },
+		{ "csNoCoinWithAddFreePopup._objMovie", "OnPlayMovie" }, { "csNoCoinWithAddFreePopup._objShop", "OnShowCoinList" },
+		{ "csRecommandCoinDetectPopup._objBtnBuy", "OnBuy" }, { "csSharePopup._objBtns", "OnTwitter,OnFacebook,OnLINE,OnMail,OnReview" },
+		{ "csGachaThiefMainPage._buttonMulti", "OnPlayStardustMulti" }, { "csGachaThiefMainPage._buttonSingle", "OnPlayStardustSingle" },
+		{ "csGachaThiefTabStardust._buttonMulti", "OnPlayStardustMulti" }, { "csGachaThiefTabStardust._buttonSingle", "OnPlayStardustSingle" },
+		{ "csGachaThiefTabStar._buttonGacha", "OnPlayStar" }, { "csGachaThiefMissionPage._buttonAllMissionClear", "OnReceiveAll" },
+		{ "csGachaThiefTabMission._buttonAllMissionClear", "OnAllMissionClear" }, { "csGachaThiefTabMissionItem._buttonGetTicket", "OnGetTicket" },
+		{ "csHelpPage._objStaffRollButton", "OnStaffRoll" }, { "csStaffRollPage._objSkipButton", "OnSkip" },
+		{ "csQuestItemGetPopup._buttonDetail", "OnButtonDetail" }, { "csWatchMoviePopup._objBtnClose", "OnClose" },
+		{ "csStoryHistoryItemBase._btnJump", "OnJump" }, { "csDoubtPartResult._buttonNext", "OnNext" },
+		{ "csStoryReadFilePopup.buttonCheckboxOff", "OnPressCheckboxtoggle" }, { "csStoryReadFilePopup.buttonCheckboxOn", "OnPressCheckboxtoggle" },
+		{ "csSumatoriReadFilePopup.buttonCheckboxOff", "OnPressCheckboxtoggle" }, { "csSumatoriReadFilePopup.buttonCheckboxOn", "OnPressCheckboxtoggle" },
+		{ "csStoryMapMoneySelectStartPointPopup._objectButtonStart", "OnMoveStartPoint" },
+		{ "csStoryMapMoneySelectStartPointPopup._objectButtonContinue", "OnContinue" },
+		{ "csStoryResultThiefSeason._objBtnNextStory", "OnNextStory" }, { "csStoryResultThiefSeason._objBtnSideStory", "OnSideStory" },
+		{ "csStoryResultMoneyAdviceBase._objBtn", "OnNextProc" }, { "csStoryResultDetectLiars._objBackBtn", "OnReturnReinvestigation" },
+		{ "csStoryResultDetectReinvestigation._objectBtnNext", "OnBtnNext" },
+		{ "csStoryResultSumatoriLiarsIntro._buttonSkip", "OnSkipAnimation" }, { "csSumatoriStoryResultQuizIntro._buttonSkip", "OnSkipAnimation" },
+		{ "csStoryMapDetect2MapPage._buttonPrev", "OnPressedPagePrev" }, { "csStoryMapDetect2MapPage._buttonNext", "OnPressedPageNext" },
+		{ "csSumatoriMapPage._buttonPrev", "OnPressedPagePrev" }, { "csSumatoriMapPage._buttonNext", "OnPressedPageNext" },
+		{ "csSumatoriMapPage.playButton", "OnPressedPlayButton" }, { "csSumatoriAnotherStoryPopup.playButton", "OnPressedPlayButton" },
+		{ "csSumatoriAnotherStoryPopup.opinionButton", "OnPressedOpinionButton" },
+		{ "csTutorialHome02Popup._button", "OnButtonClose" }, { "csTutorialInfoRoomAnotherStory02Popup._button", "OnButtonClose" },
+		{ "csTutorialSumatoriZeroTicket01Popup._button", "OnButtonClose" },
+		{ "csStoryMapDetectMapDetailPage._buyFileButton", "OnPressedBuyFileButton" },
+		{ "csStoryMapDetectMapDetailPage._buySaleFileButton", "OnPressedBuySaleButton" },
+		{ "csStoryMapDetectMapDetailPage._beginButton", "OnPressedBeginButton" },
+		{ "csStoryMapDetectMapDetailPage._continueButton", "OnPressedContinueButton" },
+		{ "csStoryMapDetectMapDetailPage._buyTrueEndingButton", "OnPressedBuyTrueEndingButton" },
+		{ "csStoryMapDetectMapDetailPage._buyAnotherEndingButton", "OnPressedBuyAnotherEndingButton" },
+		{ "csStoryMapDetectMapDetailPage._watchTrueEndningButton", "OnPressedWatchTrueEndingButton" },
+		{ "csStoryMapDetectMapDetailPage._watchAnotherEndningButton", "OnPressedWatchAnotherEndingButton" },
 	};
 
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
 	// draws the tutorial's rows, not a story's; an option popup's menu (csMutableOptionPopup) is given the story by its caller.
 	// THIEF's cover-flow scaler takes the centring on its own object (csCenterOnChildScale.Start).
-	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story", "csCenterOnChildScale._centerOnChild" };
+	// DETECT2's chapter cards name an origin only in its side-story cards.
+	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story", "csCenterOnChildScale._centerOnChild",
+		"csStoryMapDetectDetailItem.OriginItem" };
 
 	// A staff-roll credit's eight outline copies of its title and of its text.
 	static readonly Dictionary<string, int> CreditArrays = new Dictionary<string, int>
@@ -204,6 +247,10 @@ public class GameHost
 		{ "csDoubtPartAction._touchFollow.touchArea", new object[] { new Rect(-640f, -1136f, 1280f, 2272f) } },
 		{ "csDoubtPartPage._leftTrueDoor._doorArea", new object[] { new Rect(-300f, -150f, 200f, 300f) } },
 		{ "csDoubtPartPage._rightDoubtDoor._doorArea", new object[] { new Rect(100f, -150f, 200f, 300f) } },
+		// The staff roll's speed slider stands at normal speed (csStaffRollPage.OnSpeedChanged: 0.5 is 1x).
+		{ "csStaffRollPage._sliderSpeed.mValue", new object[] { 0.5f } },
+		// The story's skip button, shown and hidden by its switcher.
+		{ "csSkipButtonVisibleSwitcher._objBtn.name", new object[] { "StorySkipBtn" } },
 		// SUMATORI's story result: the paper animation's frames are drawn through its texture's material.
 		{ "csTexturePaperAnimation._tex.mMat", new object[] { new Material((Shader)null) } },
 	};
@@ -267,6 +314,7 @@ public class GameHost
 		// The history's entries: the prefabs the history popup instantiates, one a line with the speaker's name, one without.
 		EngineHost.FieldHolds["csStoryHistory2Popup._prefabMessage"] = typeof(csStoryHistoryMessageItem);
 		EngineHost.FieldHolds["csStoryHistory2Popup._prefabOnlyMessage"] = typeof(csStoryHistoryOnlyMessage);
+		EngineHost.FieldHolds["csSkipButtonVisibleSwitcher._objBtn"] = typeof(csStorySkipBtn);
 		EngineHost.Reset(documentsPath);
 		foreach (KeyValuePair<string, Type> page in TopPages) EngineHost.PrefabHolds[page.Key] = page.Value;
 		foreach (KeyValuePair<string, Type> view in ResultViews) EngineHost.PrefabHolds["Project/" + view.Key] = view.Value;
@@ -281,10 +329,10 @@ public class GameHost
 	}
 
 	// What a scene holds that no code creates: the story's auto-play and skip buttons (the story tells the skip button to
-	// redraw, "kobstoryautobtnstatus").
+	// redraw, "kobstoryautobtnstatus"; the skip button lies under its switcher, which shows it while the story can be skipped).
 	static readonly Dictionary<Type, Type[]> SceneParts = new Dictionary<Type, Type[]>
 	{
-		{ typeof(csStory), new[] { typeof(csStoryAutoPlayBtn), typeof(csStorySkipBtn) } },
+		{ typeof(csStory), new[] { typeof(csStoryAutoPlayBtn), typeof(csSkipButtonVisibleSwitcher) } },
 	};
 
 	// A scene as Unity would load it: the UI root tagged "MainRoot" holding the scene's class
@@ -301,8 +349,8 @@ public class GameHost
 		Camera cam = camera.AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 1f;
-		// The video ad SDK's object that each scene holds (csAdfuriManager finds it in the scene).
-		new GameObject("AdfurikunMovieRewardUtility").AddComponent<AdfurikunMovieRewardUtility>();
+		// The video ads that each scene holds: their manager and the ad SDK's object it is given (csAdfuriManager.au).
+		EngineHost.AddFilledComponent(new GameObject("AdfuriManager"), typeof(csAdfuriManager));
 		EngineHost.AddFilledComponent(root, sceneType);
 		Type[] parts;
 		if (SceneParts.TryGetValue(sceneType, out parts))
@@ -407,21 +455,27 @@ public class GameHost
 			if (handlers.Length > 0 || b.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
 				return "[" + b.GetType().Name + "]" + handlers;
 		}
-		// What a touch manager's player drags (its items) and where to (its areas).
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener != null && listener.onClick != null) return "[listener " + listener.onClick.Method.Name + "]";
+		// What a touch manager's player drags (its items) and where to (its areas); the doubt part's key and doors.
 		Component[] parts = go.GetComponents<Component>();
 		if (parts.Length > 1 && NGUITools.FindInParents<csTouchItemManager>(go) != null) return "[" + parts[1].GetType().Name + "]";
+		foreach (Component c in parts)
+			if (c is csTouchFollow || c is csDoubtPartDoor) return "[" + c.GetType().Name + "]";
 		return null;
 	}
 
 	static readonly string[] Messages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnClick", "OnPress", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus" };
 
-	// The handlers a page's or popup's buttons call (their prefabs are not here): parameterless On* methods of its class.
+	// The handlers a page's or popup's buttons call (their prefabs are not here): parameterless On* methods of its class, but
+	// for those whose button the stand-in prefab holds hidden.
 	static string Handlers(Component c)
 	{
 		List<string> names = new List<string>();
 		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (m.Name.StartsWith("On") && m.GetParameters().Length == 0 && Array.IndexOf(Messages, m.Name) < 0 && !names.Contains(m.Name)) names.Add(m.Name);
+				if (m.Name.StartsWith("On") && m.GetParameters().Length == 0 && Array.IndexOf(Messages, m.Name) < 0 && !names.Contains(m.Name)
+					&& (WiredButton(c.transform, m.Name) ?? c).gameObject.activeInHierarchy) names.Add(m.Name);
 		return names.Count == 0 ? "" : " buttons: " + string.Join(" ", names);
 	}
 
@@ -436,11 +490,12 @@ public class GameHost
 		while (go == null && words < parts.Length) go = Find(string.Join(" ", parts, 0, ++words));
 		if (go == null) return false;
 		string method = parts.Length > words ? parts[words] : "OnClick";
-		// A button the prefab wires to the method is tapped itself; a disabled button takes no tap (NGUI turns its collider off).
+		// A button the prefab wires to the method is tapped itself; a hidden or disabled button takes no tap (NGUI turns its
+		// collider off).
 		UIButton wired = parts.Length > words ? WiredButton(go.transform, method) : null;
 		if (wired != null) { go = wired.gameObject; method = "OnClick"; }
 		UIButton button = go.GetComponent<UIButton>();
-		if (button != null && !button.isEnabled)
+		if (button != null && (!button.isEnabled || !go.activeInHierarchy))
 		{
 			EngineHost.RunFrame();
 			return true;
@@ -466,12 +521,17 @@ public class GameHost
 		return true;
 	}
 
-	// The active button at or below t whose onClick calls the method.
+	// The button at or below t whose onClick calls the method: an active one, else a hidden one.
 	static UIButton WiredButton(Transform t, string method)
 	{
-		foreach (UIButton b in t.GetComponentsInChildren<UIButton>())
-			if (b.onClick.Exists(d => d.methodName == method)) return b;
-		return null;
+		UIButton hidden = null;
+		foreach (UIButton b in t.GetComponentsInChildren<UIButton>(true))
+			if (b.onClick.Exists(d => d.methodName == method))
+			{
+				if (b.gameObject.activeInHierarchy) return b;
+				hidden = hidden ?? b;
+			}
+		return hidden;
 	}
 
 	// A finger put on NAME and lifted where TARGET is. In a scroll view the content moves by that much and, let go, the view

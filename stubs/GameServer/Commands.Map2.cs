@@ -82,13 +82,13 @@ namespace GameServer
 			return file["end_coin_id"] == "-1" || u.BoughtEndings.Contains(file["sce_stage_id"]);
 		}
 
-		// A chapter opens when the chapter before it is solved and, for an ending ("end"), when the ending is bought; the
-		// chapter after the first of a file that is sold needs the file bought. Endings (GG, BB) both follow the last
-		// chapter before them.
+		// A chapter opens when the chapter before it is solved and, for an ending ("end"), when the ending is bought or was
+		// read (the one the liar selection led to); the chapter after the first of a file that is sold needs the file bought.
+		// Endings (GG, BB) both follow the last chapter before them.
 		public static bool ChapterLocked(User u, Dictionary<string, string> file, List<Dictionary<string, string>> chapters, int index)
 		{
 			Dictionary<string, string> c = chapters[index];
-			if (c["needs"] == "end" && !EndingBought(u, file)) return true;
+			if (c["needs"] == "end" && !EndingBought(u, file) && Status(u.ScenarioStatus, c["sce_master_id"]) != "Z") return true;
 			if (index > 0 && !FileBought(u, file)) return true;
 			int before = index - 1;
 			while (before >= 0 && c["needs"] == "end" && chapters[before]["needs"] == "end") before--;

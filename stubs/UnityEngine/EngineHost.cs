@@ -69,8 +69,16 @@ namespace UnityEngine
 			return true;
 		}
 
+		// What the device does between frames, done at the start of the next one: a plugin's answer, the app paused and resumed.
+		static readonly List<Action> s_device = new List<Action>();
+
+		internal static void Later(Action action) { s_device.Add(action); }
+
 		public static void RunFrame()
 		{
+			Action[] device = s_device.ToArray();
+			s_device.Clear();
+			foreach (Action a in device) a();
 			foreach (WWW w in s_requests.ToArray()) w.Complete();
 			s_requests.Clear();
 			s_inFrame = true;
@@ -137,7 +145,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (s_pendingScene != null || s_destroyQueue.Count > 0 || s_timedDestroys.Count > 0) return false;
+				if (s_pendingScene != null || s_destroyQueue.Count > 0 || s_timedDestroys.Count > 0 || s_device.Count > 0) return false;
 				foreach (WWW w in s_requests) if (w.IsBusy) return false;
 				foreach (Coroutine c in s_routines)
 				{
@@ -210,6 +218,7 @@ namespace UnityEngine
 			s_destroyQueue.Clear();
 			s_timedDestroys.Clear();
 			s_requests.Clear();
+			s_device.Clear();
 			s_scenes.Clear();
 			s_sceneName = "";
 			s_pendingScene = null;
@@ -225,10 +234,11 @@ namespace UnityEngine
 
 		// ---- scene ----
 
+		// The scene is loaded at the end of the frame, or of the next one when asked between frames (a tap's handler goes on
+		// in the old scene), as Unity loads it in the next frame.
 		internal static void LoadScene(string name)
 		{
-			if (s_inFrame) s_pendingScene = name;
-			else DoLoadScene(name);
+			s_pendingScene = name;
 		}
 
 		static void DoLoadScene(string name)
@@ -403,6 +413,16 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			catch (Exception e) { Debug.LogException(e); }
 			return null;
+		}
+
+		// OnApplicationPause to every active script: the app went to the background (true) or came back (false).
+		internal static void SendPause(bool paused)
+		{
+			foreach (MonoBehaviour b in s_behaviours.ToArray())
+			{
+				MethodInfo m = b.m_destroyed || !b.isActiveAndEnabled ? null : FindMethod(b.GetType(), "OnApplicationPause", true);
+				if (m != null) Call(m, b, m.GetParameters().Length == 1 ? new object[] { paused } : null);
+			}
 		}
 
 		internal static object CallNamed(MonoBehaviour b, string name)
@@ -767,7 +787,7 @@ namespace UnityEngine
 					if (!FieldHolds.TryGetValue(f.DeclaringType.Name + "." + f.Name, out held)) held = null;
 					else if (ft != typeof(GameObject)) ft = held;
 					object v = null;
-					if (ft == typeof(GameObject)) { GameObject g = FieldObject(c, f); if (held != null) AddFilled(g, held, depth + 1); v = g; }
+					if (ft == typeof(GameObject)) { GameObject g = FieldObject(c, f); if (held != null) AddFilled(g, held, depth + 1, e => SetElementValues(e, f, 0)); v = g; }
 					else if (ft == typeof(Transform)) v = FieldObject(c, f).m_transform;
 					else if (typeof(Component).IsAssignableFrom(ft)) { v = Above(c, ft); if (v == null && CanCreate(ft) && !EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) v = AddFilled(FieldObject(c, f), ft, depth + 1, e => SetElementValues(e, f, 0)); }
 					else if (ft.IsArray) v = FilledArray(c, f, depth);
@@ -785,7 +805,8 @@ namespace UnityEngine
 			string key = f.DeclaringType.Name + "." + f.Name;
 			KeyValuePair<int, Type> children;
 			GameObject go = v is Component ? ((Component)v).m_go : v as GameObject;
-			if (go != null && HiddenFields.Contains(key)) go.SetActive(false);
+			if (HiddenFields.Contains(key))
+				foreach (object e in v as IList ?? new object[] { v }) (e is Component ? ((Component)e).m_go : (GameObject)e).SetActive(false);
 			Vector3 position;
 			if (go != null && Positions.TryGetValue(key, out position)) go.m_transform.localPosition = position;
 			if (go != null && Children.TryGetValue(key, out children))

@@ -120,14 +120,31 @@ namespace UnityEngine
 		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, s_options); }
 	}
 
-	// Java bridge: there is no Java side headless, so calls do nothing and answer default
+	// Java bridge: there is no Java side headless, so calls do nothing and answer default, but for the share plugin (ShareSns). A
+	// share opens the share app, which posts nothing here and returns: in the next frame the app is paused and resumed
+	// (OnApplicationPause), and for Twitter and Facebook the plugin answers the share listener, the object SNSMGR, with
+	// responseSuccess and the network's name (as UnitySendMessage does); for LINE it sends no answer, the return is its answer.
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
+		readonly string m_class;
+		public AndroidJavaObject(string className, params object[] args) { m_class = className; }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public void CallStatic(string methodName, params object[] args) { Share(methodName); }
+		public T CallStatic<T>(string methodName, params object[] args) { Share(methodName); return default(T); }
+
+		void Share(string method)
+		{
+			string sns = method == "shareTwitter" ? "Twitter" : method == "shareFB" ? "Facebook" : method == "shareLine" ? "Line" : null;
+			if (sns == null || !m_class.EndsWith(".ShareSns")) return;
+			EngineHost.Later(() =>
+			{
+				EngineHost.SendPause(true);
+				EngineHost.SendPause(false);
+				GameObject listener = GameObject.Find("SNSMGR");
+				if (sns != "Line" && listener != null) listener.SendMessage("responseSuccess", sns);
+			});
+		}
 		public T Get<T>(string fieldName) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }
 		public void Dispose() { }

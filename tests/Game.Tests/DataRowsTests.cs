@@ -20,13 +20,18 @@ public class DataRowsTests
 		Assert.Contains("\"The interest grows every day.\"", screens[0]);
 	}
 
-	// The file bought with the first free ticket opens its ending through the tutorial that explains it.
+	// The file bought with the first free ticket, its liar selection failed and the other ending read: the true ending opens
+	// through the tutorial that explains it.
 	[Fact]
 	public void Detect2FreeTicketFilesEndingOpensAfterItsTutorial()
 	{
 		string[] screens = Play.Screens(Play.Host("DETECT2", ToMap
 			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
-			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\n"
+			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ Play.Read + Play.Read + Play.Read + Play.Read + Play.Read + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + Play.Read + Play.Read + Play.Read + Play.Read
+			+ "tap StoryResultDetectFail(Clone) OnCancel\nwait\ntap StoryMapDetectItem011 OnItemSelect\nwait\n"
 			+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyTrueEndingButton\nwait\nframes 30\nscreen\n"
 			+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\nscreen"));
 

@@ -324,7 +324,7 @@ public class EconomyTests
 		GameHost host = ToDrawnMap();
 		GameServer.User user = Me(host);
 		DrawStardust(host, "OnPlayStardustMulti");
-		Assert.Contains("_buttonMulti: [button disabled]", host.Screen());
+		Assert.Contains("_buttonMulti: [button disabled OnPlayStardustMulti]", host.Screen());
 		Assert.Equal(6, user.Ticket);
 		Assert.Equal(0, user.StardustDraws);
 	}

@@ -15,9 +15,11 @@ public class InfoTests
 	}
 
 	// The map's help button (csStoryMapThiefViaCoverFlowController.OnHelp).
-	static GameHost ToHelp()
+	// staffRollSeen: the device has played the staff roll (at the story's end), so help offers it again.
+	static GameHost ToHelp(bool staffRollSeen = false)
 	{
 		GameHost host = Play.ToMap();
+		if (staffRollSeen) PlayerPrefs.SetInt(csAssistFunc.EncriptString("kuserkeystaffroll"), 1);
 		GM.MoveScene(csGameManager.SceneState.HELP, new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, 0, 17));
 		host.Run("wait");
 		return host;
@@ -162,9 +164,9 @@ public class InfoTests
 	[Fact]
 	public void TheStaffRollPlaysTheCreditsAndReturnsToHelp()
 	{
-		GameHost host = ToHelp();
+		GameHost host = ToHelp(true);
 		host.Tap("HelpPage(Clone) OnStaffRoll");
-		host.Run("frames 30");
+		host.Run("frames 110");
 		Assert.Equal("STAFF_ROLL", Play.Scene);
 		Assert.Equal("Illustration", Text("_titleLabel"));
 		Assert.Equal("The art team", Text("_label"));
@@ -172,15 +174,15 @@ public class InfoTests
 		Assert.Equal("HELP", Play.Scene);
 	}
 
-	// Its rule: the skip button shows only from the second viewing; skipping ends the roll at once.
+	// Its rule: help offers the staff roll only once it has been seen, and then it can be skipped; skipping ends the roll at once.
 	[Fact]
 	public void TheStaffRollCanBeSkippedOnlyOnceSeen()
 	{
 		GameHost host = ToHelp();
 		host.Tap("HelpPage(Clone) OnStaffRoll");
 		host.Run("frames 2");
-		Assert.Null(GameHost.Find("_objSkipButton"));
-		host.Run("frames 120");
+		Assert.Equal("HELP", Play.Scene);
+		host = ToHelp(true);
 		host.Tap("HelpPage(Clone) OnStaffRoll");
 		host.Run("frames 2");
 		Assert.NotNull(GameHost.Find("_objSkipButton"));

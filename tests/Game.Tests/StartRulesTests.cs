@@ -116,7 +116,7 @@ public class ReplyRulesTests
 		Assert.Contains("(code 8000)", host.Screen());
 
 		host.Tap("Popup(Clone) OnOk");
-		Assert.Equal(State.TITLE, C.GM().SwapData.PrevScene);
+		Assert.Equal("TITLE", Play.Scene);
 		host.Run("wait");
 
 		// The start runs again and finds the device's user.
