@@ -108,6 +108,8 @@ public class GameHost
 		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" },
 		// The download page's pages lie in its scroll view.
 		{ "csResourcesDownloadLoding._grid", "_scrollView" },
+		// A popup's button words lie on their buttons.
+		{ "csPopup._btnNo", "imgbtnNo" }, { "csPopup._btnYes", "imgbtnYes" }, { "csPopup._btnOk", "imgbtnOk" },
 		// The staff roll's developer speed label and slider.
 		{ "csStaffRollPage._labelSpeed", "_objLabel" }, { "csStaffRollPage._labelFrame", "_objLabel" }, { "csStaffRollPage._sliderSpeed", "_objSlider" },
 	};
@@ -475,7 +477,7 @@ public class GameHost
 		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (m.Name.StartsWith("On") && m.GetParameters().Length == 0 && Array.IndexOf(Messages, m.Name) < 0 && !names.Contains(m.Name)
-					&& (WiredButton(c.transform, m.Name) ?? c).gameObject.activeInHierarchy) names.Add(m.Name);
+					&& Shown(WiredButton(c.transform, m.Name))) names.Add(m.Name);
 		return names.Count == 0 ? "" : " buttons: " + string.Join(" ", names);
 	}
 
@@ -521,17 +523,23 @@ public class GameHost
 		return true;
 	}
 
-	// The button at or below t whose onClick calls the method: an active one, else a hidden one.
+	// The button at or below t whose onClick calls the method: a shown one, else a hidden one.
 	static UIButton WiredButton(Transform t, string method)
 	{
 		UIButton hidden = null;
 		foreach (UIButton b in t.GetComponentsInChildren<UIButton>(true))
 			if (b.onClick.Exists(d => d.methodName == method))
 			{
-				if (b.gameObject.activeInHierarchy) return b;
+				if (Shown(b)) return b;
 				hidden = hidden ?? b;
 			}
 		return hidden;
+	}
+
+	// No button, or one that is active and drawn (a button turned off is neither drawn nor tapped).
+	static bool Shown(UIButton b)
+	{
+		return b == null || (b.enabled && b.gameObject.activeInHierarchy);
 	}
 
 	// A finger put on NAME and lifted where TARGET is. In a scroll view the content moves by that much and, let go, the view

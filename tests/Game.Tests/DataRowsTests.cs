@@ -18,6 +18,7 @@ public class DataRowsTests
 		Assert.StartsWith("STORY", screens[0]);
 		Assert.Contains("_labelSceneSubTitle: \"The interest\"", screens[0]);
 		Assert.Contains("\"The interest grows every day.\"", screens[0]);
+		Assert.DoesNotContain("StorySkipBtn", screens[0]);
 	}
 
 	// The file bought with the first free ticket, its liar selection failed and the other ending read: the true ending opens
@@ -49,6 +50,7 @@ public class DataRowsTests
 			+ "tap StoryMapDetectItem010 OnItemSelect\nwait\nscreen\ntap DetectStoryMapDetailPage(Clone) OnPressedBeginButton\nwait\nframes 30\nscreen"));
 
 		Assert.Contains("DetectStoryMapDetailPage(Clone)", screens[0]);
+		Assert.DoesNotContain("_watch", screens[0]);
 		Assert.StartsWith("STORY", screens[1]);
 		Assert.Contains("\"A ring went missing.\"", screens[1]);
 	}
@@ -67,6 +69,7 @@ public class DataRowsTests
 		string output = Play.Host("DETECT", ToMap + "tap DetectStoryMapPage(Clone) OnCategory\nwait\nscreen\ntap Category 2\ntap Category 3");
 
 		Assert.Contains("[popup csCategoryPopup]", output);
+		Assert.Contains("Category 1: [listener OnSelectCategory]", output);
 		Assert.DoesNotContain("named Category 2", output);
 		Assert.Contains("no active object or GUI button named Category 3", output);
 	}

@@ -8,7 +8,7 @@ using Xunit;
 public class HostScreenTests
 {
 	// The game's log while the action runs (exceptions included).
-	static string Log(GameHost host, params string[] commands)
+	internal static string Log(GameHost host, params string[] commands)
 	{
 		TextWriter before = Console.Error;
 		StringWriter log = new StringWriter();

@@ -170,6 +170,7 @@ public class InfoTests
 		Assert.Equal("STAFF_ROLL", Play.Scene);
 		Assert.Equal("Illustration", Text("_titleLabel"));
 		Assert.Equal("The art team", Text("_label"));
+		Assert.Null(GameHost.Find("_objSlider"));
 		host.Run("frames 120");
 		Assert.Equal("HELP", Play.Scene);
 	}

@@ -32,6 +32,7 @@ public class ResultJobTests
 		// The search chapter read, the map shows the file again; its detail page goes on with the liar selection.
 		Assert.StartsWith("STORY_MAP", screens[0]);
 		Assert.Contains("JumpSceneId=21_01_01", screens[0]);
+		Assert.DoesNotContain("_normalScenarios2", screens[0]);
 		Assert.StartsWith("STORY_RESULT", screens[1]);
 		Assert.Contains("[page csStoryResultDetect2Liars]", screens[1]);
 		Assert.Contains("\"I never left the kitchen.\"", screens[2]);

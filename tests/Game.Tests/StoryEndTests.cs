@@ -103,6 +103,8 @@ public class StoryEndTests
 		Assert.Contains("DoubtPartStageId=01_01_02", screens[0]);
 		Assert.Contains("_labelNumber: \"1/2\"", screens[0]);
 		Assert.Contains("The guard says the door was locked all night.", screens[0]);
+		Assert.Contains("_touchFollow: [csTouchFollow]", screens[0]);
+		Assert.Contains("_leftTrueDoor: [csDoubtPartDoor]", screens[0]);
 		Assert.StartsWith("STORY_MAP", screens[1]);
 	}
 
@@ -114,7 +116,7 @@ public class StoryEndTests
 		GameHost host = StoryTests.ToStory("01_09_03");
 		StoryTests.Tap(host);
 		StoryTests.Tap(host);
-		Assert.NotNull(GameHost.Find("FirstBadEndPage(Clone)"));
+		Assert.Contains("FirstBadEndPage(Clone): [page csFirstBadEndPage] buttons: OnReturn OnEndScene", host.Screen());
 
 		host.Tap("FirstBadEndPage(Clone) OnReturn");
 		host.Run("wait");

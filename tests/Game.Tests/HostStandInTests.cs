@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+// The stand-in prefabs and plugins as a player meets them: the parts a screen holds, taps only on the buttons shown, and the
+// share plugin's answer.
+public class HostStandInTests
+{
+	// THIEF's character room, opened from the story menu, runs its pages with no exception.
+	[Fact]
+	public void TheCharacterRoomOpensFromTheStoryMenu()
+	{
+		GameHost host = StoryTests.ToStory("01_01_01");
+		string log = HostScreenTests.Log(host, "tap _optionMoneyMenu OnOpenClose", "frames 30", "tap _optionMoneyMenu OnCharInfo", "frames 60");
+
+		Assert.NotNull(GameHost.Find("InformationPage(Clone)"));
+		Assert.DoesNotContain("Exception:", log);
+	}
+
+	// The day's videos watched, the no-coin popup hides its video button: a tap on it plays no video.
+	[Fact]
+	public void AHiddenButtonsHandlerTakesNoTap()
+	{
+		GameHost host = Play.ReturningPlayer(u => u.MovieViews = 5);
+		host.Tap("ViaCoverFlowItem0002 OnPlayCurrent");
+		host.Run("wait");
+		host.Tap("NoCoinWithAddFreePopup(Clone) OnPlayMovie");
+		host.Run("wait");
+
+		Assert.NotNull(GameHost.Find("_objShop"));
+		Assert.DoesNotContain("/apiGacha/getMoviereward", host.Server.Log);
+	}
+
+	// The share prompt's Twitter share: the plugin answers, the prompt closes and is not asked again on this device.
+	[Fact]
+	public void AShareFromThePromptCompletes()
+	{
+		GameHost host = Play.ReturningPlayer(u => u.StageStates["01_01_01"] = "read");
+		host.Tap("ShareSnsPopup(Clone) OnTwitter");
+		host.Run("wait");
+
+		Assert.Null(GameHost.Find("ShareSnsPopup(Clone)"));
+		Assert.Equal(1, PlayerPrefs.GetInt(csAssistFunc.EncriptString("kuserkeythiefsnsdontshow")));
+	}
+}
