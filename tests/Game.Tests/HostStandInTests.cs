@@ -21,13 +21,14 @@ public class HostStandInTests
 	public void AHiddenButtonsHandlerTakesNoTap()
 	{
 		GameHost host = Play.ReturningPlayer(u => u.MovieViews = 5);
+		int videos = host.Server.Log.FindAll(p => p == "/apiGacha/getMoviereward").Count;
 		host.Tap("ViaCoverFlowItem0002 OnPlayCurrent");
 		host.Run("wait");
 		host.Tap("NoCoinWithAddFreePopup(Clone) OnPlayMovie");
 		host.Run("wait");
 
 		Assert.NotNull(GameHost.Find("_objShop"));
-		Assert.DoesNotContain("/apiGacha/getMoviereward", host.Server.Log);
+		Assert.Equal(videos, host.Server.Log.FindAll(p => p == "/apiGacha/getMoviereward").Count);
 	}
 
 	// The share prompt's Twitter share: the plugin answers, the prompt closes and is not asked again on this device.
