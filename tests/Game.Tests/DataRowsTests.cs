@@ -18,15 +18,21 @@ public class DataRowsTests
 		Assert.StartsWith("STORY", screens[0]);
 		Assert.Contains("_labelSceneSubTitle: \"The interest\"", screens[0]);
 		Assert.Contains("\"The interest grows every day.\"", screens[0]);
+		Assert.DoesNotContain("StorySkipBtn", screens[0]);
 	}
 
-	// The file bought with the first free ticket opens its ending through the tutorial that explains it.
+	// The file bought with the first free ticket, its liar selection failed and the other ending read: the true ending opens
+	// through the tutorial that explains it.
 	[Fact]
 	public void Detect2FreeTicketFilesEndingOpensAfterItsTutorial()
 	{
 		string[] screens = Play.Screens(Play.Host("DETECT2", ToMap
 			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
-			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\n"
+			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ Play.Read + Play.Read + Play.Read + Play.Read + Play.Read + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + Play.Read + Play.Read + Play.Read + Play.Read
+			+ "tap StoryResultDetectFail(Clone) OnCancel\nwait\ntap StoryMapDetectItem011 OnItemSelect\nwait\n"
 			+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyTrueEndingButton\nwait\nframes 30\nscreen\n"
 			+ "tap Tutorial(Clone) OnUpdateToStory\nwait\nframes 30\nscreen"));
 
@@ -44,6 +50,7 @@ public class DataRowsTests
 			+ "tap StoryMapDetectItem010 OnItemSelect\nwait\nscreen\ntap DetectStoryMapDetailPage(Clone) OnPressedBeginButton\nwait\nframes 30\nscreen"));
 
 		Assert.Contains("DetectStoryMapDetailPage(Clone)", screens[0]);
+		Assert.DoesNotContain("_watch", screens[0]);
 		Assert.StartsWith("STORY", screens[1]);
 		Assert.Contains("\"A ring went missing.\"", screens[1]);
 	}
@@ -62,6 +69,7 @@ public class DataRowsTests
 		string output = Play.Host("DETECT", ToMap + "tap DetectStoryMapPage(Clone) OnCategory\nwait\nscreen\ntap Category 2\ntap Category 3");
 
 		Assert.Contains("[popup csCategoryPopup]", output);
+		Assert.Contains("Category 1: [listener OnSelectCategory]", output);
 		Assert.DoesNotContain("named Category 2", output);
 		Assert.Contains("no active object or GUI button named Category 3", output);
 	}

@@ -99,6 +99,8 @@ public class StoryEndTests
 		Assert.Contains("DoubtPartStageId=01_01_02", screens[0]);
 		Assert.Contains("_labelNumber: \"1/2\"", screens[0]);
 		Assert.Contains("The guard says the door was locked all night.", screens[0]);
+		Assert.Contains("_touchFollow: [csTouchFollow]", screens[0]);
+		Assert.Contains("_leftTrueDoor: [csDoubtPartDoor]", screens[0]);
 		Assert.StartsWith("STORY_MAP", screens[1]);
 	}
 
@@ -109,7 +111,7 @@ public class StoryEndTests
 	public void ThiefFirstBadEndReturnsToTheBranch()
 	{
 		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToFirstBadEnd);
-		Assert.NotNull(GameHost.Find("FirstBadEndPage(Clone)"));
+		Assert.Contains("FirstBadEndPage(Clone): [page csFirstBadEndPage] buttons: OnReturn OnEndScene", host.Screen());
 
 		host.Tap("FirstBadEndPage(Clone) OnReturn");
 		host.Run("wait");
