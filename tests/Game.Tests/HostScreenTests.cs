@@ -111,7 +111,7 @@ public class HostScreenTests
 	public void SumatoriQuizIsPlayedToItsResultAndLeft()
 	{
 		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
-			+ "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\ntap _cards2 OnButtonSelected\nwait\nscreen\ntap _buttonNext\nwait\n"
+			+ Play.SumatoriQuizPlay + "tap _cards2 OnButtonSelected\nwait\nscreen\ntap _buttonNext\nframes 200\n"
 			+ "tap _cards1 OnButtonSelected\nwait\ntap _buttonNext\nwait\nscreen\ntap StoryResultSumatoriQuizResult(Clone) OnButtonSelected\nwait\nscreen"));
 
 		Assert.Contains("[page csSumatoriStoryResultQuizGame]", screens[0]);

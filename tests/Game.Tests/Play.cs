@@ -92,6 +92,11 @@ public static class Play
 	// SUMATORI's first file solved and its story result left: the file's quiz.
 	public const string SumatoriToQuiz = SumatoriAnswerRead + SumatoriResultNext;
 
+	// The quiz begun, and the next question: the frames its cards take to open. A question's countdown counts real seconds
+	// from then on, so no `wait` (which would run out the time on a slow machine) falls while a question is asked.
+	public const string SumatoriQuizPlay = "tap StoryResultSumatoriQuiz(Clone) OnPlay\nframes 100\n";
+	public const string SumatoriQuizNext = "tap StoryResultSumatoriQuizGame(Clone) OnNextQuestion\nframes 200\n";
+
 	// The host's output cut into the screens printed by each `screen`.
 	public static string[] Screens(string output)
 	{

@@ -55,11 +55,11 @@ public class ReturningPlayerTests
 	[Fact]
 	public void RightAndWrongQuizAnswersGetDifferentRanks()
 	{
-		string toQuiz = Play.SumatoriToQuiz + "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\nframes 200\n";
-		const string Answer = "tap _cards{0} OnButtonSelected\nwait\ntap StoryResultSumatoriQuizGame(Clone) OnNextQuestion\nwait\nframes 200\n";
+		string toQuiz = Play.SumatoriToQuiz + Play.SumatoriQuizPlay;
+		const string Answer = "tap _cards{0} OnButtonSelected\nwait\n" + Play.SumatoriQuizNext;
 
-		string right = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 1) + string.Format(Answer, 2) + "screen");
-		string wrong = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 0) + string.Format(Answer, 0) + "screen");
+		string right = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 1) + string.Format(Answer, 2) + "wait\nscreen");
+		string wrong = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 0) + string.Format(Answer, 0) + "wait\nscreen");
 
 		Assert.Contains("_spriteRank: sprite quiz_img_a", right);
 		Assert.Contains("_spriteRank: sprite quiz_img_b", wrong);

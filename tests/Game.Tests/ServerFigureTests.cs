@@ -48,9 +48,9 @@ public class ServerFigureTests
 	[Fact]
 	public void SumatoriQuizSaysItsMessageAndItsTicketIsACoin()
 	{
-		const string Answer = "tap _cards{0} OnButtonSelected\nwait\nscreen\ntap StoryResultSumatoriQuizGame(Clone) OnNextQuestion\nwait\nframes 200\n";
-		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.SumatoriToQuiz + "tap StoryResultSumatoriQuiz(Clone) OnPlay\nwait\nframes 200\n"
-			+ string.Format(Answer, 1) + string.Format(Answer, 2) + "screen"));
+		const string Answer = "tap _cards{0} OnButtonSelected\nwait\nscreen\n" + Play.SumatoriQuizNext;
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.SumatoriToQuiz + Play.SumatoriQuizPlay
+			+ string.Format(Answer, 1) + string.Format(Answer, 2) + "wait\nscreen"));
 
 		Assert.Contains("_typeEffectContent: \"Right: the landlord lied.\"", screens[0]);
 		Assert.Contains("_labelBeforeCoin: \"100\"", screens[2]);
