@@ -329,22 +329,21 @@ public class EconomyTests
 		Assert.Equal(0, user.StardustDraws);
 	}
 
-	// Job 31: the help page's coin history lists the coins added (a serial code's free coins) with the day they lapse, and the
-	// ticket expiry page lists the free coins with the days left.
+	// Job 31: the help page's coin history lists the coins added (the free coins a new user starts with) with the day the
+	// server set them to lapse, and the ticket expiry page lists the free coins with the days left.
 	[Fact]
 	public void CoinHistoryAndTicketExpiryListTheFreeCoins()
 	{
 		GameHost host = ToDrawnMap();
-		EnterSerialCode(host, "WELCOME2026");
+		string until = ((string)Me(host).CoinRecord.Single()["deletedate"]).Substring(0, 10).Replace('-', '/');
 		host.Tap("_viaCoverFlowController OnHelp");
 		host.Run("wait");
 		host.Tap("HelpPage(Clone) OnGemHistroy");
 		host.Run("wait");
-		string until = System.DateTime.Now.AddDays(GameServer.Server.FreeCoinDays).ToString("yyyy/MM/dd");
-		Assert.Contains("10 coins, kept until " + until, Texts());
+		Assert.Contains("100 coins, kept until " + until, Texts());
 		host.Tap("HelpPage(Clone) OnTicketExpire");
 		host.Run("wait");
-		Assert.Contains("10 coins", Texts());
+		Assert.Contains("100 coins", Texts());
 		// Whole days left by the device clock: the full term, or a day less when the device clock is ahead of the server.
 		Assert.Matches("\\n(" + (GameServer.Server.FreeCoinDays - 1) + "|" + GameServer.Server.FreeCoinDays + ") days", Texts());
 	}

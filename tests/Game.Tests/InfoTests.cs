@@ -61,10 +61,12 @@ public class InfoTests
 		host.Run("wait");
 		host.Tap("SelectAgePopup(Clone) OnSelected");
 		Assert.Equal("Born 1985/01", Text("_selectedAge"));
+		int year = DateTime.Today.Year;
 		host.Tap("AgeVerificationPopup(Clone) OnOK");
 		host.Run("wait");
 
-		Assert.Equal((DateTime.Today.Year - 1985).ToString(), Me(host).Age);
+		// The age of the year the server counted in (a new year may begin while it is sent).
+		Assert.Contains(Me(host).Age, new[] { (year - 1985).ToString(), (DateTime.Today.Year - 1985).ToString() });
 		Assert.Equal(Me(host).Age, GM.GameInfo.UserInfo.Age);
 		Assert.Equal(-1, GM.GameInfo.UserInfo.PayPossibleLimit);
 		Assert.Null(GameHost.Find("AgeVerificationPopup(Clone)"));

@@ -171,11 +171,12 @@ public class ReturningPlayerTests
 	[Fact]
 	public void TheMonthlyCapOfTheAgeRefusesMoreCoins()
 	{
+		string month = System.DateTime.Now.ToString("yyyyMM");
 		GameHost host = Play.ReturningPlayer(u =>
 		{
 			u.Age = "15";
 			u.PayPossible = 5000;
-			u.BoughtMonth = System.DateTime.Now.ToString("yyyyMM");
+			u.BoughtMonth = month;
 			u.BoughtInMonth = 4995;
 		});
 		host.Tap("_viaCoverFlowController OnMoveShop");
@@ -191,6 +192,8 @@ public class ReturningPlayerTests
 		}
 		finally { Prime31.GoogleIAB.StandInPaidForTests = false; }
 
+		// A month begun during the run starts the count again: the cap is then no longer near.
+		if (month != System.DateTime.Now.ToString("yyyyMM")) return;
 		Assert.Equal(5, C.GM().GameInfo.StatusInfo.canBillingCoin);
 		Assert.Equal(0, host.Server.Users[C.GM().GameInfo.UserInfo.UserID].Coin);
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "This is over the amount you can still buy this month.");
