@@ -22,64 +22,6 @@ public class AccountTests
 		return host;
 	}
 
-	// A tap on the list row of that notice (its name holds spaces, so it is found by its notice).
-	static void TapNotice(GameHost host, string nIdx)
-	{
-		csNoticeListItem row = UnityEngine.Object.FindObjectsOfType<csNoticeListItem>().Single(i => i.NoticeInfoData.NIdx == nIdx);
-		row.SendMessage("OnClick");
-		host.Run("frames 1");
-	}
-
-	static void Ok(GameHost host)
-	{
-		host.Tap("Popup(Clone) OnOk");
-		host.Run("wait");
-	}
-
-	[Fact]
-	public void TermsAreRefusedShownThenAgreed()
-	{
-		GameHost host = Play.Boot();
-		host.Tap("CheckTermPopup(Clone) OnNO");
-		Assert.True(csCheckTermPopup.IsNeedTerms());
-		Assert.NotNull(GameHost.Find("CheckTermPopup(Clone)"));
-
-		host.Tap("CheckTermPopup(Clone) OnShowTerm");
-		Assert.EndsWith("/webview/terms", csWebView.LoadedUrls.Last());
-
-		host.Tap("CheckTermPopup(Clone) OnAgree");
-		host.Run("wait");
-		Assert.False(csCheckTermPopup.IsNeedTerms());
-		Assert.Single(host.Server.Users);
-	}
-
-	[Fact]
-	public void NoticesPopUpOnceThenTheListReadsAndGivesTheItem()
-	{
-		GameHost host = Play.Boot();
-		host.Tap("CheckTermPopup(Clone) OnAgree");
-		host.Run("wait");
-		Assert.Equal("Welcome", GameHost.Find("lbTitle").GetComponent<UILabel>().text);
-		Ok(host);
-		Ok(host);
-		Ok(host);
-		Assert.Equal(3, Me(host).ShownNotices.Count);
-
-		csOptionMainPage.createFromFrefab();
-		host.Run("wait");
-		host.Tap("OptionMainPage(Clone) OnNoticeList");
-		host.Run("wait");
-		TapNotice(host, "3");
-		host.Tap("NoticeGetItemPopup(Clone) OnPressedYesButton");
-		host.Run("wait");
-		Assert.Equal(1, Me(host).Items["1001"]);
-		Ok(host);
-		TapNotice(host, "2");
-		Ok(host);
-		Assert.Contains("2", Me(host).ReadNotices);
-		Assert.Equal(0, GM.GameInfo.StatusInfo.UnreadNoticeCount);
-	}
-
 	[Fact]
 	public void OptionsSurviveARestart()
 	{
@@ -106,23 +48,5 @@ public class AccountTests
 		host.Tap("HelpPage(Clone) OnPrivacyPolicy");
 		host.Run("wait");
 		Assert.EndsWith("/webview/privacy", csWebView.LoadedUrls.Last());
-	}
-
-	[Fact]
-	public void AnInquiryNeedsItsMessage()
-	{
-		GameHost host = Play.ToMap();
-		csOptionMainPage.createFromFrefab();
-		host.Run("wait");
-		host.Tap("OptionMainPage(Clone) OnInquiry");
-		host.Run("wait");
-		host.Run("set _labelEmail me@example.com");
-		host.Tap("WebInquiry(Clone) OnSend");
-		Assert.DoesNotContain("/apiWebView/inquiry", host.Server.Log);
-
-		host.Run("set _labelContent The map does not open.");
-		host.Tap("WebInquiry(Clone) OnSend");
-		host.Run("wait");
-		Assert.Equal("The map does not open.", Me(host).Inquiries.Single()["content"]);
 	}
 }

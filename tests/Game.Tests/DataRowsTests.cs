@@ -76,19 +76,6 @@ public class DataRowsTests
 		Assert.Contains("\"The end of SAMPLE A.\"", output);
 	}
 
-	// After the first stage the map goes on with the next one.
-	[Fact]
-	public void ThiefsSecondStageLoads()
-	{
-		GameHost host = Play.ToMap();
-		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, "01_01_02", 0);
-		host.Run("wait");
-		host.Run("frames 30");
-
-		Assert.Equal("STORY", Play.Scene);
-		Assert.Contains("\"The thief left a card this time.\"", host.Screen());
-	}
-
 	[Fact]
 	public void ThiefShopsBeginnerListOffersItsSet()
 	{

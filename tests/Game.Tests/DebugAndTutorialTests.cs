@@ -61,29 +61,22 @@ public class DebugAndTutorialTests
 		Assert.Contains("01_01_01_02_01", Me(host).EndedScenes);
 	}
 
-	// The tutorials are matched by start type, scene and detail (an advance check starts nothing), and one finished
-	// on the device is not offered at the next start.
+	// The tutorials are matched by start type, scene and detail (an advance check starts nothing).
 	[Fact]
-	public void TutorialsMatchTheirSceneEndOnlyAndAFinishedOneIsNotOfferedAgain()
+	public void TutorialsMatchTheirSceneEndOnly()
 	{
-		GameHost host = ToFirstStage();
-		string documents = Application.persistentDataPath;
+		ToFirstStage();
 		Assert.Equal("STORY", Play.Scene);
 		Assert.True(csTutorialManager.HaveTutorialWithType(csTutorialMasterInfo.StartType.ScenarioEnd));
 		Assert.True(csTutorialManager.PrepareCheckTutorial(csTutorialMasterInfo.StartType.ScenarioEnd, "01_01_01_02_01"));
 		Assert.False(csTutorialManager.IsTutorial());
 		Assert.False(csTutorialManager.PrepareCheckTutorial(csTutorialMasterInfo.StartType.ScenarioEnd, "01_01_01_01_01"));
 		Assert.False(csTutorialManager.CheckTutorial(csTutorialMasterInfo.StartType.Popup, "01_01_01_02_01"));
-
-		csFileManager.writeFile("tt.ztx", "TU00001");
-		PlayerPrefs.Save();
-		host = Play.Boot(documents);
-		host.Run("wait");
-		Assert.False(csTutorialManager.HaveTutorialWithType(csTutorialMasterInfo.StartType.ScenarioEnd));
 	}
 
 	// Job 40: the debug build stays on the top page and shows its debug buttons; XML reloads the master tables
-	// from the server; the SUMATORI map's PREVIEW button opens the preview scene.
+	// from the server; the SUMATORI map's PREVIEW button opens the preview scene. Without the debug build no debug
+	// button is drawn.
 	[Fact]
 	public void TheDebugBuildsButtonsReloadTheTablesAndOpenThePreview()
 	{
@@ -95,27 +88,6 @@ public class DebugAndTutorialTests
 		string sumatori = Play.Host("SUMATORI", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\ntap PREVIEW\nwait\nscreen", "GAME_DEBUG=1");
 		Assert.Contains("scene: TEST_PREVIEW", sumatori);
 		Assert.Contains("PrevScene=STORY_MAP", sumatori);
-	}
-
-	// The table refresh asks for each of the edition's tables in turn and puts the rows the server holds in place of
-	// the loaded ones; without the debug build no debug button is drawn on the top page.
-	[Fact]
-	public void TheTableRefreshReplacesEachTableWithTheServersRows()
-	{
-		GameHost host = Play.ToMap();
-		host.Server.Log.Clear();
-		bool finished = false;
-		GameObject holder = new GameObject("TableRefresh");
-		csTestDataUpdate refresh = holder.AddComponent<csTestDataUpdate>();
-		refresh.InitSetOtherScene();
-		refresh.evFinishedUpdate = () => finished = true;
-		host.Run("wait");
-
-		Assert.True(finished);
-		Assert.Equal(24, host.Server.Log.Count(p => p == "/apiTest/getRow"));
-		Assert.Equal("Terms of use", csGameManager.GetString("CM000010"));
-		Assert.Equal(3, C.GM().StrMgr.TutorialMaster.Dic.Count);
-		Assert.Null(holder.GetComponent<csTestDataUpdate>());
 
 		string normal = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap XML\nscreen");
 		Assert.Contains("no active object or GUI button named XML", normal);

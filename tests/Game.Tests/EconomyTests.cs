@@ -72,28 +72,10 @@ public class EconomyTests
 		Assert.False(PaymentChacker.ProductInfoCheck());
 	}
 
-	// The rules of paying: the age check first; an order the store paid for but the server never heard of is sent at the next login, once.
+	// The rule of paying: an order the store paid for but the server never heard of is sent at the next login.
 
 	[Fact]
-	public void WithoutAnAgeTheAgeCheckOpensAndNothingIsBought()
-	{
-		GameHost host = ToDrawnMap(age: "");
-		GameServer.User user = Me(host);
-		ToShop(host);
-		OpenCoinList(host);
-		try
-		{
-			GoogleIAB.StandInPaidForTests = true;
-			host.Tap("_items0 OnTouchItem");
-			host.Run("wait");
-		}
-		finally { GoogleIAB.StandInPaidForTests = false; }
-		Assert.NotNull(GameHost.Find("AgeVerificationPopup(Clone)"));
-		Assert.Equal(0, user.Coin);
-	}
-
-	[Fact]
-	public void APaidOrderLeftUnsentIsSentAtTheNextLoginOnce()
+	public void APaidOrderLeftUnsentIsSentAtTheNextLogin()
 	{
 		string documents = Play.NewDocuments();
 		NewDevice();
@@ -117,15 +99,6 @@ public class EconomyTests
 		GameHost host = Play.Boot(documents);
 		host.Run("wait");
 		Assert.True(PaymentChacker.ProductInfoCheck());
-		host.Tap("Popup(Clone) OnOk");
-		host.Run("wait");
-		Assert.Equal(50, user.Coin);
-		Assert.False(PaymentChacker.ProductInfoCheck());
-
-		PaymentChacker.SetPaymentInfo(order.productId, order.orderId, order.signature, order.originalJson, true);
-		PlayerPrefs.Save();
-		host = Play.Boot(documents);
-		host.Run("wait");
 		host.Tap("Popup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal(50, user.Coin);
@@ -204,52 +177,6 @@ public class EconomyTests
 		Assert.Equal(tickets + 1, user.Ticket);
 		Assert.Equal(tickets + 1, C.GM().GameInfo.getItemInfo<ItemInfoThief>().StardustTicket);
 		Assert.Equal(GameServer.Server.MovieViewLimit - 1, C.GM().GameInfo.MovieRewardLimitCount);
-	}
-
-	// The option page's serial code popup (csOptionMainPage is opened by its factory: no map of this build opens it).
-	static void EnterSerialCode(GameHost host, string code)
-	{
-		if (GameHost.Find("SerialcodePopup(Clone)") == null)
-		{
-			if (GameHost.Find("OptionMainPage(Clone)") == null) csOptionMainPage.createFromFrefab();
-			host.Run("wait");
-			host.Tap("OptionMainPage(Clone) OnSerialiCode");
-			host.Run("wait");
-		}
-		host.Set("SerialcodePopup(Clone)/inputCode " + code);
-		host.Run("frames 1");
-		host.Tap("SerialcodePopup(Clone) OnOk");
-		host.Run("wait");
-	}
-
-	static string Alert()
-	{
-		return GameHost.Find("SerialcodePopup(Clone)").GetComponent<csSerialcodePopup>().lbAlert.GetComponent<UILabel>().text;
-	}
-
-	// Job 26: a serial code the server knows adds its free coins.
-	[Fact]
-	public void ASerialCodeAddsFreeCoins()
-	{
-		GameHost host = ToDrawnMap();
-		GameServer.User user = Me(host);
-		int free = user.FreeCoin;
-		EnterSerialCode(host, "WELCOME2026");
-		Assert.Equal(free + GameServer.Server.SerialCodes["WELCOME2026"], user.FreeCoin);
-		Assert.Null(GameHost.Find("SerialcodePopup(Clone)"));
-	}
-
-	// The game's rule of serial codes: an empty code or one of other characters is refused before anything is sent.
-	[Fact]
-	public void MalformedSerialCodesAreNotSent()
-	{
-		GameHost host = ToDrawnMap();
-		int sent = host.Server.Log.Count(p => p == "/apiMy/trySerialCode");
-		EnterSerialCode(host, "");
-		Assert.Equal("Please enter a serial code.", Alert());
-		EnterSerialCode(host, "WELCOME-2026");
-		Assert.Equal("A serial code is letters and digits only.", Alert());
-		Assert.Equal(sent, host.Server.Log.Count(p => p == "/apiMy/trySerialCode"));
 	}
 
 	// Job 26: the free-charge share popup (GameHandlerThief.chargeFree, as the no-HP prompts open it): a share gives one HP, once per

@@ -47,15 +47,17 @@ public class HostScreenTests
 		Assert.Null(GameHost.Find("Popup(Clone)"));
 	}
 
-	// THIEF's gacha missions: each row shows its mission in the look of its state.
+	// THIEF's gacha missions: each row shows its mission in the look of its state (the tutorial's reward received, the login
+	// draw's cleared, the others not yet).
 	[Fact]
 	public void ThiefGachaMissionRowsShowTheirMissions()
 	{
-		GameHost host = Play.ReturningPlayer();
-		string log = Log(host, "tap _viaCoverFlowController OnMoveGachaMission", "wait", "tap GachaThiefMainPage(Clone) OnAddTicket", "wait");
-		csGachaThiefTabMissionItem[] rows = UnityEngine.Object.FindObjectsOfType<csGachaThiefTabMissionItem>();
-		Assert.NotEmpty(rows);
-		Assert.All(rows, r => Assert.Contains(r.GetComponentsInChildren<UILabel>(), l => l.text.Length > 0));
+		GameHost host = Play.ReturningPlayer(u => { u.EndedTutorials.Add("TU00001"); u.ReceivedMissions.Add("1"); });
+		string log = Log(host, "tap _viaCoverFlowController OnMoveGachaMission", "wait");
+		string[] rows = UnityEngine.Object.FindObjectsOfType<csGachaThiefTabMissionItem>().Select(r => r.transform.Find("_spriteBG").GetComponent<UISprite>().spriteName
+			+ " " + r.GetComponentsInChildren<UILabel>().Single(l => l.name.EndsWith("Title") && l.text.Length > 0).text).ToArray();
+		Assert.Equal(new[] { "bn_mission_sumi Finish the tutorial.", "bn_mission_tassei Draw the login gacha once.",
+			"bn_mission_mi Share the game once.", "bn_mission_mi Draw the stardust gacha 10 times." }, rows);
 		Assert.DoesNotContain("Exception:", log);
 	}
 

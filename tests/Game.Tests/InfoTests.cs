@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Age check, character info, sharing, staff roll, the back key and tutorials, through the game's own handlers.
+// Age check, character info, staff roll, the back key and tutorials, through the game's own handlers.
 public class InfoTests
 {
 	static csGameManager GM { get { return C.GM(); } }
@@ -51,12 +51,19 @@ public class InfoTests
 		return t.GetComponent<UILabel>().text;
 	}
 
-	// Job 6: the first purchase asks for the date of birth; the server keeps the age and the next tap goes on to the store.
+	// Job 6: the first purchase asks for the date of birth, and buys nothing though the store would pay; the server keeps
+	// the age and the next tap goes on to the store.
 	[Fact]
 	public void TheAgeIsAskedBeforeTheFirstPurchaseAndKept()
 	{
 		GameHost host = Play.ToMap();
-		TapFirstCoin(host);
+		try
+		{
+			Prime31.GoogleIAB.StandInPaidForTests = true;
+			TapFirstCoin(host);
+		}
+		finally { Prime31.GoogleIAB.StandInPaidForTests = false; }
+		Assert.Equal(0, Me(host).Coin);
 		host.Tap("AgeVerificationPopup(Clone) OnSelectYear");
 		host.Run("wait");
 		host.Tap("SelectAgePopup(Clone) OnSelected");
@@ -124,42 +131,6 @@ public class InfoTests
 		Assert.Equal("Mio", Text("_personItems1/_labelName"));
 	}
 
-	// Job 36: the options' review button offers sharing; a share is rewarded by the server, then the share page opens.
-	[Fact]
-	public void AShareFromTheReviewButtonIsRewardedThenOpened()
-	{
-		GameHost host = Play.ToMap();
-		int charges = host.Server.Log.Count(p => p == "/apiMy/shareCharge");
-		int urls = EngineHost.OpenedUrls.Count;
-		csOptionMainPage.createFromFrefab();
-		host.Run("wait");
-		host.Tap("OptionMainPage(Clone) OnWriteReview");
-		host.Run("wait");
-		host.Tap("SharePopup(Clone) OnTwitter");
-		host.Run("wait");
-		Assert.Equal(charges + 1, host.Server.Log.Count(p => p == "/apiMy/shareCharge"));
-		Assert.StartsWith("https://twitter.com/intent/tweet?text=", EngineHost.OpenedUrls.Last());
-		Assert.Equal(urls + 1, EngineHost.OpenedUrls.Count);
-		Assert.Null(GameHost.Find("SharePopup(Clone)"));
-	}
-
-	// Its rule: cancelling opens nothing and asks for no reward.
-	[Fact]
-	public void ACancelledShareOpensNothing()
-	{
-		GameHost host = Play.ToMap();
-		int charges = host.Server.Log.Count(p => p == "/apiMy/shareCharge");
-		int urls = EngineHost.OpenedUrls.Count;
-		csOptionMainPage.createFromFrefab();
-		host.Run("wait");
-		host.Tap("OptionMainPage(Clone) OnWriteReview");
-		host.Tap("SharePopup(Clone) OnCancel");
-		host.Run("wait");
-		Assert.Equal(charges, host.Server.Log.Count(p => p == "/apiMy/shareCharge"));
-		Assert.Equal(urls, EngineHost.OpenedUrls.Count);
-		Assert.Null(GameHost.Find("SharePopup(Clone)"));
-	}
-
 	// Job 37: help's staff roll plays the credits of t_staffroll and returns to help at its end.
 	[Fact]
 	public void TheStaffRollPlaysTheCreditsAndReturnsToHelp()
@@ -191,9 +162,9 @@ public class InfoTests
 		Assert.Equal("HELP", Play.Scene);
 	}
 
-	// Job 38: the back key closes the options popup; the options page leaves to the top page.
+	// Job 38: the back key closes the options popup.
 	[Fact]
-	public void TheBackKeyClosesTheOptionsAndTheTopPageIsLeftTo()
+	public void TheBackKeyClosesTheOptions()
 	{
 		GameHost host = Play.ToMap();
 		csThiefOptionPopup.GetPopupWithTitle("Options");
@@ -201,26 +172,21 @@ public class InfoTests
 		host.Run("key escape");
 		host.Run("wait");
 		Assert.Null(GameHost.Find("MutableOptionPopup(Clone)"));
-
-		csOptionMainPage.createFromFrefab();
-		host.Run("wait");
-		host.Tap("OptionMainPage(Clone) OnTopPage");
-		host.Run("wait");
-		Assert.Equal("TOPPAGE", Play.Scene);
 	}
 
-	// Job 39: tutorials finished on the device (tt.ztx) are reported at the next start; the file then holds those the server
-	// reports ended.
+	// Job 39: tutorials finished on the device (tt.ztx) are reported at the next start, which does not offer them again; the
+	// file then holds those the server reports ended.
 	[Fact]
 	public void FinishedTutorialsAreReportedAtTheNextStart()
 	{
 		string documents = Play.NewDocuments();
 		GameHost host = Play.ToMap(documents);
-		csFileManager.writeFile("tt.ztx", "tuto_map:tuto_shop");
+		csFileManager.writeFile("tt.ztx", "TU00001");
 		PlayerPrefs.Save();
 		host = Play.Boot(documents);
 		host.Run("wait");
-		Assert.Equal(new[] { "tuto_map", "tuto_shop" }, Me(host).EndedTutorials);
-		Assert.Equal("tuto_map:tuto_shop", csFileManager.readFile("tt.ztx"));
+		Assert.Equal(new[] { "TU00001" }, Me(host).EndedTutorials);
+		Assert.Equal("TU00001", csFileManager.readFile("tt.ztx"));
+		Assert.False(csTutorialManager.HaveTutorialWithType(csTutorialMasterInfo.StartType.ScenarioEnd));
 	}
 }

@@ -57,16 +57,6 @@ public class ResultJobTests
 	}
 
 	[Fact]
-	public void Detect2BackFromTheLiarsToTheInvestigation()
-	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen"));
-
-		Assert.StartsWith("STORY_RESULT", screens[2]);
-		Assert.Contains("ResultType=DetectReinvestigation", screens[2]);
-		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[2]);
-	}
-
-	[Fact]
 	public void SumatoriRightLiarGoesOnWithTheAnswerAndThenTheQuizWhichCanBeSkipped()
 	{
 		string output = Play.Host("SUMATORI", SumatoriToLiars

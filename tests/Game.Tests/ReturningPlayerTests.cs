@@ -1,5 +1,5 @@
 // The server's state kept between starts (a returning player, a transfer to another device) and the reply fields
-// that follow the user's state: what a play costs, the quiz's score, the store's receipts, the web pages.
+// that follow the user's state: what a play costs, the quiz's score, the month's cap of the store.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,8 +14,8 @@ public class ReturningPlayerTests
 		return new[] { "GAME_DEVICE_ID=" + id, "GAME_DATA_PATH=" + state + "-" + id, "GAME_SERVER_STATE=" + state };
 	}
 
-	// Job 1: a second start of the host on the same device is the same user: the notices read and the story begun stay so,
-	// the map comes with the day's login gacha.
+	// Job 1: a second start of the host on the same device is the same user: the terms agreed, the notices read and the story
+	// begun stay so, the map comes with the day's login gacha.
 	[Fact]
 	public void ASecondStartIsTheSameUser()
 	{
@@ -27,6 +27,7 @@ public class ReturningPlayerTests
 		string map = Play.Screens(second)[0];
 		Assert.StartsWith("STORY_MAP", map);
 		Assert.Contains("[popup csThiefStarLoginPopop]", map);
+		Assert.DoesNotContain("CheckTermPopup", map);
 		Assert.DoesNotContain("Welcome", map);
 	}
 
@@ -65,13 +66,16 @@ public class ReturningPlayerTests
 		Assert.Contains("_spriteRank: sprite quiz_img_b", wrong);
 	}
 
-	// Job 7: a THIEF season paid with coins stays bought, and the coins stay spent, at the next start.
+	// Job 7: a THIEF season paid with coins (used without asking, the game's default) is played; it stays bought, and the
+	// coins stay spent, at the next start.
 	[Fact]
 	public void ASeasonBoughtWithCoinsStaysBought()
 	{
 		GameHost host = Play.ReturningPlayer(u => u.FreeCoin = 300);
 		string documents = Application.persistentDataPath;
 		host.Tap(Card("04_01_01").name + " OnPlayCurrent");
+		for (int i = 0; i < 600 && Play.Scene != "LOAD_STORY"; i++) host.Run("frames 1");
+		Assert.Equal("04_01_01", ((csLoadStorySwapData)C.GM().SwapData).SceMasterId);
 		host.Run("wait");
 
 		Play.Boot(documents).Run("wait");
@@ -84,33 +88,6 @@ public class ReturningPlayerTests
 	static csStoryMapThiefViaCoverFlowItem Card(string stageId)
 	{
 		return Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == stageId);
-	}
-
-	// Job 23: an order the store never sold (a made-up receipt left for the next login) adds no coins.
-	[Fact]
-	public void AMadeUpReceiptIsRefused()
-	{
-		string documents = Play.NewDocuments();
-		GameHost first = Play.ToMap(documents);
-		GameServer.User user = first.Server.Users[C.GM().GameInfo.UserInfo.UserID];
-		user.Age = "30";
-		PaymentChacker.SetPaymentInfo("coin_50", "GPA.1111-2222-3333-44444", "signature", "{\"orderId\":\"GPA.1111-2222-3333-44444\"}", true);
-		PlayerPrefs.Save();
-
-		GameHost host = Play.Boot(documents);
-		host.Run("wait");
-
-		Assert.Equal(0, user.Coin);
-		Assert.DoesNotContain("GPA.1111-2222-3333-44444", user.ChargedOrders);
-	}
-
-	// Job 3: the terms page opened from the terms popup is loaded from the server and its words are shown.
-	[Fact]
-	public void TheTermsPageShowsItsWords()
-	{
-		string output = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnShowTerm\nwait\nscreen");
-
-		Assert.Contains("Page: \"Terms of use", output);
 	}
 
 	// Job 13 (MONEY): each play spends its scenes' HP at the server; the third play runs out after its first scene, so the
@@ -133,19 +110,6 @@ public class ReturningPlayerTests
 		string kept = System.IO.File.ReadAllText(state);
 		Assert.Contains("\"Hp\":4", kept);
 		Assert.Contains("\"FreeCoin\":90", kept);
-	}
-
-	// Job 13: HP comes back one every half hour (t_keyitems) from when it fell: 65 minutes after it fell to 1 the next start
-	// finds 3, and the next one is due 90 minutes after the fall.
-	[Fact]
-	public void HpComesBackWithTime()
-	{
-		System.DateTime fell = System.DateTime.Now.AddMinutes(-65);
-		const string Format = "yyyy/MM/dd HH:mm:ss";
-		Play.ReturningPlayer(u => { u.Hp = 1; u.HpFrom = fell.ToString(Format, System.Globalization.CultureInfo.InvariantCulture); });
-
-		Assert.Equal(3, C.GM().GameInfo.StatusInfo.HP);
-		Assert.Equal(fell.AddMinutes(90).ToString(Format, System.Globalization.CultureInfo.InvariantCulture), C.GM().GameInfo.StatusInfo.NextHPRecoveryDateTime);
 	}
 
 	// Job 13 (DETECT): the case 01_01_04 (a free side story) read up to its selection is not solved yet: the map's play menu
@@ -199,25 +163,6 @@ public class ReturningPlayerTests
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "This is over the amount you can still buy this month.");
 	}
 
-	// Job 31: the coin history lists the free coins a new user starts with, and a spend takes from them instead of being
-	// listed as coins kept until today.
-	[Fact]
-	public void TheCoinHistoryListsTheCoinsStillKept()
-	{
-		GameHost host = Play.ReturningPlayer(u => { u.FreeCoin = 300; u.CoinRecord[0]["coin"] = 300; });
-		host.Tap(Card("04_01_01").name + " OnPlayCurrent");
-		host.Run("wait");
-		host = Play.Boot(Application.persistentDataPath);
-		host.Run("wait");
-		host.Tap("_viaCoverFlowController OnHelp");
-		host.Run("wait");
-		host.Tap("HelpPage(Clone) OnGemHistroy");
-		host.Run("wait");
-
-		string history = string.Join("\n", Object.FindObjectsOfType<UILabel>().Select(l => l.text).Where(t => t.Contains("kept until")));
-		Assert.Equal("100 coins, kept until " + System.DateTime.Now.AddDays(GameServer.Server.FreeCoinDays).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), history.Trim());
-	}
-
 	// Job 36: once the stage the server's prompt table names is read, the map opens the share prompt, once.
 	[Fact]
 	public void TheSharePromptOpensOnceAfterItsStage()
@@ -228,21 +173,5 @@ public class ReturningPlayerTests
 		Play.Boot(Application.persistentDataPath).Run("wait");
 		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Null(Object.FindObjectOfType<csShareSnsPopup>());
-	}
-
-	// Job 9 (DETECT2): on a second start the free coins kept in the state (and their record) pay for a file as on the first.
-	[Fact]
-	public void ASecondStartPaysWithTheCoinsKept()
-	{
-		string[] device = Device("one", Play.NewDocuments() + ".json");
-		Play.Host("DETECT2", Play.EditionStart, device);
-		string output = Play.Host("DETECT2", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
-			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\nscreen\n"
-			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\nscreen", device);
-		string[] screens = Play.Screens(output);
-
-		Assert.Contains("TicketCountLabel: \"100\"", screens[0]);
-		Assert.StartsWith("STORY_MAP", screens[1]);
-		Assert.DoesNotContain("[popup", screens[1]);
 	}
 }

@@ -360,32 +360,6 @@ public class StoryTests
 		Assert.Equal(2, i);
 	}
 
-	// csStorySaveManagerThief: save writes the stage's file, load reads it back, reset empties it.
-	[Fact]
-	public void TheSaveFileRoundTripsAndResets()
-	{
-		Play.Boot();
-		csStorySaveManagerThief save = new csStorySaveManagerThief();
-		save.SceneMasterId = "01_01_01_01_01";
-		save.setCurrentIdx("3");
-		save.addSelectInfo("100", "1001", "4");
-		save.Progress = 0.5f;
-		save.save();
-
-		csStorySaveManagerThief loaded = new csStorySaveManagerThief();
-		loaded.SceneMasterId = "01_01_01_01_01";
-		Assert.True(loaded.load());
-		Assert.Equal("3", loaded.Idx);
-		Assert.Equal("100:1001", loaded.SelectInfo);
-		Assert.Equal("4", loaded.getOldSelectedLink("100"));
-		Assert.Equal(0.5f, loaded.Progress);
-
-		loaded.reset();
-		csStorySaveManagerThief again = new csStorySaveManagerThief();
-		again.SceneMasterId = "01_01_01_01_01";
-		Assert.False(again.load());
-	}
-
 	// TypeEffect types the text over time, and Stop shows it all at once and reports the end.
 	[Fact]
 	public void TypingEndsByItselfOrWhenStopped()

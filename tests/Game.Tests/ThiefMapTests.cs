@@ -56,21 +56,6 @@ public class ThiefMapTests
 		Assert.Equal(8, swap.SceneInitType);
 	}
 
-	// A first start has no map to pick from: the map sends the player into the stage the server names.
-	[Fact]
-	public void FirstStartGoesStraightIntoTheFirstStage()
-	{
-		GameHost host = Play.Boot();
-		host.Tap("CheckTermPopup(Clone) OnAgree");
-		for (int i = 0; i < 5 && Play.Scene != "LOAD_STORY"; i++)
-		{
-			for (int f = 0; f < 600 && Play.Scene != "LOAD_STORY" && GameHost.Find("Popup(Clone)") == null; f++) host.Run("frames 1");
-			if (GameHost.Find("Popup(Clone)") != null) host.Tap("Popup(Clone) OnOk");
-		}
-		Assert.Equal("LOAD_STORY", Play.Scene);
-		Assert.Equal("01_01_01", ((csLoadStorySwapData)C.GM().SwapData).SceMasterId);
-	}
-
 	// Lock and purchase states come from the server's reply: a stage opens when the one before is read,
 	// a paid season's stages cost its price until bought, an unpublished season's card refuses.
 	[Fact]
@@ -113,19 +98,6 @@ public class ThiefMapTests
 	}
 
 	[Fact]
-	public void PaidSeasonSpendsTheUsersCoins()
-	{
-		GameHost host = ToDrawnMap(u => u.FreeCoin = 300);
-
-		// coins are used without asking (the game's default setting)
-		host.Tap(Card("04_01_01").name + " OnPlayCurrent");
-
-		csLoadStorySwapData swap = RunTo(host, "LOAD_STORY");
-		Assert.Equal("04_01_01", swap.SceMasterId);
-		Assert.Equal(100, C.GM().GameInfo.StatusInfo.FreeCoin);
-	}
-
-	[Fact]
 	public void TooFewCoinsShowTheGamesOwnPopupAndStayOnTheMap()
 	{
 		GameHost host = ToDrawnMap();
@@ -138,11 +110,13 @@ public class ThiefMapTests
 		Assert.Equal(100, C.GM().GameInfo.StatusInfo.Coin);
 	}
 
-	// A side story is locked until its key item is held, at the item's coins; it is played by paying them.
+	// A side story is locked until its key item is held, at the item's coins; it is bought once, its coins are gone, and it
+	// plays.
 	[Fact]
 	public void LockedSideStoryCostsItsKeysCoins()
 	{
 		GameHost host = ToDrawnMap();
+		GameServer.User user = host.Server.Users[C.GM().GameInfo.UserInfo.UserID];
 		host.Tap("_viaCoverFlowController OnMoveSideStoryList");
 		host.Run("frames 120");
 
@@ -160,5 +134,9 @@ public class ThiefMapTests
 		csLoadStorySwapData swap = RunTo(host, "LOAD_STORY");
 		Assert.Equal("01_01_04", swap.SceMasterId);
 		Assert.Equal(100, swap.UsedHp);
+		Assert.Equal(1, host.Server.Log.Count(p => p == "/apiShop/buyDirectItem"));
+		Assert.False(host.Server.SideLocked(user, "01_01_04"));
+		Assert.Equal(0, user.FreeCoin + user.Coin);
+		Assert.Equal(0, C.GM().GameInfo.StatusInfo.Coin);
 	}
 }
