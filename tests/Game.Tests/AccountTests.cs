@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Account, notices, options and help, through the game's own handlers.
+// Options and help, through the game's own handlers.
 public class AccountTests
 {
 	static csGameManager GM { get { return C.GM(); } }
