@@ -144,7 +144,6 @@ public class GameHost
 	// list cells, the story's bookmark buttons, the quiz's next button, the mind-liar's decision, help's staff roll button.
 	static readonly Dictionary<string, string> Wired = new Dictionary<string, string>
 	{
-		{ "csHelpPage._objStaffRollButton", "OnStaffRoll" },
 		{ "csMutableOptionSlider._slider", "evSliderValueChanged" }, { "csStoryMapThiefPlayBtn._button", "OnPlayCurrent" },
 		{ "csResourcesDownloadLoding._objBtnRight", "OnRight" }, { "csResourcesDownloadLoding._objBtnLeft", "OnLeft" },
 		{ "csStoryOptionMenu._sliders", "evSliderValueBGMChanged,evSliderValueSEChanged" }, { "csStoryOptionMenu.vibeToggles", "evVibe" },

@@ -180,6 +180,7 @@ public class DataReachTests
 		host.Run("wait");
 		Assert.Equal(2, host.Server.Log.Skip(sent).Count(p => p == "/apiDoubt/endSelect"));
 		host.Tap("Popup(Clone) OnNo");
+		host.Run("frames 1");
 		Assert.Equal(csGameManager.SceneState.TITLE, C.GM().SwapData.PrevScene);
 	}
 

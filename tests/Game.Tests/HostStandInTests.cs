@@ -20,7 +20,11 @@ public class HostStandInTests
 	[Fact]
 	public void AHiddenButtonsHandlerTakesNoTap()
 	{
-		GameHost host = Play.ReturningPlayer(u => u.MovieViews = 5);
+		GameHost host = Play.ReturningPlayer(u =>
+		{
+			u.MovieViews = GameServer.Server.MovieViewLimit;
+			u.MovieDay = System.DateTime.Now.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+		});
 		int videos = host.Server.Log.FindAll(p => p == "/apiGacha/getMoviereward").Count;
 		host.Tap("ViaCoverFlowItem0002 OnPlayCurrent");
 		host.Run("wait");

@@ -84,10 +84,10 @@ public class OwnCodeTests
 		GameHost host = Play.ReturningPlayer(u => { u.Age = "30"; u.Ticket = 0; });
 		host.Tap("_viaCoverFlowController OnMoveGacha");
 		host.Run("wait");
-		Assert.Contains("_buttonSingle: [button]", host.Screen());
+		Assert.Contains("_buttonSingle: [button OnPlayStardustSingle]", host.Screen());
 
 		EconomyTests.DrawStardust(host, "OnPlayStardustSingle");
-		Assert.Contains("_buttonSingle: [button disabled]", host.Screen());
+		Assert.Contains("_buttonSingle: [button disabled OnPlayStardustSingle]", host.Screen());
 	}
 
 	// THIEF's shop: the perfect list shows its pack in the first slot and hides the slots left empty.
