@@ -82,17 +82,36 @@ namespace GameServer
 			return file["end_coin_id"] == "-1" || u.BoughtEndings.Contains(file["sce_stage_id"]);
 		}
 
-		// A chapter opens when the chapter before it is solved and, for an ending ("end"), when the ending is bought; the
-		// chapter after the first of a file that is sold needs the file bought. Endings (GG, BB) both follow the last
-		// chapter before them.
-		public static bool ChapterLocked(User u, Dictionary<string, string> file, List<Dictionary<string, string>> chapters, int index)
+		// A chapter opens when the chapter before it is solved and, for an ending ("end"), when the ending is bought or is the
+		// one the liar selection gave (Commands.Result.cs) and so was played; the chapter after the first of a file that is
+		// sold needs the file bought. Endings (GG, BB) both follow the last chapter before them.
+		public bool ChapterLocked(User u, Dictionary<string, string> file, List<Dictionary<string, string>> chapters, int index)
 		{
 			Dictionary<string, string> c = chapters[index];
-			if (c["needs"] == "end" && !EndingBought(u, file)) return true;
+			if (c["needs"] == "end" && !EndingBought(u, file) && !u.ScenarioStatus.ContainsKey(c["sce_master_id"])
+				&& ResultNextScene(u, file["sce_stage_id"]) != c["sce_master_id"]) return true;
 			if (index > 0 && !FileBought(u, file)) return true;
 			int before = index - 1;
 			while (before >= 0 && c["needs"] == "end" && chapters[before]["needs"] == "end") before--;
 			return before >= 0 && Status(u.ScenarioStatus, chapters[before]["sce_master_id"]) != "Z";
+		}
+
+		// A scene the player may not read: a chapter the file list shows locked, a sub story sold and not bought or opened
+		// with points (the info room) and not opened yet, a MONEY scene the map shows locked.
+		public bool SceneLocked(User u, string scene)
+		{
+			if (Edition == "MONEY")
+			{
+				List<Dictionary<string, string>> scenes = MoneyScenes();
+				int i = scenes.FindIndex(m => MapCol(m, "sce_master_id") == scene);
+				return i >= 0 && !MoneySceneOpen(u, scenes, i);
+			}
+			Dictionary<string, string> file = FileByStage(StStageOf(scene));
+			if (file == null) return false;
+			if (file["page_group"] != "0" && (!FileBought(u, file) || MapInt(file["consumed_coin"]) > 0 && !u.UnlockedAnother.Contains(file["sce_stage_id"]))) return true;
+			List<Dictionary<string, string>> chapters = Chapters(file["sce_stage_id"]);
+			int c = chapters.FindIndex(ch => ch["sce_master_id"] == scene);
+			return c >= 0 && ChapterLocked(u, file, chapters, c);
 		}
 
 		// res_data: bought_free_stage_id, sale_end_time, notice_latest_idx, unread_notice_cnt, focus_stage_id and
@@ -293,14 +312,23 @@ namespace GameServer
 			return Status(u.ScenarioStatus, MapCol(scenes[i - 1], "sce_master_id")) == "Z";
 		}
 
-		// A MONEY scene read spends its HP (t_sce_master consumed_hp): null when paid, a refusal when the HP is too little.
+		// A DETECT or MONEY scene read spends its HP (t_sce_master consumed_hp): null when paid, a refusal when the HP is too little.
 		public Reply PayForScene(User u, string sceMasterId)
 		{
-			if (Edition != "MONEY" || sceMasterId.Length == 0) return null;
-			int hp = MapInt(MapCol(MoneyScenes().Find(m => MapCol(m, "sce_master_id") == sceMasterId) ?? new Dictionary<string, string>(), "consumed_hp"));
+			if (Edition != "MONEY" && Edition != "DETECT") return null;
+			int hp = MapInt(MapCol(MapTable("t_sce_master").Find(m => MapCol(m, "sce_master_id") == sceMasterId) ?? new Dictionary<string, string>(), "consumed_hp"));
 			if (u.Hp < hp) return Fail(400, "Not enough HP.");
 			u.Hp -= hp;
 			return null;
+		}
+
+		// A SUMATORI main file played from the map (its stage id) spends the coins it costs (t_file.xml consumed_coin, as the
+		// map asks): null when paid or free, a refusal when the coins are too few.
+		public Reply PayForFile(User u, string stageId)
+		{
+			Dictionary<string, string> file = Edition == "SUMATORI" ? FileByStage(stageId) : null;
+			if (file == null || file["page_group"] != "0" || MapInt(file["consumed_coin"]) <= 0) return null;
+			return Spend(u, MapInt(file["consumed_coin"])) ? null : Fail(400, "You do not have enough coins.");
 		}
 
 		// MONEY's map (csStoryMapMoneyMapPageOneScreen): the scene the user goes on with (sce_master_id, its HP and

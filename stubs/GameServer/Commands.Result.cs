@@ -21,6 +21,8 @@ namespace GameServer
 		// sce_stage_id -> "clear" or "fail": the last liar choice and what it gave.
 		public Dictionary<string, string> LiarResults = new Dictionary<string, string>();
 		public List<string> ReturnedToInvestigation = new List<string>();
+		// sce_stage_id: the investigation the liar page went back to, whose page opens free once (the map's way back costs HP).
+		public HashSet<string> FreeReinvestigations = new HashSet<string>();
 		// sce_stage_id -> the opinion chosen (1-based).
 		public Dictionary<string, int> Opinions = new Dictionary<string, int>();
 		// sce_stage_id -> the quiz score ("skip" when skipped).
@@ -85,6 +87,14 @@ namespace GameServer
 			string stageId = r["sce_stage_id"];
 			List<Dictionary<string, string>> chars = LiarRows("char", stageId);
 			if (chars.Count == 0) return Fail(404, "no liar selection for " + stageId);
+			// DETECT's retry after a wrong choice (the fail page's) costs the HP of the case's first scene, as the page says,
+			// and opens the selection again.
+			if (Edition == "DETECT" && r.User.LiarResults.GetValueOrDefault(stageId) == "fail")
+			{
+				Reply refused = PayForScene(r.User, MapFirstScene(stageId));
+				if (refused != null) return refused;
+				r.User.LiarResults.Remove(stageId);
+			}
 			var charList = new List<object>();
 			foreach (Dictionary<string, string> c in chars)
 				charList.Add(new Dictionary<string, object>
@@ -129,6 +139,8 @@ namespace GameServer
 			string result = right ? "clear" : "fail";
 			r.User.LiarResults[stageId] = result;
 			Dictionary<string, string> st = stage[0];
+			// The scene the choice gives is read next, each time a choice is made (ResultNextScene).
+			r.User.EndedScenes.Remove(LiarCol(st, result + "_sce_master_id"));
 			return new Dictionary<string, object>
 			{
 				{ "u_sce_status", right ? "C" : "F" }, { "sce_master_id", LiarCol(st, result + "_sce_master_id") },
@@ -140,6 +152,7 @@ namespace GameServer
 		object ReturnReinvestigation(Request r)
 		{
 			r.User.ReturnedToInvestigation.Add(r["sce_stage_id"]);
+			r.User.FreeReinvestigations.Add(r["sce_stage_id"]);
 			return new Dictionary<string, object> { { "sce_stage_id", r["sce_stage_id"] } };
 		}
 
@@ -151,6 +164,9 @@ namespace GameServer
 			string stageId = r["sce_stage_id"];
 			List<Dictionary<string, string>> stage = LiarRows("stage", stageId);
 			if (stage.Count == 0) return Fail(404, "no investigation for " + stageId);
+			// DETECT's map goes back to it for the HP of the case's first scene ("Reinvestigate for ... ticket(s)?").
+			Reply refused = Edition == "DETECT" && !r.User.FreeReinvestigations.Remove(stageId) ? PayForScene(r.User, MapFirstScene(stageId)) : null;
+			if (refused != null) return refused;
 			string scene = LiarCol(stage[0], "after_sce_master_id");
 			var suspects = new List<object>();
 			foreach (Dictionary<string, string> c in LiarRows("char", stageId))
@@ -308,7 +324,7 @@ namespace GameServer
 			return "";
 		}
 
-		// The chapter a stage goes on with after its selection: the clear or fail scene, until it is read.
+		// The chapter a stage goes on with after its selection: the clear or fail scene of the last choice, until it is read.
 		public string ResultNextScene(User u, string stageId)
 		{
 			string result;

@@ -113,7 +113,7 @@ namespace GameServer
 		}
 
 		// The scene a request names: a scene id as it is; a stage id gives the stage's first scene the user has
-		// not ended (its first scene on a retry, or when all are ended).
+		// not ended, or when all are ended (a replay) the scene the stage goes on with (StEnded); its first scene on a retry.
 		string StSceneFor(Request r, string id)
 		{
 			if (id.Length > 8 || id.Length == 0) return id;
@@ -122,9 +122,13 @@ namespace GameServer
 			if (chosen != null && r["retry"] != "Y") return chosen;
 			var scenes = StSceneMasters().FindAll(m => StCol(m, "sce_stage_id") == id);
 			if (scenes.Count == 0) return id;
+			string on;
 			if (r["retry"] != "Y")
+			{
 				foreach (var m in scenes)
 					if (!r.User.EndedScenes.Contains(StCol(m, "sce_master_id"))) return StCol(m, "sce_master_id");
+				if (r.User.StageScenes.TryGetValue(id, out on) && scenes.Exists(m => StCol(m, "sce_master_id") == on)) return on;
+			}
 			return StCol(scenes[0], "sce_master_id");
 		}
 
@@ -158,8 +162,11 @@ namespace GameServer
 			if (id.Length == 0) id = r["sce_master_id"];
 			if (id.Length == 0) id = r["stage_no"];
 			string scene = StSceneFor(r, id);
-			// A stage that costs coins is paid (Commands.Map.cs), a MONEY scene its HP (Commands.Map2.cs).
-			Reply refused = PayForStage(r.User, StStageOf(scene)) ?? PayForScene(r.User, r["sce_master_id"]);
+			// A scene the player may not read is refused (Commands.Map2.cs); a THIEF stage that costs coins is paid
+			// (Commands.Map.cs), a DETECT or MONEY scene its HP (a look of DETECT's reinvestigation is paid there,
+			// Commands.Result.cs), a SUMATORI file played from the map its coins (Commands.Map2.cs).
+			Reply refused = (SceneLocked(r.User, scene) ? Fail(400, "This story is locked.") : null) ?? PayForStage(r.User, StStageOf(scene))
+				?? (r.User.ReturnedToInvestigation.Contains(StStageOf(scene)) ? null : PayForScene(r.User, scene)) ?? PayForFile(r.User, id);
 			return (object)refused ?? StScenario(r.User, scene, r["retry"] == "Y");
 		}
 
@@ -169,7 +176,7 @@ namespace GameServer
 			Dictionary<string, List<object>> lists;
 			StReadScenario(scene, out header, out lists);
 			var d = new Dictionary<string, object>(header);
-			d["sce_master_id"] = scene;
+			if (!d.ContainsKey("sce_master_id")) d["sce_master_id"] = scene;
 			var m = StSceneMaster(scene);
 			if (!d.ContainsKey("scene_sub_title")) d["scene_sub_title"] = StCol(m, "scene_sub_title");
 			if (!d.ContainsKey("scene_end_flag")) d["scene_end_flag"] = StCol(m, "scene_ed_flag");
@@ -234,16 +241,16 @@ namespace GameServer
 			return new Dictionary<string, object> { { "siori_info_cnt", list.Count }, { "siori_infos", list } };
 		}
 
-		// The scene after sce_master_id in the master table, with its fields for jsoParsingSenarioDefaultInfo;
-		// none after the last scene of the main story (a side scene has none).
+		// The scene after sce_master_id in the master table, with its fields for jsoParsingSenarioDefaultInfo, where the
+		// story goes on into it (StGoesOn) and the player may read it (SceneLocked, Commands.Map2.cs); none after the last scene.
 		Dictionary<string, object> StNextScene(User u, string sceMasterId)
 		{
 			var d = UserState(u);
 			var scenes = StSceneMasters();
 			int i = scenes.FindIndex(m => StCol(m, "sce_master_id") == sceMasterId);
 			// A chapter that leads to a selection (Commands.Result.cs) names no next chapter: the selection comes first.
-			if (i >= 0 && i + 1 < scenes.Count && StCol(scenes[i + 1], "sce_stage_id") != "" && !StIsSide(StCol(scenes[i + 1], "sce_stage_id"))
-				&& ResultNextType(u, StStageOf(sceMasterId)) == "")
+			if (i >= 0 && i + 1 < scenes.Count && StGoesOn(StStageOf(sceMasterId), StCol(scenes[i + 1], "sce_stage_id"))
+				&& !SceneLocked(u, StCol(scenes[i + 1], "sce_master_id")) && ResultNextType(u, StStageOf(sceMasterId)) == "")
 			{
 				var n = scenes[i + 1];
 				d["sce_master_id"] = StCol(n, "sce_master_id");
@@ -254,21 +261,31 @@ namespace GameServer
 			return d;
 		}
 
-		// A side story stage is one that t_ss_master lists.
-		bool StIsSide(string stageId)
+		// The story goes on within a stage; from a stage into the next only through MONEY's stages and into THIEF's next main
+		// stage (not a side story's, nor another edition's), but not from a stage of THIEF's last season: its stages are the
+		// endings the player chooses from, and a chosen ending ends there.
+		bool StGoesOn(string stage, string next)
 		{
-			string path = Path.Combine(DocumentsDir, "XML", "t_ss_master.zxt");
-			return File.Exists(path) && File.ReadAllText(path).Contains("<sce_master_id>" + stageId + "</sce_master_id>");
+			if (next == stage) return true;
+			if (Edition == "MONEY") return MoneyScenes().Exists(m => MapCol(m, "sce_stage_id") == next);
+			Dictionary<string, string> season = MapSeason(stage.Substring(0, 2));
+			return Edition == "THIEF" && MapStages("M").Exists(s => MapCol(s, "sce_stage_id") == next) && (season == null || MapCol(season, "season_type") != "last");
 		}
 
-		// A scene read to its end; the last scene of a stage (stage_ed_flag in t_sce_master) ends the stage.
+		// A scene read to its end; the last scene of a stage (stage_ed_flag in t_sce_master) ends the stage. The stage goes
+		// on with its next scene, after its last with its first again; a look of DETECT's reinvestigation read, the case
+		// goes back to its liar selection.
 		void StEnded(User u, string scene, bool stageEnd)
 		{
 			u.EndedScenes.Add(scene);
 			u.Sioris.Remove(scene);
 			u.ScenarioStatus[scene] = "Z";
-			if (!stageEnd) return;
 			string stage = StStageOf(scene);
+			var scenes = StSceneMasters().FindAll(m => StCol(m, "sce_stage_id") == stage);
+			int i = scenes.FindIndex(m => StCol(m, "sce_master_id") == scene);
+			if (i >= 0) u.StageScenes[stage] = StCol(scenes[(i + 1) % scenes.Count], "sce_master_id");
+			u.ReturnedToInvestigation.RemoveAll(s => s == stage);
+			if (!stageEnd) return;
 			u.EndedStages.Add(stage);
 			u.StageStates[stage] = "read";
 			u.FileStatus[stage] = "Z";
@@ -354,7 +371,8 @@ namespace GameServer
 		}
 
 		// MONEY's route result (csStory.receiveEndRouteProcMoney): the end's advice and animations as the scenario's header
-		// names them; the clear flag "ED" (all clear) when no scene follows the route, else "NR".
+		// names them; the clear flag "NR" when the scene that follows the route is open, "AC" (the map read to its end, back
+		// to it) when it is still locked, "ED" (all clear) when none follows.
 		object StEndRoute(Request r)
 		{
 			string scene = r.User.CurrentScene;
@@ -366,7 +384,8 @@ namespace GameServer
 			StReadScenario(scene, out header, out lists);
 			foreach (string key in new[] { "advice", "advice_img", "advice_bg", "end_ani_file", "end_ani", "end_se" })
 				d[key] = header.ContainsKey(key) ? header[key] : "";
-			d["clear_flag"] = d.ContainsKey("scene_title") ? "NR" : "ED";
+			List<Dictionary<string, string>> scenes = MoneyScenes();
+			d["clear_flag"] = d.ContainsKey("scene_title") ? "NR" : scenes.FindIndex(m => MapCol(m, "sce_master_id") == scene) + 1 < scenes.Count ? "AC" : "ED";
 			return d;
 		}
 

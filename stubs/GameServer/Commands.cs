@@ -114,7 +114,8 @@ namespace GameServer
 			var d = UserState(u);
 			d["user_id"] = u.Id;
 			d["new_id"] = isNew ? "Y" : "N";
-			d["unread_flag"] = "N";
+			// A player who has read no scene to its end yet plays for the first time (the game clears it at a scene's end).
+			d["unread_flag"] = u.EndedScenes.Count == 0 ? "Y" : "N";
 			d["registdate"] = u.RegistDate;
 			d["push_status"] = u.PushStatus;
 			return d;

@@ -48,13 +48,15 @@ public static class Play
 		return host;
 	}
 
-	// A returning player on the drawn map: a first start on a new device, the server's state of the user set as the
-	// test needs it, then a second start past the day's login gacha and the notices.
+	// A returning player on the drawn map: a first start on a new device, the first scene read (a player who has read
+	// none plays for the first time again), the server's state of the user set as the test needs it, then a second
+	// start past the day's login gacha and the notices.
 	public static GameHost ReturningPlayer(Action<GameServer.User> before = null)
 	{
 		string documents = NewDocuments();
 		GameHost.StartServer(Path.Combine(Root, "data")).Users.Clear();
 		GameHost first = ToMap(documents);
+		first.Server.Users[C.GM().GameInfo.UserInfo.UserID].EndedScenes.Add("01_01_01_01_01");
 		if (before != null) before(first.Server.Users[C.GM().GameInfo.UserInfo.UserID]);
 		GameHost host = Boot(documents);
 		host.Run("wait");

@@ -14,13 +14,14 @@ public class ReturningPlayerTests
 		return new[] { "GAME_DEVICE_ID=" + id, "GAME_DATA_PATH=" + state + "-" + id, "GAME_SERVER_STATE=" + state };
 	}
 
-	// Job 1: a second start of the host on the same device is the same user: the notices read and the story begun stay so,
-	// the map comes with the day's login gacha.
+	// Job 1: a second start of the host on the same device is the same user: the notices read and the first scene read
+	// stay so, the map comes with the day's login gacha.
 	[Fact]
 	public void ASecondStartIsTheSameUser()
 	{
 		string[] device = Device("one", Play.NewDocuments() + ".json");
-		string first = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\n" + Notices + "screen", device);
+		string first = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\n" + Notices
+			+ "frames 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\nscreen", device);
 		string second = Play.Host("THIEF", "wait\nscreen", device);
 
 		Assert.StartsWith("STORY", Play.Screens(first)[0]);

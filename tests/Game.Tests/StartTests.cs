@@ -25,6 +25,8 @@ public class StartTests
 		string documents = Play.NewDocuments();
 		GameHost first = Play.ToMap(documents);
 		string id = first.Server.Users.Keys.Single();
+		// A player who has read a scene (one who has read none is sent into the first story again).
+		first.Server.Users[id].EndedScenes.Add("01_01_01_01_01");
 
 		GameHost second = Play.Boot(documents);
 		Assert.Null(GameHost.Find("CheckTermPopup(Clone)"));

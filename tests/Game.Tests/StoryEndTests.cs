@@ -144,20 +144,19 @@ public class StoryEndTests
 		Assert.Contains("Let's begin.", host.Screen());
 	}
 
-	// MONEY: stage 2 (after stage 1 is read) ends its route; its result shows the server's advice for that end, and
-	// the advice's button goes on to the ready page of the scene after it.
+	// MONEY: stage 2 (after stage 1 is read) ends its route; the route after it is still locked (its season not bought),
+	// so its result goes back to the map, which still shows it locked, instead of on into it.
 	[Fact]
-	public void MoneyRouteEndShowsItsAdviceAndGoesOn()
+	public void MoneyRouteEndBeforeALockedRouteGoesBackToTheMap()
 	{
 		const string Stage = "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\n";
 		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
 			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + Play.Read
-			+ "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + "frames 200\nscreen\n"
-			+ "tap StoryResultMoneyGoodNormalAdvice(Clone) OnNextProc\nwait\nscreen\n"));
+			+ "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + "frames 200\nscreen\n"));
 
-		Assert.StartsWith("STORY_RESULT", screens[0]);
-		Assert.Contains("_typeEffect: \"Pay the highest interest first.\"", screens[0]);
-		Assert.StartsWith("READY_STORY", screens[1]);
+		Assert.StartsWith("STORY_MAP", screens[0]);
+		Assert.Contains("JumpSceneId=31_01_02_01_01", screens[0]);
+		Assert.Contains("_spriteTitle: sprite txt_maptitle32_gray", screens[0]);
 	}
 
 	// DETECT2: the wrong liar's ending read to its end shows the fail page with the server's points for the case; its

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The THIEF cover-flow map: seasons and side stories picked from it, as a returning player sees them
-// (a first start goes straight into the first story; the map is drawn from the next start on).
+// (a player who has read no scene yet goes straight into the first story; the map is drawn once one is read).
 public class ThiefMapTests
 {
 	// A player on their second start, on the drawn map; `before` changes the user's state on the server first.
