@@ -176,7 +176,7 @@ namespace GameServer
 			Dictionary<string, List<object>> lists;
 			StReadScenario(scene, out header, out lists);
 			var d = new Dictionary<string, object>(header);
-			if (!d.ContainsKey("sce_master_id")) d["sce_master_id"] = scene;
+			d["sce_master_id"] = scene;
 			var m = StSceneMaster(scene);
 			if (!d.ContainsKey("scene_sub_title")) d["scene_sub_title"] = StCol(m, "scene_sub_title");
 			if (!d.ContainsKey("scene_end_flag")) d["scene_end_flag"] = StCol(m, "scene_ed_flag");
