@@ -244,7 +244,8 @@ namespace GameServer
 				// An another story opened with points (Commands.Story.cs) costs nothing more.
 				d["consumed_as_point"] = u.UnlockedAnother.Contains(stageId) ? "0" : file["consumed_coin"];
 				d["is_new"] = "0";
-				d["is_lock"] = FileLocked(u, file) ? "1" : "0";
+				// A sub story sold for money (the map sells it) stays locked here until bought.
+				d["is_lock"] = FileLocked(u, file) || !FileBought(u, file) ? "1" : "0";
 				d["as_type"] = file["page_group"];
 				list.Add(d);
 			}
