@@ -1,0 +1,165 @@
+// The scene the server serves, what a play of it costs and the scene that follows, as a player meets them: a scene is
+// served only when the player may read it, each play is charged as its page says, and the story goes on with the right
+// scene.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ServerSceneTests
+{
+	static GameServer.User User(GameHost host) { return host.Server.Users.Values.Single(); }
+
+	static string Reads(int n) { return string.Concat(Enumerable.Repeat(Play.Read, n)); }
+
+	static csStoryMapThiefViaCoverFlowItem Card(string stageId)
+	{
+		return Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == stageId);
+	}
+
+	// THIEF: the ending picked on the last chapter's selection ends there: back to the map, the other ending (and no other
+	// edition's stage) read after it.
+	[Fact]
+	public void TheChosenLastEndingEndsThere()
+	{
+		GameHost host = Play.ReturningPlayer();
+		host.Tap(Card("05_01_01").name + " OnPlayCurrent");
+		host.Run("frames 30");
+		GameObject choice = Object.FindObjectsOfType<csStoryMapThiefSelectLastItem>().Single(i => i.Data.StageId == "05_01_01").gameObject;
+		host.Tap(choice.name + " OnTapStage");
+		host.Tap(choice.name + " OnTapStage");
+		host.Run("wait");
+		for (int i = 0; i < 4 && Play.Scene == "STORY"; i++) StoryTests.Tap(host);
+
+		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Equal(new[] { "01_01_01_01_01", "05_01_01_01_01" }, User(host).EndedScenes.OrderBy(s => s));
+	}
+
+	// THIEF: a stage read, played again from the map, goes through its scenes in order: its first scene's end leads on to
+	// its second.
+	[Fact]
+	public void AReplayGoesThroughTheStagesScenesInOrder()
+	{
+		GameHost host = Play.ReturningPlayer(u => { u.EndedScenes.Add("01_01_01_02_01"); u.StageStates["01_01_01"] = "read"; });
+		C.GM().GameInfo.AutoPlay = false;
+		host.Tap(Card("01_01_01").name + " OnPlayCurrent");
+		host.Run("wait");
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
+		host.Tap("SelectThiefNormal(Clone) OnSelect02");
+		host.Run("wait");
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
+		StoryTests.Tap(host);
+
+		Assert.Equal("01_01_01_02_01", User(host).CurrentScene);
+		Assert.Contains("\"The frame is empty.\"", host.Screen());
+	}
+
+	// A player who has read no scene to its end yet plays for the first time at the next start too: the map sends them
+	// into the first story.
+	[Fact]
+	public void APlayerWhoHasReadNothingStartsWithTheFirstStoryAgain()
+	{
+		string documents = Play.NewDocuments();
+		Play.ToMap(documents);
+		GameHost host = Play.Boot(documents);
+		host.Run("wait");
+
+		Assert.Equal("STORY", Play.Scene);
+		Assert.Equal("01_01_01_01_01", User(host).CurrentScene);
+	}
+
+	const string DetectCase = "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n";
+
+	// DETECT's case 01_01_04 begun from the map (1 HP) and read up to its liar selection.
+	const string DetectToLiars = Play.EditionStart + DetectCase + "tap _playMenu OnPlayStart\nwait\n" + Play.Read + Play.Read + Play.Read + Play.Read
+		+ DetectCase + "tap _playMenu OnPlayContinue\nwait\n";
+
+	// DETECT: a wrong liar, retried from the fail page (1 ticket) and picked wrong again, plays the wrong answer's scene again
+	// and shows the fail page again; the play and the retry took their HP.
+	[Fact]
+	public void DetectRetriedWrongAnswerPlaysItsOwnSceneAndTakesItsHp()
+	{
+		const string Wrong = "tap StoryResultDetectLiars(Clone) OnSelect01\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n";
+		string state = Play.NewDocuments() + ".json";
+		string[] screens = Play.Screens(Play.Host("DETECT", DetectToLiars + Wrong + Reads(3) + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\n"
+			+ Wrong + Reads(3) + "screen", "GAME_SERVER_STATE=" + state));
+
+		Assert.Contains("_labelMessageSub: \"Try again for 1 ticket(s)\"", screens[0]);
+		Assert.Contains("[page csStoryResultDetectFail]", screens[1]);
+		Assert.Contains("\"Hp\":3", File.ReadAllText(state));
+	}
+
+	// DETECT: back at the investigation from the liar page and left, the map's way back asks a ticket and takes it; a
+	// suspect looked into again, the map goes on with the liar selection.
+	[Fact]
+	public void DetectReinvestigationTakesItsTicketAndLeadsBackToTheLiars()
+	{
+		string state = Play.NewDocuments() + ".json";
+		string[] screens = Play.Screens(Play.Host("DETECT", DetectToLiars + "tap StoryResultDetectLiars(Clone) OnReturnReinvestigation\nwait\n"
+			+ "tap StoryResultDetectReinvestigation(Clone) OnClose\nwait\n" + DetectCase + "tap _playMenu OnPlayContinue\nwait\nscreen\n"
+			+ "tap Popup(Clone) OnYes\nwait\ntap DetectReinvestigationItem(Clone) OnTouchItem\nwait\n" + Reads(4) + DetectCase
+			+ "tap _playMenu OnPlayContinue\nwait\nscreen", "GAME_SERVER_STATE=" + state));
+
+		Assert.Contains("lbMessage: \"Reinvestigate for 1 ticket(s)?\"", screens[0]);
+		Assert.Contains("[page csStoryResultDetectLiars]", screens[1]);
+		Assert.Contains("\"Hp\":3", File.ReadAllText(state));
+	}
+
+	const string Detect2File = "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\ntap StoryMapDetectItem0{0} OnItemSelect\nwait\n"
+		+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\ntap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\n"
+		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n";
+
+	// DETECT2: file 2 bought with a ticket, its first two chapters read: its true ending, not bought, is not read on; the
+	// file's page is back.
+	[Fact]
+	public void Detect2UnboughtEndingIsNotReadOn()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + string.Format(Detect2File, 12) + Reads(6) + "screen"));
+
+		Assert.Contains("[page csStoryMapDetectMapDetailPage]", screens[0]);
+		Assert.DoesNotContain("The conductor opened the door", string.Join("", screens));
+	}
+
+	// DETECT2: file 1's liar found plays its true ending; the file's page then offers the other ending for sale, and its
+	// button leads on to opening it.
+	[Fact]
+	public void Detect2PlayedEndingOffersTheOtherOnItsPage()
+	{
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + string.Format(Detect2File, 11) + Reads(5)
+			+ "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + Reads(4) + "tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\n"
+			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\nscreen\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyAnotherEndingButton\nwait\nscreen"));
+
+		Assert.Contains("_buyAnotherEndingButton: [button]", screens[0]);
+		Assert.DoesNotContain("_continueButton: [button]", screens[0]);
+		Assert.Contains("\"Your free ticket opened this file: its ending opens free as well.\"", screens[1]);
+	}
+
+	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken.
+	[Fact]
+	public void SumatoriReadOnTakesTheFilesCoins()
+	{
+		string state = Play.NewDocuments() + ".json";
+		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriMapFileCell#5 OnItemSelect\nwait\nframes 60\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"
+			+ "tap SumatoriAskWhetherUseCoinPopup(Clone) OnPressedConfirmButton\nwait\nscreen", "GAME_SERVER_STATE=" + state);
+
+		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", Play.Screens(output)[0]);
+		Assert.StartsWith("STORY\n", Play.Screens(output)[1]);
+		Assert.Contains("\"FreeCoin\":97", File.ReadAllText(state));
+	}
+
+	// SUMATORI: the info room offers the sub stories opened with points, not the one the map sells for money until bought.
+	[Fact]
+	public void SumatoriInfoRoomLeavesASoldSubStoryUntilBought()
+	{
+		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\n"
+			+ "tap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen");
+
+		Assert.Contains("AnotherStoryItem 15_01_01", output);
+		Assert.DoesNotContain("AnotherStoryItem 13_01_01", output);
+	}
+}
