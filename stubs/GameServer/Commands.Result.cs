@@ -139,8 +139,6 @@ namespace GameServer
 			string result = right ? "clear" : "fail";
 			r.User.LiarResults[stageId] = result;
 			Dictionary<string, string> st = stage[0];
-			// The scene the choice gives is read next, each time a choice is made (ResultNextScene).
-			r.User.EndedScenes.Remove(LiarCol(st, result + "_sce_master_id"));
 			return new Dictionary<string, object>
 			{
 				{ "u_sce_status", right ? "C" : "F" }, { "sce_master_id", LiarCol(st, result + "_sce_master_id") },
@@ -324,7 +322,7 @@ namespace GameServer
 			return "";
 		}
 
-		// The chapter a stage goes on with after its selection: the clear or fail scene of the last choice, until it is read.
+		// The chapter a stage goes on with after its selection: the clear or fail scene of the last choice, each time.
 		public string ResultNextScene(User u, string stageId)
 		{
 			string result;
@@ -332,7 +330,7 @@ namespace GameServer
 			foreach (Dictionary<string, string> st in LiarRows("stage", stageId))
 			{
 				string scene = LiarCol(st, result + "_sce_master_id");
-				if (scene.Length > 0 && !u.EndedScenes.Contains(scene)) return scene;
+				if (scene.Length > 0) return scene;
 			}
 			return null;
 		}

@@ -44,7 +44,9 @@ public class EditionMapJobTests
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
 			+ "tap Popup(Clone) OnYes\nframes 3\nscreen"));
 
-		Assert.Contains("_labelTitle: \"Sub story: The witness\"", screens[0]);
+		// The sub story opened with points is offered; the one sold for money waits until bought.
+		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
+		Assert.DoesNotContain("Sub story: The witness", screens[0]);
 		// The second file stays shut until the first is solved: play does nothing, the cover says why.
 		Assert.StartsWith("STORY_MAP", screens[1]);
 		Assert.Contains("Solve file #11 first to open this file.", screens[1]);

@@ -62,6 +62,7 @@ public class ServerSceneTests
 	public void APlayerWhoHasReadNothingStartsWithTheFirstStoryAgain()
 	{
 		string documents = Play.NewDocuments();
+		GameHost.StartServer(Path.Combine(Play.Root, "data")).Users.Clear();
 		Play.ToMap(documents);
 		GameHost host = Play.Boot(documents);
 		host.Run("wait");
@@ -150,16 +151,5 @@ public class ServerSceneTests
 		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", Play.Screens(output)[0]);
 		Assert.StartsWith("STORY\n", Play.Screens(output)[1]);
 		Assert.Contains("\"FreeCoin\":97", File.ReadAllText(state));
-	}
-
-	// SUMATORI: the info room offers the sub stories opened with points, not the one the map sells for money until bought.
-	[Fact]
-	public void SumatoriInfoRoomLeavesASoldSubStoryUntilBought()
-	{
-		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\n"
-			+ "tap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen");
-
-		Assert.Contains("AnotherStoryItem 15_01_01", output);
-		Assert.DoesNotContain("AnotherStoryItem 13_01_01", output);
 	}
 }
