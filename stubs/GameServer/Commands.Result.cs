@@ -21,6 +21,8 @@ namespace GameServer
 		// sce_stage_id -> "clear" or "fail": the last liar choice and what it gave.
 		public Dictionary<string, string> LiarResults = new Dictionary<string, string>();
 		public List<string> ReturnedToInvestigation = new List<string>();
+		// sce_stage_id: the investigation the liar page went back to, whose page opens free once (the map's way back costs HP).
+		public HashSet<string> FreeReinvestigations = new HashSet<string>();
 		// sce_stage_id -> the opinion chosen (1-based).
 		public Dictionary<string, int> Opinions = new Dictionary<string, int>();
 		// sce_stage_id -> the quiz score ("skip" when skipped).
@@ -87,6 +89,14 @@ namespace GameServer
 			string stageId = r["sce_stage_id"];
 			List<Dictionary<string, string>> chars = LiarRows("char", stageId);
 			if (chars.Count == 0) return Fail(404, "no liar selection for " + stageId);
+			// DETECT's retry after a wrong choice (the fail page's) costs the HP of the case's first scene, as the page says,
+			// and opens the selection again.
+			if (Edition == "DETECT" && r.User.LiarResults.GetValueOrDefault(stageId) == "fail")
+			{
+				Reply refused = PayForScene(r.User, MapFirstScene(stageId));
+				if (refused != null) return refused;
+				r.User.LiarResults.Remove(stageId);
+			}
 			var charList = new List<object>();
 			foreach (Dictionary<string, string> c in chars)
 				charList.Add(new Dictionary<string, object>
@@ -146,6 +156,7 @@ namespace GameServer
 		object ReturnReinvestigation(Request r)
 		{
 			r.User.ReturnedToInvestigation.Add(r["sce_stage_id"]);
+			r.User.FreeReinvestigations.Add(r["sce_stage_id"]);
 			return new Dictionary<string, object> { { "sce_stage_id", r["sce_stage_id"] } };
 		}
 
@@ -157,6 +168,9 @@ namespace GameServer
 			string stageId = r["sce_stage_id"];
 			List<Dictionary<string, string>> stage = LiarRows("stage", stageId);
 			if (stage.Count == 0) return Fail(404, "no investigation for " + stageId);
+			// DETECT's map goes back to it for the HP of the case's first scene ("Reinvestigate for ... ticket(s)?").
+			Reply refused = Edition == "DETECT" && !r.User.FreeReinvestigations.Remove(stageId) ? PayForScene(r.User, MapFirstScene(stageId)) : null;
+			if (refused != null) return refused;
 			string scene = LiarCol(stage[0], "after_sce_master_id");
 			var suspects = new List<object>();
 			int read = 0;
@@ -325,7 +339,7 @@ namespace GameServer
 		}
 
 		// The chapter a stage goes on with: the one picked on the reinvestigation page until the selection is made; after
-		// its selection the clear or fail scene, until it is read.
+		// its selection the clear or fail scene of the last choice, each time.
 		public string ResultNextScene(User u, string stageId)
 		{
 			string result;
@@ -334,7 +348,7 @@ namespace GameServer
 			foreach (Dictionary<string, string> st in LiarRows("stage", stageId))
 			{
 				string scene = LiarCol(st, result + "_sce_master_id");
-				if (scene.Length > 0 && !u.EndedScenes.Contains(scene)) return scene;
+				if (scene.Length > 0) return scene;
 			}
 			return null;
 		}
