@@ -254,7 +254,7 @@ namespace GameServer
 			string chosen = StChosenScene(u, sceMasterId);
 			if (i >= 0 && chosen != null) scenes.Insert(i + 1, StSceneMaster(chosen));
 			// A chapter that leads to a selection (Commands.Result.cs) names no next chapter: the selection comes first.
-			if (i >= 0 && i + 1 < scenes.Count && StGoesOn(StStageOf(sceMasterId), StCol(scenes[i + 1], "sce_stage_id"))
+			if (i >= 0 && i + 1 < scenes.Count && (chosen != null || StGoesOn(StStageOf(sceMasterId), StCol(scenes[i + 1], "sce_stage_id")))
 				&& !SceneLocked(u, StCol(scenes[i + 1], "sce_master_id")) && ResultNextType(u, StStageOf(sceMasterId)) == "")
 			{
 				var n = scenes[i + 1];

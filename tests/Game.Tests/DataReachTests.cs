@@ -37,7 +37,7 @@ public class DataReachTests
 	static string Text(string name) { return GameHost.Find(name).GetComponent<UILabel>().text; }
 
 	// THIEF's last card names its ending; the true ending picked plays the end roll before its last row and ends the last
-	// season; from then on help offers the staff roll.
+	// season there; from then on help offers the staff roll.
 	[Fact]
 	public void ThiefsLastChapterPlaysTheEndRollAndHelpThenOffersTheStaffRoll()
 	{
@@ -59,6 +59,8 @@ public class DataReachTests
 		host.Run("wait");
 		host.Run("tap StoryResultThiefSeason(Clone) OnStoryMap");
 		host.Run("wait");
+		// The chosen ending ended there: neither the other ending nor another edition's stage was read after it.
+		Assert.Equal(new[] { "01_01_01_01_01", "05_01_01_01_01" }, host.Server.Users.Values.Single().EndedScenes.OrderBy(s => s));
 		host.Run("tap _viaCoverFlowController OnHelp");
 		host.Run("wait");
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", host.Screen());
@@ -85,7 +87,8 @@ public class DataReachTests
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
 	}
 
-	// MONEY: the last route's story plays the end roll; help, opened from the next story's menu, then offers the staff roll.
+	// MONEY: the first season's last route plays the end roll; help, opened from the menu of a story played again, then
+	// offers the staff roll.
 	[Fact]
 	public void MoneysLastRoutePlaysTheEndRoll()
 	{
@@ -93,12 +96,11 @@ public class DataReachTests
 		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
 			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage
 			+ "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + Play.Read + Play.Read + "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n"
-			+ Stage + "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + Play.Read + "frames 200\n"
-			+ "tap StoryResultMoneyGoodNormalAdvice(Clone) OnNextProc\nwait\ntap ReadyStorySelectRetry(Clone) OnMoveStory\nwait\n" + Play.Read + Play.Read
-			+ "frames 600\nwait\n" + Play.Read + Play.Read + "frames 200\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage
-			+ "tap Popup(Clone) OnYes\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\nframes 30\ntap _optionMoneyMenu OnOpenClose\nframes 60\n"
+			+ Stage + "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + "screen\nframes 600\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
+			+ Stage + "tap Popup(Clone) OnYes\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\nframes 30\ntap _optionMoneyMenu OnOpenClose\nframes 60\n"
 			+ "tap _optionMoneyMenu OnHelp\nwait\nscreen"));
 
+		Assert.Contains("[page csStaffRollPage]", screens[0]);
 		Assert.StartsWith("HELP", screens.Last());
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
 	}

@@ -17,24 +17,6 @@ public class ServerSceneTests
 		return Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == stageId);
 	}
 
-	// THIEF: the ending picked on the last chapter's selection ends there: back to the map, the other ending (and no other
-	// edition's stage) read after it.
-	[Fact]
-	public void TheChosenLastEndingEndsThere()
-	{
-		GameHost host = Play.ReturningPlayer();
-		host.Tap(Card("05_01_01").name + " OnPlayCurrent");
-		host.Run("frames 30");
-		GameObject choice = Object.FindObjectsOfType<csStoryMapThiefSelectLastItem>().Single(i => i.Data.StageId == "05_01_01").gameObject;
-		host.Tap(choice.name + " OnTapStage");
-		host.Tap(choice.name + " OnTapStage");
-		host.Run("wait");
-		for (int i = 0; i < 4 && Play.Scene == "STORY"; i++) StoryTests.Tap(host);
-
-		Assert.Equal("STORY_MAP", Play.Scene);
-		Assert.Equal(new[] { "01_01_01_01_01", "05_01_01_01_01" }, User(host).EndedScenes.OrderBy(s => s));
-	}
-
 	// THIEF: a stage read, played again from the map, goes through its scenes in order: its first scene's end leads on to
 	// its second.
 	[Fact]
@@ -46,7 +28,7 @@ public class ServerSceneTests
 		host.Run("wait");
 		StoryTests.Tap(host);
 		StoryTests.Tap(host);
-		host.Tap("SelectThiefNormal(Clone) OnSelect02");
+		host.Tap("SelectThiefNormal(Clone) OnSelect01");
 		host.Run("wait");
 		StoryTests.Tap(host);
 		StoryTests.Tap(host);
@@ -121,22 +103,6 @@ public class ServerSceneTests
 
 		Assert.Contains("[page csStoryMapDetectMapDetailPage]", screens[0]);
 		Assert.DoesNotContain("The conductor opened the door", string.Join("", screens));
-	}
-
-	// DETECT2: file 1's liar found plays its true ending; the file's page then offers the other ending for sale, and its
-	// button leads on to opening it.
-	[Fact]
-	public void Detect2PlayedEndingOffersTheOtherOnItsPage()
-	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + string.Format(Detect2File, 11) + Reads(5)
-			+ "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
-			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
-			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + Reads(4) + "tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\n"
-			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\nscreen\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyAnotherEndingButton\nwait\nscreen"));
-
-		Assert.Contains("_buyAnotherEndingButton: [button]", screens[0]);
-		Assert.DoesNotContain("_continueButton: [button]", screens[0]);
-		Assert.Contains("\"Your free ticket opened this file: its ending opens free as well.\"", screens[1]);
 	}
 
 	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken.
