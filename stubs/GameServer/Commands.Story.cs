@@ -382,8 +382,9 @@ namespace GameServer
 			d["result_stage_cnt"] = opened.Count;
 			d["result_stage_list"] = opened;
 			d["need_retry_hp"] = read.Count > 0 ? StNum(read[0], "consumed_hp") : 0;
-			// The fail page's retry goes back to the reinvestigation when the user went back to it (Commands.Result.cs).
-			d["is_retry_reinvestigation"] = u.ReturnedToInvestigation.Contains(StStageOf(scene)) ? "Y" : "N";
+			// The fail page's retry goes back to the reinvestigation when the user went back to it and looked into a suspect
+			// (Commands.Result.cs).
+			d["is_retry_reinvestigation"] = LiarRows("char", StStageOf(scene)).Exists(c => u.EndedScenes.Contains(LiarCol(c, "sce_master_id"))) ? "Y" : "N";
 			// SUMATORI's story result (csStory.moveSumatoriResult): whether the stage's quiz follows and was played, and the
 			// files its clear opens (t_file.xml open_after), each with its first chapter.
 			d["is_next_quiz"] = ResultNextType(u, StStageOf(scene)) == "quiz" ? "Y" : "N";

@@ -128,7 +128,7 @@ public class ReturningPlayerTests
 		Assert.Contains("ResultType=DetectLiars LiarId=01_01_04", screens[1]);
 		// The cook's lie challenged: the case's clear scene is read.
 		Assert.StartsWith("STORY\n", screens[2]);
-		Assert.Contains("\"The cook confessed in the end.\"", screens[2]);
+		Assert.Contains("\"The cook never stayed in the kitchen.\"", screens[2]);
 	}
 
 	// Job 23: the monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few

@@ -12,15 +12,16 @@ public class ServerFigureTests
 	static readonly string DetectCaseToLiars = Play.EditionStart + DetectToLiars + "tap _playMenu OnPlayStart\nwait\n"
 		+ string.Concat(Enumerable.Repeat(Read, 4)) + DetectToLiars + "tap _playMenu OnPlayContinue\nwait\n";
 
-	// DETECT: back to the investigation, the first suspect's card is read; on the page again no look is left, a magnifier
-	// bought there is counted and used, and the third card is read with the look it gives.
+	// DETECT: back to the investigation, the first suspect's card is read; back on the page from the liar selection the map
+	// goes on with, no look is left; a magnifier bought there is counted and used, and the third card is read with the look
+	// it gives.
 	[Fact]
 	public void DetectMagnifierBoughtOnTheReinvestigationPageGivesACardItsLook()
 	{
 		const string Add = "tap StoryResultDetectReinvestigation(Clone) OnBtnAdd\nwait\ntap Popup(Clone) OnYes\nwait\nframes 30\n";
 		string[] screens = Play.Screens(Play.Host("DETECT", DetectCaseToLiars
 			+ "tap StoryResultDetectLiars(Clone) OnReturnReinvestigation\nwait\nframes 100\ntap DetectReinvestigationItem(Clone) OnTouchItem\nwait\nscreen\n"
-			+ Read + Read + DetectToLiars + "tap _playMenu OnPlayContinue\nwait\ntap Popup(Clone) OnYes\nwait\nframes 100\nscreen\n"
+			+ Read + Read + DetectToLiars + "tap _playMenu OnPlayContinue\nwait\ntap StoryResultDetectLiars(Clone) OnReturnReinvestigation\nwait\nframes 100\nscreen\n"
 			+ Add + "screen\ntap Popup(Clone) OnOk\nwait\n" + Add + "screen\ntap DetectReinvestigationItem(Clone)#3 OnTouchItem\nwait\nscreen"));
 
 		Assert.Contains("\"The gardener was trimming the roses.\"", screens[0]);
@@ -37,7 +38,7 @@ public class ServerFigureTests
 	{
 		string[] screens = Play.Screens(Play.Host("DETECT", DetectCaseToLiars
 			+ "tap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n"
-			+ Read + Read + Read + "frames 200\nscreen"));
+			+ Read + Read + "frames 600\nwait\n" + Read + Read + "frames 200\nscreen"));
 
 		Assert.Contains("[page csStoryResultDetectPerfect]", screens[0]);
 		Assert.Contains("_labelAddPoint: \"+20 points\"", screens[0]);
