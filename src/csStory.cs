@@ -593,9 +593,6 @@ public partial class csStory : csSceneBase
 
     private System.Collections.IEnumerator endsceneProc(JSONObject jso)
     {
-        // シーズン名を取得する
-        string seasonId = _storyDatas.SceneMasterId.Substring(0, 2);
-
         csGameManager.jsoParsingSenarioDefaultInfo(jso);
         csGameManager.parsingCoin(jso);
         int limit = jsoUtil.jsoIntRead(jso, "res_data", "moviereward_view_limit");

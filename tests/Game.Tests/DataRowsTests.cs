@@ -74,14 +74,15 @@ public class DataRowsTests
 		Assert.Contains("no active object or GUI button named Category 3", output);
 	}
 
-	// The debug top page's sample asks for its test stage.
+	// The debug top page's sample asks for its test stage, which is read to its end and left for the map.
 	[Fact]
 	public void DebugSampleStoryLoadsAndPlays()
 	{
-		string output = Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap SAMPLE A\nwait\nframes 30\nscreen", "GAME_DEBUG=1");
+		string[] screens = Play.Screens(Play.Host("THIEF", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap SAMPLE A\nwait\nframes 30\nscreen\n"
+			+ Play.Read + Play.Read + "frames 60\nscreen", "GAME_DEBUG=1"));
 
-		Assert.Contains("scene: STORY", output);
-		Assert.Contains("\"The end of SAMPLE A.\"", output);
+		Assert.Contains("\"The end of SAMPLE A.\"", screens[0]);
+		Assert.StartsWith("STORY_MAP", screens[1]);
 	}
 
 	[Fact]
