@@ -87,8 +87,9 @@ public class DataReachTests
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
 	}
 
-	// MONEY: the first season's last route plays the end roll; help, opened from the menu of a story played again, then
-	// offers the staff roll.
+	// MONEY: the first season's last route plays the end roll; the route after it still locked (its season not bought), its
+	// end goes back to the map, which still shows it locked; help, opened from the menu of a story played again, then offers
+	// the staff roll.
 	[Fact]
 	public void MoneysLastRoutePlaysTheEndRoll()
 	{
@@ -96,11 +97,14 @@ public class DataReachTests
 		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
 			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage
 			+ "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + Play.Read + Play.Read + "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n"
-			+ Stage + "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + "screen\nframes 600\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
+			+ Stage + "tap ReadyStoryPage(Clone) OnMoveStory\nwait\n" + Play.Read + "screen\nframes 600\nwait\nscreen\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n"
 			+ Stage + "tap Popup(Clone) OnYes\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\nframes 30\ntap _optionMoneyMenu OnOpenClose\nframes 60\n"
 			+ "tap _optionMoneyMenu OnHelp\nwait\nscreen"));
 
 		Assert.Contains("[page csStaffRollPage]", screens[0]);
+		Assert.StartsWith("STORY_MAP", screens[1]);
+		Assert.Contains("JumpSceneId=31_01_02_01_01", screens[1]);
+		Assert.Contains("_spriteTitle: sprite txt_maptitle32_gray", screens[1]);
 		Assert.StartsWith("HELP", screens.Last());
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
 	}

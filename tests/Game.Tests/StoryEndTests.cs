@@ -146,21 +146,6 @@ public class StoryEndTests
 		Assert.Contains("Who printed it?", host.Screen());
 	}
 
-	// MONEY: stage 2 (after stage 1 is read) ends its route; the route after it is still locked (its season not bought),
-	// so its result goes back to the map, which still shows it locked, instead of on into it.
-	[Fact]
-	public void MoneyRouteEndBeforeALockedRouteGoesBackToTheMap()
-	{
-		const string Stage = "tap MoneyStoryMapSelectStartPointPopup(Clone) OnMoveStartPoint\nframes 5\nwait\ntap ReadyStoryPage(Clone) OnMoveStory\nwait\n";
-		string[] screens = Play.Screens(Play.Host("MONEY", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
-			+ "tap StoryMapMoneySeasonItem(Clone) OnItemSelect\nwait\ntap StoryMapMoneyStageItem(Clone) OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + Play.Read
-			+ "tap StoryMapMoneyStageItem(Clone)#2 OnItemSelect\nwait\n" + Stage + Play.Read + Play.Read + "frames 200\nscreen\n"));
-
-		Assert.StartsWith("STORY_MAP", screens[0]);
-		Assert.Contains("JumpSceneId=31_01_02_01_01", screens[0]);
-		Assert.Contains("_spriteTitle: sprite txt_maptitle32_gray", screens[0]);
-	}
-
 	// DETECT2: the wrong liar's ending read to its end shows the fail page with the server's points for the case; its
 	// retry goes back to the liar selection.
 	[Fact]
