@@ -320,9 +320,6 @@ public class GameHost
 		EngineHost.Reset(documentsPath);
 		foreach (KeyValuePair<string, Type> page in TopPages) EngineHost.PrefabHolds[page.Key] = page.Value;
 		foreach (KeyValuePair<string, Type> view in ResultViews) EngineHost.PrefabHolds["Project/" + view.Key] = view.Value;
-		// THIEF's first bad end: its page and the page telling of the return are loaded as base pages.
-		EngineHost.PrefabHolds["Prefabs/Story/FirstBadEndPage"] = typeof(csFirstBadEndPage);
-		EngineHost.PrefabHolds["Prefabs/Story/FirstBadEndReturnCompletePage"] = typeof(csFirstBadEndReturnCompletePage);
 		// The free coin list (help page) is loaded as a base page.
 		foreach (string edition in new[] { "Thief", "Detect", "Detect2", "Sumatori", "Money" })
 			EngineHost.PrefabHolds["Project/" + edition + "/Prefabs/Help/Detect2FreeCoinListPage"] = typeof(csDetect2FreeCoinListPage);
