@@ -129,16 +129,6 @@ public class DataReachTests
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens[2]);
 	}
 
-	// SUMATORI's point tab lists the point packs.
-	[Fact]
-	public void SumatorisPointTabListsItsPacks()
-	{
-		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPointShop\nwait\nscreen");
-
-		Assert.Contains("_labelCoinName: \"10 points\"", screen);
-		Assert.Contains("_labelCoinName: \"50 points\"", screen);
-	}
-
 	// THIEF's review prompt (once the second stage is read) opens the store's review page.
 	[Fact]
 	public void TheReviewPromptOpensTheReviewPage()

@@ -58,7 +58,7 @@ public class ServerFigureTests
 		Assert.Contains("_labelAfterCoin: \"101\"", screens[2]);
 	}
 
-	// SUMATORI: the first start's login bonus gives the points of its card, which the point shop shows.
+	// SUMATORI: the first start's login bonus gives the points of its card, which the point shop shows with its point packs.
 	[Fact]
 	public void SumatoriLoginBonusGivesItsPoints()
 	{
@@ -67,6 +67,8 @@ public class ServerFigureTests
 		Assert.Contains("MessageLabelPoint: \"5\"", screen);
 		Assert.Contains("nextLabel: \"From 8:00 tomorrow: 5 free coins\"", screen);
 		Assert.Contains("pointCountLabel: \"6\"", screen);
+		Assert.Contains("_labelCoinName: \"10 points\"", screen);
+		Assert.Contains("_labelCoinName: \"50 points\"", screen);
 	}
 
 	// SUMATORI's info room: its character says the server's words.
