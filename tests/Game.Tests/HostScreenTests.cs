@@ -91,17 +91,14 @@ public class HostScreenTests
 	[Fact]
 	public void Detect2ReinvestigationShowsTheSuspectsAndReadsThePickedOne()
 	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
-			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
-			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
-			+ Read + Read + Read + Read + Read + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars
 			+ "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\ntap _3members1 OnTouchItem\nwait\nscreen"));
 
-		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[0]);
-		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[0]);
-		Assert.DoesNotContain("_4members0", screens[0]);
-		Assert.StartsWith("STORY\n", screens[1]);
-		Assert.Contains("\"The cook wiped the knife again.\"", screens[1]);
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[2]);
+		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[2]);
+		Assert.DoesNotContain("_4members0", screens[2]);
+		Assert.StartsWith("STORY\n", screens[3]);
+		Assert.Contains("\"The cook wiped the knife again.\"", screens[3]);
 	}
 
 	// SUMATORI: the first file played, its liar found, its answer read and its story result left for its quiz.

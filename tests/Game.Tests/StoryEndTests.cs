@@ -151,17 +151,14 @@ public class StoryEndTests
 	[Fact]
 	public void Detect2BadEndingShowsTheFailPageAndRetriesTheLiars()
 	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
-			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\n"
-			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
-			+ string.Concat(Enumerable.Repeat(Play.Read, 5)) + "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars
 			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + string.Concat(Enumerable.Repeat(Play.Read, 4))
 			+ "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"));
 
-		Assert.Contains("[page csStoryResultDetectFail]", screens[0]);
-		Assert.Contains("_labelAddExp: \"+30 points\"", screens[0]);
-		Assert.Contains("ResultType=DetectLiars", screens[1]);
+		Assert.Contains("[page csStoryResultDetectFail]", screens[2]);
+		Assert.Contains("_labelAddExp: \"+30 points\"", screens[2]);
+		Assert.Contains("ResultType=DetectLiars", screens[3]);
 	}
 
 	// THIEF: a first bad end before the season's end, its return declined: the end goes to the server and the fail result
