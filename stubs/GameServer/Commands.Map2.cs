@@ -96,8 +96,8 @@ namespace GameServer
 			return before >= 0 && Status(u.ScenarioStatus, chapters[before]["sce_master_id"]) != "Z";
 		}
 
-		// A scene the player may not read: a chapter the file list shows locked, a sub story sold and not bought or opened
-		// with points (the info room) and not opened yet, a MONEY scene the map shows locked.
+		// A scene the player may not read: a chapter the file list shows locked, a sub story sold and not bought (one opened
+		// neither with points nor at a message is read for its coins, PayForFile), a MONEY scene the map shows locked.
 		public bool SceneLocked(User u, string scene)
 		{
 			if (Edition == "MONEY")
@@ -108,7 +108,7 @@ namespace GameServer
 			}
 			Dictionary<string, string> file = FileByStage(StStageOf(scene));
 			if (file == null) return false;
-			if (file["page_group"] != "0" && (!FileBought(u, file) || MapInt(file["consumed_coin"]) > 0 && !u.UnlockedAnother.Contains(file["sce_stage_id"]))) return true;
+			if (file["page_group"] != "0" && !FileBought(u, file)) return true;
 			List<Dictionary<string, string>> chapters = Chapters(file["sce_stage_id"]);
 			int c = chapters.FindIndex(ch => ch["sce_master_id"] == scene);
 			return c >= 0 && ChapterLocked(u, file, chapters, c);
@@ -243,8 +243,8 @@ namespace GameServer
 				d["price"] = file["price"];
 				d["coin_id"] = FileBought(u, file) ? "-1" : file["coin_id"];
 				d["next_type"] = "";
-				// An another story opened with points or at a story's message (its scene, Commands.Story.cs) costs nothing more.
-				d["consumed_as_point"] = u.UnlockedAnother.Any(a => StStageOf(a) == stageId) ? "0" : file["consumed_coin"];
+				// An another story opened with points or at a story's message (Commands.Story.cs) costs nothing more.
+				d["consumed_as_point"] = u.UnlockedAnother.Contains(stageId) ? "0" : file["consumed_coin"];
 				d["is_new"] = "0";
 				// A sub story sold for money (the map sells it) stays locked here until bought.
 				d["is_lock"] = FileLocked(u, file) || !FileBought(u, file) ? "1" : "0";
@@ -326,12 +326,13 @@ namespace GameServer
 			return null;
 		}
 
-		// A SUMATORI main file played from the map (its stage id) spends the coins it costs (t_file.xml consumed_coin, as the
-		// map asks): null when paid or free, a refusal when the coins are too few.
+		// A SUMATORI file played from the map (its stage id) spends the coins it costs (t_file.xml consumed_coin, as the
+		// map asks), a sub story not opened with points or at a message too: null when paid or free, a refusal when the
+		// coins are too few.
 		public Reply PayForFile(User u, string stageId)
 		{
 			Dictionary<string, string> file = Edition == "SUMATORI" ? FileByStage(stageId) : null;
-			if (file == null || file["page_group"] != "0" || MapInt(file["consumed_coin"]) <= 0) return null;
+			if (file == null || u.UnlockedAnother.Contains(stageId) || MapInt(file["consumed_coin"]) <= 0) return null;
 			return Spend(u, MapInt(file["consumed_coin"])) ? null : Fail(400, "You do not have enough coins.");
 		}
 

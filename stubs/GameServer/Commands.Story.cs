@@ -278,15 +278,18 @@ namespace GameServer
 			return null;
 		}
 
-		// The story goes on within a stage; from a stage into the next only through MONEY's stages and into THIEF's next main
-		// stage (not a side story's, nor another edition's), but not from a stage of THIEF's last season: its stages are the
-		// endings the player chooses from, and a chosen ending ends there.
+		// The story goes on within a stage; from a stage into the next only through MONEY's stages and from THIEF's main stage
+		// into its next main stage (not a side story's, nor another edition's; nor from a bad end's stage, which is no main
+		// stage), but not from a stage of THIEF's last season: its stages are the endings the player chooses from, and a
+		// chosen ending ends there.
 		bool StGoesOn(string stage, string next)
 		{
 			if (next == stage) return true;
 			if (Edition == "MONEY") return MoneyScenes().Exists(m => MapCol(m, "sce_stage_id") == next);
 			Dictionary<string, string> season = MapSeason(stage.Substring(0, 2));
-			return Edition == "THIEF" && MapStages("M").Exists(s => MapCol(s, "sce_stage_id") == next) && (season == null || MapCol(season, "season_type") != "last");
+			List<Dictionary<string, string>> main = MapStages("M");
+			return Edition == "THIEF" && main.Exists(s => MapCol(s, "sce_stage_id") == next) && main.Exists(s => MapCol(s, "sce_stage_id") == stage)
+				&& (season == null || MapCol(season, "season_type") != "last");
 		}
 
 		// A scene read to its end; the last scene of a stage (stage_ed_flag in t_sce_master) ends the stage. The stage goes
@@ -318,18 +321,18 @@ namespace GameServer
 			Dictionary<string, object> header;
 			Dictionary<string, List<object>> lists;
 			if (StReadScenario(scene, out header, out lists) && header.ContainsKey("season_end_flag") && (string)header["season_end_flag"] == "Y")
-				StSeasonEnd(r.User, scene.Substring(0, 2), d);
+				StSeasonEnd(r.User, scene.Substring(0, 2), d, (header.GetValueOrDefault("end_type") ?? "") is "" or "GG");
 			return d;
 		}
 
-		// THIEF's season result (csStory.endsceneProc): how often the user has cleared the season, the outcome of
-		// each doubt part played in it (Commands.Doubt.cs), the side stories its first clear opens (t_sce_season
-		// ss_list), whether it or the next season is the last; no review or SNS mission is offered ("0").
-		void StSeasonEnd(User u, string season, Dictionary<string, object> d)
+		// THIEF's season result (csStory.endsceneProc): how often the user has cleared the season (its real end, not a bad
+		// end, counts), the outcome of each doubt part played in it (Commands.Doubt.cs), the side stories its first clear opens
+		// (t_sce_season ss_list), whether it or the next season out is the last; no review or SNS mission is offered ("0").
+		void StSeasonEnd(User u, string season, Dictionary<string, object> d, bool clear)
 		{
 			int clears;
 			u.SeasonClears.TryGetValue(season, out clears);
-			u.SeasonClears[season] = ++clears;
+			if (clear) u.SeasonClears[season] = ++clears;
 			d["season_clear_cnt"] = clears;
 			var outcomes = new List<object>();
 			foreach (var o in u.DoubtOutcomes)
@@ -340,13 +343,14 @@ namespace GameServer
 			var seasons = MapTable("t_sce_season");
 			int i = seasons.FindIndex(row => MapCol(row, "sce_season_id") == season);
 			var opened = new List<object>();
-			if (clears == 1 && i >= 0)
+			if (clear && clears == 1 && i >= 0)
 				foreach (string stage in MapCol(seasons[i], "ss_list").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 					opened.Add(new Dictionary<string, object> { { "sce_stage_id", stage } });
 			d["open_ss_list_cnt"] = opened.Count;
 			d["open_ss_list"] = opened;
 			d["final_season_flag"] = i >= 0 && MapCol(seasons[i], "season_type") == "last" ? "Y" : "N";
-			d["next_season_final_flag"] = i >= 0 && i + 1 < seasons.Count && MapCol(seasons[i + 1], "season_type") == "last" ? "Y" : "N";
+			var next = seasons.Skip(i + 1).FirstOrDefault(MapIsPublic);
+			d["next_season_final_flag"] = i >= 0 && next != null && MapCol(next, "season_type") == "last" ? "Y" : "N";
 			d["mission_review_idx"] = "0";
 			d["mission_sns_idx"] = "0";
 		}
@@ -445,35 +449,43 @@ namespace GameServer
 			return new Dictionary<string, object> { { "choice_info_master_id", r["choice_info_master_id"] } };
 		}
 
-		// Back to the choice before the bad end: the bad-end scene is no longer counted as read.
+		// Back to the choice before the bad end: neither the bad-end scene nor the scene whose choice led to it is counted as
+		// read, so that scene is served again.
 		object StReturnToBranch(Request r)
 		{
+			r.User.EndedScenes.Remove(StBranchOf(r.User));
 			r.User.EndedScenes.Remove(r.User.CurrentScene);
 			r.User.Sioris.Remove(r.User.CurrentScene);
 			return UserState(r.User);
 		}
 
-		// The stage is read again from its start.
+		// The scene whose choice led to the bad end being read (its <select> of the user's last choice names it).
+		string StBranchOf(User u)
+		{
+			return u.EndedScenes.FirstOrDefault(s => StChosenScene(u, s) == u.CurrentScene) ?? u.CurrentScene;
+		}
+
+		// The stage whose choice led to the bad end is read again from its start.
 		object StDoOverAgain(Request r)
 		{
-			string stage = StStageOf(r.User.CurrentScene);
+			string stage = StStageOf(StBranchOf(r.User));
 			r.User.EndedScenes.RemoveWhere(s => StStageOf(s) == stage);
 			r.User.EndedStages.Remove(stage);
 			r.User.DoOvers++;
 			return UserState(r.User);
 		}
 
-		// sce_master_id: the another story opened for the points of its file (t_file.xml consumed_coin), taken once; without
-		// enough points it fails. DETECT2 reads result S, SUMATORI the points taken (consumed_point).
+		// sce_master_id: the another story (its stage, as the info room opens it) opened for the points of its file (t_file.xml
+		// consumed_coin), taken once; without enough points it fails. DETECT2 reads result S, SUMATORI the points taken (consumed_point).
 		object StUnlockAnotherStory(Request r)
 		{
 			string id = r["sce_master_id"];
 			if (id.Length == 0) return Fail(400, "no scene");
 			Dictionary<string, string> file = FileByStage(StStageOf(id));
-			int cost = file == null || r.User.UnlockedAnother.Contains(id) ? 0 : StNum(file, "consumed_coin");
+			int cost = file == null || r.User.UnlockedAnother.Contains(StStageOf(id)) ? 0 : StNum(file, "consumed_coin");
 			if (r.User.AsPoint < cost) return Fail(400, "Not enough points.");
 			r.User.AsPoint -= cost;
-			r.User.UnlockedAnother.Add(id);
+			r.User.UnlockedAnother.Add(StStageOf(id));
 			return new Dictionary<string, object> { { "result", "S" }, { "sce_master_id", id }, { "consumed_point", cost } };
 		}
 

@@ -36,16 +36,19 @@ public class OwnCodeTests
 	}
 
 	// SUMATORI: the first file's message that t_unlock_as_master names opens the sub story "The letter" at the server, so
-	// the info room offers it to read without its points.
+	// the info room offers it to read without its points, and it is served.
 	[Fact]
 	public void AStorysMessageOpensAnAnotherStory()
 	{
-		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
 			+ "tap Popup(Clone) OnYes\nwait\n" + Play.Read + Play.Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Play.Read + Play.Read
-			+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen\n");
+			+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen\n"
+			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\nscreen\n"));
 
-		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screen);
-		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screen);
+		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
+		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[0]);
+		Assert.StartsWith("STORY\n", screens[1]);
+		Assert.Contains("\"A letter with no stamp.\"", screens[1]);
 	}
 
 	// THIEF: the fail result's retry moves to the top page, which starts as after the login and moves on to the map.

@@ -95,27 +95,34 @@ public class ServerSceneTests
 		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n";
 
 	// DETECT2: file 2 bought with a ticket, its first two chapters read: its true ending, not bought, is not read on; the
-	// file's page is back.
+	// file's page is back and goes on with the liar selection, whose right answer reads the true ending.
 	[Fact]
 	public void Detect2UnboughtEndingIsNotReadOn()
 	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + string.Format(Detect2File, 12) + Reads(6) + "screen"));
+		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + string.Format(Detect2File, 12) + Reads(6) + "screen\n"
+			+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\ntap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
+			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\ntap StoryResultDetectLiars(Clone) OnDicision\nframes 60\nscreen\n"));
 
 		Assert.Contains("[page csStoryMapDetectMapDetailPage]", screens[0]);
-		Assert.DoesNotContain("The conductor opened the door", string.Join("", screens));
+		Assert.DoesNotContain("The conductor opened the door", screens[0]);
+		Assert.Contains("LiarId=22_01_01", screens[1]);
+		Assert.Contains("The conductor opened the door between stations.", screens[2]);
 	}
 
-	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken.
-	[Fact]
-	public void SumatoriReadOnTakesTheFilesCoins()
+	// SUMATORI: file 3 asks coins to read on (100 -> 97), the sub story the map offers for coins too (100 -> 99, with no
+	// first-play question); played, they are taken.
+	[Theory]
+	[InlineData("#5", "tap Popup(Clone) OnYes\nwait\n", 97)]
+	[InlineData("#3", "", 99)]
+	public void SumatoriReadOnTakesTheFilesCoins(string cell, string firstPlay, int coins)
 	{
 		string state = Play.NewDocuments() + ".json";
-		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriMapFileCell#5 OnItemSelect\nwait\nframes 60\n"
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"
+		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriMapFileCell" + cell + " OnItemSelect\nwait\nframes 60\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n" + firstPlay + "screen\n"
 			+ "tap SumatoriAskWhetherUseCoinPopup(Clone) OnPressedConfirmButton\nwait\nscreen", "GAME_SERVER_STATE=" + state);
 
-		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", Play.Screens(output)[0]);
+		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->" + coins + "[/b]\"", Play.Screens(output)[0]);
 		Assert.StartsWith("STORY\n", Play.Screens(output)[1]);
-		Assert.Contains("\"FreeCoin\":97", File.ReadAllText(state));
+		Assert.Contains("\"FreeCoin\":" + coins, File.ReadAllText(state));
 	}
 }

@@ -106,7 +106,7 @@ public class StoryEndTests
 
 	// THIEF: a first bad end (the server's first_bad_end_flag; the first choice's wrong answer) offers the return before
 	// its end is sent: the return goes to the server, the page telling of it leads home (the map), and the bad end is not
-	// counted as read.
+	// counted as read; the stage played again offers its choice again.
 	[Fact]
 	public void ThiefFirstBadEndReturnsToTheBranch()
 	{
@@ -123,6 +123,14 @@ public class StoryEndTests
 		host.Run("wait");
 		// Home is the map.
 		Assert.Equal("STORY_MAP", Play.Scene);
+		Assert.Contains("Where do we start?", PlayFirstCard(host));
+	}
+
+	// The map's first card played (past the day's stardust popup) to its first choice: the screen.
+	static string PlayFirstCard(GameHost host)
+	{
+		foreach (string line in "tap ThiefStarLoginPopup(Clone) OnTouchResult\nwait\ntap ViaCoverFlowItem0000 OnPlayCurrent\nwait\nframes 300".Split('\n')) host.Run(line);
+		return host.Screen();
 	}
 
 	// A movie row (its animation "movie", its content the movie's name; the second stage's, after the greeting) plays the
@@ -162,7 +170,8 @@ public class StoryEndTests
 	}
 
 	// THIEF: a first bad end before the season's end, its return declined: the end goes to the server and the fail result
-	// offers the stage again; the retry sends it and the player's state, then goes to the top page.
+	// offers the stage again; the retry sends it and the player's state, then goes to the top page; the stage whose choice
+	// led to the bad end is read again from that choice.
 	[Fact]
 	public void ThiefBadEndsFailResultRetriesTheStage()
 	{
@@ -176,7 +185,8 @@ public class StoryEndTests
 		host.Run("wait");
 		var log = host.Server.Log;
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/doOverAgain") + 1]);
-		Assert.DoesNotContain("01_09_01_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.DoesNotContain("01_01_01_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.Contains("Where do we start?", PlayFirstCard(host));
 	}
 
 	// THIEF's doubt part played to its end: the key dragged to the true door, then to the doubt door, each answer as the

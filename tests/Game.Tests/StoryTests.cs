@@ -214,7 +214,9 @@ public class StoryTests
 	}
 
 	// A bad end (a named end type) that ends the season (the last choice's wrong answer) offers to try the last choice
-	// again: yes reads the choice's scene again in the story.
+	// again: yes reads the choice's scene again in the story. The bad end is no clear: the right answer then clears the
+	// season for the first time, with its result; played again from the map, the second clear goes home (the next season
+	// out is no last season).
 	[Fact]
 	public void ABadEndOffersToRetryTheLastChoice()
 	{
@@ -230,6 +232,15 @@ public class StoryTests
 		Assert.Equal("STORY", Play.Scene);
 		Assert.Equal("01_01_02_01_01", User(host).CurrentScene);
 		Assert.Equal("Another letter from the museum.", Story.ListStoryData[0].content);
+
+		foreach (string line in "frames 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 900\nwait".Split('\n')) host.Run(line);
+		Assert.Contains("_labelClearCount: \"1\"", host.Screen());
+		Assert.Null(Object.FindObjectOfType<csStoryMapThiefSelectLastPopup>());
+		foreach (string line in ("tap StoryResultThiefSeason(Clone) OnStoryMap\nwait\ntap ThiefStarLoginPopup(Clone) OnTouchResult\nwait\n"
+			+ "tap _viaCoverFlowController OnNextItem\nframes 50\ntap ViaCoverFlowItem0001 OnPlayCurrent\nwait\nframes 300\n"
+			+ "tap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 900\nwait").Split('\n')) host.Run(line);
+		Assert.Equal(2, User(host).SeasonClears["01"]);
+		Assert.Equal("STORY_MAP", Play.Scene);
 	}
 
 	// The bad end's other answers: declining shows the season's result; a retry whose scene has no rows (data no choice
@@ -241,6 +252,10 @@ public class StoryTests
 		host.Tap("Popup(Clone) OnNo");
 		host.Run("wait");
 		Assert.NotNull(Object.FindObjectOfType<csStoryResultThiefSeason>());
+		// The bad end goes on to no other season: the result's next story goes home.
+		host.Tap("StoryResultThiefSeason(Clone) OnNextStory");
+		host.Run("wait");
+		Assert.Equal("STORY_MAP", Play.Scene);
 
 		host = ToStory("01_09_03");
 		Tap(host);
@@ -277,15 +292,19 @@ public class StoryTests
 	}
 
 	// SUMATORI's info room: a sub story that costs points asks first, and the points paid open it (its play button
-	// turns to read).
+	// turns to read); the first file's message that opens it too takes no more points (6 - 1 left).
 	[Fact]
 	public void SumatoriPointsOpenASubStory()
 	{
+		string state = Play.NewDocuments() + ".json";
 		string[] screens = Play.Host("SUMATORI", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
 			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n"
 			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\nscreen\n"
-			+ "tap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\nscreen")
+			+ "tap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\nscreen\n"
+			+ "tap SumatoriSucessBuyingAS(Clone) OnPressedCancelButton\nwait\ntap SumatoriAnotherStoryListPopup(Clone) OnPressedCancelButton\nwait\n"
+			+ "tap SumatoriInfoRoomPage(Clone) OnClose\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n"
+			+ Play.Read + Play.Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Play.Read + Play.Read, "GAME_SERVER_STATE=" + state)
 			.Split(new[] { "scene: " }, System.StringSplitOptions.None).Skip(1).ToArray();
 
 		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
@@ -293,6 +312,7 @@ public class StoryTests
 		Assert.Contains("usePointLabel: \"1\"", screens[0]);
 		Assert.Contains("[popup csSumatoriSucessBuyingAS]", screens[1]);
 		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[1]);
+		Assert.Contains("\"AsPoint\":5,", System.IO.File.ReadAllText(state));
 	}
 
 	// The points asked for are checked before anything is sent: too few shows the shortfall and sends nothing.
