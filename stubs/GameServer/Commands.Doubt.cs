@@ -84,7 +84,8 @@ namespace GameServer
 			return d;
 		}
 
-		// The run played to its end: its outcome and the coins of its right answers count for the season's result.
+		// The run played to its end: its outcome and the coins of its right answers count for the season's result; the first
+		// end of the stage's doubt part credits those coins to the free coins.
 		object DoubtEnd(Request r)
 		{
 			string stage = r["sce_stage_id"];
@@ -93,7 +94,7 @@ namespace GameServer
 			int right;
 			if (!u.DoubtRight.TryGetValue(stage, out right) || u.DoubtAnswered[stage] < questions.Count) return Fail(400, "the doubt part is not played to its end");
 			u.DoubtOutcomes[stage] = DoubtEdType(right, questions.Count) == "GG" ? "perfect" : "normal";
-			u.EndedStages.Add(stage + ":doubt");
+			if (u.EndedStages.Add(stage + ":doubt") && u.DoubtCoins[stage] > 0) Give(u, new Dictionary<string, string> { { "item_id", "free_coin" }, { "cnt", u.DoubtCoins[stage].ToString() } });
 			return UserState(u);
 		}
 	}

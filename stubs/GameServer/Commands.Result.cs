@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 
@@ -171,6 +172,8 @@ namespace GameServer
 			// DETECT's map goes back to it for the HP of the case's first scene ("Reinvestigate for ... ticket(s)?").
 			Reply refused = Edition == "DETECT" && !r.User.FreeReinvestigations.Remove(stageId) ? PayForScene(r.User, MapFirstScene(stageId)) : null;
 			if (refused != null) return refused;
+			// The fail page's way back opens the investigation as the liar page's does: the liar is chosen again after it.
+			if (r["from_badend"] == "Y") { r.User.ReturnedToInvestigation.Add(stageId); r.User.LiarResults.Remove(stageId); }
 			string scene = LiarCol(stage[0], "after_sce_master_id");
 			var suspects = new List<object>();
 			int read = 0;
@@ -181,7 +184,7 @@ namespace GameServer
 				suspects.Add(new Dictionary<string, object>
 				{
 					{ "char_no", LiarCol(c, "char_no") }, { "sce_master_id", look }, { "card_img", LiarCol(c, "char_thumb_char") },
-					{ "status", r.User.EndedScenes.Contains(look) ? "Y" : "N" }, { "consume_hp", 0 },
+					{ "status", r.User.EndedScenes.Contains(look) ? "Y" : "N" }, { "consume_hp", MapIntOf(LiarCol(c, "consume_hp")) },
 				});
 			}
 			int limit = r.User.ReinvestigationLimits.GetValueOrDefault(stageId, ReinvestigationLooks);
@@ -197,14 +200,21 @@ namespace GameServer
 			return d;
 		}
 
-		// sce_master_id: the chapter to read again, one look of the stage's when not read yet; the stage's next scenario
-		// is that chapter (ResultNextScene). The reply names it (sce_master_id) with the user's state, pt and level.
+		// sce_master_id: the chapter to read again, in DETECT2 for the HP its char row costs (consume_hp), elsewhere one look
+		// of the stage's when not read yet; the stage's next scenario is that chapter (ResultNextScene). The reply names it
+		// (sce_master_id) with the user's state, pt and level.
 		object EndReinvestigation(Request r)
 		{
 			string scene = r["sce_master_id"], stageId = StStageOf(scene);
 			if (!r.User.ReturnedToInvestigation.Contains(stageId)) return Fail(400, "not back at the investigation of " + scene);
 			int limit = r.User.ReinvestigationLimits.GetValueOrDefault(stageId, ReinvestigationLooks);
-			if (!r.User.EndedScenes.Contains(scene))
+			if (Edition == "DETECT2")
+			{
+				int cost = LiarRows("char", stageId).FindAll(c => LiarCol(c, "sce_master_id") == scene).Sum(c => MapIntOf(LiarCol(c, "consume_hp")));
+				if (r.User.Hp < cost) return Fail(400, "Not enough HP.");
+				r.User.Hp -= cost;
+			}
+			else if (!r.User.EndedScenes.Contains(scene))
 			{
 				if (limit <= 0) return Fail(400, "No looks are left.");
 				r.User.ReinvestigationLimits[stageId] = limit - 1;
@@ -217,7 +227,7 @@ namespace GameServer
 			return d;
 		}
 
-		// The looks a return to the investigation gives; a magnifier (the item of sale_rupe, useARItem) gives one more each.
+		// The looks a return to DETECT's investigation gives; a magnifier (the item of sale_rupe, useARItem) gives one more each.
 		const int ReinvestigationLooks = 1;
 
 		// sce_stage_id, cnt: cnt magnifiers used for the stage's looks; res_data: the user's items and limit.
@@ -277,13 +287,15 @@ namespace GameServer
 			return UserState(r.User);
 		}
 
-		// res_data: character_image, introduct_message, ranks [ the stage's "rank" rows ], questions [ its "quiz" rows: question_id,
-		// content, selection1-4, answer, score, limited_seconds, correct_message, failure_message, timeup_message ], each row's columns.
+		// res_data: character_image, introduct_message (the first question's row's: the words that open the quiz and who says
+		// them), ranks [ the stage's "rank" rows ], questions [ its "quiz" rows: question_id, content, selection1-4, answer, score,
+		// limited_seconds, correct_message, failure_message, timeup_message ], each row's columns.
 		object GetQuiz(Request r)
 		{
-			List<object> questions = LiarRows("quiz", r["sce_stage_id"]).ConvertAll(q => (object)LiarFields(q));
+			List<Dictionary<string, string>> rows = LiarRows("quiz", r["sce_stage_id"]);
+			List<object> questions = rows.ConvertAll(q => (object)LiarFields(q));
 			if (questions.Count == 0) return Fail(404, "no quiz for " + r["sce_stage_id"]);
-			return new Dictionary<string, object> { { "character_image", "" }, { "introduct_message", "" }, { "ranks", LiarRows("rank", r["sce_stage_id"]).ConvertAll(q => (object)LiarFields(q)) }, { "questions", questions } };
+			return new Dictionary<string, object> { { "character_image", LiarCol(rows[0], "character_image") }, { "introduct_message", LiarCol(rows[0], "introduct_message") }, { "ranks", LiarRows("rank", r["sce_stage_id"]).ConvertAll(q => (object)LiarFields(q)) }, { "questions", questions } };
 		}
 
 		// A row's columns but its kind and stage.
@@ -308,7 +320,7 @@ namespace GameServer
 				if (answers.GetValueOrDefault(LiarCol(q, "question_id")) == LiarCol(q, "answer")) score += MapIntOf(LiarCol(q, "score"));
 			r.User.QuizResults[stageId] = score.ToString();
 			// The stage's rank whose borders hold the score (its last when none does) gives its tickets, SUMATORI's coins
-			// (free coins), and its points.
+			// (free coins), and its points; its character_image and conclusion_message close the quiz.
 			List<Dictionary<string, string>> ranks = LiarRows("rank", stageId);
 			if (ranks.Count == 0) return Fail(404, "no quiz for " + stageId);
 			Dictionary<string, string> rank = ranks.Find(k => MapIntOf(LiarCol(k, "lower_border")) <= score && score <= MapIntOf(LiarCol(k, "upper_border"))) ?? ranks[ranks.Count - 1];
@@ -319,20 +331,20 @@ namespace GameServer
 			d["rank"] = LiarCol(rank, "rank");
 			d["tickets_reward"] = tickets;
 			d["points_reward"] = points;
-			d["character_image"] = "";
-			d["conclusion_message"] = "";
+			d["character_image"] = LiarCol(rank, "character_image");
+			d["conclusion_message"] = LiarCol(rank, "conclusion_message");
 			return d;
 		}
 
 		// The selection a file waits for: a stage row's next_type once its after_sce_master_id chapter is read and until
-		// that selection is made (the quiz answered or skipped; the liar or mind-liar chosen); empty otherwise. The file
-		// list reads it as next_type.
+		// that selection is made (the quiz answered or skipped; the liar or mind-liar chosen, in SUMATORI found: a wrong one
+		// only plays the wrong guess); empty otherwise. The file list reads it as next_type.
 		public string ResultNextType(User u, string stageId)
 		{
 			foreach (Dictionary<string, string> st in LiarRows("stage", stageId))
 			{
 				string type = LiarCol(st, "next_type");
-				bool done = type == "quiz" ? u.QuizResults.ContainsKey(stageId) : u.LiarResults.ContainsKey(stageId);
+				bool done = type == "quiz" ? u.QuizResults.ContainsKey(stageId) : Edition == "SUMATORI" ? u.LiarResults.GetValueOrDefault(stageId) == "clear" : u.LiarResults.ContainsKey(stageId);
 				if (type.Length > 0 && u.EndedScenes.Contains(LiarCol(st, "after_sce_master_id")) && !done) return type;
 			}
 			return "";

@@ -323,18 +323,20 @@ namespace GameServer
 		}
 
 		// sale_id, item_id, cnt: the price (coin x cnt) is taken from the free coins first, then the bought ones;
-		// the item count goes up by the row's cnt x cnt (the HP item refills HP instead).
+		// the item count goes up by the row's cnt x cnt (the HP item refills HP instead, and is refused at full HP).
 		object BuyItem(Request r)
 		{
 			User u = r.User;
 			Dictionary<string, string> it;
 			if (!OnSale().TryGetValue(r["sale_id"], out it) || it.GetValueOrDefault("item_id") != r["item_id"]) return Fail(400, "item not on sale");
 			int n = Math.Max(1, Int(r["cnt"]));
-			if (!Spend(u, Int(it.GetValueOrDefault("coin")) * n)) return Fail(400, "You do not have enough coins.");
-			string itemId = it["item_id"];
 			// The HP item (t_keyitems hp_item_sale_id) fills HP up to max_hp instead of being kept.
 			Dictionary<string, Dictionary<string, string>> keys = Table("t_keyitems", "key");
-			if (keys.ContainsKey("hp_item_sale_id") && keys["hp_item_sale_id"]["value"] == it["sale_id"]) u.Hp = Math.Max(u.Hp, Int(keys["max_hp"]["value"]));
+			bool hp = keys.ContainsKey("hp_item_sale_id") && keys["hp_item_sale_id"]["value"] == it["sale_id"];
+			if (hp && u.Hp >= Int(keys["max_hp"]["value"])) return Fail(400, "Your HP is already full.");
+			if (!Spend(u, Int(it.GetValueOrDefault("coin")) * n)) return Fail(400, "You do not have enough coins.");
+			string itemId = it["item_id"];
+			if (hp) u.Hp = Math.Max(u.Hp, Int(keys["max_hp"]["value"]));
 			else u.Items[itemId] = u.Items.GetValueOrDefault(itemId) + Int(it.GetValueOrDefault("cnt", "1")) * n;
 			var d = PaymentState(u);
 			d["paid_message"] = "";

@@ -140,8 +140,8 @@ public class EconomyTests
 		Assert.Contains("300001", C.GM().GameInfo.ItemInfo.NonConsumableItems);
 	}
 
-	// Job 25 (the DETECT shop, csShopPage): an item bought costs its price in coins; one dearer than the coins left is refused
-	// by the game before anything is sent.
+	// Job 25 (the DETECT shop, csShopPage): the HP drink at full HP is refused by the server and takes nothing; an item bought
+	// costs its price in coins; one dearer than the coins left is refused by the game before anything is sent.
 	[Fact]
 	public void AShopBuyCostsItsPriceAndTooFewCoinsAreRefused()
 	{
@@ -149,13 +149,15 @@ public class EconomyTests
 			"wait", "tap CheckTermPopup(Clone) OnAgree", "wait", "tap TopPage(Clone) OnTapToStart", "wait",
 			"tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait",
 			"tap DetectStoryMapPage(Clone) OnShop", "wait", "tap ShopPage(Clone) OnTabItem", "wait",
-			"tap ItemItem0000", "wait", "screen", "tap Popup(Clone) OnYes", "wait", "screen",
-			"tap Popup(Clone) OnOk", "wait", "tap ItemItem0000", "wait", "screen", "tap Popup(Clone) OnNo", "wait",
+			"tap ItemItem0000", "wait", "screen", "tap Popup(Clone) OnYes", "wait", "screen", "tap Popup(Clone) OnOk", "wait",
+			"tap ItemItem0001", "wait", "tap Popup(Clone) OnYes", "wait", "screen",
+			"tap Popup(Clone) OnOk", "wait", "tap ItemItem0001", "wait", "screen", "tap Popup(Clone) OnNo", "wait",
 			"tap ItemItem0002", "wait", "screen"));
 		Assert.Contains("Buy HP drink? Coins: 100 -> 90", screen);
+		Assert.Contains("Your HP is already full.", screen);
 		Assert.Contains("Thank you for your purchase.", screen);
-		Assert.Contains("Buy HP drink? Coins: 90 -> 80", screen);
-		Assert.Contains("You have 90 coins, not enough. Buy coins?", screen);
+		Assert.Contains("Buy Hint? Coins: 95 -> 90", screen);
+		Assert.Contains("You have 95 coins, not enough. Buy coins?", screen);
 	}
 
 	// Job 26: with too few coins for a chapter, the rewarded video is offered; the ad stand-in reports it watched and the

@@ -87,25 +87,34 @@ public class HostScreenTests
 	const string Read = Play.Read;
 
 	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
-	// are cards, and the one picked leads to its own chapter.
+	// are cards, and the one picked leads to its own chapter; back at the liars and the reinvestigation again, the second and
+	// third cards play theirs too, each look taking the HP its card costs.
 	[Fact]
 	public void Detect2ReinvestigationShowsTheSuspectsAndReadsThePickedOne()
 	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars
-			+ "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\ntap _3members1 OnTouchItem\nwait\nscreen"));
+		const string Again = Read + Read + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\ntap StoryResultDetectLiars(Clone) OnPrev\nwait\n";
+		string state = Play.NewDocuments() + ".json";
+		string output = Play.Host("DETECT2", ResultJobTests.Detect2ToLiars
+			+ "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\ntap _3members1 OnTouchItem\nwait\nscreen\n"
+			+ Again + "tap _3members2 OnTouchItem\nwait\nscreen\n" + Again + "tap _3members0 OnTouchItem\nwait\nscreen", "GAME_SERVER_STATE=" + state);
+		string[] screens = Play.Screens(output);
 
 		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[2]);
 		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[2]);
 		Assert.DoesNotContain("_4members0", screens[2]);
 		Assert.StartsWith("STORY\n", screens[3]);
 		Assert.Contains("\"The cook wiped the knife again.\"", screens[3]);
+		Assert.Contains("\"The driver polished the car.\"", screens[4]);
+		Assert.Contains("\"The gardener was trimming the roses.\"", screens[5]);
+		Assert.DoesNotContain("code 400", output);
+		Assert.Contains("\"Hp\":2", File.ReadAllText(state));
 	}
 
 	// SUMATORI: the first file played, its liar found, its answer read and its story result left for its quiz.
 	const string SumatoriFirstFileSolved = Play.SumatoriToQuiz;
 
 	// SUMATORI: the quiz after the first file's answer is played: four choices a question, a wrong pick shows the next button,
-	// and the result page, its prize shown, is left for the map.
+	// and the result page, its prize and its rank's closing words shown, is left for the map.
 	[Fact]
 	public void SumatoriQuizIsPlayedToItsResultAndLeft()
 	{
@@ -119,6 +128,7 @@ public class HostScreenTests
 		Assert.Equal(4, screens[0].Split("_labelContent: ").Length - 1);
 		Assert.Contains("_buttonNext: [button OnNextQuestion]", screens[0]);
 		Assert.Contains("[page csSumatoriStoryResultQuizResult]", screens[1]);
+		Assert.Contains("_labelConclusion: \"Read the case again and try once more.\"", screens[1]);
 		Assert.StartsWith("STORY_MAP", screens[2]);
 	}
 

@@ -62,18 +62,23 @@ public class OwnCodeTests
 	}
 
 	// DETECT2: back at the reinvestigation, a suspect looked into again, then the wrong liar named: the fail page offers the
-	// reinvestigation again, and its retry leads there.
+	// reinvestigation again, and its retry leads there, where another suspect's card plays its chapter.
 	[Fact]
 	public void TheFailPageLeadsBackToTheReinvestigation()
 	{
 		string read4 = string.Concat(Enumerable.Repeat(Play.Read, 4));
-		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\n"
+		string output = Play.Host("DETECT2", ResultJobTests.Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\n"
 			+ "tap _3members1 OnTouchItem\nwait\n" + read4 + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
-			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + read4 + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"));
+			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + read4 + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"
+			+ "tap _3members2 OnTouchItem\nwait\nscreen\n");
+		string[] screens = Play.Screens(output);
 
 		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[2]);
 		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[3]);
+		Assert.StartsWith("STORY\n", screens[4]);
+		Assert.Contains("\"The driver polished the car.\"", screens[4]);
+		Assert.DoesNotContain("code 400", output);
 	}
 
 	// THIEF: with no stardust ticket left but the one the day's login draw gives, the gacha's single draw is open; that draw

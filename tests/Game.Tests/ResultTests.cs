@@ -76,21 +76,31 @@ public class ResultJobTests
 		Assert.StartsWith("STORY_RESULT", screens[2]);
 		Assert.Contains("[page csSumatoriStoryResultQuiz]", screens[2]);
 		Assert.Contains("_labelPoints: \"10\"", screens[2]);
+		Assert.Contains("_labelIntroduct: \"Two questions on the case. Answer before the time runs out.\"", screens[2]);
 		Assert.Contains("lbMessageOnly: \"Skip the quiz?\"", screens[2]);
 		Assert.StartsWith("STORY_MAP", screens[3]);
 		Assert.Contains("JumpSceneId=11_01_01", screens[3]);
 	}
 
+	// SUMATORI: a wrong liar gets the bad outro and the wrong guess; the file played again from the start, its first chapter
+	// leads to the liar selection again, not on into the answer.
 	[Fact]
 	public void SumatoriWrongLiarGetsTheBadOutroAndGoesOnWithTheWrongGuess()
 	{
+		const string PlayFile = "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n";
 		string output = Play.Host("SUMATORI", SumatoriToLiars
 			+ "tap StoryResultSumatoriLiars(Clone) OnSelectCharacter1\nwait\n"
-			+ "tap StoryResultSumatoriLiarsOutroBad(Clone) OnButtonNext\nwait\nscreen");
+			+ "tap StoryResultSumatoriLiarsOutroBad(Clone) OnButtonNext\nwait\nscreen\n" + Read + Read
+			+ PlayFile + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedReplayButton\nwait\ntap Popup(Clone) OnYes\nwait\n"
+			+ Read + Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Read + Read + Read + "screen\n"
+			+ PlayFile + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen");
 		string[] screens = Play.Screens(output);
 
 		Assert.DoesNotContain("no active object or GUI button named StoryResultSumatoriLiarsOutroBad", output);
 		Assert.StartsWith("STORY\n", screens[1]);
+		Assert.StartsWith("STORY_MAP", screens[2]);
+		Assert.DoesNotContain("The landlord kept the key.", output);
+		Assert.Contains("[page csSumatoriStoryResultLiars]", screens[3]);
 	}
 
 	[Fact]

@@ -59,12 +59,14 @@ public class ServerSceneTests
 	const string DetectToLiars = Play.EditionStart + DetectCase + "tap _playMenu OnPlayStart\nwait\n" + Play.Read + Play.Read + Play.Read + Play.Read
 		+ DetectCase + "tap _playMenu OnPlayContinue\nwait\n";
 
+	// DETECT: the first suspect named with his first statement challenged twice: a wrong liar.
+	const string Wrong = "tap StoryResultDetectLiars(Clone) OnSelect01\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n";
+
 	// DETECT: a wrong liar, retried from the fail page (1 ticket) and picked wrong again, plays the wrong answer's scene again
 	// and shows the fail page again; the play and the retry took their HP.
 	[Fact]
 	public void DetectRetriedWrongAnswerPlaysItsOwnSceneAndTakesItsHp()
 	{
-		const string Wrong = "tap StoryResultDetectLiars(Clone) OnSelect01\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n";
 		string state = Play.NewDocuments() + ".json";
 		string[] screens = Play.Screens(Play.Host("DETECT", DetectToLiars + Wrong + Reads(3) + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\n"
 			+ Wrong + Reads(3) + "screen", "GAME_SERVER_STATE=" + state));
@@ -75,19 +77,27 @@ public class ServerSceneTests
 	}
 
 	// DETECT: back at the investigation from the liar page and left, the map's way back asks a ticket and takes it; a
-	// suspect looked into again, the map goes on with the liar selection.
+	// suspect looked into again, the map goes on with the liar selection. A wrong liar then: the fail page's reinvestigation
+	// takes its ticket too, and its look leads back to the liar selection as well.
 	[Fact]
 	public void DetectReinvestigationTakesItsTicketAndLeadsBackToTheLiars()
 	{
+		const string Look = "tap DetectReinvestigationItem(Clone) OnTouchItem\nwait\n";
 		string state = Play.NewDocuments() + ".json";
-		string[] screens = Play.Screens(Play.Host("DETECT", DetectToLiars + "tap StoryResultDetectLiars(Clone) OnReturnReinvestigation\nwait\n"
+		string output = Play.Host("DETECT", DetectToLiars + "tap StoryResultDetectLiars(Clone) OnReturnReinvestigation\nwait\n"
 			+ "tap StoryResultDetectReinvestigation(Clone) OnClose\nwait\n" + DetectCase + "tap _playMenu OnPlayContinue\nwait\nscreen\n"
-			+ "tap Popup(Clone) OnYes\nwait\ntap DetectReinvestigationItem(Clone) OnTouchItem\nwait\n" + Reads(4) + DetectCase
-			+ "tap _playMenu OnPlayContinue\nwait\nscreen", "GAME_SERVER_STATE=" + state));
+			+ "tap Popup(Clone) OnYes\nwait\n" + Look + Reads(4) + DetectCase + "tap _playMenu OnPlayContinue\nwait\nscreen\n"
+			+ Wrong + Reads(3) + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nframes 100\n" + Look + "screen\n" + Reads(4) + DetectCase
+			+ "tap _playMenu OnPlayContinue\nwait\nscreen", "GAME_SERVER_STATE=" + state);
+		string[] screens = Play.Screens(output);
 
 		Assert.Contains("lbMessage: \"Reinvestigate for 1 ticket(s)?\"", screens[0]);
 		Assert.Contains("[page csStoryResultDetectLiars]", screens[1]);
-		Assert.Contains("\"Hp\":3", File.ReadAllText(state));
+		Assert.Contains("_labelMessageSub: \"Reinvestigate for 1 ticket(s)\"", screens[2]);
+		Assert.Contains("\"The gardener was trimming the roses.\"", screens[3]);
+		Assert.Contains("[page csStoryResultDetectLiars]", screens[4]);
+		Assert.DoesNotContain("code 400", output);
+		Assert.Contains("\"Hp\":2", File.ReadAllText(state));
 	}
 
 	const string Detect2File = "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\ntap StoryMapDetectItem0{0} OnItemSelect\nwait\n"

@@ -67,7 +67,8 @@ public class StoryEndTests
 	}
 
 	// THIEF: the season's last scene ends the season; the season's result shows what the server sent for the first clear
-	// (the count, the side story the season opens) and its side story button opens the map on it.
+	// (the count, the coins the doubt part's right answers gave, now among the free coins, the side story the season opens)
+	// and its side story button opens the map on it.
 	[Fact]
 	public void ThiefSeasonResultShowsTheServersClearAndOpensTheSideStory()
 	{
@@ -75,6 +76,9 @@ public class StoryEndTests
 
 		string screen = host.Screen();
 		Assert.Contains("_labelClearCount: \"1\"", screen);
+		Assert.Contains("_labelAddCoin: \"20\"", screen);
+		Assert.Equal(120, host.Server.Users.Values.Single().FreeCoin);
+		Assert.Equal(120, C.GM().GameInfo.StatusInfo.Coin);
 		Assert.Contains("_labelSideStory: \"" + C.GM().StrMgr.SceStage.getThiefStageData("01_01_03").StageTitle + "\"", screen);
 		Assert.Equal(1, host.Server.Users.Values.Single().SeasonClears["01"]);
 		host.Tap("StoryResultThiefSeason(Clone) OnSideStory");

@@ -27,7 +27,8 @@ public class WrittenPageTests
 		Assert.Null(GameHost.Find("ThiefGachaStardustPopup(Clone)"));
 	}
 
-	// The HP repair with coins buys the HP item: HP is full again and its coins are taken, on the server and on screen.
+	// The HP repair with coins buys the HP item: HP is full again and its coins are taken, on the server and on screen; a
+	// repair at full HP is refused with the server's message and takes nothing.
 	[Fact]
 	public void HpRepairRefillsHpAndTakesItsCoins()
 	{
@@ -44,6 +45,14 @@ public class WrittenPageTests
 		Assert.Equal(5, C.GM().GameInfo.StatusInfo.HP);
 		Assert.Equal(90, user.FreeCoin);
 		Assert.Equal(90, C.GM().GameInfo.StatusInfo.Coin);
+
+		GameHandlerMoney.repairHp(false, () => { });
+		host.Run("wait");
+		host.Tap("CoinToHpFromShopPopup(Clone) OnAdd");
+		host.Run("wait");
+		Assert.Contains("\"Your HP is already full.\"", host.Screen());
+		Assert.Equal(5, user.Hp);
+		Assert.Equal(90, user.FreeCoin);
 	}
 
 	// SUMATORI's character introduction lists the edition's characters.
