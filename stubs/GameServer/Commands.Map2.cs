@@ -83,13 +83,14 @@ namespace GameServer
 		}
 
 		// A chapter opens when the chapter before it is solved and, for an ending ("end"), when the ending is bought or is the
-		// one the liar selection gave (Commands.Result.cs) and so was played; the chapter after the first of a file that is
-		// sold needs the file bought. Endings (GG, BB) both follow the last chapter before them.
+		// one the liar selection gave (Commands.Result.cs) and so was played, while that choice stands (the fail page's way
+		// back to the investigation takes it back); the chapter after the first of a file that is sold needs the file bought.
+		// Endings (GG, BB) both follow the last chapter before them.
 		public bool ChapterLocked(User u, Dictionary<string, string> file, List<Dictionary<string, string>> chapters, int index)
 		{
 			Dictionary<string, string> c = chapters[index];
-			if (c["needs"] == "end" && !EndingBought(u, file) && !u.ScenarioStatus.ContainsKey(c["sce_master_id"])
-				&& ResultNextScene(u, file["sce_stage_id"]) != c["sce_master_id"]) return true;
+			if (c["needs"] == "end" && !EndingBought(u, file) && !(u.ScenarioStatus.ContainsKey(c["sce_master_id"])
+				&& u.LiarResults.ContainsKey(file["sce_stage_id"])) && ResultNextScene(u, file["sce_stage_id"]) != c["sce_master_id"]) return true;
 			if (index > 0 && !FileBought(u, file)) return true;
 			int before = index - 1;
 			while (before >= 0 && c["needs"] == "end" && chapters[before]["needs"] == "end") before--;

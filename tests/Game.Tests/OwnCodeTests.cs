@@ -74,13 +74,15 @@ public class OwnCodeTests
 			+ "tap _3members1 OnTouchItem\nwait\n" + read4 + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + read4 + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"
-			+ "tap _3members2 OnTouchItem\nwait\nscreen\n");
+			+ "tap _3members2 OnTouchItem\nwait\nscreen\n" + read4 + Play.Read + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\n");
 		string[] screens = Play.Screens(output);
 
 		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[2]);
 		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[3]);
 		Assert.StartsWith("STORY\n", screens[4]);
 		Assert.Contains("\"The driver polished the car.\"", screens[4]);
+		// The look read, the file goes on with the liar selection again.
+		Assert.Contains("[page csStoryResultDetect2Liars]", screens[5]);
 		Assert.DoesNotContain("code 400", output);
 	}
 
