@@ -156,7 +156,7 @@ namespace GameServer
 				// A file whose chapter leads to a selection (Commands.Result.cs) goes on with it: liar, mindliar or quiz.
 				d["next_type"] = ResultNextType(u, stageId);
 				d["current_sce_matser_id"] = current;
-				d["consumed_coin"] = file["consumed_coin"];
+				d["consumed_coin"] = u.UnlockedAnother.Contains(stageId) ? "0" : file["consumed_coin"];
 				d["is_new"] = "0";
 				d["is_locked"] = FileLocked(u, file) ? "1" : "0";
 				d["is_public"] = file["is_public"];
