@@ -746,13 +746,13 @@ public class csStoryMapDetectMapDetailPage : csFullSCComponentBase {
         GM.NetMgr.SendPacket(aKeyWords, csNetManager.Url_Type.STUnlockStageEnd, this.gameObject, receiveData);
     }
     private bool receiveData(csNetManager.Url_Type type, string jsonStr) {
-        // An empty or null reply returns false; a result error flagged by jsoResultCheck returns
+        // An empty or null reply returns false; a reply that fails jsoResultCheck returns
         // true without touching the state.
         if (jsonStr == null || jsonStr.Equals(string.Empty))
             return false;
 
         JSONObject jsonObj = new JSONObject(jsonStr);
-        if (jsoUtil.jsoResultCheck(jsonObj))
+        if (!jsoUtil.jsoResultCheck(jsonObj))
             return true;
 
         switch (type) {

@@ -22,7 +22,7 @@ public class DataRowsTests
 	}
 
 	// The file bought with the first free ticket, its liar selection failed and the other ending read: the true ending opens
-	// through the tutorial that explains it.
+	// through the tutorial that explains it, and the open page turns to its watch button at once.
 	[Fact]
 	public void Detect2FreeTicketFilesEndingOpensAfterItsTutorial()
 	{
@@ -40,6 +40,8 @@ public class DataRowsTests
 		Assert.StartsWith("STORY_MAP", screens[1]);
 		Assert.DoesNotContain("Tutorial(Clone)", screens[1]);
 		Assert.Contains("DetectStoryMapDetailPage(Clone)", screens[1]);
+		Assert.Contains("[button OnPressedWatchTrueEndingButton]", screens[1]);
+		Assert.DoesNotContain("OnPressedBuyTrueEndingButton", screens[1]);
 	}
 
 	// The prologue's detail page lays out a card for each of its chapters; its first chapter plays.
