@@ -1018,7 +1018,7 @@ public partial class csStory : csSceneBase
 		if (C.kPROJECT == C.PROJECT.THIEF)
 		{
 			csStoryMapThiefSwapData swap = new csStoryMapThiefSwapData(csGameManager.SceneState.STORY, (byte)csStoryMap.InitType.ThiefViaCoverFlowMapPage, 0);
-			swap.setData(GM.GameInfo.CurrentStoryInfo.SeasonId);
+			swap.setData(GM.GameInfo.CurrentStoryInfo.SeasonRouteStageNo);
 			if (!string.IsNullOrEmpty(stageId))
 			{
 				swap.setFocusSide(stageId);

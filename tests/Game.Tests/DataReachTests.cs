@@ -37,7 +37,7 @@ public class DataReachTests
 	static string Text(string name) { return GameHost.Find(name).GetComponent<UILabel>().text; }
 
 	// THIEF's last card names its ending; the true ending picked plays the end roll before its last row and ends the last
-	// season there; from then on help offers the staff roll.
+	// season there; the map comes back on it, and from then on help offers the staff roll.
 	[Fact]
 	public void ThiefsLastChapterPlaysTheEndRollAndHelpThenOffersTheStaffRoll()
 	{
@@ -59,6 +59,7 @@ public class DataReachTests
 		host.Run("wait");
 		host.Run("tap StoryResultThiefSeason(Clone) OnStoryMap");
 		host.Run("wait");
+		Assert.Equal("The true ending", Text("_labelChapterNumber"));
 		// The chosen ending ended there: neither the other ending nor another edition's stage was read after it.
 		Assert.Equal(new[] { "01_01_01_01_01", "05_01_01_01_01" }, host.Server.Users.Values.Single().EndedScenes.OrderBy(s => s));
 		host.Run("tap _viaCoverFlowController OnHelp");
