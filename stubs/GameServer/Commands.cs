@@ -33,6 +33,8 @@ namespace GameServer
 		// The one resource archive: every file under data/documents/, unpacked by the game into its documents folder.
 		public const string ArchiveName = "master";
 
+		static readonly Dictionary<string, string> PromptShares = new Dictionary<string, string> { { "SP_TWIT", "T" }, { "SP_FACE", "F" }, { "SP_LINE", "L" }, { "RP_REVI", "R" } };
+
 		void RegisterCommands()
 		{
 			_commands["/apiResource/lastVersion"] = r => LastVersion();
@@ -43,7 +45,8 @@ namespace GameServer
 			_commands["/apiMy/getUserHp"] = r => UserState(r.User);
 			_commands["/apiMy/pushConnectUsers"] = r => Ok();
 			_commands["/apiUser/setActiveLog"] = r => Ok();
-			_commands["/apiTracking/doTrack"] = r => Ok();
+			// A share or review from its prompt (its tracking call) counts for the gacha missions as the share popup's social_type does.
+			_commands["/apiTracking/doTrack"] = r => { string kind; if (PromptShares.TryGetValue(r["track_id"], out kind)) r.User.SharedTypes.Add(kind); return Ok(); };
 			_commands["/apiUserValues/getValueAll"] = r => new Dictionary<string, object> { { "values", Values(r.User) } };
 			_commands["/apiUserValues/setValue"] = r => { r.User.Values[r["key"]] = r["value"]; return Ok(); };
 			_commands["/apiNotice/getNotice"] = r => NoticePopups(r.User);

@@ -137,8 +137,11 @@ public class DataReachTests
 		GameHost host = Play.ReturningPlayer(u => u.StageStates["01_01_02"] = "read");
 		int opened = EngineHost.OpenedUrls.Count;
 		host.Tap("ReviewPleasePopup(Clone) OnReview");
+		host.Run("wait");
 
 		Assert.Equal("https://example.com/review/ios", EngineHost.OpenedUrls.Skip(opened).Single());
+		// The review counts for the review mission.
+		Assert.Contains("R", host.Server.Users.Values.Single().SharedTypes);
 	}
 
 	// THIEF's doubt part: the hint not owned offers its shop item at its price.

@@ -35,7 +35,8 @@ public class HostStandInTests
 		Assert.Equal(videos, host.Server.Log.FindAll(p => p == "/apiGacha/getMoviereward").Count);
 	}
 
-	// The share prompt's Twitter share: the plugin answers, the prompt closes and is not asked again on this device.
+	// The share prompt's Twitter share: the plugin answers, the prompt closes and is not asked again on this device; the share
+	// mission's reward can be received.
 	[Fact]
 	public void AShareFromThePromptCompletes()
 	{
@@ -45,5 +46,12 @@ public class HostStandInTests
 
 		Assert.Null(GameHost.Find("ShareSnsPopup(Clone)"));
 		Assert.Equal(1, PlayerPrefs.GetInt(csAssistFunc.EncriptString("kuserkeythiefsnsdontshow")));
+
+		host.Tap("_viaCoverFlowController OnMoveGachaMission");
+		host.Run("wait");
+		Assert.Contains("_labelClearTitle: \"Share the game once.\"", host.Screen());
+		host.Tap("GachaThiefTabMissionItemCell000003 OnGetTicket");
+		host.Run("wait");
+		Assert.Contains("3", host.Server.Users[C.GM().GameInfo.UserInfo.UserID].ReceivedMissions);
 	}
 }
