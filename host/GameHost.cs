@@ -191,9 +191,10 @@ public class GameHost
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
 	// draws the tutorial's rows, not a story's; an option popup's menu (csMutableOptionPopup) is given the story by its caller.
 	// THIEF's cover-flow scaler takes the centring on its own object (csCenterOnChildScale.Start).
-	// DETECT2's chapter cards name an origin only in its side-story cards.
+	// DETECT2's chapter cards name an origin only in its side-story cards. The story header holds one menu, csStoryMenuMoney, whose
+	// branches are each edition's own (THIEF's too), and no second one (csStoryUserStatusView._optionMenu).
 	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story", "csCenterOnChildScale._centerOnChild",
-		"csStoryMapDetectDetailItem.OriginItem" };
+		"csStoryMapDetectDetailItem.OriginItem", "csStoryUserStatusView._optionMenu" };
 
 	// A staff-roll credit's eight outline copies of its title and of its text.
 	static readonly Dictionary<string, int> CreditArrays = new Dictionary<string, int>
@@ -309,8 +310,7 @@ public class GameHost
 			EngineHost.ElementValues[cards.Key] = cards.Value;
 		}
 		StartServer(dataDir);
-		// The story header's menu is the edition's own: THIEF's (csStoryMenuThief). (C reads its settings once, after the server is up.)
-		if (C.kPROJECT == C.PROJECT.THIEF) EngineHost.FieldHolds["csStoryUserStatusView._optionMenu"] = typeof(csStoryMenuThief);
+		// (C reads its settings once, after the server is up.)
 		// MONEY's story scene holds no progress bar: the bar reads THIEF's story data (csStoryThiefPlayProgressBar), which MONEY's is not.
 		if (C.kPROJECT == C.PROJECT.MONEY) EngineHost.EmptyFields.Add("csStoryUserStatusView._progressBar");
 		// The history's entries: the prefabs the history popup instantiates, one a line with the speaker's name, one without.

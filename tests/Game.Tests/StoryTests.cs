@@ -124,23 +124,31 @@ public class StoryTests
 		Assert.NotEqual("LOAD_STORY", Play.Scene);
 	}
 
-	// The header menu (THIEF's own): it opens and closes on its clip, and its map button leaves the story for the map.
+	// The header's one menu (csStoryMenuMoney, THIEF's branches): it opens and closes on its clip, and its map button, once
+	// asked, leaves the story of a player past the first one for the map.
 	[Fact]
 	public void TheStoryMenuOpensClosesAndLeavesForTheMap()
 	{
-		GameHost host = ToStory("01_01_01");
-		csStoryMenuBase menu = Story.UserStatusView.OptionMenu;
-		Assert.IsType<csStoryMenuThief>(menu);
+		GameHost host = Play.ReturningPlayer();
+		C.GM().GameInfo.AutoPlay = false;
+		host.Tap("ViaCoverFlowItem0000 OnPlayCurrent");
+		host.Run("wait");
+		csStoryMenuMoney menu = Story.UserStatusView.OptionMoneyMenu;
+		Assert.Null(Story.UserStatusView.OptionMenu);
 
-		host.Tap("_optionMenu OnOpenClose");
+		host.Tap("_optionMoneyMenu OnOpenClose");
 		host.Run("frames 60");
 		Assert.True(menu.IsOpen);
-		host.Tap("_optionMenu OnOpenClose");
+		host.Tap("_optionMoneyMenu OnOpenClose");
 		host.Run("frames 60");
 		Assert.False(menu.IsOpen);
 
 		int asked = host.Server.Log.Count;
-		host.Tap("_optionMenu OnMap");
+		host.Tap("_optionMoneyMenu OnOpenClose");
+		host.Run("frames 60");
+		host.Tap("_optionMoneyMenu OnMap");
+		host.Run("wait");
+		host.Tap("Popup(Clone) OnYes");
 		host.Run("wait");
 		Assert.Contains("/apiMy/getMapUserState", host.Server.Log.Skip(asked));
 	}
