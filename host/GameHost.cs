@@ -124,10 +124,12 @@ public class GameHost
 	};
 
 	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills); its file
-	// page's chapter cards (those of the file's chapters) and its watch-ending buttons (once an ending is earned).
+	// page's chapter cards (those of the file's chapters) and its watch-ending buttons (once an ending is earned); THIEF's map
+	// tutorial overlays (csStoryMapThiefViaCoverFlowTutorialBase.Show).
 	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members",
 		"csStoryMapDetectMapDetailPage._normalScenarios", "csStoryMapDetectMapDetailPage._watchTrueEndningButton",
-		"csStoryMapDetectMapDetailPage._watchAnotherEndningButton" };
+		"csStoryMapDetectMapDetailPage._watchAnotherEndningButton", "csStoryMapThiefViaCoverFlowController._tutorialSide",
+		"csStoryMapThiefViaCoverFlowController._tutorialGacha" };
 
 	// Where a prefab places an object: SUMATORI's mind-liar targets, side by side above the suspects; THIEF's doubt doors.
 	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>

@@ -31,6 +31,8 @@ public class ThiefMapTests
 		GameHost host = ToDrawnMap();
 		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Contains("/apiMy/getMapUserState", host.Server.Log);
+		// The map's tutorial overlays stay hidden until the game shows them.
+		Assert.DoesNotContain("_tutorial", host.Screen());
 
 		host.Tap(Card("01_01_01").name + " OnPlayCurrent");
 
