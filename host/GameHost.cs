@@ -102,10 +102,10 @@ public class GameHost
 	};
 
 	// Fields that a prefab puts under an object of their own, which the game shows or hides by the field's parent:
-	// the sub story list's price row.
+	// the sub story list's price row, a coin list item's bonus label.
 	static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>
 	{
-		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" },
+		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" }, { "csCoinListItem._eventLabel", "_eventGameobject" },
 		// The download page's pages lie in its scroll view.
 		{ "csResourcesDownloadLoding._grid", "_scrollView" },
 		// A popup's button words lie on their buttons.
@@ -188,6 +188,7 @@ public class GameHost
 		{ "csStoryMapDetectMapDetailPage._buyAnotherEndingButton", "OnPressedBuyAnotherEndingButton" },
 		{ "csStoryMapDetectMapDetailPage._watchTrueEndningButton", "OnPressedWatchTrueEndingButton" },
 		{ "csStoryMapDetectMapDetailPage._watchAnotherEndningButton", "OnPressedWatchAnotherEndingButton" },
+		{ "csQuestSeries._buttonReward", "OnReceive" }, { "csShopItemDetailPopup._buttonBuy", "OnBuyCoin" },
 	};
 
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)

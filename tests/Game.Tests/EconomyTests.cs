@@ -52,6 +52,10 @@ public class EconomyTests
 		ToShop(host);
 		Assert.Equal("SHOP", Play.Scene);
 		OpenCoinList(host);
+		// A coin pack without a bonus hides the bonus line, its label with it.
+		string list = host.Screen();
+		Assert.Contains("_labelCoinName: \"10 coins\"", list);
+		Assert.DoesNotContain("bonus!", list);
 
 		int charges = host.Server.Log.Count(p => p == "/apiPayment/chargeCoin");
 		GoogleIAB.StandInPaidForTests = false;
@@ -296,8 +300,8 @@ public class EconomyTests
 	}
 
 	// Job 30 (quests; this build enters them as csSumatoriMapPage's debug button does): a quest started, shortened for 10
-	// points an hour left and ended finds its item; the item that completes a series opens the series, whose reward (a story)
-	// is received.
+	// points an hour left and ended finds its item; the item that completes a series tells so, and the series, opened from the
+	// collection, gives its reward (a story) once: its button then takes no tap.
 	[Fact]
 	public void QuestsFindTheirItemsAndACompleteSeriesGivesItsReward()
 	{
@@ -318,12 +322,20 @@ public class EconomyTests
 		RunQuest(host, "2");
 		host.Tap("QuestItemGetPopup(Clone) OnButtonClose");
 		host.Run("wait");
-		host.Tap("QuestSeriesCompletePopup(Clone) OnButtonSeries");
+		host.Tap("QuestSeriesCompletePopup(Clone) OnButtonClose");
+		host.Run("wait");
+		host.Tap("MainRoot OnCollection");
+		host.Run("wait");
+		host.Tap("CollectionSeries 1");
 		host.Run("wait");
 		host.Tap("QuestSeries(Clone) OnReceive");
 		host.Run("wait");
 		Assert.Contains("1", user.ReceivedSeries);
 		Assert.Contains("15_01_01", user.UnlockedAnother);
 		Assert.Equal(10, user.AsPoint);
+		host.Tap("QuestSeries(Clone) OnReceive");
+		host.Run("wait");
+		Assert.Single(host.Server.Log.FindAll(p => p == "/apiQuest/receiveReward"));
+		Assert.Equal("QUEST", Play.Scene);
 	}
 }
