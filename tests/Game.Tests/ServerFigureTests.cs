@@ -65,7 +65,7 @@ public class ServerFigureTests
 		string screen = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPointShop\nwait\nscreen");
 
 		Assert.Contains("MessageLabelPoint: \"5\"", screen);
-		Assert.Contains("nextLabel: \"From 8:00 tomorrow: 5 free coins\"", screen);
+		Assert.Contains("nextLabel: \"From 8:00 tomorrow: 5 points\"", screen);
 		Assert.Contains("pointCountLabel: \"6\"", screen);
 		Assert.Contains("_labelCoinName: \"10 points\"", screen);
 		Assert.Contains("_labelCoinName: \"50 points\"", screen);

@@ -185,6 +185,7 @@ public class StoryTests
 
 		host.Tap("_optionMoneyMenu OnSetting");
 		host.Run("wait");
+		Assert.Contains("_labelTitle: \"Skip text up to the next choice\"", host.Screen());
 		host.Tap("MutableOption07SkipSwitch OnSwitch");
 		host.Tap("MutableOptionPopup(Clone) OnClose");
 		host.Run("frames 300");
