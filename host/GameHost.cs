@@ -102,10 +102,10 @@ public class GameHost
 	};
 
 	// Fields that a prefab puts under an object of their own, which the game shows or hides by the field's parent:
-	// the sub story list's price row.
+	// the sub story list's price row, a coin list item's bonus label.
 	static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>
 	{
-		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" },
+		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" }, { "csCoinListItem._eventLabel", "_eventGameobject" },
 		// The download page's pages lie in its scroll view.
 		{ "csResourcesDownloadLoding._grid", "_scrollView" },
 		// A popup's button words lie on their buttons.
@@ -124,10 +124,12 @@ public class GameHost
 	};
 
 	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills); its file
-	// page's chapter cards (those of the file's chapters) and its watch-ending buttons (once an ending is earned).
+	// page's chapter cards (those of the file's chapters) and its watch-ending buttons (once an ending is earned); THIEF's map
+	// tutorial overlays (csStoryMapThiefViaCoverFlowTutorialBase.Show).
 	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members",
 		"csStoryMapDetectMapDetailPage._normalScenarios", "csStoryMapDetectMapDetailPage._watchTrueEndningButton",
-		"csStoryMapDetectMapDetailPage._watchAnotherEndningButton" };
+		"csStoryMapDetectMapDetailPage._watchAnotherEndningButton", "csStoryMapThiefViaCoverFlowController._tutorialSide",
+		"csStoryMapThiefViaCoverFlowController._tutorialGacha" };
 
 	// Where a prefab places an object: SUMATORI's mind-liar targets, side by side above the suspects; THIEF's doubt doors.
 	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>
@@ -186,14 +188,16 @@ public class GameHost
 		{ "csStoryMapDetectMapDetailPage._buyAnotherEndingButton", "OnPressedBuyAnotherEndingButton" },
 		{ "csStoryMapDetectMapDetailPage._watchTrueEndningButton", "OnPressedWatchTrueEndingButton" },
 		{ "csStoryMapDetectMapDetailPage._watchAnotherEndningButton", "OnPressedWatchAnotherEndingButton" },
+		{ "csQuestSeries._buttonReward", "OnReceive" }, { "csShopItemDetailPopup._buttonBuy", "OnBuyCoin" },
 	};
 
 	// Fields that a prefab leaves empty unless a holder above fills them: the tutorial's story drawer (Prefabs/Common/Tutorial)
 	// draws the tutorial's rows, not a story's; an option popup's menu (csMutableOptionPopup) is given the story by its caller.
 	// THIEF's cover-flow scaler takes the centring on its own object (csCenterOnChildScale.Start).
-	// DETECT2's chapter cards name an origin only in its side-story cards.
+	// DETECT2's chapter cards name an origin only in its side-story cards. The story header holds one menu, csStoryMenuMoney, whose
+	// branches are each edition's own (THIEF's too), and no second one (csStoryUserStatusView._optionMenu).
 	static readonly string[] EmptyFields = { "csStoryDraw._story", "csStoryMenuBase._story", "csCenterOnChildScale._centerOnChild",
-		"csStoryMapDetectDetailItem.OriginItem" };
+		"csStoryMapDetectDetailItem.OriginItem", "csStoryUserStatusView._optionMenu" };
 
 	// A staff-roll credit's eight outline copies of its title and of its text.
 	static readonly Dictionary<string, int> CreditArrays = new Dictionary<string, int>
@@ -309,8 +313,7 @@ public class GameHost
 			EngineHost.ElementValues[cards.Key] = cards.Value;
 		}
 		StartServer(dataDir);
-		// The story header's menu is the edition's own: THIEF's (csStoryMenuThief). (C reads its settings once, after the server is up.)
-		if (C.kPROJECT == C.PROJECT.THIEF) EngineHost.FieldHolds["csStoryUserStatusView._optionMenu"] = typeof(csStoryMenuThief);
+		// (C reads its settings once, after the server is up.)
 		// MONEY's story scene holds no progress bar: the bar reads THIEF's story data (csStoryThiefPlayProgressBar), which MONEY's is not.
 		if (C.kPROJECT == C.PROJECT.MONEY) EngineHost.EmptyFields.Add("csStoryUserStatusView._progressBar");
 		// The history's entries: the prefabs the history popup instantiates, one a line with the speaker's name, one without.
