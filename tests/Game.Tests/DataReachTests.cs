@@ -42,7 +42,7 @@ public class DataReachTests
 	public void ThiefsLastChapterPlaysTheEndRollAndHelpThenOffersTheStaffRoll()
 	{
 		GameHost host = Play.ReturningPlayer();
-		for (int i = 0; i < 4; i++) HostScreenTests.Log(host, "tap _viaCoverFlowController OnNextItem", "frames 50");
+		for (int i = 0; i < 4; i++) { host.Run("tap _viaCoverFlowController OnNextItem"); host.Run("frames 50"); }
 		Assert.Equal("The true ending", Text("_labelChapterNumber"));
 		host.Run("tap _viaCoverFlowController OnHelp");
 		host.Run("wait");
@@ -66,23 +66,27 @@ public class DataReachTests
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", host.Screen());
 	}
 
-	// DETECT and DETECT2: a case's good ending plays the end roll; help then offers the staff roll.
+	// DETECT and DETECT2: a case's good ending plays the end roll and shows the points the case gives (DETECT: none for the
+	// chapter before the selection, ten a chapter of the ending, the total their sum); help then offers the staff roll.
 	[Theory]
 	[InlineData("DETECT", "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\ntap _playMenu OnPlayStart\nwait\n"
 		+ Play.Read + Play.Read + Play.Read + Play.Read + "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n"
 		+ "tap _playMenu OnPlayContinue\nwait\ntap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\n"
-		+ "tap _speechItems0 OnSelectSpeech\nwait\n", "tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap DetectStoryMapPage(Clone) OnHelp\n")]
+		+ "tap _speechItems0 OnSelectSpeech\nwait\n", "tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap DetectStoryMapPage(Clone) OnHelp\n", 20)]
 	[InlineData("DETECT2", "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\ntap StoryMapDetectItem011 OnItemSelect\nwait\n"
 		+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\ntap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\n"
 		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n" + Play.Read + Play.Read + Play.Read + Play.Read + Play.Read
 		+ "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\ntap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
 		+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\ntap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n",
-		"tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap Detect2StoryMapPage(Clone) OnHelp\n")]
-	public void AnEditionsEndingPlaysTheEndRollAndHelpThenOffersTheStaffRoll(string edition, string toEnding, string toHelp)
+		"tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap Detect2StoryMapPage(Clone) OnHelp\n", 30)]
+	public void AnEditionsEndingPlaysTheEndRollAndHelpThenOffersTheStaffRoll(string edition, string toEnding, string toHelp, int points)
 	{
 		string[] screens = Play.Screens(Play.Host(edition, Play.EditionStart + toEnding + Play.Read + Play.Read + "frames 600\nwait\n"
-			+ Play.Read + Play.Read + toHelp + "wait\nscreen"));
+			+ Play.Read + Play.Read + "frames 200\nscreen\n" + toHelp + "wait\nscreen"));
 
+		Assert.Contains("[page csStoryResultDetectPerfect]", screens[0]);
+		Assert.Contains("_labelAddPoint: \"+" + points + " points\"", screens[0]);
+		Assert.Contains("_labelAllPoint: \"Total: " + points + " points\"", screens[0]);
 		Assert.StartsWith("HELP", screens.Last());
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
 	}
@@ -140,15 +144,6 @@ public class DataReachTests
 		Assert.Equal("https://example.com/review/ios", EngineHost.OpenedUrls.Skip(opened).Single());
 	}
 
-	// THIEF's doubt part: the hint not owned offers its shop item at its price.
-	[Fact]
-	public void TheDoubtPartsHintNamesItsItemAndPrice()
-	{
-		GameHost host = Playing(StoryEndTests.ToDoubtPart + "tap DoubtPartPage(Clone) OnHint\nwait");
-
-		Assert.Equal("Buy Hint for 5 coins?", Text("lbMessageOnly"));
-	}
-
 	// The images a scenario names have their rows: a side story's cafe is drawn (blank) without a data error.
 	[Fact]
 	public void ASideStorysImagesHaveTheirRows()
@@ -160,21 +155,22 @@ public class DataReachTests
 		Assert.DoesNotContain("Error: data is", log);
 	}
 
-	// The resend popup of a request the server refuses: its Retry button sends the request again, its Title button goes
-	// to the title.
+	// The resend popup of a request the server refuses (a season's play, its coins spent elsewhere after the map was drawn):
+	// its Retry button sends the request again, its Title button goes to the title.
 	[Fact]
 	public void TheResendPopupsButtonsDoWhatTheySay()
 	{
-		GameHost host = Play.ReturningPlayer();
+		GameHost host = Play.ReturningPlayer(u => u.FreeCoin = 300);
+		host.Server.Users[C.GM().GameInfo.UserInfo.UserID].FreeCoin = 0;
 		int sent = host.Server.Log.Count;
-		C.GM().NetMgr.SendPacket(new string[] { }, csNetManager.Url_Type.EndSelect, new GameObject("asker"), (type, json) => true);
+		host.Tap(Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == "04_01_01").name + " OnPlayCurrent");
 		host.Run("wait");
 		Assert.Equal("Retry", Text("_btnYes"));
 		Assert.Equal("Title", Text("_btnNo"));
 
 		host.Tap("Popup(Clone) OnYes");
 		host.Run("wait");
-		Assert.Equal(2, host.Server.Log.Skip(sent).Count(p => p == "/apiDoubt/endSelect"));
+		Assert.Equal(2, host.Server.Log.Skip(sent).Count(p => p == "/apiScenario/getScenario"));
 		host.Tap("Popup(Clone) OnNo");
 		host.Run("frames 1");
 		Assert.Equal(csGameManager.SceneState.TITLE, C.GM().SwapData.PrevScene);

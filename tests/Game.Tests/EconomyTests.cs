@@ -276,54 +276,33 @@ public class EconomyTests
 	}
 
 	// A quest from the quest map: picked, its work confirmed, then shortened with points, and its end shown.
-	static void RunQuest(GameHost host, string questId)
-	{
-		host.Tap("QuestPageItem " + questId + " OnSelectedItem");
-		host.Run("wait");
-		host.Tap("QuestDetail(Clone) OnWorkLevel1");
-		host.Run("wait");
-		host.Tap("Popup(Clone) OnYes");
-		host.Run("wait");
-		host.Tap("Popup(Clone) OnOk");
-		host.Run("wait");
-		host.Tap("QuestingPage(Clone) OnShorten");
-		host.Run("wait");
-		host.Tap("Popup(Clone) OnYes");
-		host.Run("wait");
+	const string RunQuest = "tap QuestPageItem {0} OnSelectedItem\nwait\ntap QuestDetail(Clone) OnWorkLevel1\nwait\ntap Popup(Clone) OnYes\nwait\n"
+		+ "tap Popup(Clone) OnOk\nwait\ntap QuestingPage(Clone) OnShorten\nwait\ntap Popup(Clone) OnYes\nwait\n"
 		// The quest's end animation (its clip runs on the clock) comes before the item found.
-		host.Run("frames 200");
-		host.Run("wait");
-	}
+		+ "frames 200\nwait\n";
 
-	// Job 30 (quests; this build enters them as csSumatoriMapPage's debug button does): a quest started, shortened for 10
-	// points an hour left and ended finds its item; the item that completes a series opens the series, whose reward (a story)
-	// is received.
+	// Job 30 (quests; the debug build enters them by SUMATORI's map's QUEST button): a quest started, shortened for 10 points
+	// an hour left and ended finds its item; the item that completes a series opens the series, whose reward (a story) is
+	// received. The player, registered at a first start, holds 40 points at the next (set at the server between them).
 	[Fact]
 	public void QuestsFindTheirItemsAndACompleteSeriesGivesItsReward()
 	{
-		GameHost host = ToDrawnMap();
-		GameServer.User user = Me(host);
-		user.AsPoint = 40;
-		C.GM().MoveScene(csGameManager.SceneState.QUEST, new csSceneSwapData(csGameManager.SceneState.STORY_MAP));
-		host.Run("wait");
-		RunQuest(host, "1");
-		Assert.NotNull(GameHost.Find("QuestItemGetPopup(Clone)"));
-		Assert.Contains("A wet letter", Texts());
-		Assert.Equal(1, user.QuestItems["1"]);
-		Assert.Equal(30, user.AsPoint);
-		Assert.Equal(30, C.GM().GameInfo.StatusInfo.AsPoint);
+		string state = Play.NewDocuments() + ".json";
+		string[] device = { "GAME_DEBUG=1", "GAME_DATA_PATH=" + state + "-device", "GAME_SERVER_STATE=" + state };
+		Play.Host("SUMATORI", Play.EditionStart, device);
+		System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"AsPoint\":\\d+", "\"AsPoint\":40"));
+		string[] screens = Play.Screens(Play.Host("SUMATORI", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap Popup(Clone) OnOk\nwait\ntap QUEST\nwait\n"
+			+ string.Format(RunQuest, 1) + "screen\ntap QuestItemGetPopup(Clone) OnButtonClose\nwait\n" + string.Format(RunQuest, 2)
+			+ "tap QuestItemGetPopup(Clone) OnButtonClose\nwait\ntap QuestSeriesCompletePopup(Clone) OnButtonSeries\nwait\nscreen\n"
+			+ "tap QuestSeries(Clone) OnReceive\nwait", device));
+		string kept = System.IO.File.ReadAllText(state);
 
-		host.Tap("QuestItemGetPopup(Clone) OnButtonClose");
-		host.Run("wait");
-		RunQuest(host, "2");
-		host.Tap("QuestItemGetPopup(Clone) OnButtonClose");
-		host.Run("wait");
-		host.Tap("QuestSeriesCompletePopup(Clone) OnButtonSeries");
-		host.Run("wait");
-		host.Tap("QuestSeries(Clone) OnReceive");
-		host.Run("wait");
-		Assert.Contains("1", user.ReceivedSeries);
-		Assert.Contains("15_01_01", user.UnlockedAnother);
-		Assert.Equal(10, user.AsPoint);
+		Assert.Contains("[popup csQuestItemGetPopup]", screens[0]);
+		Assert.Contains("_labelName: \"A wet letter\"", screens[0]);
+		Assert.Contains("[page csQuestSeries]", screens[1]);
+		Assert.Contains("\"QuestItems\":{\"1\":1,\"2\":1}", kept);
+		Assert.Contains("\"ReceivedSeries\":[\"1\"]", kept);
+		Assert.Contains("\"UnlockedAnother\":[\"15_01_01\"]", kept);
+		Assert.Contains("\"AsPoint\":10", kept);
 	}
 }

@@ -86,21 +86,6 @@ public class HostScreenTests
 
 	const string Read = Play.Read;
 
-	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
-	// are cards, and the one picked leads to its own chapter.
-	[Fact]
-	public void Detect2ReinvestigationShowsTheSuspectsAndReadsThePickedOne()
-	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars
-			+ "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\ntap _3members1 OnTouchItem\nwait\nscreen"));
-
-		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[2]);
-		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[2]);
-		Assert.DoesNotContain("_4members0", screens[2]);
-		Assert.StartsWith("STORY\n", screens[3]);
-		Assert.Contains("\"The cook wiped the knife again.\"", screens[3]);
-	}
-
 	// SUMATORI: the first file played, its liar found, its answer read and its story result left for its quiz.
 	const string SumatoriFirstFileSolved = Play.SumatoriToQuiz;
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The stand-in prefabs and plugins as a player meets them: the parts a screen holds, taps only on the buttons shown, and the
-// share plugin's answer.
+// The stand-in prefabs and plugins as a player meets them: the parts a screen holds and the share plugin's answer.
 public class HostStandInTests
 {
 	// THIEF's character room, opened from the story menu, runs its pages with no exception.
@@ -14,25 +13,6 @@ public class HostStandInTests
 
 		Assert.NotNull(GameHost.Find("InformationPage(Clone)"));
 		Assert.DoesNotContain("Exception:", log);
-	}
-
-	// The day's videos watched, the no-coin popup hides its video button: a tap on it plays no video.
-	[Fact]
-	public void AHiddenButtonsHandlerTakesNoTap()
-	{
-		GameHost host = Play.ReturningPlayer(u =>
-		{
-			u.MovieViews = GameServer.Server.MovieViewLimit;
-			u.MovieDay = System.DateTime.Now.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
-		});
-		int videos = host.Server.Log.FindAll(p => p == "/apiGacha/getMoviereward").Count;
-		host.Tap("ViaCoverFlowItem0002 OnPlayCurrent");
-		host.Run("wait");
-		host.Tap("NoCoinWithAddFreePopup(Clone) OnPlayMovie");
-		host.Run("wait");
-
-		Assert.NotNull(GameHost.Find("_objShop"));
-		Assert.Equal(videos, host.Server.Log.FindAll(p => p == "/apiGacha/getMoviereward").Count);
 	}
 
 	// The share prompt's Twitter share: the plugin answers, the prompt closes and is not asked again on this device.

@@ -15,12 +15,15 @@ public class InfoTests
 	}
 
 	// The map's help button (csStoryMapThiefViaCoverFlowController.OnHelp).
-	// staffRollSeen: the device has played the staff roll (at the story's end), so help offers it again.
+	// staffRollSeen: the true ending played first, its end roll too (at the story's end), so help offers the staff roll again.
 	static GameHost ToHelp(bool staffRollSeen = false)
 	{
-		GameHost host = Play.ToMap();
-		if (staffRollSeen) PlayerPrefs.SetInt(csAssistFunc.EncriptString("kuserkeystaffroll"), 1);
-		GM.MoveScene(csGameManager.SceneState.HELP, new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, 0, 17));
+		GameHost host = Play.ReturningPlayer();
+		if (staffRollSeen)
+			foreach (string command in new[] { "tap ViaCoverFlowItem0004 OnPlayCurrent", "frames 60", "tap _items0 OnTapStage", "tap _items0 OnTapStage",
+				"wait", "frames 600", "wait", "tap StoryResultThiefSeason(Clone) OnStoryMap", "wait" })
+				host.Run(command);
+		host.Tap("_viaCoverFlowController OnHelp");
 		host.Run("wait");
 		return host;
 	}

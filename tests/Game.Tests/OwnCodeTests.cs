@@ -48,32 +48,25 @@ public class OwnCodeTests
 		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screen);
 	}
 
-	// THIEF: the fail result's retry moves to the top page, which starts as after the login and moves on to the map.
-	[Fact]
-	public void TheTopPageAfterARetryMovesOnToTheMap()
-	{
-		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToFirstBadEnd);
-		host.Tap("FirstBadEndPage(Clone) OnEndScene");
-		host.Run("wait");
-		host.Tap("StoryResultKaitouFail(Clone) OnReplay");
-		host.Run("wait");
-
-		Assert.Equal("STORY_MAP", Play.Scene);
-	}
-
-	// DETECT2: back at the reinvestigation, a suspect looked into again, then the wrong liar named: the fail page offers the
-	// reinvestigation again, and its retry leads there.
+	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
+	// are cards, and the one picked leads to its own chapter; that suspect looked into, then the wrong liar named: the fail
+	// page offers the reinvestigation again, and its retry leads there.
 	[Fact]
 	public void TheFailPageLeadsBackToTheReinvestigation()
 	{
 		string read4 = string.Concat(Enumerable.Repeat(Play.Read, 4));
-		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\n"
-			+ "tap _3members1 OnTouchItem\nwait\n" + read4 + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+		string[] screens = Play.Screens(Play.Host("DETECT2", ResultJobTests.Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\n"
+			+ "tap _3members1 OnTouchItem\nwait\nscreen\n" + read4 + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + read4 + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"));
 
-		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[2]);
-		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[3]);
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[2]);
+		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[2]);
+		Assert.DoesNotContain("_4members0", screens[2]);
+		Assert.StartsWith("STORY\n", screens[3]);
+		Assert.Contains("\"The cook wiped the knife again.\"", screens[3]);
+		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[4]);
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[5]);
 	}
 
 	// THIEF: with no stardust ticket left but the one the day's login draw gives, the gacha's single draw is open; that draw

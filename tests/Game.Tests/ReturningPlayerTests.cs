@@ -53,17 +53,21 @@ public class ReturningPlayerTests
 		Assert.Contains("Welcome", Play.Screens(again)[0]);
 	}
 
-	// Job 19: the quiz is scored by the answers given: both right gives the top rank, both wrong the lowest.
+	// Job 19: the quiz is scored by the answers given: a right answer says the question's own message; both right gives the
+	// top rank, whose ticket is one more coin, both wrong the lowest.
 	[Fact]
 	public void RightAndWrongQuizAnswersGetDifferentRanks()
 	{
 		string toQuiz = Play.SumatoriToQuiz + Play.SumatoriQuizPlay;
-		const string Answer = "tap _cards{0} OnButtonSelected\nwait\n" + Play.SumatoriQuizNext;
+		const string Answer = "tap _cards{0} OnButtonSelected\nwait\nscreen\n" + Play.SumatoriQuizNext;
 
-		string right = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 1) + string.Format(Answer, 2) + "wait\nscreen");
+		string[] right = Play.Screens(Play.Host("SUMATORI", toQuiz + string.Format(Answer, 1) + string.Format(Answer, 2) + "wait\nscreen"));
 		string wrong = Play.Host("SUMATORI", toQuiz + string.Format(Answer, 0) + string.Format(Answer, 0) + "wait\nscreen");
 
-		Assert.Contains("_spriteRank: sprite quiz_img_a", right);
+		Assert.Contains("_typeEffectContent: \"Right: the landlord lied.\"", right[0]);
+		Assert.Contains("_spriteRank: sprite quiz_img_a", right[2]);
+		Assert.Contains("_labelBeforeCoin: \"100\"", right[2]);
+		Assert.Contains("_labelAfterCoin: \"101\"", right[2]);
 		Assert.Contains("_spriteRank: sprite quiz_img_b", wrong);
 	}
 
@@ -136,29 +140,34 @@ public class ReturningPlayerTests
 	[Fact]
 	public void TheMonthlyCapOfTheAgeRefusesMoreCoins()
 	{
-		string month = System.DateTime.Now.ToString("yyyyMM");
-		GameHost host = Play.ReturningPlayer(u =>
+		string month;
+		GameHost host;
+		do
 		{
-			u.Age = "15";
-			u.PayPossible = 5000;
-			u.BoughtMonth = month;
-			u.BoughtInMonth = 4995;
-		});
-		host.Tap("_viaCoverFlowController OnMoveShop");
-		host.Run("wait");
-		host.Tap(GameHost.Find("ShopThiefMainPage(Clone)").name + " OnCoins");
-		host.Run("wait");
-		host.Tap("CoinListPopup(Clone) OnPressedTicketTab");
-		try
-		{
-			Prime31.GoogleIAB.StandInPaidForTests = true;
-			host.Tap("_items0 OnTouchItem");
+			month = System.DateTime.Now.ToString("yyyyMM");
+			host = Play.ReturningPlayer(u =>
+			{
+				u.Age = "15";
+				u.PayPossible = 5000;
+				u.BoughtMonth = month;
+				u.BoughtInMonth = 4995;
+			});
+			host.Tap("_viaCoverFlowController OnMoveShop");
 			host.Run("wait");
+			host.Tap(GameHost.Find("ShopThiefMainPage(Clone)").name + " OnCoins");
+			host.Run("wait");
+			host.Tap("CoinListPopup(Clone) OnPressedTicketTab");
+			try
+			{
+				Prime31.GoogleIAB.StandInPaidForTests = true;
+				host.Tap("_items0 OnTouchItem");
+				host.Run("wait");
+			}
+			finally { Prime31.GoogleIAB.StandInPaidForTests = false; }
 		}
-		finally { Prime31.GoogleIAB.StandInPaidForTests = false; }
-
-		// A month begun during the run starts the count again: the cap is then no longer near.
-		if (month != System.DateTime.Now.ToString("yyyyMM")) return;
+		// A month begun during the run starts the count again (the cap is then no longer near): the run is played again,
+		// its purchases set in the new month.
+		while (month != System.DateTime.Now.ToString("yyyyMM"));
 		Assert.Equal(5, C.GM().GameInfo.StatusInfo.canBillingCoin);
 		Assert.Equal(0, host.Server.Users[C.GM().GameInfo.UserInfo.UserID].Coin);
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "This is over the amount you can still buy this month.");

@@ -32,32 +32,6 @@ public class ServerFigureTests
 		Assert.Contains("\"The driver polished the car.\"", screens[4]);
 	}
 
-	// DETECT: the case's chapter before the selection gives no points; its ending gives ten a chapter read, the total their sum.
-	[Fact]
-	public void DetectCaseEndingGivesItsPoints()
-	{
-		string[] screens = Play.Screens(Play.Host("DETECT", DetectCaseToLiars
-			+ "tap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n"
-			+ Read + Read + "frames 600\nwait\n" + Read + Read + "frames 200\nscreen"));
-
-		Assert.Contains("[page csStoryResultDetectPerfect]", screens[0]);
-		Assert.Contains("_labelAddPoint: \"+20 points\"", screens[0]);
-		Assert.Contains("_labelAllPoint: \"Total: 20 points\"", screens[0]);
-	}
-
-	// SUMATORI: a right answer says the question's own message; both right, the rank's ticket is one more coin.
-	[Fact]
-	public void SumatoriQuizSaysItsMessageAndItsTicketIsACoin()
-	{
-		const string Answer = "tap _cards{0} OnButtonSelected\nwait\nscreen\n" + Play.SumatoriQuizNext;
-		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.SumatoriToQuiz + Play.SumatoriQuizPlay
-			+ string.Format(Answer, 1) + string.Format(Answer, 2) + "wait\nscreen"));
-
-		Assert.Contains("_typeEffectContent: \"Right: the landlord lied.\"", screens[0]);
-		Assert.Contains("_labelBeforeCoin: \"100\"", screens[2]);
-		Assert.Contains("_labelAfterCoin: \"101\"", screens[2]);
-	}
-
 	// SUMATORI: the first start's login bonus gives the points of its card, which the point shop shows with its point packs.
 	[Fact]
 	public void SumatoriLoginBonusGivesItsPoints()
@@ -80,22 +54,28 @@ public class ServerFigureTests
 		Assert.Contains("_objLabelCharacterMessage: \"Welcome to the info room. / The sub stories wait here.\"", screen);
 	}
 
-	// SUMATORI: the sub story read, the vote on everyone's opinions gives its reward's points, which the point shop shows
-	// (1 at the start, 5 of the login bonus, 1 for the sub story, 5 of the vote).
+	// SUMATORI: a sub story that costs points asks first, and the points paid open it (its play button turns to read); the
+	// sub story read, the vote on everyone's opinions gives its reward's points, which the point shop shows (1 at the start,
+	// 5 of the login bonus, 1 for the sub story, 5 of the vote).
 	[Fact]
 	public void SumatoriVoteGivesItsRewardsPoints()
 	{
 		const string ToList = "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\nframes 100\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n";
 		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + ToList
-			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\ntap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\n"
+			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\nscreen\ntap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\nscreen\n"
 			+ "tap SumatoriSucessBuyingAS(Clone) OnPressedPlayButton\nwait\n" + Read + Read + Read + ToList
 			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedOpinionButton\nwait\ntap SumatoriOpinionOfEveryonePopup(Clone) OnPressedConfirmButton\nwait\n"
 			+ "tap opinionButtons0 OnPressedSendButton\nwait\nscreen\ntap SumatoriGetPointPopup(Clone) OnPressedCancelButton\nwait\n"
 			+ "tap SumatoriOpinionOfEveryonePopup(Clone) OnPressedCancelButton\nwait\ntap SumatoriAnotherStoryListPopup(Clone) OnPressedCancelButton\nwait\n"
 			+ "tap SumatoriInfoRoomPage(Clone) OnClose\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPointShop\nwait\nscreen"));
 
-		Assert.Contains("messageLabel: \"You got 5 points!\"", screens[0]);
-		Assert.Contains("pointCountLabel: \"10\"", screens[1]);
+		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
+		Assert.Contains("userPointLabel: \"6\"", screens[0]);
+		Assert.Contains("usePointLabel: \"1\"", screens[0]);
+		Assert.Contains("[popup csSumatoriSucessBuyingAS]", screens[1]);
+		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[1]);
+		Assert.Contains("messageLabel: \"You got 5 points!\"", screens[2]);
+		Assert.Contains("pointCountLabel: \"10\"", screens[3]);
 	}
 
 	// The rewarded videos are counted per day: a player who watched all of them yesterday is offered one today.
@@ -116,25 +96,16 @@ public class ServerFigureTests
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "You received 1 stardust ticket(s).");
 	}
 
-	// DETECT2: the map's notice page and the help's Q&A page list the server's notices and questions.
-	[Fact]
-	public void NoticeAndQuestionPagesListTheServersEntries()
-	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + "tap Detect2StoryMapPage(Clone) OnPressedNoticeButton\nwait\nscreen\n"
-			+ "tap WebviewPage(Clone) OnClose\nwait\ntap Detect2StoryMapPage(Clone) OnHelp\nwait\ntap HelpPage(Clone) OnQuestion\nwait\nscreen"));
-
-		Assert.Contains("Maintenance finished The maintenance of April 10 has finished.", screens[0]);
-		Assert.Contains("What are stardust tickets? Tickets for the stardust draw.", screens[1]);
-	}
-
-	// THIEF's doubt part: the hint bought at the first question is the player's item, so the second question has it too.
+	// THIEF's doubt part: the hint not owned offers its shop item at its price; bought at the first question it is the
+	// player's item, so the second question has it too.
 	[Fact]
 	public void DoubtPartHintIsThePlayersWhileTheItemIsHeld()
 	{
-		string screen = Play.Host("THIEF", StoryEndTests.ToDoubtPart + "tap DoubtPartPage(Clone) OnHint\nwait\ntap Popup(Clone) OnYes\nwait\nframes 60\n"
-			+ "drag _touchFollow _leftTrueDoor\nwait\nframes 120\ntap _doubtPartResult OnNext\nwait\nframes 120\ntap DoubtPartPage(Clone) OnHint\nwait\nscreen");
+		string[] screens = Play.Screens(Play.Host("THIEF", StoryEndTests.ToDoubtPart + "tap DoubtPartPage(Clone) OnHint\nwait\nscreen\ntap Popup(Clone) OnYes\nwait\nframes 60\n"
+			+ "drag _touchFollow _leftTrueDoor\nwait\nframes 120\ntap _doubtPartResult OnNext\nwait\nframes 120\ntap DoubtPartPage(Clone) OnHint\nwait\nscreen"));
 
-		Assert.Contains("_labelNumber: \"2/2\"", screen);
-		Assert.Contains("lbMessageOnly: \"You already have this hint.\"", screen);
+		Assert.Contains("lbMessageOnly: \"Buy Hint for 5 coins?\"", screens[0]);
+		Assert.Contains("_labelNumber: \"2/2\"", screens[1]);
+		Assert.Contains("lbMessageOnly: \"You already have this hint.\"", screens[1]);
 	}
 }

@@ -162,7 +162,8 @@ public class StoryEndTests
 	}
 
 	// THIEF: a first bad end before the season's end, its return declined: the end goes to the server and the fail result
-	// offers the stage again; the retry sends it and the player's state, then goes to the top page.
+	// offers the stage again; the retry sends it and the player's state, then goes to the top page, which starts as after
+	// the login and moves on to the map.
 	[Fact]
 	public void ThiefBadEndsFailResultRetriesTheStage()
 	{
@@ -177,6 +178,7 @@ public class StoryEndTests
 		var log = host.Server.Log;
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/doOverAgain") + 1]);
 		Assert.DoesNotContain("01_09_01_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.Equal("STORY_MAP", Play.Scene);
 	}
 
 	// THIEF's doubt part played to its end: the key dragged to the true door, then to the doubt door, each answer as the

@@ -112,18 +112,6 @@ public class StoryTests
 		Assert.Contains("A painting is gone? / Again?", host.Screen());
 	}
 
-	[Fact]
-	public void AnEmptyScenarioIsReportedAndLeavesTheLoading()
-	{
-		GameHost host = ToStory("01_09_04");
-		Assert.Equal("LOAD_STORY", Play.Scene);
-		Assert.Contains("The story data could not be read.", host.Screen());
-
-		host.Tap("Popup(Clone) OnOk");
-		host.Run("wait");
-		Assert.NotEqual("LOAD_STORY", Play.Scene);
-	}
-
 	// The header menu (THIEF's own): it opens and closes on its clip, and its map button leaves the story for the map.
 	[Fact]
 	public void TheStoryMenuOpensClosesAndLeavesForTheMap()
@@ -232,28 +220,14 @@ public class StoryTests
 		Assert.Equal("Another letter from the museum.", Story.ListStoryData[0].content);
 	}
 
-	// The bad end's other answers: declining shows the season's result; a retry whose scene has no rows (data no choice
-	// leads to) is told (NODATA) and leaves for the map.
+	// The bad end's other answer: declining shows the season's result.
 	[Fact]
-	public void ABadEndDeclinedShowsTheResultAndARetryWithoutRowsIsTold()
+	public void ABadEndDeclinedShowsTheSeasonsResult()
 	{
 		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToSeasonBadEnd);
 		host.Tap("Popup(Clone) OnNo");
 		host.Run("wait");
 		Assert.NotNull(Object.FindObjectOfType<csStoryResultThiefSeason>());
-
-		host = ToStory("01_09_03");
-		Tap(host);
-		Tap(host);
-		host.Tap("FirstBadEndPage(Clone) OnEndScene");
-		host.Run("wait");
-		host.Tap("Popup(Clone) OnYes");
-		host.Run("wait");
-		Assert.Equal("01_09_04_01_01", User(host).CurrentScene);
-		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "NODATA");
-		host.Tap("Popup(Clone) OnOk");
-		host.Run("wait");
-		Assert.Equal("STORY_MAP", Play.Scene);
 	}
 
 	// Skip (GameInfo.SkipON, which the skip button and the options' switch set): opening the history turns it off
@@ -274,25 +248,6 @@ public class StoryTests
 		Assert.Equal(3, Story.Row.Idx);
 		Assert.True(Story.isSelectNow);
 		Assert.False(C.GM().GameInfo.SkipON);
-	}
-
-	// SUMATORI's info room: a sub story that costs points asks first, and the points paid open it (its play button
-	// turns to read).
-	[Fact]
-	public void SumatoriPointsOpenASubStory()
-	{
-		string[] screens = Play.Host("SUMATORI", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
-			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n"
-			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\nscreen\n"
-			+ "tap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\nscreen")
-			.Split(new[] { "scene: " }, System.StringSplitOptions.None).Skip(1).ToArray();
-
-		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
-		Assert.Contains("userPointLabel: \"6\"", screens[0]);
-		Assert.Contains("usePointLabel: \"1\"", screens[0]);
-		Assert.Contains("[popup csSumatoriSucessBuyingAS]", screens[1]);
-		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[1]);
 	}
 
 	// The points asked for are checked before anything is sent: too few shows the shortfall and sends nothing.

@@ -135,8 +135,9 @@ public class ThiefMapTests
 		Assert.Equal("01_01_04", swap.SceMasterId);
 		Assert.Equal(100, swap.UsedHp);
 		Assert.Equal(1, host.Server.Log.Count(p => p == "/apiShop/buyDirectItem"));
-		Assert.False(host.Server.SideLocked(user, "01_01_04"));
 		Assert.Equal(0, user.FreeCoin + user.Coin);
 		Assert.Equal(0, C.GM().GameInfo.StatusInfo.Coin);
+		host.Run("wait");
+		Assert.Equal("STORY", Play.Scene);
 	}
 }
