@@ -36,54 +36,54 @@ public class OwnCodeTests
 	}
 
 	// SUMATORI: the first file's message that t_unlock_as_master names opens the sub story "The letter" at the server, so
-	// the info room offers it to read without its points, and it is served.
+	// the info room offers it to read without its points, and the map plays it without asking for its coins.
 	[Fact]
 	public void AStorysMessageOpensAnAnotherStory()
 	{
-		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
 			+ "tap Popup(Clone) OnYes\nwait\n" + Play.Read + Play.Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Play.Read + Play.Read
 			+ "frames 30\ntap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen\n"
-			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\nscreen\n"));
+			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedCancelButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnClose\nwait\n"
+			+ "tap SumatoriMapFileCell#3 OnItemSelect\nwait\nframes 60\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\nscreen\n");
+		string[] screens = Play.Screens(output);
 
 		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
 		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[0]);
 		Assert.StartsWith("STORY\n", screens[1]);
 		Assert.Contains("\"A letter with no stamp.\"", screens[1]);
+		Assert.DoesNotContain("SumatoriAskWhetherUseCoinPopup", output);
 	}
 
-	// THIEF: the fail result's retry moves to the top page, which starts as after the login and moves on to the map.
-	[Fact]
-	public void TheTopPageAfterARetryMovesOnToTheMap()
-	{
-		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToFirstBadEnd);
-		host.Tap("FirstBadEndPage(Clone) OnEndScene");
-		host.Run("wait");
-		host.Tap("StoryResultKaitouFail(Clone) OnReplay");
-		host.Run("wait");
-
-		Assert.Equal("STORY_MAP", Play.Scene);
-	}
-
-	// DETECT2: back at the reinvestigation, a suspect looked into again, then the wrong liar named: the fail page offers the
-	// reinvestigation again, and its retry leads there, where another suspect's card plays its chapter.
+	// DETECT2: file 21_01_01 bought and read to its liar selection, then back to the reinvestigation: the reply's three suspects
+	// are cards, and the one picked leads to its own chapter; that suspect looked into, then the wrong liar named: the fail
+	// page offers the reinvestigation again, and its retry leads there, where another suspect's card plays its chapter and
+	// the file goes on with the liar selection; back at the reinvestigation, the third card plays its own, each look taking
+	// the HP its card costs.
 	[Fact]
 	public void TheFailPageLeadsBackToTheReinvestigation()
 	{
 		string read4 = string.Concat(Enumerable.Repeat(Play.Read, 4));
-		string output = Play.Host("DETECT2", ResultJobTests.Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\n"
-			+ "tap _3members1 OnTouchItem\nwait\n" + read4 + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
+		string state = Play.NewDocuments() + ".json";
+		string output = Play.Host("DETECT2", ResultJobTests.Detect2ToLiars + "tap StoryResultDetectLiars(Clone) OnPrev\nwait\nscreen\n"
+			+ "tap _3members1 OnTouchItem\nwait\nscreen\n" + read4 + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter1\nwait\ntap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\n"
 			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n" + read4 + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"
-			+ "tap _3members2 OnTouchItem\nwait\nscreen\n" + read4 + Play.Read + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\n");
+			+ "tap _3members2 OnTouchItem\nwait\nscreen\n" + read4 + Play.Read + "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\n"
+			+ "tap StoryResultDetectLiars(Clone) OnPrev\nwait\ntap _3members0 OnTouchItem\nwait\nscreen\n", "GAME_SERVER_STATE=" + state);
 		string[] screens = Play.Screens(output);
 
-		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[2]);
-		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[3]);
-		Assert.StartsWith("STORY\n", screens[4]);
-		Assert.Contains("\"The driver polished the car.\"", screens[4]);
-		// The look read, the file goes on with the liar selection again.
-		Assert.Contains("[page csStoryResultDetect2Liars]", screens[5]);
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[2]);
+		Assert.Contains("_3members2: [csStoryResultDetect2ReinvestigationItem]", screens[2]);
+		Assert.DoesNotContain("_4members0", screens[2]);
+		Assert.StartsWith("STORY\n", screens[3]);
+		Assert.Contains("\"The cook wiped the knife again.\"", screens[3]);
+		Assert.Contains("_labelMessage: \"That was not the culprit. Investigate again and find the truth.\"", screens[4]);
+		Assert.Contains("[page csStoryResultDetect2Reinvestigation]", screens[5]);
+		Assert.Contains("\"The driver polished the car.\"", screens[6]);
+		Assert.Contains("[page csStoryResultDetect2Liars]", screens[7]);
+		Assert.Contains("\"The gardener was trimming the roses.\"", screens[8]);
 		Assert.DoesNotContain("code 400", output);
+		Assert.Contains("\"Hp\":2", System.IO.File.ReadAllText(state));
 	}
 
 	// THIEF: with no stardust ticket left but the one the day's login draw gives, the gacha's single draw is open; that draw

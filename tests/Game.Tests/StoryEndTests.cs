@@ -174,8 +174,8 @@ public class StoryEndTests
 	}
 
 	// THIEF: a first bad end before the season's end, its return declined: the end goes to the server and the fail result
-	// offers the stage again; the retry sends it and the player's state, then goes to the top page; the stage whose choice
-	// led to the bad end is read again from that choice.
+	// offers the stage again; the retry sends it and the player's state, then goes to the top page, which starts as after
+	// the login and moves on to the map; the stage whose choice led to the bad end is read again from that choice.
 	[Fact]
 	public void ThiefBadEndsFailResultRetriesTheStage()
 	{
@@ -190,6 +190,7 @@ public class StoryEndTests
 		var log = host.Server.Log;
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/doOverAgain") + 1]);
 		Assert.DoesNotContain("01_01_01_01_01", host.Server.Users.Values.Single().EndedScenes);
+		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Contains("Where do we start?", PlayFirstCard(host));
 	}
 

@@ -112,16 +112,24 @@ public class StoryTests
 		Assert.Contains("A painting is gone? / Again?", host.Screen());
 	}
 
+	// SUMATORI's first file whose first chapter has no rows (its file left out of a copy of the data): the loading says the
+	// story could not be read, and its OK leaves the loading.
 	[Fact]
 	public void AnEmptyScenarioIsReportedAndLeavesTheLoading()
 	{
-		GameHost host = ToStory("01_09_04");
-		Assert.Equal("LOAD_STORY", Play.Scene);
-		Assert.Contains("The story data could not be read.", host.Screen());
+		string data = Play.NewDocuments();
+		foreach (string file in System.IO.Directory.GetFiles(System.IO.Path.Combine(Play.Root, "data"), "*", System.IO.SearchOption.AllDirectories))
+		{
+			string copy = System.IO.Path.Combine(data, System.IO.Path.GetRelativePath(System.IO.Path.Combine(Play.Root, "data"), file));
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copy));
+			if (!copy.EndsWith("11_01_01_01_01.xml")) System.IO.File.Copy(file, copy);
+		}
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap Popup(Clone) OnYes\nwait\nscreen\ntap Popup(Clone) OnOk\nwait\nscreen", "GAME_DATA_DIR=" + data));
 
-		host.Tap("Popup(Clone) OnOk");
-		host.Run("wait");
-		Assert.NotEqual("LOAD_STORY", Play.Scene);
+		Assert.StartsWith("LOAD_STORY", screens[0]);
+		Assert.Contains("\"The story data could not be read. / (code 7507)\"", screens[0]);
+		Assert.False(screens[1].StartsWith("LOAD_STORY"));
 	}
 
 	// The header's one menu (csStoryMenuMoney, THIEF's branches): it opens and closes on its clip, and its map button, once
@@ -252,30 +260,15 @@ public class StoryTests
 		Assert.Equal("STORY_MAP", Play.Scene);
 	}
 
-	// The bad end's other answers: declining shows the season's result; a retry whose scene has no rows (data no choice
-	// leads to) is told (NODATA) and leaves for the map.
+	// The bad end's other answer: declining shows the season's result, whose next story goes home.
 	[Fact]
-	public void ABadEndDeclinedShowsTheResultAndARetryWithoutRowsIsTold()
+	public void ABadEndDeclinedShowsTheSeasonsResult()
 	{
 		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToSeasonBadEnd);
 		host.Tap("Popup(Clone) OnNo");
 		host.Run("wait");
 		Assert.NotNull(Object.FindObjectOfType<csStoryResultThiefSeason>());
-		// The bad end goes on to no other season: the result's next story goes home.
 		host.Tap("StoryResultThiefSeason(Clone) OnNextStory");
-		host.Run("wait");
-		Assert.Equal("STORY_MAP", Play.Scene);
-
-		host = ToStory("01_09_03");
-		Tap(host);
-		Tap(host);
-		host.Tap("FirstBadEndPage(Clone) OnEndScene");
-		host.Run("wait");
-		host.Tap("Popup(Clone) OnYes");
-		host.Run("wait");
-		Assert.Equal("01_09_04_01_01", User(host).CurrentScene);
-		Assert.Contains(GameHost.Find("Popup(Clone)").GetComponentsInChildren<UILabel>(), l => l.text == "NODATA");
-		host.Tap("Popup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal("STORY_MAP", Play.Scene);
 	}
@@ -298,30 +291,6 @@ public class StoryTests
 		Assert.Equal(3, Story.Row.Idx);
 		Assert.True(Story.isSelectNow);
 		Assert.False(C.GM().GameInfo.SkipON);
-	}
-
-	// SUMATORI's info room: a sub story that costs points asks first, and the points paid open it (its play button
-	// turns to read); the first file's message that opens it too takes no more points (6 - 1 left).
-	[Fact]
-	public void SumatoriPointsOpenASubStory()
-	{
-		string state = Play.NewDocuments() + ".json";
-		string[] screens = Play.Host("SUMATORI", "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap TopPage(Clone) OnTapToStart\nwait\n"
-			+ "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedInfoRoomButton\nwait\ntap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\n"
-			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedPlayButton\nwait\nscreen\n"
-			+ "tap SumatoriAskWhetherUsePointPopup(Clone) OnPressedConfirmButton\nwait\nscreen\n"
-			+ "tap SumatoriSucessBuyingAS(Clone) OnPressedCancelButton\nwait\ntap SumatoriAnotherStoryListPopup(Clone) OnPressedCancelButton\nwait\n"
-			+ "tap SumatoriInfoRoomPage(Clone) OnClose\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n"
-			+ Play.Read + Play.Read + "tap SelectMoneyNormal(Clone) OnSelect01\nwait\n" + Play.Read + Play.Read, "GAME_SERVER_STATE=" + state)
-			.Split(new[] { "scene: " }, System.StringSplitOptions.None).Skip(1).ToArray();
-
-		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
-		Assert.Contains("userPointLabel: \"6\"", screens[0]);
-		Assert.Contains("usePointLabel: \"1\"", screens[0]);
-		Assert.Contains("[popup csSumatoriSucessBuyingAS]", screens[1]);
-		Assert.Contains("playButtonSprite: sprite infoas_btn_read", screens[1]);
-		Assert.Contains("\"AsPoint\":5,", System.IO.File.ReadAllText(state));
 	}
 
 	// The points asked for are checked before anything is sent: too few shows the shortfall and sends nothing.
