@@ -156,7 +156,7 @@ namespace GameServer
 				// A file whose chapter leads to a selection (Commands.Result.cs) goes on with it: liar, mindliar or quiz.
 				d["next_type"] = ResultNextType(u, stageId);
 				d["current_sce_matser_id"] = current;
-				d["consumed_coin"] = u.UnlockedAnother.Contains(stageId) ? "0" : file["consumed_coin"];
+				d["consumed_coin"] = FileCost(u, file).ToString();
 				d["is_new"] = "0";
 				d["is_locked"] = FileLocked(u, file) ? "1" : "0";
 				d["is_public"] = file["is_public"];
@@ -244,8 +244,7 @@ namespace GameServer
 				d["price"] = file["price"];
 				d["coin_id"] = FileBought(u, file) ? "-1" : file["coin_id"];
 				d["next_type"] = "";
-				// An another story opened with points or at a story's message (Commands.Story.cs) costs nothing more.
-				d["consumed_as_point"] = u.UnlockedAnother.Contains(stageId) ? "0" : file["consumed_coin"];
+				d["consumed_as_point"] = FileCost(u, file).ToString();
 				d["is_new"] = "0";
 				// A sub story sold for money (the map sells it) stays locked here until bought.
 				d["is_lock"] = FileLocked(u, file) || !FileBought(u, file) ? "1" : "0";
@@ -333,8 +332,16 @@ namespace GameServer
 		public Reply PayForFile(User u, string stageId)
 		{
 			Dictionary<string, string> file = Edition == "SUMATORI" ? FileByStage(stageId) : null;
-			if (file == null || u.UnlockedAnother.Contains(stageId) || MapInt(file["consumed_coin"]) <= 0) return null;
-			return Spend(u, MapInt(file["consumed_coin"])) ? null : Fail(400, "You do not have enough coins.");
+			int cost = file == null ? 0 : FileCost(u, file);
+			if (cost <= 0) return null;
+			return Spend(u, cost) ? null : Fail(400, "You do not have enough coins.");
+		}
+
+		// What a file still costs (t_file.xml consumed_coin: coins on the map, points in the info room): nothing once it is an
+		// another story opened with points or at a story's message (Commands.Story.cs).
+		int FileCost(User u, Dictionary<string, string> file)
+		{
+			return u.UnlockedAnother.Contains(file["sce_stage_id"]) ? 0 : MapInt(file["consumed_coin"]);
 		}
 
 		// MONEY's map (csStoryMapMoneyMapPageOneScreen): the scene the user goes on with (sce_master_id, its HP and

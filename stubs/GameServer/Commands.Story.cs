@@ -482,7 +482,7 @@ namespace GameServer
 			string id = r["sce_master_id"];
 			if (id.Length == 0) return Fail(400, "no scene");
 			Dictionary<string, string> file = FileByStage(StStageOf(id));
-			int cost = file == null || r.User.UnlockedAnother.Contains(StStageOf(id)) ? 0 : StNum(file, "consumed_coin");
+			int cost = file == null ? 0 : FileCost(r.User, file);
 			if (r.User.AsPoint < cost) return Fail(400, "Not enough points.");
 			r.User.AsPoint -= cost;
 			r.User.UnlockedAnother.Add(StStageOf(id));
