@@ -19,6 +19,7 @@ namespace GameServer
 		public int FavoCharNo = 0;
 		// The device-transfer password as the game sends it (its own encoding of the text); empty: none issued.
 		public string MovePass = "";
+		public DateTime MovePassTime;
 		public List<string> ShownNotices = new List<string>();
 		public List<string> ReadNotices = new List<string>();
 		public List<string> ClearedTutorialSteps = new List<string>();
@@ -54,17 +55,18 @@ namespace GameServer
 			if (r["auth_code"] != MoveCode(r.User)) return Fail(400, "The transfer code is not yours.");
 			if (r["auth_pass"].Length == 0) return Fail(400, "Enter a password.");
 			r.User.MovePass = r["auth_pass"];
+			r.User.MovePassTime = DateTime.Now;
 			return Ok();
 		}
 
 		// On the new device: the code and password issued on the old one move that user onto this device
-		// (its _uuid), so the next login without id finds it. A password is used once.
+		// (its _uuid), so the next login without id finds it. A password is used once, within 24 hours of its issue.
 		object TryMoveDevice(Request r)
 		{
 			User target = null;
 			foreach (User u in Users.Values)
 				if (MoveCode(u) == r["auth_code"]) target = u;
-			if (target == null || target.MovePass.Length == 0 || target.MovePass != r["auth_pass"])
+			if (target == null || target.MovePass.Length == 0 || target.MovePass != r["auth_pass"] || DateTime.Now > target.MovePassTime.AddHours(24))
 				return Fail(400, "The transfer code or the password is wrong.");
 			foreach (User u in Users.Values)
 				if (u.Uuid == r["_uuid"]) u.Uuid = "";

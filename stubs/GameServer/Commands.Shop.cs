@@ -31,6 +31,7 @@ namespace GameServer
 		// The stages whose share / review prompt was named (data/server/t_prompt.xml).
 		public HashSet<string> ShownPrompts = new HashSet<string>();
 		public HashSet<string> UsedSerialCodes = new HashSet<string>();
+		// The kinds of share made (social_type), and R once a review was made.
 		public HashSet<string> SharedTypes = new HashSet<string>();
 		// The rewarded videos watched on the day (yyyyMMdd) of the last one.
 		public int MovieViews;
@@ -300,6 +301,16 @@ namespace GameServer
 					{ "discount_flag", "N" }, { "item_status", "" }, { "identity", it.GetValueOrDefault("identity", "") },
 				});
 			}
+			// MONEY's item tab sells its coin sets (t_coins type N) instead, each under its coin_id at its yen price.
+			if (Edition == "MONEY") items.Clear();
+			foreach (Dictionary<string, string> c in Table("t_coins", "coin_id").Values)
+				if (Edition == "MONEY" && c.GetValueOrDefault("state") == "R" && c.GetValueOrDefault("type") == "N")
+					items.Add(new Dictionary<string, object>
+					{
+						{ "coin_id", c["coin_id"] }, { "name", c.GetValueOrDefault("name", "") }, { "contents", c.GetValueOrDefault("contents", "") },
+						{ "cnt", Int(c.GetValueOrDefault("cnt")) }, { "thumbnail", c.GetValueOrDefault("thumbnail", "") }, { "coin", Int(c.GetValueOrDefault("price")) },
+						{ "discount_flag", "N" }, { "item_status", "" }, { "identity", c.GetValueOrDefault("identity", "") },
+					});
 			var d = new Dictionary<string, object>();
 			d["coin_cnt"] = coins.Count;
 			d["coin_list"] = coins;
@@ -352,11 +363,11 @@ namespace GameServer
 			return keys.ContainsKey(key) && Table("t_items", "sale_id").TryGetValue(keys[key]["value"], out sale) ? sale.GetValueOrDefault("item_id", "") : "";
 		}
 
-		// social_type: a share gives one HP, once per kind of share.
+		// social_type: a share gives one HP, once per kind of share; a review (R) gives none.
 		object ShareCharge(Request r)
 		{
 			User u = r.User;
-			if (u.SharedTypes.Add(r["social_type"])) u.Hp += 1;
+			if (u.SharedTypes.Add(r["social_type"]) && r["social_type"] != "R") u.Hp += 1;
 			var d = new Dictionary<string, object>();
 			HpState(u, d);
 			return d;
@@ -485,7 +496,7 @@ namespace GameServer
 			switch (m.GetValueOrDefault("mission_type"))
 			{
 				case "3": return u.EndedTutorials.Count >= need;		// TutorialCompleted
-				case "8": return u.SharedTypes.Count >= need;			// SNSShare
+				case "8": return u.SharedTypes.Count - (u.SharedTypes.Contains("R") ? 1 : 0) >= need;	// SNSShare, a review not counted
 				case "9": return u.SharedTypes.Contains("R");			// Review
 				case "11": return u.StardustDraws >= need;				// PopSPayStar
 				case "12": return u.LoginDraws >= need;					// PopLoginStar

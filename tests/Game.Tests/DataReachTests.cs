@@ -134,7 +134,7 @@ public class DataReachTests
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens[2]);
 	}
 
-	// THIEF's review prompt (once the second stage is read) opens the store's review page.
+	// THIEF's review prompt (once the second stage is read) opens the store's review page; a review is no share.
 	[Fact]
 	public void TheReviewPromptOpensTheReviewPage()
 	{
@@ -146,6 +146,9 @@ public class DataReachTests
 		Assert.Equal("https://example.com/review/ios", EngineHost.OpenedUrls.Skip(opened).Single());
 		// The review counts for the review mission.
 		Assert.Contains("R", host.Server.Users.Values.Single().SharedTypes);
+		host.Tap("_viaCoverFlowController OnMoveGachaMission");
+		host.Run("wait");
+		Assert.Contains("_labelNotClearTitle: \"Share the game once.\"", host.Screen());
 	}
 
 	// The images a scenario names have their rows: a side story's cafe is drawn (blank) without a data error.

@@ -164,6 +164,18 @@ public class EconomyTests
 		Assert.Contains("You have 95 coins, not enough. Buy coins?", screen);
 	}
 
+	// Job 25 (MONEY's shop): its item tab lists its coin sets; a set's Buy goes to the store, which answers unpaid.
+	[Fact]
+	public void MoneysItemTabBuysASetAtTheStore()
+	{
+		string[] screens = Play.Screens(Play.Host("MONEY", string.Join("\n",
+			"wait", "tap CheckTermPopup(Clone) OnAgree", "wait", "tap TopPage(Clone) OnTapToStart", "wait",
+			"tap MoneyStoryMapPageOneScreen(Clone) OnHeaderShop", "wait", "tap ShopPage(Clone) OnTabItem", "wait",
+			"tap ItemItem0001", "wait", "screen", "tap ShopItemDetailPopup(Clone) OnBuyCoin", "wait", "screen")));
+		Assert.Contains("_labelTitle: \"Season 2 set\"", screens[0]);
+		Assert.Contains("lbMessageOnly: \"The purchase was cancelled.\"", screens[1]);
+	}
+
 	// Job 26: with too few coins for a chapter, the rewarded video is offered; the ad stand-in reports it watched and the
 	// server's reward (a stardust ticket) is shown on the refreshed gacha page.
 	[Fact]

@@ -33,16 +33,21 @@ public class ReturningPlayerTests
 	}
 
 	// Job 4: the code and password issued on device A move that user to device B (a wrong code is refused first); device A,
-	// started again, is a new user who is shown the notices.
+	// started again, is a new user who is shown the notices. On device C, the pair is refused 25 hours after its issue (the
+	// issue's time set back in the server's state, put back after).
 	[Fact]
 	public void ATransferMovesTheUserToTheSecondDevice()
 	{
 		string state = Play.NewDocuments() + ".json";
-		string[] a = Device("a", state), b = Device("b", state);
+		string[] a = Device("a", state), b = Device("b", state), c = Device("c", state);
 		const string ToHelp = Play.EditionStart + "tap DetectStoryMapPage(Clone) OnHelp\nwait\n";
 		Play.Host("DETECT", ToHelp + "tap HelpPage(Clone) OnMoveDevice\nwait\nset inputAuthPass 12ab\ntap MoveDevicePage(Clone) OnOk\nwait", a);
 		string[] enter = { "tap HelpPage(Clone) OnMoveDeviceTop\ntap MoveDeviceTop(Clone) OnMoveDevicePopup\nset MoveDevicePopup(Clone)/inputAuthCode ",
 			"\nset MoveDevicePopup(Clone)/inputAuthPass 12ab\ntap MoveDevicePopup(Clone) OnOk\nwait\nscreen\n" };
+		string issued = System.IO.File.ReadAllText(state);
+		System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(issued, "\"MovePassTime\":\"[^\"]*\"", "\"MovePassTime\":\"" + System.DateTime.Now.AddHours(-25).ToString("s") + "\""));
+		string late = Play.Host("DETECT", ToHelp + enter[0] + "666667667" + enter[1], c);
+		System.IO.File.WriteAllText(state, issued);
 		string moved = Play.Host("DETECT", ToHelp + enter[0] + "666667668" + enter[1] + enter[0] + "666667667" + enter[1] + "tap Popup(Clone) OnOk\nwait\nscreen", b);
 		string again = Play.Host("DETECT", "wait\ntap TopPage(Clone) OnTapToStart\nwait\nscreen", a);
 
@@ -51,6 +56,7 @@ public class ReturningPlayerTests
 		Assert.DoesNotContain("lbAlert: \"The transfer code or the password is wrong.\"", screens[1]);
 		Assert.StartsWith("LOGIN", screens[2]);
 		Assert.Contains("Welcome", Play.Screens(again)[0]);
+		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", Play.Screens(late)[0]);
 	}
 
 	// Job 19: the quiz is scored by the answers given: a right answer says the question's own message; both right gives the
