@@ -106,8 +106,10 @@ public class GameHost
 	static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>
 	{
 		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" }, { "csCoinListItem._eventLabel", "_eventGameobject" },
-		// The download page's pages lie in its scroll view.
-		{ "csResourcesDownloadLoding._grid", "_scrollView" },
+		// The download page's and DETECT2's map's pages lie in their scroll views.
+		{ "csResourcesDownloadLoding._grid", "_scrollView" }, { "csStoryMapDetect2MapPage._grid", "_scrollView" },
+		// The shop's lists lie on their tabs' pages.
+		{ "csShopPage._shopGem", "_pages0" }, { "csShopPage._shopItem", "_pages1" },
 		// A popup's button words lie on their buttons.
 		{ "csPopup._btnNo", "imgbtnNo" }, { "csPopup._btnYes", "imgbtnYes" }, { "csPopup._btnOk", "imgbtnOk" },
 		// The staff roll's developer speed label and slider.
@@ -209,6 +211,8 @@ public class GameHost
 	static readonly Dictionary<string, int> ShopArrays = new Dictionary<string, int>
 	{
 		{ "csCoinListBase._items", 3 }, { "csPerfectItemListPopup._items", 3 },
+		// The shop's tabs: one page a csShop.ShopPageTab, in its order.
+		{ "csShopPage._pages", 4 },
 		// THIEF's last chapter selection: one choice a stage of the last season.
 		{ "csStoryMapThiefSelectLastPopup._items", 2 },
 		// A THIEF gacha mission row: one look a mission state (not cleared, cleared, received).
@@ -255,6 +259,8 @@ public class GameHost
 		{ "csDoubtPartPage._rightDoubtDoor._doorArea", new object[] { new Rect(100f, -150f, 200f, 300f) } },
 		// The staff roll's speed slider stands at normal speed (csStaffRollPage.OnSpeedChanged: 0.5 is 1x).
 		{ "csStaffRollPage._sliderSpeed.mValue", new object[] { 0.5f } },
+		// THIEF's map: its side-story picks, one a side story.
+		{ "csStoryMapThiefViaCoverFlowSidePickupList._items.name", new object[] { "SidePickup0", "SidePickup1" } },
 		// The story's skip button, shown and hidden by its switcher.
 		{ "csSkipButtonVisibleSwitcher._objBtn.name", new object[] { "StorySkipBtn" } },
 		// SUMATORI's story result: the paper animation's frames are drawn through its texture's material.

@@ -14,9 +14,6 @@ public class csCenterOnChild : MonoBehaviour
 	public OnFinished onFinished;
 
 	private GameObject _centeredObject;
-	private Transform _moveTarget;
-	private Vector3 _targetPos;
-	private bool _isMoving = false;
 
 	public GameObject centeredObject { get { return _centeredObject; } }
 
@@ -43,7 +40,7 @@ public class csCenterOnChild : MonoBehaviour
 			{
 				continue;
 			}
-			Vector3 local = panel.InverseTransformPoint(child.position);
+			Vector3 local = panel.InverseTransformPoint(child.position) - panelCenter(panel);
 			float dist = local.sqrMagnitude;
 			if (dist < min)
 			{
@@ -66,30 +63,30 @@ public class csCenterOnChild : MonoBehaviour
 		_centeredObject = target.gameObject;
 
 		Transform panel = panelTransform();
-		Vector3 offset = panel.InverseTransformPoint(target.position);
+		Vector3 offset = panel.InverseTransformPoint(target.position) - panelCenter(panel);
 		offset.z = 0f;
-		_moveTarget = panel;
-		_targetPos = panel.localPosition - offset;
-		_isMoving = true;
-	}
-
-	protected virtual void Update()
-	{
-		if (!_isMoving)
+		// As NGUI's centring does: a scroll view's spring moves its content and keeps its clip region in place.
+		SpringPanel.Begin(panel.gameObject, panel.localPosition - offset, springStrength).onFinished = () =>
 		{
-			return;
-		}
-		float t = Mathf.Clamp01(springStrength * Time.deltaTime);
-		_moveTarget.localPosition = Vector3.Lerp(_moveTarget.localPosition, _targetPos, t);
-		if ((_moveTarget.localPosition - _targetPos).sqrMagnitude < 1f)
-		{
-			_moveTarget.localPosition = _targetPos;
-			_isMoving = false;
 			if (onFinished != null)
 			{
 				onFinished();
 			}
+		};
+	}
+
+	/// <summary>
+	/// The centre of the panel's clip region, which stays on screen while the panel moves.
+	/// </summary>
+	private static Vector3 panelCenter(Transform panel)
+	{
+		UIPanel p = panel.GetComponent<UIPanel>();
+		if (p == null)
+		{
+			return Vector3.zero;
 		}
+		Vector4 region = p.finalClipRegion;
+		return new Vector3(region.x, region.y, 0f);
 	}
 
 	/// <summary>

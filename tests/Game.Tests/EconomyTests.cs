@@ -152,11 +152,17 @@ public class EconomyTests
 		string screen = Play.Host("DETECT", string.Join("\n",
 			"wait", "tap CheckTermPopup(Clone) OnAgree", "wait", "tap TopPage(Clone) OnTapToStart", "wait",
 			"tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait",
-			"tap DetectStoryMapPage(Clone) OnShop", "wait", "tap ShopPage(Clone) OnTabItem", "wait",
+			"tap DetectStoryMapPage(Clone) OnShop", "wait", "screen", "tap ShopPage(Clone) OnTabItem", "wait",
 			"tap ItemItem0000", "wait", "screen", "tap Popup(Clone) OnYes", "wait", "screen", "tap Popup(Clone) OnOk", "wait",
 			"tap ItemItem0001", "wait", "tap Popup(Clone) OnYes", "wait", "screen",
 			"tap Popup(Clone) OnOk", "wait", "tap ItemItem0001", "wait", "screen", "tap Popup(Clone) OnNo", "wait",
 			"tap ItemItem0002", "wait", "screen"));
+		// Each tab shows its own rows only.
+		string[] screens = Play.Screens(screen);
+		Assert.Contains("GemItem0001: [button OnSelectedGem]", screens[0]);
+		Assert.DoesNotContain("ItemItem", screens[0]);
+		Assert.Contains("ItemItem0000: [button OnSelectedItem]", screens[1]);
+		Assert.DoesNotContain("GemItem", screens[1]);
 		Assert.Contains("Buy HP drink? Coins: 100 -> 90", screen);
 		Assert.Contains("Your HP is already full.", screen);
 		Assert.Contains("Thank you for your purchase.", screen);

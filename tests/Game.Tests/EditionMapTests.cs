@@ -13,19 +13,25 @@ public class EditionMapJobTests
 	public void Detect2FileBoughtWithATicketGoesOnFromItsDetailPage()
 	{
 		string[] screens = Play.Screens(Play.Host("DETECT2", ToMap
-			+ "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "tap Detect2StoryMapPage(Clone) OnPressedPagePrev\nwait\ntap Detect2StoryMapPage(Clone) OnPressedPagePrev\nwait\n"
+			+ "tap Detect2StoryMapPage(Clone) OnPressedPagePrev\nwait\nscreen\n"
+			+ "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\nscreen\n"
 			+ "tap StoryMapDetectItem013 OnItemSelect\nwait\nscreen\n"
 			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\n"
 			+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\nscreen\n"
 			+ "tap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\n"
 			+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nframes 3\nscreen"));
 
+		// The map opens on the last file: Prev steps back to the first, where only Next shows; Next steps on and shows Prev.
+		Assert.Contains("_buttonNext: [button OnPressedPageNext]", screens[0]);
+		Assert.DoesNotContain("_buttonPrev", screens[0]);
+		Assert.Contains("_buttonPrev: [button OnPressedPagePrev]", screens[1]);
 		// The coming-soon file does not open.
-		Assert.DoesNotContain("DetectStoryMapDetailPage", screens[0]);
-		Assert.Contains("[popup csStoryBuyFilePopup]", screens[1]);
-		Assert.Contains("TicketCountLabel: \"100\"", screens[1]);
-		Assert.StartsWith("LOAD_STORY", screens[2]);
-		Assert.Contains("SceMasterId=21_01_01 IsHead=False", screens[2]);
+		Assert.DoesNotContain("DetectStoryMapDetailPage", screens[2]);
+		Assert.Contains("[popup csStoryBuyFilePopup]", screens[3]);
+		Assert.Contains("TicketCountLabel: \"100\"", screens[3]);
+		Assert.StartsWith("LOAD_STORY", screens[4]);
+		Assert.Contains("SceMasterId=21_01_01 IsHead=False", screens[4]);
 	}
 
 	[Fact]

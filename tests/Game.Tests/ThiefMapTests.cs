@@ -31,7 +31,21 @@ public class ThiefMapTests
 		GameHost host = ToDrawnMap();
 		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Contains("/apiMy/getMapUserState", host.Server.Log);
-		// The map's tutorial overlays stay hidden until the game shows them.
+		// The unread side stories are listed as picks; their tutorial waits while the day's star-login popup is open.
+		string map = host.Screen();
+		Assert.Contains("_labelTitle: \"Side story 1\"", map);
+		Assert.DoesNotContain("_tutorial", map);
+		// Back on the map with no popup open, the side tutorial shows (the gacha's never); tapped through, it stays away.
+		EconomyTests.ToShop(host);
+		host.Tap("ShopThiefMainPage(Clone) OnBack");
+		host.Run("wait");
+		map = host.Screen();
+		Assert.Contains("_labelMessage: \"Tap here to read the side stories.\"", map);
+		Assert.DoesNotContain("_tutorialGacha", map);
+		host.Tap("_tutorialSide OnNext");
+		EconomyTests.ToShop(host);
+		host.Tap("ShopThiefMainPage(Clone) OnBack");
+		host.Run("wait");
 		Assert.DoesNotContain("_tutorial", host.Screen());
 
 		host.Tap(Card("01_01_01").name + " OnPlayCurrent");
