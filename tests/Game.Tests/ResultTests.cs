@@ -36,9 +36,10 @@ public class ResultJobTests
 		Assert.StartsWith("STORY_RESULT", screens[1]);
 		Assert.Contains("[page csStoryResultDetect2Liars]", screens[1]);
 		Assert.Contains("\"I never left the kitchen.\"", screens[2]);
-		// The server's clear scene of the case is the story read next.
+		// The server's clear scene of the case is the story read next, under its own header.
 		Assert.StartsWith("STORY", screens[3]);
 		Assert.Contains("\"The cook never stayed in the kitchen.\"", screens[3]);
+		Assert.Contains("_labelSceneSubTitle: \"The true ending\"", screens[3]);
 	}
 
 	[Fact]

@@ -32,8 +32,8 @@ public class ReturningPlayerTests
 		Assert.DoesNotContain("Welcome", map);
 	}
 
-	// Job 4: the code and password issued on device A move that user to device B (a wrong code is refused first); device A,
-	// started again, is a new user who is shown the notices.
+	// Job 4: the code and password issued on device A move that user to device B (a code of other characters and a wrong code
+	// are refused first); device A, started again, is a new user who is shown the notices.
 	[Fact]
 	public void ATransferMovesTheUserToTheSecondDevice()
 	{
@@ -43,13 +43,14 @@ public class ReturningPlayerTests
 		Play.Host("DETECT", ToHelp + "tap HelpPage(Clone) OnMoveDevice\nwait\nset inputAuthPass 12ab\ntap MoveDevicePage(Clone) OnOk\nwait", a);
 		string[] enter = { "tap HelpPage(Clone) OnMoveDeviceTop\ntap MoveDeviceTop(Clone) OnMoveDevicePopup\nset MoveDevicePopup(Clone)/inputAuthCode ",
 			"\nset MoveDevicePopup(Clone)/inputAuthPass 12ab\ntap MoveDevicePopup(Clone) OnOk\nwait\nscreen\n" };
-		string moved = Play.Host("DETECT", ToHelp + enter[0] + "666667668" + enter[1] + enter[0] + "666667667" + enter[1] + "tap Popup(Clone) OnOk\nwait\nscreen", b);
+		string moved = Play.Host("DETECT", ToHelp + enter[0] + "666-667" + enter[1] + enter[0] + "666667668" + enter[1] + enter[0] + "666667667" + enter[1] + "tap Popup(Clone) OnOk\nwait\nscreen", b);
 		string again = Play.Host("DETECT", "wait\ntap TopPage(Clone) OnTapToStart\nwait\nscreen", a);
 
 		string[] screens = Play.Screens(moved);
-		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", screens[0]);
-		Assert.DoesNotContain("lbAlert: \"The transfer code or the password is wrong.\"", screens[1]);
-		Assert.StartsWith("LOGIN", screens[2]);
+		Assert.Contains("lbAlert: \"The code is letters and digits only.\"", screens[0]);
+		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", screens[1]);
+		Assert.DoesNotContain("lbAlert: \"The transfer code or the password is wrong.\"", screens[2]);
+		Assert.StartsWith("LOGIN", screens[3]);
 		Assert.Contains("Welcome", Play.Screens(again)[0]);
 	}
 

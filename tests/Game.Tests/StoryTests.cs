@@ -231,9 +231,9 @@ public class StoryTests
 	}
 
 	// A bad end (a named end type) that ends the season (the last choice's wrong answer) offers to try the last choice
-	// again: yes reads the choice's scene again in the story. The bad end is no clear: the right answer then clears the
-	// season for the first time, with its result; played again from the map, the second clear goes home (the next season
-	// out is no last season).
+	// again: yes reads the choice's scene again in the story, under that scene's header. The bad end is no clear: the right
+	// answer then clears the season for the first time, with its result; played again from the map, the second clear goes
+	// home (the next season out is no last season).
 	[Fact]
 	public void ABadEndOffersToRetryTheLastChoice()
 	{
@@ -249,6 +249,8 @@ public class StoryTests
 		Assert.Equal("STORY", Play.Scene);
 		Assert.Equal("01_01_02_01_01", User(host).CurrentScene);
 		Assert.Equal("Another letter from the museum.", Story.ListStoryData[0].content);
+		Assert.Contains("_labelTitle: \"Chapter 2-1\"", host.Screen());
+		Assert.Contains("_labelSceneSubTitle: \"Scene 1\"", host.Screen());
 
 		foreach (string line in "frames 300\ntap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 900\nwait".Split('\n')) host.Run(line);
 		Assert.Contains("_labelClearCount: \"1\"", host.Screen());
