@@ -32,9 +32,9 @@ public class ReturningPlayerTests
 		Assert.DoesNotContain("Welcome", map);
 	}
 
-	// Job 4: the code and password issued on device A move that user to device B (a wrong code is refused first); device A,
-	// started again, is a new user who is shown the notices. On device C, the pair is refused 25 hours after its issue (the
-	// issue's time set back in the server's state, put back after).
+	// Job 4: the code and password issued on device A move that user to device B (a code of other characters and a wrong code
+	// are refused first); device A, started again, is a new user who is shown the notices. On device C, the pair is refused
+	// 25 hours after its issue (the issue's time set back in the server's state, put back after).
 	[Fact]
 	public void ATransferMovesTheUserToTheSecondDevice()
 	{
@@ -48,13 +48,14 @@ public class ReturningPlayerTests
 		System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(issued, "\"MovePassTime\":\"[^\"]*\"", "\"MovePassTime\":\"" + System.DateTime.Now.AddHours(-25).ToString("s") + "\""));
 		string late = Play.Host("DETECT", ToHelp + enter[0] + "666667667" + enter[1], c);
 		System.IO.File.WriteAllText(state, issued);
-		string moved = Play.Host("DETECT", ToHelp + enter[0] + "666667668" + enter[1] + enter[0] + "666667667" + enter[1] + "tap Popup(Clone) OnOk\nwait\nscreen", b);
+		string moved = Play.Host("DETECT", ToHelp + enter[0] + "666-667" + enter[1] + enter[0] + "666667668" + enter[1] + enter[0] + "666667667" + enter[1] + "tap Popup(Clone) OnOk\nwait\nscreen", b);
 		string again = Play.Host("DETECT", "wait\ntap TopPage(Clone) OnTapToStart\nwait\nscreen", a);
 
 		string[] screens = Play.Screens(moved);
-		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", screens[0]);
-		Assert.DoesNotContain("lbAlert: \"The transfer code or the password is wrong.\"", screens[1]);
-		Assert.StartsWith("LOGIN", screens[2]);
+		Assert.Contains("lbAlert: \"The code is letters and digits only.\"", screens[0]);
+		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", screens[1]);
+		Assert.DoesNotContain("lbAlert: \"The transfer code or the password is wrong.\"", screens[2]);
+		Assert.StartsWith("LOGIN", screens[3]);
 		Assert.Contains("Welcome", Play.Screens(again)[0]);
 		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", Play.Screens(late)[0]);
 	}
