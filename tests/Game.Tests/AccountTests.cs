@@ -13,11 +13,11 @@ public class AccountTests
 		return host.Server.Users[GM.GameInfo.UserInfo.UserID];
 	}
 
-	// The help scene, as the map's help button moves to it.
-	static GameHost ToHelp(string documents = null)
+	// The help scene, by the map's help button.
+	static GameHost ToHelp()
 	{
-		GameHost host = Play.ToMap(documents);
-		GM.MoveScene(csGameManager.SceneState.HELP, new csStoryMapMoneySwapData(csGameManager.SceneState.STORY_MAP, 0, 17));
+		GameHost host = Play.ReturningPlayer();
+		host.Tap("_viaCoverFlowController OnHelp");
 		host.Run("wait");
 		return host;
 	}

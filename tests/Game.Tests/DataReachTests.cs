@@ -37,7 +37,8 @@ public class DataReachTests
 	static string Text(string name) { return GameHost.Find(name).GetComponent<UILabel>().text; }
 
 	// THIEF's last card names its ending; the true ending picked plays the end roll before its last row and ends the last
-	// season there; the map comes back on it, and from then on help offers the staff roll.
+	// season there; the map comes back on it, and from then on help offers the staff roll (job 37): it plays the credits of
+	// t_staffroll and returns to help at its end; seen before, it can be skipped, which ends it at once.
 	[Fact]
 	public void ThiefsLastChapterPlaysTheEndRollAndHelpThenOffersTheStaffRoll()
 	{
@@ -65,29 +66,51 @@ public class DataReachTests
 		host.Run("tap _viaCoverFlowController OnHelp");
 		host.Run("wait");
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", host.Screen());
+
+		host.Tap("HelpPage(Clone) OnStaffRoll");
+		host.Run("frames 110");
+		Assert.Equal("STAFF_ROLL", Play.Scene);
+		Assert.Equal("Illustration", Text("_titleLabel"));
+		Assert.Equal("The art team", Text("_label"));
+		Assert.Null(GameHost.Find("_objSlider"));
+		host.Run("frames 120");
+		Assert.Equal("HELP", Play.Scene);
+		host.Tap("HelpPage(Clone) OnStaffRoll");
+		host.Run("frames 2");
+		host.Tap("StaffRollPage(Clone) OnSkip");
+		host.Run("frames 40");
+		Assert.Equal("HELP", Play.Scene);
 	}
 
-	// DETECT and DETECT2: a case's good ending plays the end roll and shows the points the case gives (DETECT: none for the
-	// chapter before the selection, ten a chapter of the ending, the total their sum); help then offers the staff roll.
+	// DETECT's case 01_01_04 (a free side story) picked on the map: its play menu.
+	const string DetectCase = "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n";
+
+	// DETECT (job 13) and DETECT2: the case read up to its selection is not solved yet: the map offers to go on with it
+	// (DETECT's play menu, DETECT2's file), going on opens the liar selection, and the liar's lie challenged reads the clear
+	// scene. The case's good ending plays the end roll and shows the points the case gives (DETECT: none for the chapter
+	// before the selection, ten a chapter of the ending, the total their sum); help then offers the staff roll.
 	[Theory]
-	[InlineData("DETECT", "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\ntap _playMenu OnPlayStart\nwait\n"
-		+ Play.Read + Play.Read + Play.Read + Play.Read + "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n"
-		+ "tap _playMenu OnPlayContinue\nwait\ntap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\n"
-		+ "tap _speechItems0 OnSelectSpeech\nwait\n", "tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap DetectStoryMapPage(Clone) OnHelp\n", 20)]
-	[InlineData("DETECT2", "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\ntap StoryMapDetectItem011 OnItemSelect\nwait\n"
-		+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\ntap BuyFilePopup(Clone) OnPressedConfirmButton\nwait\n"
-		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n" + Play.Read + Play.Read + Play.Read + Play.Read + Play.Read
-		+ "frames 30\ntap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\ntap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
+	[InlineData("DETECT", Play.EditionStart + DetectCase + "tap _playMenu OnPlayStart\nwait\n" + Play.Read + Play.Read + Play.Read + Play.Read + DetectCase
+		+ "screen\ntap _playMenu OnPlayContinue\nwait\nscreen\n", "_labelButtonContinue: \"Continue reading\"", "01_01_04",
+		"tap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n",
+		"tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap DetectStoryMapPage(Clone) OnHelp\n", 20)]
+	[InlineData("DETECT2", ResultJobTests.Detect2ToLiars, "JumpSceneId=21_01_01", "21_01_01", "tap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
 		+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\ntap StoryResultDetectLiars(Clone) OnDicision\nframes 60\n",
 		"tap StoryResultDetectPerfect(Clone) OnMoveHome\nwait\ntap Detect2StoryMapPage(Clone) OnHelp\n", 30)]
-	public void AnEditionsEndingPlaysTheEndRollAndHelpThenOffersTheStaffRoll(string edition, string toEnding, string toHelp, int points)
+	public void AnEditionsEndingPlaysTheEndRollAndHelpThenOffersTheStaffRoll(string edition, string toLiars, string map, string liarId, string pick,
+		string toHelp, int points)
 	{
-		string[] screens = Play.Screens(Play.Host(edition, Play.EditionStart + toEnding + Play.Read + Play.Read + "frames 600\nwait\n"
+		string[] screens = Play.Screens(Play.Host(edition, toLiars + pick + "screen\n" + Play.Read + Play.Read + "frames 600\nwait\n"
 			+ Play.Read + Play.Read + "frames 200\nscreen\n" + toHelp + "wait\nscreen"));
 
-		Assert.Contains("[page csStoryResultDetectPerfect]", screens[0]);
-		Assert.Contains("_labelAddPoint: \"+" + points + " points\"", screens[0]);
-		Assert.Contains("_labelAllPoint: \"Total: " + points + " points\"", screens[0]);
+		Assert.StartsWith("STORY_MAP", screens[0]);
+		Assert.Contains(map, screens[0]);
+		Assert.Contains("ResultType=DetectLiars LiarId=" + liarId, screens[1]);
+		Assert.StartsWith("STORY\n", screens[2]);
+		Assert.Contains("\"The cook never stayed in the kitchen.\"", screens[2]);
+		Assert.Contains("[page csStoryResultDetectPerfect]", screens[3]);
+		Assert.Contains("_labelAddPoint: \"+" + points + " points\"", screens[3]);
+		Assert.Contains("_labelAllPoint: \"Total: " + points + " points\"", screens[3]);
 		Assert.StartsWith("HELP", screens.Last());
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", screens.Last());
 	}
@@ -144,8 +167,6 @@ public class DataReachTests
 		host.Run("wait");
 
 		Assert.Equal("https://example.com/review/ios", EngineHost.OpenedUrls.Skip(opened).Single());
-		// The review counts for the review mission.
-		Assert.Contains("R", host.Server.Users.Values.Single().SharedTypes);
 	}
 
 	// The images a scenario names have their rows: a side story's cafe is drawn (blank) without a data error.

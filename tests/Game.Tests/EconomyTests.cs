@@ -185,30 +185,6 @@ public class EconomyTests
 		Assert.Equal(GameServer.Server.MovieViewLimit - 1, C.GM().GameInfo.MovieRewardLimitCount);
 	}
 
-	// Job 26: the free-charge share popup (GameHandlerThief.chargeFree, as the no-HP prompts open it): a share gives one HP, once per
-	// kind of share.
-	[Fact]
-	public void AShareGivesOneHpOncePerKind()
-	{
-		GameHost host = ToDrawnMap();
-		GameServer.User user = Me(host);
-		int hp = user.Hp;
-		bool completed = false;
-		GameHandlerThief.chargeFree(type => completed = true, () => { });
-		host.Run("wait");
-		host.Tap("SharePopup(Clone) OnTwitter");
-		host.Run("wait");
-		Assert.True(completed);
-		Assert.Equal(hp + 1, user.Hp);
-		Assert.Equal(hp + 1, C.GM().GameInfo.StatusInfo.HP);
-
-		GameHandlerThief.chargeFree(type => { }, () => { });
-		host.Run("wait");
-		host.Tap("SharePopup(Clone) OnTwitter");
-		host.Run("wait");
-		Assert.Equal(hp + 1, user.Hp);
-	}
-
 	// The gacha page from the map, a stardust draw confirmed and its result tapped away.
 	internal static void DrawStardust(GameHost host, string button)
 	{

@@ -28,6 +28,16 @@ public class EditionMapJobTests
 		Assert.Contains("SceMasterId=21_01_01 IsHead=False", screens[2]);
 	}
 
+	// DETECT2: the map's notice button opens the server's notice page.
+	[Fact]
+	public void Detect2NoticeButtonOpensTheNotices()
+	{
+		string screen = Play.Host("DETECT2", ToMap + "tap Detect2StoryMapPage(Clone) OnPressedNoticeButton\nwait\nscreen");
+
+		Assert.Contains("[popup csWebviewPopup]", screen);
+		Assert.Contains("Maintenance finished The maintenance of April 10 has finished.", screen);
+	}
+
 	[Fact]
 	public void SumatoriInfoRoomLockedFileAndThePlayedFile()
 	{

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Age check, character info, staff roll, the back key and tutorials, through the game's own handlers.
+// Age check, character info, the back key and tutorials, through the game's own handlers.
 public class InfoTests
 {
 	static csGameManager GM { get { return C.GM(); } }
@@ -14,25 +14,10 @@ public class InfoTests
 		return host.Server.Users[GM.GameInfo.UserInfo.UserID];
 	}
 
-	// The map's help button (csStoryMapThiefViaCoverFlowController.OnHelp).
-	// staffRollSeen: the true ending played first, its end roll too (at the story's end), so help offers the staff roll again.
-	static GameHost ToHelp(bool staffRollSeen = false)
-	{
-		GameHost host = Play.ReturningPlayer();
-		if (staffRollSeen)
-			foreach (string command in new[] { "tap ViaCoverFlowItem0004 OnPlayCurrent", "frames 60", "tap _items0 OnTapStage", "tap _items0 OnTapStage",
-				"wait", "frames 600", "wait", "tap StoryResultThiefSeason(Clone) OnStoryMap", "wait" })
-				host.Run(command);
-		host.Tap("_viaCoverFlowController OnHelp");
-		host.Run("wait");
-		return host;
-	}
-
 	// The map's shop button, the coin list, and a tap on its first product.
 	static void TapFirstCoin(GameHost host)
 	{
-		GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(csGameManager.SceneState.STORY_MAP, 0, 17));
-		host.Run("wait");
+		EconomyTests.ToShop(host);
 		host.Tap(GameHost.Find("ShopThiefMainPage(Clone)").name + " OnCoins");
 		host.Run("wait");
 		host.Tap("CoinListPopup(Clone) OnPressedTicketTab");
@@ -40,11 +25,15 @@ public class InfoTests
 		host.Run("wait");
 	}
 
-	// The THIEF map's character button (csStoryMapThiefMapPage.OnCharaInfo) opens the character room.
+	// The map's first stage played: its story header's menu (csStoryMenuMoney.OnCharInfo) opens the character room.
 	static void OpenCharacterInfo(GameHost host)
 	{
-		csInformationPage.createInstanceFromPrefab(new System.Collections.Generic.List<ThiefSideMasterData>());
+		host.Tap("ViaCoverFlowItem0000 OnPlayCurrent");
 		host.Run("wait");
+		host.Tap("_optionMoneyMenu OnOpenClose");
+		host.Run("frames 60");
+		host.Tap("_optionMoneyMenu OnCharInfo");
+		host.Run("frames 60");
 	}
 
 	// The text of a label, found by name or as "object/child".
@@ -61,7 +50,7 @@ public class InfoTests
 	[Fact]
 	public void TheAgeIsAskedBeforeTheFirstPurchaseAndKept()
 	{
-		GameHost host = Play.ToMap();
+		GameHost host = Play.ReturningPlayer();
 		try
 		{
 			Prime31.GoogleIAB.StandInPaidForTests = true;
@@ -93,7 +82,7 @@ public class InfoTests
 	[Fact]
 	public void AnAgeNeedsADate()
 	{
-		GameHost host = Play.ToMap();
+		GameHost host = Play.ReturningPlayer();
 		TapFirstCoin(host);
 		int sent = host.Server.Log.Count(p => p == "/apiPayment/setAge");
 		host.Tap("AgeVerificationPopup(Clone) OnOK");
@@ -108,7 +97,7 @@ public class InfoTests
 	[Fact]
 	public void TheCharacterRoomShowsMetCharactersAndKeepsTheFavourite()
 	{
-		GameHost host = Play.ToMap();
+		GameHost host = Play.ReturningPlayer();
 		OpenCharacterInfo(host);
 		Assert.Equal("Ren", Text("_personItems0/_labelName"));
 		Assert.Equal("Unknown", Text("_personItems1/_labelName"));
@@ -130,42 +119,10 @@ public class InfoTests
 	[Fact]
 	public void ACharacterOpensWithTheirStage()
 	{
-		GameHost host = Play.ToMap();
+		GameHost host = Play.ReturningPlayer();
 		Me(host).StageStates["01_01_01"] = "read";
 		OpenCharacterInfo(host);
 		Assert.Equal("Mio", Text("_personItems1/_labelName"));
-	}
-
-	// Job 37: help's staff roll plays the credits of t_staffroll and returns to help at its end.
-	[Fact]
-	public void TheStaffRollPlaysTheCreditsAndReturnsToHelp()
-	{
-		GameHost host = ToHelp(true);
-		host.Tap("HelpPage(Clone) OnStaffRoll");
-		host.Run("frames 110");
-		Assert.Equal("STAFF_ROLL", Play.Scene);
-		Assert.Equal("Illustration", Text("_titleLabel"));
-		Assert.Equal("The art team", Text("_label"));
-		Assert.Null(GameHost.Find("_objSlider"));
-		host.Run("frames 120");
-		Assert.Equal("HELP", Play.Scene);
-	}
-
-	// Its rule: help offers the staff roll only once it has been seen, and then it can be skipped; skipping ends the roll at once.
-	[Fact]
-	public void TheStaffRollCanBeSkippedOnlyOnceSeen()
-	{
-		GameHost host = ToHelp();
-		host.Tap("HelpPage(Clone) OnStaffRoll");
-		host.Run("frames 2");
-		Assert.Equal("HELP", Play.Scene);
-		host = ToHelp(true);
-		host.Tap("HelpPage(Clone) OnStaffRoll");
-		host.Run("frames 2");
-		Assert.NotNull(GameHost.Find("_objSkipButton"));
-		host.Tap("StaffRollPage(Clone) OnSkip");
-		host.Run("frames 40");
-		Assert.Equal("HELP", Play.Scene);
 	}
 
 	// Job 38: the back key closes the options popup.

@@ -22,26 +22,6 @@ public class ResultJobTests
 	const string SumatoriToLiars = Play.SumatoriToLiars + "screen\n";
 
 	[Fact]
-	public void Detect2RightLiarAndLieGoOnWithTheTrueEnding()
-	{
-		string[] screens = Play.Screens(Play.Host("DETECT2", Detect2ToLiars
-			+ "tap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
-			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\nscreen\n"
-			+ "tap StoryResultDetectLiars(Clone) OnDicision\nframes 60\nscreen"));
-
-		// The search chapter read, the map shows the file again; its detail page goes on with the liar selection.
-		Assert.StartsWith("STORY_MAP", screens[0]);
-		Assert.Contains("JumpSceneId=21_01_01", screens[0]);
-		Assert.DoesNotContain("_normalScenarios2", screens[0]);
-		Assert.StartsWith("STORY_RESULT", screens[1]);
-		Assert.Contains("[page csStoryResultDetect2Liars]", screens[1]);
-		Assert.Contains("\"I never left the kitchen.\"", screens[2]);
-		// The server's clear scene of the case is the story read next.
-		Assert.StartsWith("STORY", screens[3]);
-		Assert.Contains("\"The cook never stayed in the kitchen.\"", screens[3]);
-	}
-
-	[Fact]
 	public void Detect2DecidingWithNothingChosenIsRefusedAndAWrongLiarGoesOnWithTheOtherEnding()
 	{
 		string[] screens = Play.Screens(Play.Host("DETECT2", Detect2ToLiars

@@ -117,24 +117,6 @@ public class ReturningPlayerTests
 		Assert.Contains("\"FreeCoin\":90", kept);
 	}
 
-	// Job 13 (DETECT): the case 01_01_04 (a free side story) read up to its selection is not solved yet: the map's play menu
-	// offers to go on with it, going on opens the liar selection, and the liar's lie challenged reads the clear scene.
-	[Fact]
-	public void TheMapLeadsToTheLiarPageAfterTheCasesStory()
-	{
-		const string Case = "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n";
-		string[] screens = Play.Screens(Play.Host("DETECT", Play.EditionStart + Case + "tap _playMenu OnPlayStart\nwait\n"
-			+ string.Concat(Enumerable.Repeat(Play.Read, 4)) + Case + "screen\ntap _playMenu OnPlayContinue\nwait\nscreen\n"
-			+ "tap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\nscreen"));
-
-		Assert.Contains("_labelButtonContinue: \"Continue reading\"", screens[0]);
-		Assert.Contains("[page csStoryResultDetectLiars]", screens[1]);
-		Assert.Contains("ResultType=DetectLiars LiarId=01_01_04", screens[1]);
-		// The cook's lie challenged: the case's clear scene is read.
-		Assert.StartsWith("STORY\n", screens[2]);
-		Assert.Contains("\"The cook never stayed in the kitchen.\"", screens[2]);
-	}
-
 	// Job 23: the monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few
 	// to buy the next pack, which the game refuses.
 	[Fact]
@@ -142,6 +124,8 @@ public class ReturningPlayerTests
 	{
 		string month;
 		GameHost host;
+		// A month begun during the run starts the count again (the cap is then no longer near): the run is played again,
+		// its purchases set in the new month.
 		do
 		{
 			month = System.DateTime.Now.ToString("yyyyMM");
@@ -165,8 +149,6 @@ public class ReturningPlayerTests
 			}
 			finally { Prime31.GoogleIAB.StandInPaidForTests = false; }
 		}
-		// A month begun during the run starts the count again (the cap is then no longer near): the run is played again,
-		// its purchases set in the new month.
 		while (month != System.DateTime.Now.ToString("yyyyMM"));
 		Assert.Equal(5, C.GM().GameInfo.StatusInfo.canBillingCoin);
 		Assert.Equal(0, host.Server.Users[C.GM().GameInfo.UserInfo.UserID].Coin);

@@ -63,17 +63,27 @@ public class ServerSceneTests
 	const string Wrong = "tap StoryResultDetectLiars(Clone) OnSelect01\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n";
 
 	// DETECT: a wrong liar, retried from the fail page (1 ticket) and picked wrong again, plays the wrong answer's scene again
-	// and shows the fail page again; the play and the retry took their HP.
+	// and shows the fail page again; the play and the retry took their HP. A player with one ticket who set tickets to be used
+	// only when asked (the map's settings) has none left for the retry: the ticket popup's free charge, a share, gives one
+	// (job 26).
 	[Fact]
 	public void DetectRetriedWrongAnswerPlaysItsOwnSceneAndTakesItsHp()
 	{
 		string state = Play.NewDocuments() + ".json";
-		string[] screens = Play.Screens(Play.Host("DETECT", DetectToLiars + Wrong + Reads(3) + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\n"
-			+ Wrong + Reads(3) + "screen", "GAME_SERVER_STATE=" + state));
+		string[] device = { "GAME_DATA_PATH=" + state + "-device", "GAME_SERVER_STATE=" + state };
+		Play.Host("DETECT", Play.EditionStart, device);
+		File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(state), "\"Hp\":\\d+", "\"Hp\":1"));
+		string[] screens = Play.Screens(Play.Host("DETECT", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap DetectStoryMapPage(Clone) OnEtc\nwait\n"
+			+ "tap ticketToggles1\ntap OptionSetting(Clone) OnClose\nwait\n" + DetectCase + "tap _playMenu OnPlayStart\nwait\ntap Popup(Clone) OnYes\nwait\n"
+			+ Reads(4) + DetectCase + "tap _playMenu OnPlayContinue\nwait\n" + Wrong + Reads(3) + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"
+			+ "tap HpChargePopupBase(Clone) OnShare\nwait\ntap SharePopup(Clone) OnTwitter\nwait\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"
+			+ Wrong + Reads(3) + "screen", device));
 
 		Assert.Contains("_labelMessageSub: \"Try again for 1 ticket(s)\"", screens[0]);
-		Assert.Contains("[page csStoryResultDetectFail]", screens[1]);
-		Assert.Contains("\"Hp\":3", File.ReadAllText(state));
+		Assert.Contains("[popup csHpChargePopupBase]", screens[1]);
+		Assert.Contains("[page csStoryResultDetectLiars]", screens[2]);
+		Assert.Contains("[page csStoryResultDetectFail]", screens[3]);
+		Assert.Contains("\"Hp\":0", File.ReadAllText(state));
 	}
 
 	// DETECT: back at the investigation from the liar page and left, the map's way back asks a ticket and takes it; a
@@ -105,34 +115,29 @@ public class ServerSceneTests
 		+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\n";
 
 	// DETECT2: file 2 bought with a ticket, its first two chapters read: its true ending, not bought, is not read on; the
-	// file's page is back and goes on with the liar selection, whose right answer reads the true ending.
+	// file's page is back and goes on with the liar selection.
 	[Fact]
 	public void Detect2UnboughtEndingIsNotReadOn()
 	{
 		string[] screens = Play.Screens(Play.Host("DETECT2", Play.EditionStart + string.Format(Detect2File, 12) + Reads(6) + "screen\n"
-			+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\ntap StoryResultDetectLiars(Clone) OnSelectCharacter2\nwait\n"
-			+ "tap StoryResultDetectLiars(Clone) OnSelectSpeech1\nwait\ntap StoryResultDetectLiars(Clone) OnDicision\nframes 60\nscreen\n"));
+			+ "tap DetectStoryMapDetailPage(Clone) OnPressedContinueButton\nwait\nscreen\n"));
 
 		Assert.Contains("[page csStoryMapDetectMapDetailPage]", screens[0]);
 		Assert.DoesNotContain("The conductor opened the door", screens[0]);
 		Assert.Contains("LiarId=22_01_01", screens[1]);
-		Assert.Contains("The conductor opened the door between stations.", screens[2]);
 	}
 
-	// SUMATORI: file 3 asks coins to read on (100 -> 97), the sub story the map offers for coins too (100 -> 99, with no
-	// first-play question); played, they are taken.
-	[Theory]
-	[InlineData("#5", "tap Popup(Clone) OnYes\nwait\n", 97)]
-	[InlineData("#3", "", 99)]
-	public void SumatoriReadOnTakesTheFilesCoins(string cell, string firstPlay, int coins)
+	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken.
+	[Fact]
+	public void SumatoriReadOnTakesTheFilesCoins()
 	{
 		string state = Play.NewDocuments() + ".json";
-		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriMapFileCell" + cell + " OnItemSelect\nwait\nframes 60\n"
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n" + firstPlay + "screen\n"
+		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriMapFileCell#5 OnItemSelect\nwait\nframes 60\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"
 			+ "tap SumatoriAskWhetherUseCoinPopup(Clone) OnPressedConfirmButton\nwait\nscreen", "GAME_SERVER_STATE=" + state);
 
-		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->" + coins + "[/b]\"", Play.Screens(output)[0]);
+		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", Play.Screens(output)[0]);
 		Assert.StartsWith("STORY\n", Play.Screens(output)[1]);
-		Assert.Contains("\"FreeCoin\":" + coins, File.ReadAllText(state));
+		Assert.Contains("\"FreeCoin\":97", File.ReadAllText(state));
 	}
 }

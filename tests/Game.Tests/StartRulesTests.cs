@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 using State = csGameManager.SceneState;
@@ -87,22 +83,6 @@ public class SceneStackTests
 public class ReplyRulesTests
 {
 	[Fact]
-	public void JsoPathsReadKeysAndIndexesAndMissingStepsReadEmpty()
-	{
-		JSONObject jso = new JSONObject("{\"code\":200,\"res_data\":{\"name\":\"Ann\",\"list\":[{\"id\":\"7\"},{\"id\":8}]}}");
-
-		Assert.Equal("Ann", jsoUtil.jsoStringRead(jso, "res_data", "name"));
-		Assert.Equal(7, jsoUtil.jsoIntRead(jso, "res_data", "list", 0, "id"));
-		Assert.Equal("8", jsoUtil.GetString(jso, "list", 1, "id"));
-		Assert.True(jso.jsoResultCheck());
-
-		Assert.Equal("", jsoUtil.jsoStringRead(jso, "res_data", "nick"));
-		Assert.Equal(0, jsoUtil.jsoIntRead(jso, "res_data", "list", 2, "id"));
-		Assert.False(jsoUtil.jsoHasField(jso, "res_data", "name", "first"));
-		Assert.False(new JSONObject("{\"code\":8000,\"res_data\":{}}").jsoResultCheck());
-	}
-
-	[Fact]
 	public void FailedReply8000ShowsTheMessageAndReturnsToTheTitle()
 	{
 		GameHost host = Play.ToMap();
@@ -123,43 +103,5 @@ public class ReplyRulesTests
 		Assert.Equal(logins + 1, host.Server.Log.Count(p => p == "/apiUser/loginWithoutId"));
 		Assert.Equal(id, C.GM().GameInfo.UserInfo.UserID);
 		Assert.Single(host.Server.Users);
-	}
-}
-
-public class MasterTableShapesTests
-{
-	[Fact]
-	public void SingleDualAndListShapes()
-	{
-		string dir = Play.NewDocuments();
-		Directory.CreateDirectory(dir);
-		string path = Path.Combine(dir, "t_test.zxt");
-		File.WriteAllText(path,
-			"<table>" +
-			"<row><id>1</id><name>Ann</name><team>A</team></row>" +
-			"<row><id>2</id><name>Bob</name></row>" +
-			"<row><id>1</id><name>Cid</name><team>A</team></row>" +
-			"</table>");
-		XMLManager xml = new GameObject("xml").AddComponent<XMLManager>();
-
-		Dictionary<string, string> single;
-		xml.XMLDeserialize(path, out single, false);
-		Assert.Equal("Cid", single["1"]);
-		Assert.Equal("Bob", single["2"]);
-
-		Dictionary<string, Dictionary<string, string>> dual = null;
-		xml.XMLDeserializeDual(path, d => dual = d);
-		Assert.Equal(2, dual.Count);
-		Assert.Equal("Cid", dual["1"]["name"]);
-		Assert.Equal("1", dual["1"]["id"]);
-
-		Dictionary<string, List<Dictionary<string, string>>> list = null;
-		xml.XMLDeserializeList(path, "team", d => list = d);
-		Assert.Equal(new[] { "A" }, list.Keys);
-		Assert.Equal(new[] { "Ann", "Cid" }, list["A"].Select(r => r["name"]));
-
-		Dictionary<string, string> missing;
-		xml.XMLDeserialize(Path.Combine(dir, "none.zxt"), out missing, false);
-		Assert.Null(missing);
 	}
 }

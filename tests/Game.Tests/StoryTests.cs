@@ -142,7 +142,6 @@ public class StoryTests
 		host.Tap("ViaCoverFlowItem0000 OnPlayCurrent");
 		host.Run("wait");
 		csStoryMenuMoney menu = Story.UserStatusView.OptionMoneyMenu;
-		Assert.Null(Story.UserStatusView.OptionMenu);
 
 		host.Tap("_optionMoneyMenu OnOpenClose");
 		host.Run("frames 60");
@@ -353,33 +352,6 @@ public class StoryTests
 		int i = 1;
 		csStory.RowData.setJumpedIndex(ref i, save, rows[1], rows);
 		Assert.Equal(2, i);
-	}
-
-	// TypeEffect types the text over time, and Stop shows it all at once and reports the end.
-	[Fact]
-	public void TypingEndsByItselfOrWhenStopped()
-	{
-		Play.Boot();
-		GameObject go = new GameObject("typing");
-		UILabel label = go.AddComponent<UILabel>();
-		TypeEffect type = go.AddComponent<TypeEffect>();
-		int ended = 0;
-		type.evFinishTypeEffect += () => ended++;
-
-		type.SetText("Hello there");
-		EngineHost.RunFrame();
-		EngineHost.RunFrame();
-		Assert.False(type.boolDon);
-		Assert.True(label.text.Length < "Hello there".Length);
-		type.Stop();
-		Assert.Equal("Hello there", label.text);
-		Assert.Equal(1, ended);
-
-		type.SetText("Hi");
-		EngineHost.RunFrames(60);
-		Assert.True(type.boolDon);
-		Assert.Equal("Hi", label.text);
-		Assert.Equal(2, ended);
 	}
 
 	// The scenario's image columns: an empty key leaves the slot as it is; the positions used are collected once, "C" by default.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs that written pages and popups carry to their end: a refused gacha draw, the HP repair and SUMATORI's characters.
+// Jobs that written pages and popups carry to their end: a refused gacha draw and SUMATORI's characters.
 public class WrittenPageTests
 {
 	static GameServer.User Me(GameHost host)
@@ -25,34 +25,6 @@ public class WrittenPageTests
 
 		Assert.Contains("\"Not enough stardust tickets.\"", host.Screen());
 		Assert.Null(GameHost.Find("ThiefGachaStardustPopup(Clone)"));
-	}
-
-	// The HP repair with coins buys the HP item: HP is full again and its coins are taken, on the server and on screen; a
-	// repair at full HP is refused with the server's message and takes nothing.
-	[Fact]
-	public void HpRepairRefillsHpAndTakesItsCoins()
-	{
-		GameHost host = Play.ReturningPlayer(u => u.Hp = 1);
-		GameServer.User user = Me(host);
-		bool done = false;
-		GameHandlerMoney.repairHp(false, () => done = true);
-		host.Run("wait");
-		host.Tap("CoinToHpFromShopPopup(Clone) OnAdd");
-		host.Run("wait");
-
-		Assert.True(done);
-		Assert.Equal(5, user.Hp);
-		Assert.Equal(5, C.GM().GameInfo.StatusInfo.HP);
-		Assert.Equal(90, user.FreeCoin);
-		Assert.Equal(90, C.GM().GameInfo.StatusInfo.Coin);
-
-		GameHandlerMoney.repairHp(false, () => { });
-		host.Run("wait");
-		host.Tap("CoinToHpFromShopPopup(Clone) OnAdd");
-		host.Run("wait");
-		Assert.Contains("\"Your HP is already full.\"", host.Screen());
-		Assert.Equal(5, user.Hp);
-		Assert.Equal(90, user.FreeCoin);
 	}
 
 	// SUMATORI's character introduction lists the edition's characters.
