@@ -33,7 +33,8 @@ using System.Collections.Generic;
 ///   } ],
 ///   "selects": [ { "local_id": "", "master_id": "", "link": "small id", "text": "", "type": "", "is_correct": "N" } ],
 ///   "selected": [ { "local_id": "", "link": "" } ],
-///   "siori_idx": "", "siori_selection_info": "", "siori_selection_link": ""  (a bookmark of the scene)
+///   "siori_idx": "", "siori_selection_info": "", "siori_selection_link": "", (a bookmark of the scene)
+///   "doubt_end_flag": "N"                                                  (THIEF: the stage's doubt part is passed)
 /// }
 /// page: "P" play, "Q" end, "S"/"SS" choice, "SD" doubt choice, "SR" route choice, "D" doubt,
 /// "DG" doubt result. A choice row shows the "selects" whose local_id is its action_id.
@@ -93,6 +94,16 @@ public class csLoadStoryManager : MonoBehaviour
 		}
 
 		JSONObject res = jsoUtil.jsoFind(jso, csConstantCode.RES_DATA);
+		// THIEF: a stage marked for doubts (t_sce_master doubts_flag) starts with its doubt part until the server has its pass.
+		Dictionary<string, string> master = C.GM().StrMgr.SceMaster.getDic(str(res, "sce_master_id"));
+		string doubts;
+		if (C.kPROJECT == C.PROJECT.THIEF && !flag(res, "doubt_end_flag") && master != null && master.TryGetValue(csSceMasterParser.kDOUBTS_FLAG, out doubts) && doubts.Equals("Y"))
+		{
+			csDoubtPartKaitouSwapData swap = new csDoubtPartKaitouSwapData(csGameManager.SceneState.STORY, 0, 0);
+			swap.setData(master[csSceMasterParser.kSCE_STAGE_ID]);
+			C.GM().MoveSceneNoStack(csGameManager.SceneState.DOUBT_PART, swap);
+			return true;
+		}
 		_storyDatas.clearData();
 		setHeader(res);
 		List<string> usedPos = _storyDatas.ListUsedPosKey;

@@ -196,6 +196,7 @@ namespace GameServer
 			string stage = StStageOf(scene);
 			if (!u.StageStates.ContainsKey(stage)) u.StageStates[stage] = "reading";
 			u.StageScenes[stage] = scene;
+			d["doubt_end_flag"] = u.DoubtOutcomes.ContainsKey(stage) ? "Y" : "N";
 			if (!u.ScenarioStatus.ContainsKey(scene)) u.ScenarioStatus[scene] = "R";
 			if (!u.FileStatus.ContainsKey(stage)) u.FileStatus[stage] = "R";
 			Dictionary<string, object> siori;

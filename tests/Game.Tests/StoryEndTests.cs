@@ -194,19 +194,25 @@ public class StoryEndTests
 		Assert.Contains("Where do we start?", PlayFirstCard(host));
 	}
 
-	// THIEF's doubt part played to its end: the key dragged to the true door, then to the doubt door, each answer as the
-	// server judges it; both right, the closing swipe breaks the glass, the end goes to the server and the stage's story follows.
+	// THIEF's doubt part played to its end: every answer wrong, its retry starts the doubt part again; then the key dragged
+	// to the true door, then to the doubt door, each answer as the server judges it; both right, the closing swipe breaks
+	// the glass, the end goes to the server and the stage's story follows.
 	[Fact]
 	public void ThiefDoubtPartIsAnsweredByTheDoorsToItsEndAndTheStoryFollows()
 	{
 		const string Next = "wait\nframes 120\nscreen\ntap _doubtPartResult OnNext\nwait\nframes 120\n";
-		string[] screens = Play.Screens(Play.Host("THIEF", ToDoubtPart + "drag _touchFollow _leftTrueDoor\n" + Next
+		string[] screens = Play.Screens(Play.Host("THIEF", ToDoubtPart + "drag _touchFollow _rightDoubtDoor\n" + Next
+			+ "drag _touchFollow _leftTrueDoor\n" + Next + "frames 180\ntap _doubtPartRetry OnRetry\nwait\nframes 120\nscreen\n"
+			+ "drag _touchFollow _leftTrueDoor\n" + Next
 			+ "drag _touchFollow _rightDoubtDoor\n" + Next + "frames 180\ntap DoubtPartActionTutorialPopup(Clone) OnClose\nwait\n"
 			+ "drag _leftTrueDoor _rightDoubtDoor\nwait\nscreen\n"));
 
-		Assert.Contains("_labelResult: \"He told the truth.\"", screens[0]);
-		Assert.Contains("_labelResult: \"A lie: the key was his.\"", screens[1]);
-		Assert.StartsWith("STORY", screens[2]);
-		Assert.Contains("\"Another letter from the museum.\"", screens[2]);
+		Assert.Contains("_labelResult: \"He lied about the key.\"", screens[1]);
+		Assert.StartsWith("DOUBT_PART", screens[2]);
+		Assert.Contains("_labelNumber: \"1/2\"", screens[2]);
+		Assert.Contains("_labelResult: \"He told the truth.\"", screens[3]);
+		Assert.Contains("_labelResult: \"A lie: the key was his.\"", screens[4]);
+		Assert.StartsWith("STORY", screens[5]);
+		Assert.Contains("\"Another letter from the museum.\"", screens[5]);
 	}
 }
