@@ -302,15 +302,18 @@ namespace GameServer
 				});
 			}
 			// MONEY's item tab sells its coin sets (t_coins type N) instead, each under its coin_id at its yen price.
-			if (Edition == "MONEY") items.Clear();
-			foreach (Dictionary<string, string> c in Table("t_coins", "coin_id").Values)
-				if (Edition == "MONEY" && c.GetValueOrDefault("state") == "R" && c.GetValueOrDefault("type") == "N")
-					items.Add(new Dictionary<string, object>
-					{
-						{ "coin_id", c["coin_id"] }, { "name", c.GetValueOrDefault("name", "") }, { "contents", c.GetValueOrDefault("contents", "") },
-						{ "cnt", Int(c.GetValueOrDefault("cnt")) }, { "thumbnail", c.GetValueOrDefault("thumbnail", "") }, { "coin", Int(c.GetValueOrDefault("price")) },
-						{ "discount_flag", "N" }, { "item_status", "" }, { "identity", c.GetValueOrDefault("identity", "") },
-					});
+			if (Edition == "MONEY")
+			{
+				items.Clear();
+				foreach (Dictionary<string, string> c in Table("t_coins", "coin_id").Values)
+					if (c.GetValueOrDefault("state") == "R" && c.GetValueOrDefault("type") == "N")
+						items.Add(new Dictionary<string, object>
+						{
+							{ "coin_id", c["coin_id"] }, { "name", c.GetValueOrDefault("name", "") }, { "contents", c.GetValueOrDefault("contents", "") },
+							{ "cnt", Int(c.GetValueOrDefault("cnt")) }, { "thumbnail", c.GetValueOrDefault("thumbnail", "") }, { "coin", Int(c.GetValueOrDefault("price")) },
+							{ "discount_flag", "N" }, { "item_status", "" }, { "identity", c.GetValueOrDefault("identity", "") },
+						});
+			}
 			var d = new Dictionary<string, object>();
 			d["coin_cnt"] = coins.Count;
 			d["coin_list"] = coins;
