@@ -81,6 +81,22 @@ public class csLoadStoryManager : MonoBehaviour
 		C.GM().NetMgr.SendPacket(param, type, this.gameObject, this.receiveData);
 	}
 
+	/// <summary>
+	/// THIEF: the doubt part a scene marked for doubts (t_sce_master doubts_flag) starts its stage with; null for another scene.
+	/// </summary>
+	public static csDoubtPartKaitouSwapData doubtPartOf(string sceMasterId)
+	{
+		Dictionary<string, string> master = C.GM().StrMgr.SceMaster.getDic(sceMasterId);
+		string doubts;
+		if (master == null || !master.TryGetValue(csSceMasterParser.kDOUBTS_FLAG, out doubts) || !doubts.Equals("Y"))
+		{
+			return null;
+		}
+		csDoubtPartKaitouSwapData swap = new csDoubtPartKaitouSwapData(csGameManager.SceneState.STORY, 0, 0);
+		swap.setData(master[csSceMasterParser.kSCE_STAGE_ID]);
+		return swap;
+	}
+
 	private bool receiveData(csNetManager.Url_Type type, string jsonStr)
 	{
 		if (string.IsNullOrEmpty(jsonStr))
@@ -94,14 +110,11 @@ public class csLoadStoryManager : MonoBehaviour
 		}
 
 		JSONObject res = jsoUtil.jsoFind(jso, csConstantCode.RES_DATA);
-		// THIEF: a stage marked for doubts (t_sce_master doubts_flag) starts with its doubt part until the server has its pass.
-		Dictionary<string, string> master = C.GM().StrMgr.SceMaster.getDic(str(res, "sce_master_id"));
-		string doubts;
-		if (C.kPROJECT == C.PROJECT.THIEF && !flag(res, "doubt_end_flag") && master != null && master.TryGetValue(csSceMasterParser.kDOUBTS_FLAG, out doubts) && doubts.Equals("Y"))
+		// THIEF: a stage marked for doubts starts with its doubt part until the server has its pass.
+		csDoubtPartKaitouSwapData doubtPart = C.kPROJECT == C.PROJECT.THIEF && !flag(res, "doubt_end_flag") ? doubtPartOf(str(res, "sce_master_id")) : null;
+		if (doubtPart != null)
 		{
-			csDoubtPartKaitouSwapData swap = new csDoubtPartKaitouSwapData(csGameManager.SceneState.STORY, 0, 0);
-			swap.setData(master[csSceMasterParser.kSCE_STAGE_ID]);
-			C.GM().MoveSceneNoStack(csGameManager.SceneState.DOUBT_PART, swap);
+			C.GM().MoveSceneNoStack(csGameManager.SceneState.DOUBT_PART, doubtPart);
 			return true;
 		}
 		_storyDatas.clearData();

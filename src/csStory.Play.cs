@@ -1128,13 +1128,10 @@ public partial class csStory : csSceneBase
 	/// </summary>
 	private void moveThiefStage(string sceMasterId, string stageId, int needCoin)
 	{
-		Dictionary<string, string> master = GM.StrMgr.SceMaster.getDic(sceMasterId);
-		string doubts;
-		if (master != null && master.TryGetValue(csSceMasterParser.kDOUBTS_FLAG, out doubts) && doubts.Equals("Y"))
+		csDoubtPartKaitouSwapData doubtPart = csLoadStoryManager.doubtPartOf(sceMasterId);
+		if (doubtPart != null)
 		{
-			csDoubtPartKaitouSwapData swap = new csDoubtPartKaitouSwapData(csGameManager.SceneState.STORY, 0, 0);
-			swap.setData(stageId);
-			OnMoveToScene(csGameManager.SceneState.DOUBT_PART, swap, true);
+			OnMoveToScene(csGameManager.SceneState.DOUBT_PART, doubtPart, true);
 			return;
 		}
 		GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, stageId, needCoin);
