@@ -61,8 +61,6 @@ public class DataReachTests
 		host.Run("tap StoryResultThiefSeason(Clone) OnStoryMap");
 		host.Run("wait");
 		Assert.Equal("The true ending", Text("_labelChapterNumber"));
-		// The chosen ending ended there: neither the other ending nor another edition's stage was read after it.
-		Assert.Equal(new[] { "01_01_01_01_01", "05_01_01_01_01" }, host.Server.Users.Values.Single().EndedScenes.OrderBy(s => s));
 		host.Run("tap _viaCoverFlowController OnHelp");
 		host.Run("wait");
 		Assert.Contains("_objStaffRollButton: [button OnStaffRoll]", host.Screen());

@@ -77,13 +77,14 @@ public class ServerSceneTests
 			+ "tap ticketToggles1\ntap OptionSetting(Clone) OnClose\nwait\n" + DetectCase + "tap _playMenu OnPlayStart\nwait\ntap Popup(Clone) OnYes\nwait\n"
 			+ Reads(4) + DetectCase + "tap _playMenu OnPlayContinue\nwait\n" + Wrong + Reads(3) + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"
 			+ "tap HpChargePopupBase(Clone) OnShare\nwait\ntap SharePopup(Clone) OnTwitter\nwait\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen\n"
-			+ Wrong + Reads(3) + "screen", device));
+			+ Wrong + Reads(3) + "screen\ntap StoryResultDetectFail(Clone) OnRetry\nwait\nscreen", device));
 
 		Assert.Contains("_labelMessageSub: \"Try again for 1 ticket(s)\"", screens[0]);
 		Assert.Contains("[popup csHpChargePopupBase]", screens[1]);
 		Assert.Contains("[page csStoryResultDetectLiars]", screens[2]);
 		Assert.Contains("[page csStoryResultDetectFail]", screens[3]);
-		Assert.Contains("\"Hp\":0", File.ReadAllText(state));
+		// The retry took the shared ticket: another retry asks for one again.
+		Assert.Contains("[popup csHpChargePopupBase]", screens[4]);
 	}
 
 	// DETECT: back at the investigation from the liar page and left, the map's way back asks a ticket and takes it; a

@@ -28,25 +28,35 @@ public class ThiefMapTests
 	[Fact]
 	public void SeasonPickedOnTheMapReachesLoadStory()
 	{
-		GameHost host = ToDrawnMap();
+		string day;
+		GameHost host;
+		string[] maps = new string[3];
+		// A day begun during the run brings the day's star-login popup again: the run is played again, all on the new day.
+		do
+		{
+			day = DateTime.Now.ToString("yyyyMMdd");
+			host = ToDrawnMap();
+			maps[0] = host.Screen();
+			EconomyTests.ToShop(host);
+			host.Tap("ShopThiefMainPage(Clone) OnBack");
+			host.Run("wait");
+			maps[1] = host.Screen();
+			host.Tap("_tutorialSide OnNext");
+			EconomyTests.ToShop(host);
+			host.Tap("ShopThiefMainPage(Clone) OnBack");
+			host.Run("wait");
+			maps[2] = host.Screen();
+		}
+		while (day != DateTime.Now.ToString("yyyyMMdd"));
 		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Contains("/apiMy/getMapUserState", host.Server.Log);
 		// The unread side stories are listed as picks; their tutorial waits while the day's star-login popup is open.
-		string map = host.Screen();
-		Assert.Contains("_labelTitle: \"Side story 1\"", map);
-		Assert.DoesNotContain("_tutorial", map);
+		Assert.Contains("_labelTitle: \"Side story 1\"", maps[0]);
+		Assert.DoesNotContain("_tutorial", maps[0]);
 		// Back on the map with no popup open, the side tutorial shows (the gacha's never); tapped through, it stays away.
-		EconomyTests.ToShop(host);
-		host.Tap("ShopThiefMainPage(Clone) OnBack");
-		host.Run("wait");
-		map = host.Screen();
-		Assert.Contains("_labelMessage: \"Tap here to read the side stories.\"", map);
-		Assert.DoesNotContain("_tutorialGacha", map);
-		host.Tap("_tutorialSide OnNext");
-		EconomyTests.ToShop(host);
-		host.Tap("ShopThiefMainPage(Clone) OnBack");
-		host.Run("wait");
-		Assert.DoesNotContain("_tutorial", host.Screen());
+		Assert.Contains("_labelMessage: \"Tap here to read the side stories.\"", maps[1]);
+		Assert.DoesNotContain("_tutorialGacha", maps[1]);
+		Assert.DoesNotContain("_tutorial", maps[2]);
 
 		host.Tap(Card("01_01_01").name + " OnPlayCurrent");
 
