@@ -327,12 +327,13 @@ namespace GameServer
 		}
 
 		// A SUMATORI file played from the map (its stage id) spends the coins it costs (t_file.xml consumed_coin, as the
-		// map asks), a sub story not opened with points or at a message too: null when paid or free, a refusal when the
-		// coins are too few.
-		public Reply PayForFile(User u, string stageId)
+		// map asks), a sub story not opened with points or at a message too; a chapter sent by its scene id (a replay from
+		// the first row) what its row says (t_sce_master consumed_hp): null when paid or free, a refusal when the coins
+		// are too few.
+		public Reply PayForFile(User u, string id)
 		{
-			Dictionary<string, string> file = Edition == "SUMATORI" ? FileByStage(stageId) : null;
-			int cost = file == null ? 0 : FileCost(u, file);
+			Dictionary<string, string> file = Edition == "SUMATORI" ? FileByStage(id) : null;
+			int cost = file != null ? FileCost(u, file) : Edition == "SUMATORI" ? MapInt(StCol(StSceneMaster(id), "consumed_hp")) : 0;
 			if (cost <= 0) return null;
 			return Spend(u, cost) ? null : Fail(400, "You do not have enough coins.");
 		}

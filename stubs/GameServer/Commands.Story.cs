@@ -166,7 +166,7 @@ namespace GameServer
 			string scene = StSceneFor(r, id);
 			// A scene the player may not read is refused (Commands.Map2.cs); a THIEF stage that costs coins is paid
 			// (Commands.Map.cs), a DETECT or MONEY scene its HP (a look of DETECT's reinvestigation is paid there,
-			// Commands.Result.cs), a SUMATORI file played from the map its coins (Commands.Map2.cs).
+			// Commands.Result.cs), a SUMATORI file played from the map or a chapter replayed its coins (Commands.Map2.cs).
 			Reply refused = (SceneLocked(r.User, scene) ? Fail(400, "This story is locked.") : null) ?? PayForStage(r.User, StStageOf(scene))
 				?? (r.User.ReturnedToInvestigation.Contains(StStageOf(scene)) ? null : PayForScene(r.User, scene)) ?? PayForFile(r.User, id);
 			return (object)refused ?? StScenario(r.User, scene, r["retry"] == "Y");
