@@ -34,7 +34,8 @@ using System.Collections.Generic;
 ///   "selects": [ { "local_id": "", "master_id": "", "link": "small id", "text": "", "type": "", "is_correct": "N" } ],
 ///   "selected": [ { "local_id": "", "link": "" } ],
 ///   "siori_idx": "", "siori_selection_info": "", "siori_selection_link": "", (a bookmark of the scene)
-///   "doubt_end_flag": "N"                                                  (THIEF: the stage's doubt part is passed)
+///   "doubt_end_flag": "N",                                                 (THIEF: the stage's doubt part is passed)
+///   "my_coin": 0, "free_coin": 0                                           (the coins left once the scene is paid)
 /// }
 /// page: "P" play, "Q" end, "S"/"SS" choice, "SD" doubt choice, "SR" route choice, "D" doubt,
 /// "DG" doubt result. A choice row shows the "selects" whose local_id is its action_id.
@@ -110,6 +111,7 @@ public class csLoadStoryManager : MonoBehaviour
 		}
 
 		JSONObject res = jsoUtil.jsoFind(jso, csConstantCode.RES_DATA);
+		csGameManager.parsingCoin(jso);
 		// THIEF: a stage marked for doubts starts with its doubt part until the server has its pass.
 		csDoubtPartKaitouSwapData doubtPart = C.kPROJECT == C.PROJECT.THIEF && !flag(res, "doubt_end_flag") ? doubtPartOf(str(res, "sce_master_id")) : null;
 		if (doubtPart != null)

@@ -179,6 +179,9 @@ namespace GameServer
 			StReadScenario(scene, out header, out lists);
 			var d = new Dictionary<string, object>(header);
 			d["sce_master_id"] = scene;
+			// The coins left once the scene is paid (csGameManager.parsingCoin).
+			d["my_coin"] = u.Coin;
+			d["free_coin"] = u.FreeCoin;
 			var m = StSceneMaster(scene);
 			if (!d.ContainsKey("scene_sub_title")) d["scene_sub_title"] = StCol(m, "scene_sub_title");
 			if (!d.ContainsKey("scene_end_flag")) d["scene_end_flag"] = StCol(m, "scene_ed_flag");

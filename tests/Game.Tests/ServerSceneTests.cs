@@ -127,17 +127,22 @@ public class ServerSceneTests
 		Assert.Contains("LiarId=22_01_01", screens[1]);
 	}
 
-	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken.
+	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken, and the coin list shows what is left;
+	// played again from its first row, its chapter's coins are taken again.
 	[Fact]
 	public void SumatoriReadOnTakesTheFilesCoins()
 	{
-		string state = Play.NewDocuments() + ".json";
-		string output = Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriMapFileCell#5 OnItemSelect\nwait\nframes 60\n"
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"
-			+ "tap SumatoriAskWhetherUseCoinPopup(Clone) OnPressedConfirmButton\nwait\nscreen", "GAME_SERVER_STATE=" + state);
+		const string File3 = "tap SumatoriMapFileCell#5 OnItemSelect\nwait\nframes 60\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n";
+		const string ToCoins = "frames 60\ntap StoryResultSumatoriStoryResult(Clone) OnPressedNextButton\nwait\nframes 60\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedTicketShop\nwait\nscreen\ntap CoinListPopup(Clone) OnClose\nwait\n";
+		const string Notices = "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + File3 + "tap Popup(Clone) OnYes\nwait\nscreen\n"
+			+ "tap SumatoriAskWhetherUseCoinPopup(Clone) OnPressedConfirmButton\nwait\nscreen\n" + Reads(2) + ToCoins + Notices
+			+ File3 + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedReplayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Reads(2) + ToCoins));
 
-		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", Play.Screens(output)[0]);
-		Assert.StartsWith("STORY\n", Play.Screens(output)[1]);
-		Assert.Contains("\"FreeCoin\":97", File.ReadAllText(state));
+		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", screens[0]);
+		Assert.StartsWith("STORY\n", screens[1]);
+		Assert.Contains("ticketCountLabel: \"97\"", screens[2]);
+		Assert.Contains("ticketCountLabel: \"94\"", screens[3]);
 	}
 }
