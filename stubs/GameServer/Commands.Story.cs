@@ -166,7 +166,7 @@ namespace GameServer
 			string scene = StSceneFor(r, id);
 			// A scene the player may not read is refused (Commands.Map2.cs); a THIEF stage that costs coins is paid
 			// (Commands.Map.cs), a DETECT or MONEY scene its HP (a look of DETECT's reinvestigation is paid there,
-			// Commands.Result.cs), a SUMATORI file played from the map its coins (Commands.Map2.cs).
+			// Commands.Result.cs), a SUMATORI file played from the map or a chapter replayed its coins (Commands.Map2.cs).
 			Reply refused = (SceneLocked(r.User, scene) ? Fail(400, "This story is locked.") : null) ?? PayForStage(r.User, StStageOf(scene))
 				?? (r.User.ReturnedToInvestigation.Contains(StStageOf(scene)) ? null : PayForScene(r.User, scene)) ?? PayForFile(r.User, id);
 			return (object)refused ?? StScenario(r.User, scene, r["retry"] == "Y");
@@ -179,6 +179,9 @@ namespace GameServer
 			StReadScenario(scene, out header, out lists);
 			var d = new Dictionary<string, object>(header);
 			d["sce_master_id"] = scene;
+			// The coins left once the scene is paid (csGameManager.parsingCoin).
+			d["my_coin"] = u.Coin;
+			d["free_coin"] = u.FreeCoin;
 			var m = StSceneMaster(scene);
 			if (!d.ContainsKey("scene_sub_title")) d["scene_sub_title"] = StCol(m, "scene_sub_title");
 			if (!d.ContainsKey("scene_end_flag")) d["scene_end_flag"] = StCol(m, "scene_ed_flag");
