@@ -127,8 +127,9 @@ public class GameHost
 
 	// Objects a prefab keeps hidden until the game shows them: DETECT2's reinvestigation layouts (the one the reply fills); its file
 	// page's chapter cards (those of the file's chapters) and its watch-ending buttons (once an ending is earned); THIEF's map
-	// tutorial overlays (csStoryMapThiefViaCoverFlowTutorialBase.Show).
+	// tutorial overlays (csStoryMapThiefViaCoverFlowTutorialBase.Show); the shop's tab pages (csShopPage.Init shows the one chosen).
 	static readonly string[] HiddenFields = { "csStoryResultDetect2Reinvestigation._3members", "csStoryResultDetect2Reinvestigation._4members",
+		"csShopPage._pages",
 		"csStoryMapDetectMapDetailPage._normalScenarios", "csStoryMapDetectMapDetailPage._watchTrueEndningButton",
 		"csStoryMapDetectMapDetailPage._watchAnotherEndningButton", "csStoryMapThiefViaCoverFlowController._tutorialSide",
 		"csStoryMapThiefViaCoverFlowController._tutorialGacha" };

@@ -144,19 +144,25 @@ public class EconomyTests
 		Assert.Contains("300001", C.GM().GameInfo.ItemInfo.NonConsumableItems);
 	}
 
-	// Job 25 (the DETECT shop, csShopPage): the HP drink at full HP is refused by the server and takes nothing; an item bought
-	// costs its price in coins; one dearer than the coins left is refused by the game before anything is sent.
+	// Job 25 (the DETECT shop, csShopPage): left without its item tab, the shop goes back to the map; the HP drink at full HP is
+	// refused by the server and takes nothing; an item bought costs its price in coins; one dearer than the coins left is
+	// refused by the game before anything is sent.
 	[Fact]
 	public void AShopBuyCostsItsPriceAndTooFewCoinsAreRefused()
 	{
+		string log;
 		string screen = Play.Host("DETECT", string.Join("\n",
 			"wait", "tap CheckTermPopup(Clone) OnAgree", "wait", "tap TopPage(Clone) OnTapToStart", "wait",
 			"tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait", "tap Popup(Clone) OnOk", "wait",
+			"tap DetectStoryMapPage(Clone) OnShop", "wait", "tap ShopPage(Clone) OnPrev", "wait",
 			"tap DetectStoryMapPage(Clone) OnShop", "wait", "screen", "tap ShopPage(Clone) OnTabItem", "wait",
 			"tap ItemItem0000", "wait", "screen", "tap Popup(Clone) OnYes", "wait", "screen", "tap Popup(Clone) OnOk", "wait",
 			"tap ItemItem0001", "wait", "tap Popup(Clone) OnYes", "wait", "screen",
 			"tap Popup(Clone) OnOk", "wait", "tap ItemItem0001", "wait", "screen", "tap Popup(Clone) OnNo", "wait",
-			"tap ItemItem0002", "wait", "screen"));
+			"tap ItemItem0002", "wait", "screen"), out log);
+		// Left, the shop goes back to the map, whose shop button opens it again.
+		Assert.DoesNotContain("no active object or GUI button named DetectStoryMapPage(Clone)", screen);
+		Assert.DoesNotContain("Exception:", log);
 		// Each tab shows its own rows only.
 		string[] screens = Play.Screens(screen);
 		Assert.Contains("GemItem0001: [button OnSelectedGem]", screens[0]);

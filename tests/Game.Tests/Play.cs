@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -110,6 +111,12 @@ public static class Play
 	// own unless a setting names one (GAME_SERVER_STATE) for two runs to share.
 	public static string Host(string project, string script, params string[] settings)
 	{
+		return Host(project, script, out _, settings);
+	}
+
+	// The same run, and the game's log (standard error, exceptions included).
+	public static string Host(string project, string script, out string log, params string[] settings)
+	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Root,
@@ -122,10 +129,12 @@ public static class Play
 		{
 			p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
 			p.StandardInput.Close();
-			p.ErrorDataReceived += (s, e) => { };
+			StringBuilder errors = new StringBuilder();
+			p.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
 			p.BeginErrorReadLine();
 			string output = p.StandardOutput.ReadToEnd();
-			p.WaitForExit(120000);
+			if (p.WaitForExit(120000)) p.WaitForExit();
+			lock (errors) log = errors.ToString();
 			return output;
 		}
 	}
