@@ -106,8 +106,9 @@ public class GameHost
 	static readonly Dictionary<string, string> NestedObjects = new Dictionary<string, string>
 	{
 		{ "csSumatoriAnotherStoryPopup.priceLabel", "priceRow" }, { "csCoinListItem._eventLabel", "_eventGameobject" },
-		// The download page's and DETECT2's map's pages lie in their scroll views.
+		// The download page's pages and DETECT2's and SUMATORI's map files lie in their scroll views.
 		{ "csResourcesDownloadLoding._grid", "_scrollView" }, { "csStoryMapDetect2MapPage._grid", "_scrollView" },
+		{ "csSumatoriMapPage._grid", "_scrollView" },
 		// The shop's lists lie on their tabs' pages.
 		{ "csShopPage._shopGem", "_pages0" }, { "csShopPage._shopItem", "_pages1" },
 		// A popup's button words lie on their buttons.
@@ -553,8 +554,8 @@ public class GameHost
 	}
 
 	// A finger put on NAME and lifted where TARGET is. In a scroll view the content moves by that much and, let go, the view
-	// centres its nearest child (NGUI's UICenterOnChild after a drag); elsewhere the finger is a touch (Input.touches) that
-	// moves over frames.
+	// reports the drag's end (onDragFinished: a centring centres its nearest child); elsewhere the finger is a touch
+	// (Input.touches) that moves over frames.
 	public bool Drag(string what)
 	{
 		string[] parts = what.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -566,7 +567,7 @@ public class GameHost
 			Transform frame = view.transform.parent ?? view.transform;
 			view.MoveRelative(frame.InverseTransformPoint(target.transform.position) - frame.InverseTransformPoint(go.transform.position));
 			EngineHost.RunFrame();
-			foreach (UICenterOnChild centre in view.GetComponentsInChildren<UICenterOnChild>()) centre.Recenter();
+			if (view.onDragFinished != null) view.onDragFinished();
 			EngineHost.RunFrames(30);
 			return true;
 		}

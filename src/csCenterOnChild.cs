@@ -19,6 +19,8 @@ public class csCenterOnChild : MonoBehaviour
 
 	protected virtual void Start()
 	{
+		// As NGUI's centring does: when a drag of the scroll view above ends, the child nearest the centre is centred.
+		NGUITools.FindInParents<UIScrollView>(gameObject).onDragFinished += Recenter;
 		if (_centeredObject == null)
 		{
 			Recenter();

@@ -147,6 +147,11 @@ public class UIScrollView : MonoBehaviour
 	/// <summary>There is no pointer input, so the view is never being dragged.</summary>
 	public bool isDragging { get { return false; } }
 
+	public delegate void OnDragNotification();
+
+	/// <summary>Called when the finger that dragged the view is lifted (the host's drag).</summary>
+	public OnDragNotification onDragFinished;
+
 	// A scroll view's panel always clips or at least constrains, as NGUI sets it.
 	void Awake()
 	{
@@ -316,7 +321,8 @@ public class UICenterOnChild : MonoBehaviour
 
 	bool FindScrollView()
 	{
-		if (mScrollView == null) mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+		// As NGUI's does, the centring recentres when a drag of its scroll view ends.
+		if (mScrollView == null && (mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject)) != null) mScrollView.onDragFinished += Recenter;
 		return mScrollView != null && mScrollView.panel != null;
 	}
 

@@ -16,6 +16,7 @@ public class EditionMapJobTests
 			+ "tap Detect2StoryMapPage(Clone) OnPressedPagePrev\nwait\ntap Detect2StoryMapPage(Clone) OnPressedPagePrev\nwait\n"
 			+ "tap Detect2StoryMapPage(Clone) OnPressedPagePrev\nwait\nscreen\n"
 			+ "tap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\nscreen\n"
+			+ "drag StoryMapDetectItem012 StoryMapDetectItem011\nwait\ntap Detect2StoryMapPage(Clone) OnPressedPageNext\nwait\nscreen\n"
 			+ "tap StoryMapDetectItem013 OnItemSelect\nwait\nscreen\n"
 			+ "tap StoryMapDetectItem011 OnItemSelect\nwait\n"
 			+ "tap DetectStoryMapDetailPage(Clone) OnPressedBuyFileButton\nwait\nscreen\n"
@@ -26,12 +27,15 @@ public class EditionMapJobTests
 		Assert.Contains("_buttonNext: [button OnPressedPageNext]", screens[0]);
 		Assert.DoesNotContain("_buttonPrev", screens[0]);
 		Assert.Contains("_buttonPrev: [button OnPressedPagePrev]", screens[1]);
+		// A swipe on to the third file centres it: Next steps from there to the last, where only Prev shows.
+		Assert.Contains("_buttonPrev: [button OnPressedPagePrev]", screens[2]);
+		Assert.DoesNotContain("_buttonNext", screens[2]);
 		// The coming-soon file does not open.
-		Assert.DoesNotContain("DetectStoryMapDetailPage", screens[2]);
-		Assert.Contains("[popup csStoryBuyFilePopup]", screens[3]);
-		Assert.Contains("TicketCountLabel: \"100\"", screens[3]);
-		Assert.StartsWith("LOAD_STORY", screens[4]);
-		Assert.Contains("SceMasterId=21_01_01 IsHead=False", screens[4]);
+		Assert.DoesNotContain("DetectStoryMapDetailPage", screens[3]);
+		Assert.Contains("[popup csStoryBuyFilePopup]", screens[4]);
+		Assert.Contains("TicketCountLabel: \"100\"", screens[4]);
+		Assert.StartsWith("LOAD_STORY", screens[5]);
+		Assert.Contains("SceMasterId=21_01_01 IsHead=False", screens[5]);
 	}
 
 	// DETECT2: the map's notice button opens the server's notice page.
@@ -52,7 +56,7 @@ public class EditionMapJobTests
 			+ "tap SumatoriInfoRoomPage(Clone) OnPressedAnotherStory\nwait\nscreen\n"
 			+ "tap SumatoriAnotherStoryListPopup(Clone) OnPressedCancelButton\nwait\n"
 			+ "tap SumatoriInfoRoomPage(Clone) OnClose\nwait\n"
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ "drag SumatoriMapFileCell#2 SumatoriMapFileCell\nwait\n"
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedThumbnail\nwait\nscreen\n"
 			+ "tap Popup(Clone) OnOk\nwait\n"
@@ -63,8 +67,10 @@ public class EditionMapJobTests
 		// The sub story opened with points is offered; the one sold for money waits until bought.
 		Assert.Contains("_labelTitle: \"Sub story: The letter\"", screens[0]);
 		Assert.DoesNotContain("Sub story: The witness", screens[0]);
-		// The second file stays shut until the first is solved: play does nothing, the cover says why.
+		// A swipe on to the second file centres it, and it stays shut until the first is solved: play does nothing, the cover
+		// says why; Prev steps back from it to the first, which plays.
 		Assert.StartsWith("STORY_MAP", screens[1]);
+		Assert.Contains("_buttonPrev: [button OnPressedPagePrev]", screens[1]);
 		Assert.Contains("Solve file #11 first to open this file.", screens[1]);
 		Assert.StartsWith("LOAD_STORY", screens[2]);
 		Assert.Contains("SceMasterId=11_01_01 ", screens[2]);
