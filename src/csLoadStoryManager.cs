@@ -194,9 +194,6 @@ public class csLoadStoryManager : MonoBehaviour
 		{
 			_storyDatas.setData(sceMasterId, stageTitle, stageSubTitle, sceneSubTitle, stageEnd, sceneEnd, routeEnd, seasonEnd, endType, firstBadEnd);
 		}
-		// The story's header (csStoryTitle, csStoryUserStatusView.resetTitles) names the scene loaded, a retry's too.
-		C.GM().GameInfo.CurrentStoryInfo.setSceneMasterId(sceMasterId);
-		C.GM().GameInfo.CurrentStoryInfo.SceneSubTitle = sceneSubTitle;
 
 		// A bookmark of this scene: reading starts at its row.
 		SioriData siori = _storyDatas.getSioriData<SioriData>();

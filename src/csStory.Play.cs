@@ -177,11 +177,6 @@ public partial class csStory : csSceneBase
 			return;
 		}
 		_boolAutoPlay = GM.GameInfo.AutoPlay;
-		// The scene being played is the current story (the scene end reads the next one there).
-		if (!string.IsNullOrEmpty(_storyDatas.SceneMasterId))
-		{
-			GM.GameInfo.CurrentStoryInfo.setSceneMasterId(_storyDatas.SceneMasterId);
-		}
 		_draw.Init(_dataManager);
 		GM.StopLoading();
 

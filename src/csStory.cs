@@ -24,6 +24,11 @@ public partial class csStory : csSceneBase
     /// </summary>
     private void evCompleteLoad()
     {
+        // The scene taken here to be played is the current story: the header (csStoryTitle, resetTitles) names it, and
+        // the scene end reads the next one there.
+        GM.GameInfo.CurrentStoryInfo.setSceneMasterId(_storyDatas.SceneMasterId);
+        GM.GameInfo.CurrentStoryInfo.SceneSubTitle = _storyDatas.SceneSubTitle;
+        GM.GameInfo.CurrentStoryInfo.StageTitle = _storyDatas.StageTitle;
         _userStatusView.CommitView();
         // With no story rows, the NODATA popup is shown and its OK button returns home. Nothing
         // from the else branch runs.

@@ -22,9 +22,12 @@ public class DataReachTests
 	// The last choice's wrong answer: its bad end, which ends the season, is read to its end.
 	internal const string ThiefToSeasonBadEnd = ThiefToLastChoice + "tap SelectThiefNormal(Clone) OnSelect02\nwait\nframes 900\nwait\n";
 
+	// THIEF's first start read to the first choice.
+	internal const string ThiefToFirstChoice = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
+		+ "tap Popup(Clone) OnOk\nwait\nframes 300\n";
+
 	// THIEF's first start: the first choice's wrong answer leads to the first bad end, read to its end.
-	internal const string ThiefToFirstBadEnd = "wait\ntap CheckTermPopup(Clone) OnAgree\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n"
-		+ "tap Popup(Clone) OnOk\nwait\nframes 300\ntap SelectThiefNormal(Clone) OnSelect02\nwait\nframes 600\nwait\n";
+	internal const string ThiefToFirstBadEnd = ThiefToFirstChoice + "tap SelectThiefNormal(Clone) OnSelect02\nwait\nframes 600\nwait\n";
 
 	// A first start on a new device played in this process by the host's commands.
 	internal static GameHost Playing(string script)

@@ -126,7 +126,8 @@ public class OwnCodeTests
 		Assert.DoesNotContain("Quit the game?", screens[1]);
 	}
 
-	// THIEF: a side story read to its end and played again from the map's side story list starts at its beginning.
+	// THIEF: a side story read to its end and played again from the map's side story list starts at its beginning, under
+	// its title.
 	[Fact]
 	public void ASideStoryReadAgainStartsAtItsBeginning()
 	{
@@ -139,7 +140,9 @@ public class OwnCodeTests
 			host.Tap("AnotherStoryListPage(Clone) OnPlay");
 			host.Run("wait");
 			host.Run("frames 30");
-			Assert.Contains("\"A quiet day at the cafe.\"", host.Screen());
+			string screen = host.Screen();
+			Assert.Contains("\"A quiet day at the cafe.\"", screen);
+			Assert.Contains("_labelStageSubTitle: \"Side story 1\"", screen);
 			StoryTests.Tap(host);
 			StoryTests.Tap(host);
 		}

@@ -112,8 +112,9 @@ public class StoryTests
 		Assert.Contains("A painting is gone? / Again?", host.Screen());
 	}
 
-	// SUMATORI's first file whose first chapter has no rows (its file left out of a copy of the data): the loading says the
-	// story could not be read, and its OK leaves the loading.
+	// THIEF's first scene read through its choice to the next, whose scenario has no rows (its file left out of a copy of the
+	// data): the loading says the story could not be read, and its OK leaves the loading for the scene read before, which
+	// plays again under its own header.
 	[Fact]
 	public void AnEmptyScenarioIsReportedAndLeavesTheLoading()
 	{
@@ -122,14 +123,16 @@ public class StoryTests
 		{
 			string copy = System.IO.Path.Combine(data, System.IO.Path.GetRelativePath(System.IO.Path.Combine(Play.Root, "data"), file));
 			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copy));
-			if (!copy.EndsWith("11_01_01_01_01.xml")) System.IO.File.Copy(file, copy);
+			if (!copy.EndsWith("01_01_01_02_01.xml")) System.IO.File.Copy(file, copy);
 		}
-		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
-			+ "tap Popup(Clone) OnYes\nwait\nscreen\ntap Popup(Clone) OnOk\nwait\nscreen", "GAME_DATA_DIR=" + data));
+		string[] screens = Play.Screens(Play.Host("THIEF", DataReachTests.ThiefToFirstChoice + "tap SelectThiefNormal(Clone) OnSelect01\nwait\nframes 600\nwait\n"
+			+ "screen\ntap Popup(Clone) OnOk\nwait\nframes 300\nscreen", "GAME_DATA_DIR=" + data));
 
 		Assert.StartsWith("LOAD_STORY", screens[0]);
 		Assert.Contains("\"The story data could not be read. / (code 7507)\"", screens[0]);
-		Assert.False(screens[1].StartsWith("LOAD_STORY"));
+		Assert.StartsWith("STORY\n", screens[1]);
+		Assert.Contains("_labelTitle: \"Chapter 1-1\"", screens[1]);
+		Assert.Contains("_labelSceneSubTitle: \"Scene 1\"", screens[1]);
 	}
 
 	// The header's one menu (csStoryMenuMoney, THIEF's branches): it opens and closes on its clip, and its map button, once
