@@ -37,7 +37,11 @@ public class csFirstBadEndReturnCompletePage : csFullSCComponentBase {
 						delegate(string key) {
 								// Only the yes button moves the scene; no closes the dialog and
 								// does nothing.
-								this.GM.MoveScene( csGameManager.SceneState.READY_STORY, new csSceneSwapData() );
+								// THIEF's ready page names the chapter the server returned the player to, as the map names it.
+								ThiefStageData stage = GM.StrMgr.SceStage.getThiefStageData( GM.GameInfo.CurrentStoryInfo.SeasonRouteStageNo );
+								csReadyStorySwapData ready = new csReadyStorySwapData( csGameManager.SceneState.STORY, 0, 0 );
+								ready.ThiefData.setData( stage.StageId, stage.StageTitle, stage.StageSubTitle );
+								this.GM.MoveScene( csGameManager.SceneState.READY_STORY, ready );
 						}, null,
 						csGameManager.GetLocalString("TE000004"),csGameManager.GetLocalString("TE000005"));
 		}

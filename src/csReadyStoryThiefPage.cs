@@ -45,9 +45,9 @@ public class csReadyStoryThiefPage : csFullSCComponentBase {
   }
 
   public void OnMoveStory() {
-    // Only logs the stage id; no scene change happens here.
     UnityEngine.Debug.Log("MOVEMOVE = " + _data.StageId);
-
+    // The chapter plays as the map plays it, from where the server has the player.
+    GameHandlerThief.moveMainStory(csGameManager.SceneState.STORY_MAP, _data.StageId, 0);
   }
   #endregion
 }

@@ -451,12 +451,14 @@ namespace GameServer
 		}
 
 		// Back to the choice before the bad end: neither the bad-end scene nor the scene whose choice led to it is counted as
-		// read, so that scene is served again.
+		// read, so that scene is served again, and it is the scene the player is on.
 		object StReturnToBranch(Request r)
 		{
-			r.User.EndedScenes.Remove(StBranchOf(r.User));
+			string branch = StBranchOf(r.User);
+			r.User.EndedScenes.Remove(branch);
 			r.User.EndedScenes.Remove(r.User.CurrentScene);
 			r.User.Sioris.Remove(r.User.CurrentScene);
+			r.User.CurrentScene = branch;
 			return UserState(r.User);
 		}
 

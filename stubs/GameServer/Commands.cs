@@ -41,7 +41,8 @@ namespace GameServer
 			_commands["/apiResource/lastFiles"] = LastFiles;
 			_commands["/apiUser/loginWithoutId"] = LoginWithoutId;
 			_commands["/apiMy/endTutorial"] = EndTutorial;
-			_commands["/apiMy/getUserState"] = r => UserState(r.User);
+			// The user's state names the scene the player is on (Commands.Story.cs), for jsoParsingSenarioDefaultInfo.
+			_commands["/apiMy/getUserState"] = r => { var d = UserState(r.User); if (r.User.CurrentScene.Length > 0) d["sce_master_id"] = r.User.CurrentScene; return d; };
 			_commands["/apiMy/getUserHp"] = r => UserState(r.User);
 			_commands["/apiMy/pushConnectUsers"] = r => Ok();
 			_commands["/apiUser/setActiveLog"] = r => Ok();

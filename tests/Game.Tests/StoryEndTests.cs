@@ -109,12 +109,14 @@ public class StoryEndTests
 	}
 
 	// THIEF: a first bad end (the server's first_bad_end_flag; the first choice's wrong answer) offers the return before
-	// its end is sent: the return goes to the server, the page telling of it leads home (the map), and the bad end is not
-	// counted as read; the stage played again offers its choice again.
+	// its end is sent: the return goes to the server, and the bad end is not counted as read. The page telling of it offers
+	// the chapter now: its ready page names the chapter, its back goes back to the story, its start reads the chapter again
+	// to its choice. The page's other button leads home (the map), where the stage played again offers its choice again.
 	[Fact]
 	public void ThiefFirstBadEndReturnsToTheBranch()
 	{
 		GameHost host = DataReachTests.Playing(DataReachTests.ThiefToFirstBadEnd);
+		void Do(string script) { foreach (string line in script.Split('\n')) host.Run(line); }
 		Assert.Contains("FirstBadEndPage(Clone): [page csFirstBadEndPage] buttons: OnReturn OnEndScene", host.Screen());
 
 		host.Tap("FirstBadEndPage(Clone) OnReturn");
@@ -123,8 +125,21 @@ public class StoryEndTests
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/returnToBranchFromBad") + 1]);
 		Assert.DoesNotContain("01_09_01_01_01", host.Server.Users.Values.Single().EndedScenes);
 		Assert.Null(GameHost.Find("FirstBadEndPage(Clone)"));
-		host.Tap("FirstBadEndReturnCompletePage(Clone) OnMoveHome");
-		host.Run("wait");
+		host.Tap("FirstBadEndReturnCompletePage(Clone) OnStory");
+		Assert.Contains("lbMessageOnly: \"Play chapter 01-01 again now?\"", host.Screen());
+		Do("tap Popup(Clone) OnYes\nwait");
+		string ready = host.Screen();
+		Assert.Contains("ReadyStoryPage(Clone): [page csReadyStoryThiefPage]", ready);
+		Assert.Contains("_labelStageTitle: \"Stage 1\"", ready);
+		Assert.Contains("_labelStageSubTitle: \"The first case\"", ready);
+		Do("tap ReadyStoryPage(Clone) OnMoveBack\nwait\nframes 600\nwait");
+		Assert.Contains("FirstBadEndPage(Clone)", host.Screen());
+		Do("tap FirstBadEndPage(Clone) OnReturn\nwait\ntap FirstBadEndReturnCompletePage(Clone) OnStory\ntap Popup(Clone) OnYes\nwait\n"
+			+ "tap ReadyStoryPage(Clone) OnMoveStory\nwait\nframes 300");
+		Assert.Contains("_labelQuestion: \"Where do we start?\"", host.Screen());
+
+		Do("tap SelectThiefNormal(Clone) OnSelect02\nwait\nframes 600\nwait\ntap FirstBadEndPage(Clone) OnReturn\nwait\n"
+			+ "tap FirstBadEndReturnCompletePage(Clone) OnMoveHome\nwait");
 		// Home is the map.
 		Assert.Equal("STORY_MAP", Play.Scene);
 		Assert.Contains("Where do we start?", PlayFirstCard(host));
