@@ -332,8 +332,9 @@ namespace GameServer
 		// are too few.
 		public Reply PayForFile(User u, string id)
 		{
-			Dictionary<string, string> file = Edition == "SUMATORI" ? FileByStage(id) : null;
-			int cost = file != null ? FileCost(u, file) : Edition == "SUMATORI" ? MapInt(StCol(StSceneMaster(id), "consumed_hp")) : 0;
+			if (Edition != "SUMATORI") return null;
+			Dictionary<string, string> file = FileByStage(id);
+			int cost = file != null ? FileCost(u, file) : MapInt(StCol(StSceneMaster(id), "consumed_hp"));
 			if (cost <= 0) return null;
 			return Spend(u, cost) ? null : Fail(400, "You do not have enough coins.");
 		}
