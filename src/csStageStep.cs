@@ -37,6 +37,10 @@ public class csStageStep : csXmlParserBase
 	{
 		return true;
 	}
+	protected override string listKey()
+	{
+		return kKEY_SCE_STAGE_ID;
+	}
 	protected override string getXmlFileName()
 	{
 		return "XML/t_stage_step";

@@ -53,7 +53,7 @@ public class csSumatoriStoryMapMenuPopup : csPopupComponentBase
 	public void OnShop()
 	{
 		OnClose();
-		GM.MoveScene(csGameManager.SceneState.SHOP, new csSceneSwapData(GM.eSceneState, 0, 0));
+		csSumatoriShopPage.ShowCoin();
 	}
 
 	public void OnHelp()

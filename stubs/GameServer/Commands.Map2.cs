@@ -170,7 +170,8 @@ namespace GameServer
 			res["sale_end_time"] = "";
 			res["notice_latest_idx"] = Notices().ConvertAll(n => MapInt(n[0])).DefaultIfEmpty(0).Max();
 			res["unread_notice_cnt"] = UnreadNotices(u).ToString();
-			res["focus_stage_id"] = "";
+			// The map comes back on the file the player played last.
+			res["focus_stage_id"] = StStageOf(u.CurrentScene);
 			res["file_list"] = list;
 			return res;
 		}
@@ -366,11 +367,21 @@ namespace GameServer
 					{ "scene_thumbnail_ver", 0 }, { "clear_flag", status == "Z" ? "Y" : "N" }, { "consumed_hp", MapInt(MapCol(scenes[i], "consumed_hp")) },
 				});
 			}
-			Dictionary<string, string> scene = scenes.Find(s => MapCol(s, "sce_master_id") == current);
-			Dictionary<string, string> stage = scene == null ? null : MapTable("t_sce_stage").Find(s => MapCol(s, "sce_stage_id") == MapCol(scene, "sce_stage_id"));
-			Dictionary<string, string> route = scene == null ? null : MapTable("t_sce_route").Find(s => MapCol(s, "sce_route_id") == current.Substring(0, 2));
 			d["sce_status"] = "";
-			d["sce_master_id"] = current;
+			SceneFields(d, current);
+			d["map_first_time"] = "N";
+			d["map_user_list_cnt"] = list.Count;
+			d["map_user_list"] = list;
+		}
+
+		// A scene's id, HP and titles as csGameManager.jsoParsingSenarioDefaultInfo reads them: its t_sce_master row, its
+		// stage's and its route's (the route whose id begins the scene's).
+		public void SceneFields(Dictionary<string, object> d, string id)
+		{
+			Dictionary<string, string> scene = MapTable("t_sce_master").Find(s => MapCol(s, "sce_master_id") == id);
+			Dictionary<string, string> stage = scene == null ? null : MapTable("t_sce_stage").Find(s => MapCol(s, "sce_stage_id") == MapCol(scene, "sce_stage_id"));
+			Dictionary<string, string> route = scene == null ? null : MapTable("t_sce_route").Find(s => id.StartsWith(MapCol(s, "sce_route_id") + "_"));
+			d["sce_master_id"] = id;
 			d["route_title"] = route == null ? "" : MapCol(route, "route_title");
 			d["route_sub_title"] = route == null ? "" : MapCol(route, "route_sub_title");
 			d["stage_title"] = stage == null ? "" : MapCol(stage, "stage_title");
@@ -381,9 +392,6 @@ namespace GameServer
 			d["scene_thumbnail"] = "";
 			d["scene_thumbnail_url"] = "";
 			d["scene_thumbnail_ver"] = 0;
-			d["map_first_time"] = "N";
-			d["map_user_list_cnt"] = list.Count;
-			d["map_user_list"] = list;
 		}
 
 		// MONEY's scene list (csStoryMapMoneySceneListPage) is opened by no page of the game (its initData has no caller;

@@ -41,8 +41,8 @@ namespace GameServer
 			_commands["/apiResource/lastFiles"] = LastFiles;
 			_commands["/apiUser/loginWithoutId"] = LoginWithoutId;
 			_commands["/apiMy/endTutorial"] = EndTutorial;
-			// The user's state names the scene the player is on (Commands.Story.cs), for jsoParsingSenarioDefaultInfo.
-			_commands["/apiMy/getUserState"] = r => { var d = UserState(r.User); if (r.User.CurrentScene.Length > 0) d["sce_master_id"] = r.User.CurrentScene; return d; };
+			// The user's state names the scene the player is on (Commands.Story.cs) with its titles, for jsoParsingSenarioDefaultInfo.
+			_commands["/apiMy/getUserState"] = r => { var d = UserState(r.User); if (r.User.CurrentScene.Length > 0) SceneFields(d, r.User.CurrentScene); return d; };
 			_commands["/apiMy/getUserHp"] = r => UserState(r.User);
 			_commands["/apiMy/pushConnectUsers"] = r => Ok();
 			_commands["/apiUser/setActiveLog"] = r => Ok();

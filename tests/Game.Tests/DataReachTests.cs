@@ -149,7 +149,7 @@ public class DataReachTests
 			+ "tap StoryResultSumatoryOpenedStoryPopup(Clone) OnPressedCancelButton\nwait\n" + Play.SumatoriResultNext
 			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\ntap Popup(Clone) OnYes\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\n"
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Play.Read + Play.Read + Play.Read
-			+ "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n"
 			+ "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\ndrag LiarItem0000_1 _mindArea\nwait\n"
 			+ "drag LiarItem0001_2 _bodyArea\nwait\ntap _buttonDicision\nwait\ntap StoryResultSumatoriLiarsOutroGood(Clone) OnButtonNext\nwait\n"
 			+ Play.Read + Play.Read + "frames 600\nwait\n" + Play.Read + "frames 200\nscreen\n" + Play.SumatoriResultNext

@@ -108,17 +108,17 @@ public class HostScreenTests
 		Assert.StartsWith("STORY_MAP", screens[2]);
 	}
 
-	// SUMATORI's second file played again from the start reads its first chapter; the file ends in the mind-liar: suspects
-	// dragged onto the mind and the body open the decision, which is sent.
+	// SUMATORI's second file played again from the start (the map comes back on it) reads its first chapter; the file ends in
+	// the mind-liar: suspects dragged onto the mind and the body open the decision, which is sent.
 	[Fact]
 	public void SumatoriMindLiarSuspectsAreDraggedOntoTheTargetsAndDecided()
 	{
-		const string PlaySecondFile = "tap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n";
+		const string PlayAgain = "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n";
 		string[] screens = Play.Screens(Play.Host("SUMATORI", SumatoriFirstFileSolved
-			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\ntap Popup(Clone) OnYes\nwait\n" + PlaySecondFile
-			+ "tap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
-			+ PlaySecondFile + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedReplayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"
-			+ Read + Read + Read + PlaySecondFile + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n"
+			+ "tap StoryResultSumatoriQuiz(Clone) OnSkip\nwait\ntap Popup(Clone) OnYes\nwait\ntap SumatoriStoryMapPage(Clone) OnPressedPageNext\nwait\n"
+			+ PlayAgain + "tap Popup(Clone) OnYes\nwait\n" + Read + Read + Read
+			+ PlayAgain + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedReplayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"
+			+ Read + Read + Read + PlayAgain + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedContinueButton\nwait\nscreen\n"
 			+ "drag LiarItem0000_1 _mindArea\nwait\nscreen\ndrag LiarItem0002_3 _bodyArea\nwait\nscreen\ntap _buttonDicision\nwait\nscreen"));
 
 		Assert.StartsWith("STORY\n", screens[0]);

@@ -114,16 +114,22 @@ public class OwnCodeTests
 		Assert.DoesNotContain("_items1", screen);
 	}
 
-	// SUMATORI: the back key closes the map's menu and leaves the map's own question to quit unasked.
+	// SUMATORI: the back key closes the map's menu and leaves the map's own question to quit unasked. The menu's shop shows
+	// the coin list over the map, and its close goes back to the map.
 	[Fact]
 	public void TheBackKeyClosesTheSumatoriMapMenu()
 	{
-		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriStoryMapPage(Clone) OnPressedMenuOpenButton\nwait\n"
-			+ "screen\nkey escape\nwait\nscreen\n"));
+		const string Menu = "tap SumatoriStoryMapPage(Clone) OnPressedMenuOpenButton\nwait\n";
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + Menu + "screen\nkey escape\nwait\nscreen\n"
+			+ Menu + "tap SumatoriStoryMapMenuPopup(Clone) OnShop\nwait\nscreen\ntap SumatoriShopPage(Clone) OnClose\nwait\nscreen\n"));
 
 		Assert.Contains("[popup csSumatoriStoryMapMenuPopup]", screens[0]);
 		Assert.DoesNotContain("[popup csSumatoriStoryMapMenuPopup]", screens[1]);
 		Assert.DoesNotContain("Quit the game?", screens[1]);
+		Assert.Contains("CoinListPopup(Clone): [popup csCoinListPopup]", screens[2]);
+		Assert.Contains("_labelCoinName: \"10 coins\"", screens[2]);
+		Assert.StartsWith("STORY_MAP", screens[3]);
+		Assert.DoesNotContain("SumatoriShopPage", screens[3]);
 	}
 
 	// THIEF: a side story read to its end and played again from the map's side story list starts at its beginning, under

@@ -129,21 +129,28 @@ public class ServerSceneTests
 	}
 
 	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken, and the coin list shows what is left;
-	// played again from its first row, its chapter's coins are taken again.
+	// the map comes back on it, and played again from its first row, its chapter's coins are taken again. With too few
+	// coins left the replay tells what the file still needs.
 	[Fact]
 	public void SumatoriReadOnTakesTheFilesCoins()
 	{
-		const string File3 = "tap SumatoriMapFileCell#5 OnItemSelect\nwait\nframes 60\ntap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\n";
+		const string Replay = "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap SumatoriReplayOrContinuePopup(Clone) OnPressedReplayButton\nwait\ntap Popup(Clone) OnYes\nwait\n";
 		const string ToCoins = "frames 60\ntap StoryResultSumatoriStoryResult(Clone) OnPressedNextButton\nwait\nframes 60\n"
 			+ "tap SumatoriStoryMapPage(Clone) OnPressedTicketShop\nwait\nscreen\ntap CoinListPopup(Clone) OnClose\nwait\n";
 		const string Notices = "tap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\ntap Popup(Clone) OnOk\nwait\n";
-		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + File3 + "tap Popup(Clone) OnYes\nwait\nscreen\n"
+		string state = Play.NewDocuments() + ".json";
+		string[] device = { "GAME_DATA_PATH=" + state + "-device", "GAME_SERVER_STATE=" + state };
+		string[] screens = Play.Screens(Play.Host("SUMATORI", Play.EditionStart + "tap SumatoriMapFileCell#5 OnItemSelect\nwait\nframes 60\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen\n"
 			+ "tap SumatoriAskWhetherUseCoinPopup(Clone) OnPressedConfirmButton\nwait\nscreen\n" + Reads(2) + ToCoins + Notices
-			+ File3 + "tap SumatoriReplayOrContinuePopup(Clone) OnPressedReplayButton\nwait\ntap Popup(Clone) OnYes\nwait\n" + Reads(2) + ToCoins));
+			+ Replay + Reads(2) + ToCoins, device));
+		File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(state), "\"FreeCoin\":\\d+", "\"FreeCoin\":1"));
+		string noCoins = Play.Host("SUMATORI", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap Popup(Clone) OnOk\nwait\n" + Replay + "screen", device);
 
 		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", screens[0]);
 		Assert.StartsWith("STORY\n", screens[1]);
 		Assert.Contains("ticketCountLabel: \"97\"", screens[2]);
 		Assert.Contains("ticketCountLabel: \"94\"", screens[3]);
+		Assert.Contains("labelNeededTicketToClear: \"3 more coins are needed to finish this file.\"", noCoins);
 	}
 }

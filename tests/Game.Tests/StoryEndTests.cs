@@ -109,9 +109,9 @@ public class StoryEndTests
 	}
 
 	// THIEF: a first bad end (the server's first_bad_end_flag; the first choice's wrong answer) offers the return before
-	// its end is sent: the return goes to the server, and the bad end is not counted as read. The page telling of it offers
-	// the chapter now: its ready page names the chapter, its back goes back to the story, its start reads the chapter again
-	// to its choice. The page's other button leads home (the map), where the stage played again offers its choice again.
+	// its end is sent: the return goes to the server, and the bad end is not counted as read. The page telling of it names
+	// the chapter and offers it now: its ready page names the chapter, its back goes back to the story, its start reads the
+	// chapter again to its choice. The page's other button leads home (the map), where the stage played again offers its choice again.
 	[Fact]
 	public void ThiefFirstBadEndReturnsToTheBranch()
 	{
@@ -125,6 +125,7 @@ public class StoryEndTests
 		Assert.Equal("/apiMy/getUserState", log[log.IndexOf("/apiScenario/returnToBranchFromBad") + 1]);
 		Assert.DoesNotContain("01_09_01_01_01", host.Server.Users.Values.Single().EndedScenes);
 		Assert.Null(GameHost.Find("FirstBadEndPage(Clone)"));
+		Assert.Contains("_labelInfo: \"Stage 1\"", host.Screen());
 		host.Tap("FirstBadEndReturnCompletePage(Clone) OnStory");
 		Assert.Contains("lbMessageOnly: \"Play chapter 01-01 again now?\"", host.Screen());
 		Do("tap Popup(Clone) OnYes\nwait");
