@@ -29,6 +29,7 @@ public partial class csStory : csSceneBase
         GM.GameInfo.CurrentStoryInfo.setSceneMasterId(_storyDatas.SceneMasterId);
         GM.GameInfo.CurrentStoryInfo.SceneSubTitle = _storyDatas.SceneSubTitle;
         GM.GameInfo.CurrentStoryInfo.StageTitle = _storyDatas.StageTitle;
+        GM.GameInfo.CurrentStoryInfo.StageSubTitle = _storyDatas.StageSubTitle;
         _userStatusView.CommitView();
         // With no story rows, the NODATA popup is shown and its OK button returns home. Nothing
         // from the else branch runs.

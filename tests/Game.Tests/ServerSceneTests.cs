@@ -130,7 +130,7 @@ public class ServerSceneTests
 
 	// SUMATORI: file 3 asks coins to read on (100 -> 97); played, they are taken, and the coin list shows what is left;
 	// the map comes back on it, and played again from its first row, its chapter's coins are taken again. With too few
-	// coins left the replay tells what the file still needs.
+	// coins left the replay tells what the file still needs, and the first file played then is headed by its own titles.
 	[Fact]
 	public void SumatoriReadOnTakesTheFilesCoins()
 	{
@@ -145,12 +145,15 @@ public class ServerSceneTests
 			+ "tap SumatoriAskWhetherUseCoinPopup(Clone) OnPressedConfirmButton\nwait\nscreen\n" + Reads(2) + ToCoins + Notices
 			+ Replay + Reads(2) + ToCoins, device));
 		File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(state), "\"FreeCoin\":\\d+", "\"FreeCoin\":1"));
-		string noCoins = Play.Host("SUMATORI", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap Popup(Clone) OnOk\nwait\n" + Replay + "screen", device);
+		string[] second = Play.Screens(Play.Host("SUMATORI", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap Popup(Clone) OnOk\nwait\n" + Replay + "screen\n"
+			+ "tap SumatoriYouHaveNoTicket(Clone) OnPressedCancelButton\nwait\ntap SumatoriMapFileCell OnItemSelect\nwait\nframes 60\n"
+			+ "tap SumatoriStoryMapPage(Clone) OnPressedPlayButton\nwait\ntap Popup(Clone) OnYes\nwait\nscreen", device));
 
 		Assert.Contains("CountLabel: \"[b][088A4B]100[-]->97[/b]\"", screens[0]);
 		Assert.StartsWith("STORY\n", screens[1]);
 		Assert.Contains("ticketCountLabel: \"97\"", screens[2]);
 		Assert.Contains("ticketCountLabel: \"94\"", screens[3]);
-		Assert.Contains("labelNeededTicketToClear: \"3 more coins are needed to finish this file.\"", noCoins);
+		Assert.Contains("labelNeededTicketToClear: \"3 more coins are needed to finish this file.\"", second[0]);
+		Assert.Contains("_labelStageSubTitle: \"The request\"", second[1]);
 	}
 }
