@@ -99,8 +99,8 @@ public static class CollectionExtension
 		if (dic != null && dic.Contains(key))
 		{
 			object obj = dic[key];
-			// Only a true bool counts; the string "true" or 1 gives false. A null value throws.
-			if (obj.GetType() == typeof(bool))
+			// Only a true bool counts; the string "true" or 1 gives false. A null value gives false.
+			if (obj != null && obj.GetType() == typeof(bool))
 			{
 				return (bool)obj;
 			}
