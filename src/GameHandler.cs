@@ -260,10 +260,8 @@ public class GameHandlerThief : GameHandler {
 		// 얼마나 부족한지 메시지
 		// 보유 팬텀이 체크 항목으로 충족하지 않을 경우 부족을 알림, 이후 경우에 따라 그냥 씬을 진행시키는 형태로.
 		} else if ( curCoin > 0 ) {
-			// With auto use on and too little HP but some coins, nothing is called and the flow
-			// stops here.
-			if ( isAutoUseHP ) {
-			} else {
+			// Too little HP but some coins: the player is asked whether to use coins, with auto use
+			// on or off (auto use only skips the ticket prompt above).
 				csPopup.showPopupYESNO("key", csGameManager.GetString("IT000001"), csGameManager.GetString("IT000002"),
 						(string key)=>{
 							if ( useTicketAndMoveNext != null ) {
@@ -281,7 +279,6 @@ public class GameHandlerThief : GameHandler {
 							}
     					}
 	    		);
-			}
 		}
 		
 		// 보유하고 있는 팬텀이 부족함.
