@@ -281,9 +281,8 @@ public class SceneData
                     }
                     position = source[1];
                     color = NGUIMath.HexToColor(uint.Parse(source[2], NumberStyles.HexNumber));
-                    // Parsed with the current culture, so the decimal separator depends on the
-                    // device locale.
-                    intensity = float.Parse(source[3]);
+                    // Parsed with the invariant culture, so the decimal separator is always '.'.
+                    intensity = float.Parse(source[3], CultureInfo.InvariantCulture);
                     animation = source.Length > 4 ? source[4] : string.Empty;
                 }
             }
@@ -697,8 +696,8 @@ public class SceneData
 		public void InitIMG(string data, SpriteType t, string frontImg, string centerImg, string rearImg, Vector2 size,
             string failFaceId, string uCharNo, string shader, string quality)
 		{
-            // failFaceId is not passed on, so doubtFailFaceId is set to null here for IMG sprites.
-            this.Init(data, t, frontImg, centerImg, rearImg, size, null);
+            // failFaceId is passed on, so doubtFailFaceId is set from it here for IMG sprites.
+            this.Init(data, t, frontImg, centerImg, rearImg, size, failFaceId);
 			this.uCharNo = uCharNo;
 			this.shader = shader;
 			

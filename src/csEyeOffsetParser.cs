@@ -66,8 +66,8 @@ public class csEyeOffsetParser : csXmlParserBase {
 			float wX = 0;
 			float wY = 0;
 			// An unparsable value leaves 0 because TryParse writes 0 on failure.
-			float.TryParse(dic[kKEY_X], out wX);
-			float.TryParse(dic[kKEY_Y], out wY);
+			float.TryParse(dic[kKEY_X], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out wX);
+			float.TryParse(dic[kKEY_Y], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out wY);
 			return new Vector2(wX, wY);
 		}
 		

@@ -286,7 +286,7 @@ public class csSumatoriOpinionOfEveryonePopup : csPopupComponentBase
                                         int opinionNumber = int.Parse(opinionUserDatas[i].opinion_select_number) - 1;
                                         // The rate is truncated, not rounded: "66.7" shows as 66%
                                         // with the ring filled to 0.66.
-                                        int opinionRate = (int)float.Parse(opinionUserDatas[i].rate_list);
+                                        int opinionRate = (int)float.Parse(opinionUserDatas[i].rate_list, System.Globalization.CultureInfo.InvariantCulture);
 
                                         // 割合のラベルの更新
                                         // パーセントレート

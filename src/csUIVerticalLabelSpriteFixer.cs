@@ -1117,7 +1117,7 @@ public class csUIVerticalLabelSpriteFixer : MonoBehaviour
                     // otherwise this throws and the rest of the row is not applied.
                     string[] prop = strs[i].Split(':');
                     propertyName = prop[0];
-                    propertyVal = float.Parse(prop[1]);
+                    propertyVal = float.Parse(prop[1], System.Globalization.CultureInfo.InvariantCulture);
                     // Assigning by key means a repeated property name keeps its last value.
                     matFloatList[propertyName] = propertyVal;
                 }
