@@ -17,12 +17,12 @@ public class SchemeCreater : MonoBehaviour
         body = string.Empty;
         foreach (string str in arrStrs)
         {
-            body += WWW.EscapeURL(str);
+            body += WWW.EscapeURL(str).Replace("+", "%20");
             body += WWW.EscapeURL("\r\n");
         }
         // The body was escaped segment by segment above and is not escaped again; only the title
         // is escaped here.
-        return "mailto:?subject=" + WWW.EscapeURL(title) + "&body=" + body;
+        return "mailto:?subject=" + WWW.EscapeURL(title).Replace("+", "%20") + "&body=" + body;
     }
 
     /// <summary>
@@ -35,7 +35,7 @@ public class SchemeCreater : MonoBehaviour
 	/// <param name="appId">App identifier.</param>
 	public static string createKakaoUrl(string message, string url, string appVer, string appId)
     {
-       message = stringEncodeUTF8(message);
+       message = WWW.EscapeURL(message).Replace("+", "%20");
        // The url, appId and appVer values are inserted as given, so callers must pass values that
        // already fit a query string.
        return "kakaolink://sendurl?msg=" + message + "&url=" + url + "&appid=" + appId + "&appver=" + appVer;

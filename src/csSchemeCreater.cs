@@ -62,10 +62,10 @@ public class csSchemeCreater : MonoBehaviour {
 
 			body = string.Empty;
 			foreach (string value in s) {
-				body += WWW.EscapeURL (value);
+				body += WWW.EscapeURL (value).Replace("+", "%20");
 				body += WWW.EscapeURL ("\r\n");
 			}
-			message += "mailto:?subject=" + WWW.EscapeURL(title) + "&body=" + body;
+			message += "mailto:?subject=" + WWW.EscapeURL(title).Replace("+", "%20") + "&body=" + body;
 
 		}
 
