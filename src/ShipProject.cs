@@ -440,6 +440,7 @@ public class csSumatoriAnotherStoryPopup : csPopupComponentBase
     {
         foreach (var child in grid.GetChildList())
         {
+            child.parent = null;
             Destroy(child.gameObject);
         }
     }
@@ -657,6 +658,7 @@ public class csSumatoriAnotherStorySortPopup : csPopupComponentBase
 
         foreach (var item in fileGrid.GetComponentsInChildren<csSumatoriAnotherStoryPullDownItem>())
         {
+            item.transform.parent = null;
             Destroy(item.gameObject);
         }
         for (int i = 0; i < fileNoStrings.Count; i++)
@@ -684,6 +686,7 @@ public class csSumatoriAnotherStorySortPopup : csPopupComponentBase
 
         foreach (var item in genreGrid.GetComponentsInChildren<csSumatoriAnotherStoryPullDownItem>())
         {
+            item.transform.parent = null;
             Destroy(item.gameObject);
         }
 
@@ -746,7 +749,7 @@ public class csSumatoriAnotherStorySortPopup : csPopupComponentBase
     {
         HideScrollView();
 
-        csSumatoriAnotherStoryPullDownItem[] cells = fileGrid.GetComponentsInChildren<csSumatoriAnotherStoryPullDownItem>();
+        csSumatoriAnotherStoryPullDownItem[] cells = fileGrid.GetComponentsInChildren<csSumatoriAnotherStoryPullDownItem>(true);
         // The index of the tapped row in the grid is used as the filter index, so the rows must
         // stay in the same order as fileNoStrings.
         int index = Array.IndexOf(cells, cell);
@@ -760,7 +763,7 @@ public class csSumatoriAnotherStorySortPopup : csPopupComponentBase
     {
         HideScrollView();
 
-        csSumatoriAnotherStoryPullDownItem[] cells = genreGrid.GetComponentsInChildren<csSumatoriAnotherStoryPullDownItem>();
+        csSumatoriAnotherStoryPullDownItem[] cells = genreGrid.GetComponentsInChildren<csSumatoriAnotherStoryPullDownItem>(true);
         int index = Array.IndexOf(cells, cell);
         genreIndex = index;
         genreButtonLabel.text = genreStrings[index];
