@@ -119,9 +119,9 @@ public class StoryInfo : System.Object {
 			season_stageNo = sub;
 		} else {	// SUBTITLE がない場合は scene_master_id から算出.
 			string masterId = sceMasterId;
-			// Only 2 characters are checked, but the second Substring reads characters 6-7, so a
-			// master ID shorter than 8 characters throws. E.g. "15_01_02_..." gives "15-2".
-			if(!string.IsNullOrEmpty(masterId) && masterId.Length >= "00".Length) {
+			// The second Substring reads characters 6-7, so the master ID must have at least
+			// 8 characters. E.g. "15_01_02_..." gives "15-2".
+			if(!string.IsNullOrEmpty(masterId) && masterId.Length >= "00_00_00".Length) {
 				int season = csAssistFunc.ToInt(masterId.Substring(0, "00".Length));
 				int serial = csAssistFunc.ToInt(masterId.Substring("00_00_".Length, "00".Length));
 				season_stageNo = season + "-" + serial;
