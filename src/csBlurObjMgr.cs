@@ -74,8 +74,7 @@ public class csBlurObjMgr : MonoBehaviour
         if (string.IsNullOrEmpty(dof)) {
             return;
         }
-        // "NONE" stops any running tween and clears the animation flag directly. A looping tween
-        // never fires oncomplete, so this is the only path that ends one.
+        // "NONE" stops any running tween, clears the animation flag and resets the blur to 0.
         if (dof.Equals("NONE")) {
             iTween.Stop(this.gameObject);
             finishDOFAni();
@@ -87,6 +86,7 @@ public class csBlurObjMgr : MonoBehaviour
         // Stopping first keeps an older tween's onupdate from overwriting the values set by the
         // new preset.
         iTween.Stop(gameObject);
+        finishDOFAni();
 
         Dictionary<string, string> value = C.GM().StrMgr.BlurWorks.getDic(dof);
         if (value == null) {
@@ -110,6 +110,14 @@ public class csBlurObjMgr : MonoBehaviour
         case kTYPE_BLUR_OFF:        // フォーカスを合わせるキャラ以外のブラーを解除する
             showObjs();
 
+            // Blur-on keeps the focus at "to" and blur-off at "from". The tween's onupdate reads
+            // this field on each frame.
+            if (type.Equals(kTYPE_BLUR_ON)) {
+                _dofZ = to;
+            } else {
+                _dofZ = from;
+            }
+
             // With no time and no delay, the value is applied at once and no tween is started.
             if (duration == 0.0f && delay == 0.0f) {
                 updateBlurShow(blur_rate);
@@ -132,13 +140,6 @@ public class csBlurObjMgr : MonoBehaviour
                     ht.Add("oncompletetarget", gameObject);
                 }
                 iTween.ValueTo(gameObject, ht);
-            }
-            // Blur-on keeps the focus at "to" and blur-off at "from". The tween's onupdate reads
-            // this field on each frame.
-            if (type.Equals(kTYPE_BLUR_ON)) {
-                _dofZ = to;
-            } else {
-                _dofZ = from;
             }
             break;
 
@@ -218,6 +219,7 @@ public class csBlurObjMgr : MonoBehaviour
 
     private void updateBlurShow(float val)
     {   // ブラーの率を動かす
+        _rate = val;
         updateBlurObjVal(val, true);
     }
 
