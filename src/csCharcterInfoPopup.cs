@@ -20,7 +20,7 @@ public class csCharcterInfoPopup : csPopupComponentBase
             csCharcterInfoPopup pop = obj.GetComponent<csCharcterInfoPopup>();
             pop.Init(filename);
         }
-        return obj.GetComponent<csCharcterInfoPopup>();
+        return obj != null ? obj.GetComponent<csCharcterInfoPopup>() : null;
     }
 
     private static GameObject getPopup()
