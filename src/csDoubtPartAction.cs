@@ -114,7 +114,7 @@ public class csDoubtPartAction : MonoBehaviour
 
         //해당 ScenarioId로 행가리 이미지들 온오프시키기
         List<csDoubtPartActionInfo> actionInfoList = C.GM().StrMgr.DoubtAction.GetDoubtActionList(sceStageId);
-        foreach (csDoubtPartActionInfo actionInfo in actionInfoList)
+        foreach (csDoubtPartActionInfo actionInfo in actionInfoList ?? new List<csDoubtPartActionInfo>())
         {
             csDoubtPartActionItem item = csDoubtPartActionItem.createInstanceFromPrefab(_widgetImages.gameObject, actionInfo);
             item.transform.localPosition = new Vector3(actionInfo.XPos, actionInfo.YPos, 0);
