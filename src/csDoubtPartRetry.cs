@@ -73,7 +73,8 @@ public class csDoubtPartRetry : MonoBehaviour {
 	public void 				evShowRetryEnd()
 	{
 		// Also runs after closing, so the fill starts from 0 again on the next show.
-		_retryButtonStart = true;
+		_retryButtonStart = _isShow;
+		_retryBGEffetcProgress = 0.0f;
 		_spriteRetry.fillAmount = 0.0f;
 		_spriteRetryTxt.alpha = 0.0f;
 		
