@@ -31,12 +31,12 @@ public class csFollowTarget : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Without a target there is nothing to follow, so the component removes itself instead of
-	/// failing every frame in Update.
+	/// Without a target there is nothing to follow, so in play mode the component removes itself
+	/// at Start instead of failing every frame in Update; in edit mode Update waits for a target.
 	/// </summary>
-	void Awake()
+	void Start()
 	{
-		if( _targetObj == null )
+		if( _targetObj == null && Application.isPlaying )
 		{
 			Destroy( this );
 		}
@@ -44,6 +44,11 @@ public class csFollowTarget : MonoBehaviour
 
 	void Update()
 	{
+		if( _targetObj == null )
+		{
+			return;
+		}
+
 		if( isLocalPosition )
 		{
 			updateFromLocalPosition();

@@ -30,6 +30,8 @@ namespace UnityEngine
 			Directory.CreateDirectory(s_dataPath);
 		}
 
+		public static bool isPlaying { get { return true; } }
+
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
