@@ -87,9 +87,9 @@ public class csGemHistoryPopup : csPopupComponentBase
                         string strHistory = string.Empty;
                         string currentCoin = jsoUtil.jsoStringRead(jso, "res_data", "current_user_coin");
                         string coinRecordCount = jsoUtil.jsoStringRead(jso, "res_data", "coin_record_cnt");
-                        // The loop uses total_coin_record_cnt; coinRecordCount and currentCoin are
-                        // read but unused.
-                        int size = jsoUtil.jsoIntRead(jso, "res_data", "total_coin_record_cnt");
+                        // The loop uses coin_record_cnt, the number of records in this reply;
+                        // coinRecordCount and currentCoin are read but unused.
+                        int size = jsoUtil.jsoIntRead(jso, "res_data", "coin_record_cnt");
                         for (int i = 0; i < size; i++)
                         {
                             string coin = jsoUtil.jsoStringRead(jso, "res_data", "coin_record", i, "coin");
