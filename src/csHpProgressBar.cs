@@ -10,6 +10,7 @@ public class csHpProgressBar : MonoBehaviour
 	[SerializeField] private bool _isNeedRefreshSendApi = false;	// APIからHP値をもらいに行くトリガ
 
 	private float _prevVal = -1f;
+	private bool _isRetried = false;	// 失敗時の再送は1回まで
 
 	// ====================================================================================================
 	// MonoBehaviour
@@ -36,6 +37,7 @@ public class csHpProgressBar : MonoBehaviour
 		// here on send.
 		if (!isGoingToBeFull && !string.IsNullOrEmpty (timeStr) && _isNeedRefreshSendApi) {
 			_isNeedRefreshSendApi = false;
+			_isRetried = false;
 			sendMyGetHp ();
 		}
 		else if (isGoingToBeFull) {
@@ -125,8 +127,11 @@ public class csHpProgressBar : MonoBehaviour
 	private bool receiveError(csNetManager.Url_Type type, string errorMessage)
 	{
 		MyDebug.Log("ERROR SEND MY DOOR KEY, message = " + errorMessage);
-		// Any error resends at once, with no retry limit.
-		sendMyGetHp();
+		// An error resends once per timer-triggered request.
+		if (!_isRetried) {
+			_isRetried = true;
+			sendMyGetHp();
+		}
 		return true;
 	}
 	// ====================================================================================================
