@@ -121,9 +121,9 @@ public class csInformationPerson : MonoBehaviour
 				{
 					OnArrowLeft();
 				}
-				if( _objPersonPages[1] == leftItem.transform.parent.gameObject )
+				if( _objPersonPages[1] == leftItem.transform.parent.gameObject && _objPersonPages[2] == _centerOnChild.centeredObject )
 				{
-					OnArrowRight();
+					OnArrowLeft();
 				}
 			}
 		};
@@ -141,7 +141,7 @@ public class csInformationPerson : MonoBehaviour
 				{
 					OnArrowLeft();
 				}
-				if( _objPersonPages[1] == rightItem.transform.parent.gameObject )
+				if( _objPersonPages[1] == rightItem.transform.parent.gameObject && _objPersonPages[0] == _centerOnChild.centeredObject )
 				{
 					OnArrowRight();
 				}
