@@ -143,11 +143,20 @@ public class csInformationPersonList : MonoBehaviour
             // Textures replaced above are released here, once per view change.
             Resources.UnloadUnusedAssets();
         }
+
+        // The lineup is rebuilt with this character's stages.
+        StartCoroutine(delayAddItems());
     }
 
     IEnumerator delayAddItems()
     {
         yield return null; // 一フレ待つとスペッシング機能する
+        // The previous character's stages are taken out first.
+        foreach (Transform t in _grid.GetChildList())
+        {
+            t.parent = null;
+            Destroy(t.gameObject);
+        }
         // ラインナップリストに表示するStage
         // UIScrollViewに子要素でUIGridに子要素で表示する
         int idx = 0;

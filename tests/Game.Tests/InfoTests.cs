@@ -105,6 +105,7 @@ public class InfoTests
 		host.Tap("_personItems0 OnTouched");
 		host.Run("wait");
 		Assert.Equal("Kisaragi", Text("_labelNameLast"));
+		Assert.Equal("Side story 1", Text("InformationPersonListItem0000/_titleLabel"));
 		host.Tap("InformationPersonList(Clone) OnFavorite");
 		host.Run("wait");
 		Assert.Equal(1, Me(host).FavoCharNo);
@@ -123,6 +124,13 @@ public class InfoTests
 		Me(host).StageStates["01_01_01"] = "read";
 		OpenCharacterInfo(host);
 		Assert.Equal("Mio", Text("_personItems1/_labelName"));
+		// Paged from the first character, the list holds only the next one's stages: none.
+		host.Tap("_personItems0 OnTouched");
+		host.Run("wait");
+		host.Tap("InformationPersonList(Clone) OnArrowRight");
+		host.Run("wait");
+		Assert.Equal("Hayase", Text("_labelNameLast"));
+		Assert.Null(GameHost.Find("InformationPersonListItem0000"));
 	}
 
 	// Job 38: the back key closes the options popup.
