@@ -20,6 +20,9 @@ public class csLoadStoryThiefTitleLoadingPage : MonoBehaviour
 	// ローディング表示フラグ
 	private bool _isShowLoading;
 
+	// 終了処理中フラグ
+	private bool _isHiding;
+
     public delegate void TapNext();
     private event csLoadStoryThiefTitleLoadingPage.TapNext _evTapNext;
 
@@ -59,14 +62,14 @@ public class csLoadStoryThiefTitleLoadingPage : MonoBehaviour
         csPopup popup  = FindObjectOfType<csPopup>();
 	    // Toggles only when the popup state changes, so StopLoading and DrawLoading aren't called
 	    // every frame.
-	    if (popup != null && _isShowLoading == true)
+	    if (!_isHiding && popup != null && _isShowLoading == true)
 	    {
             // ロード画像停止
             C.GM().StopLoading();
             _isShowLoading = false;
             changeLayer(false);
 	    }
-	    else if (popup == null && _isShowLoading == false)
+	    else if (!_isHiding && popup == null && _isShowLoading == false)
 	    {
             C.GM().DrawLoading();
             _isShowLoading = true;
@@ -160,7 +163,12 @@ public class csLoadStoryThiefTitleLoadingPage : MonoBehaviour
         yield return new WaitForSeconds(0.15f);
 
         // ロード画像停止
-        C.GM().StopLoading();
+        _isHiding = true;
+        if (_isShowLoading)
+        {
+            C.GM().StopLoading();
+            _isShowLoading = false;
+        }
 
         // タップ後の処理を呼ぶ
         if (_evTapNext != null)
