@@ -23,7 +23,7 @@ public class csMoveTouchPos : MonoBehaviour
         if(Input.GetMouseButtonDown(0))
         {
             Vector3 pos = Input.mousePosition;
-            float val = _touchTarget.pixelWidth / _touchTarget.pixelHeight;
+            float val = (float)_touchTarget.pixelWidth / _touchTarget.pixelHeight;
             if(val < 0)
             {
                 val *= -1;
