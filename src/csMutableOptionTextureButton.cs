@@ -48,7 +48,7 @@ public class csMutableOptionTextureButton : MonoBehaviour
 		}
 		set
 		{
-			UIWidget[] componentsInChildren = base.GetComponentsInChildren<UIWidget>();
+			UIWidget[] componentsInChildren = base.GetComponentsInChildren<UIWidget>(true);
 			int i = 0;
 			int num = componentsInChildren.Length;
 			while (i < num)
@@ -68,7 +68,7 @@ public class csMutableOptionTextureButton : MonoBehaviour
 		}
 		set
 		{
-			UIWidget[] componentsInChildren = base.GetComponentsInChildren<UIWidget>();
+			UIWidget[] componentsInChildren = base.GetComponentsInChildren<UIWidget>(true);
 			int i = 0;
 			int num = componentsInChildren.Length;
 			while (i < num)
