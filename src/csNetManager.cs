@@ -550,10 +550,9 @@ public class csNetManager : MonoBehaviour
 				funcError(type, string.Empty);
 			}
 		}
-		// An error or transport failure has already called funcError in its own branch, so this
-		// check calls it a second time for those cases. A reply that was not 200 calls it only
-		// here.
-		if(!isSuccess && !isTimeOut){
+		// A timeout or transport failure has already called funcError in its own branch, so this
+		// check skips those cases. A reply that was not 200 calls it only here.
+		if(!isSuccess && !isTimeOut && w.error == null){
 			if(funcError != null){
 				funcError(type, string.Empty);
 			}
@@ -1190,6 +1189,10 @@ public class csNetManager : MonoBehaviour
       				cbuffer = new char[4];
       				reader.Read(cbuffer, 0, 4);
       				uc = (char) System.Convert.ToInt32(new string(cbuffer), 16);
+      				result.Append(uc);
+      				break;
+    			default:
+      				result.Append('\\');
       				result.Append(uc);
       				break;
     			}

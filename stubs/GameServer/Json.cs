@@ -1,5 +1,5 @@
 // Stand-in for the game's server: its JSON writer. Non-ASCII and control characters go out as \uXXXX, because the
-// game decodes replies one byte per char and unescapes \uXXXX itself (other backslash escapes it drops).
+// game decodes replies one byte per char and unescapes \uXXXX itself (other backslash escapes go on to its JSON parser).
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
