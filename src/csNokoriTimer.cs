@@ -23,6 +23,7 @@ public class csNokoriTimer
 	private int _nowS;
 	private WizUtils.Task _task;
 	private bool _playing;
+	private bool _ended;
 	private double _time;
 
 	#region public method.
@@ -39,6 +40,7 @@ public class csNokoriTimer
 		this._task = new WizUtils.Task(Update(), false);
 		this._task.Finished += (bool manual) => 
 		{
+			this._ended = true;
 			if(this.evFinished != null)
 			{
 				this.evFinished();
@@ -65,6 +67,19 @@ public class csNokoriTimer
 		// again.
 		if(this._task != null)
 		{
+			if(this._ended)
+			{
+				this._ended = false;
+				this._task = new WizUtils.Task(Update(), false);
+				this._task.Finished += (bool manual) => 
+				{
+					this._ended = true;
+					if(this.evFinished != null)
+					{
+						this.evFinished();
+					}
+				};
+			}
 			this._nowS = this._targetS;
 			this._playing = true;
 			this._task.Start();
