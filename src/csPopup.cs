@@ -756,9 +756,9 @@ public class csPopup : MonoBehaviour {
 
 	protected virtual void MasterOnClose( GameObject go ) {
 		Debug.Log( "MasterOnClose()" );
-		// OK popups close through OnOk. Every other type, OK_WITHOUT_CLOSE included, closes
+		// OK popups, OK_WITHOUT_CLOSE included, close through OnOk. Every other type closes
 		// through OnNo and fires the No callback.
-		if(_type == ePOPUP_TYPE.OK) {
+		if(_type == ePOPUP_TYPE.OK || _type == ePOPUP_TYPE.OK_WITHOUT_CLOSE) {
 			this.OnOk();
 		}
 		else {
