@@ -106,6 +106,10 @@ public class csQuestDetail : csFullSCComponentBase
         csQuestInfo.Work workInfo = questInfo.works.Find( delegate(csQuestInfo.Work x) {
             return x.workLevel == workLevel;
         } );
+        if ( null == workInfo )
+        {
+            return;
+        }
         string title = "「" + workInfo.name + "」";
         string message = "（必要時間" + workInfo.hours() + "時間" + workInfo.minutes() + "分" + workInfo.seconds() + "秒)\n";
         message += "を実行しますか？";
