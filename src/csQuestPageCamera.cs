@@ -58,8 +58,13 @@ public class csQuestPageCamera : MonoBehaviour
 	public void SetPageItems(List<csQuestPageItem> pageItems)
     {
         // アイテムの最小、最大を求める
+        if (pageItems.Count == 0)
+        {
+            this.cameraInput.SetRect(new Rect());
+            return;
+        }
         var minX = pageItems.Min((item) => item.transform.localPosition.x);
-        // Bounds are the item positions themselves; an empty list makes Min throw.
+        // Bounds are the item positions themselves; an empty list gets an empty rect above.
         var maxX = pageItems.Max((item) => item.transform.localPosition.x);
         var minY = pageItems.Min((item) => item.transform.localPosition.y);
         var maxY = pageItems.Max((item) => item.transform.localPosition.y);
