@@ -138,8 +138,8 @@ public class csQuestQuestingPage: MonoBehaviour
     {
         // サーバーへリクエスト
         var consumedAsPoint = GetConsumedAsPoint();
-        // Strict less-than: holding exactly the needed points goes to the shortfall message.
-        if (consumedAsPoint < C.GM().GameInfo.StatusInfo.AsPoint)
+        // Less-than-or-equal: holding exactly the needed points is enough to shorten.
+        if (consumedAsPoint <= C.GM().GameInfo.StatusInfo.AsPoint)
         {
             string title = "今行っている調査を今すぐ完了させますか？";
             string mes;

@@ -290,14 +290,14 @@ public class EconomyTests
 	// Job 30 (quests; the debug build enters them by SUMATORI's map's QUEST button): a quest started, shortened for 10 points
 	// an hour left and ended finds its item; the item that completes a series tells so, and the series, opened from the
 	// collection, gives its reward (a story) once: its button then takes no tap. The player, registered at a first start,
-	// holds 40 points at the next (set at the server between them).
+	// holds 30 points at the next (set at the server between them): the second shortening takes the last 20.
 	[Fact]
 	public void QuestsFindTheirItemsAndACompleteSeriesGivesItsReward()
 	{
 		string state = Play.NewDocuments() + ".json";
 		string[] device = { "GAME_DEBUG=1", "GAME_DATA_PATH=" + state + "-device", "GAME_SERVER_STATE=" + state };
 		Play.Host("SUMATORI", Play.EditionStart, device);
-		System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"AsPoint\":\\d+", "\"AsPoint\":40"));
+		System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"AsPoint\":\\d+", "\"AsPoint\":30"));
 		string[] screens = Play.Screens(Play.Host("SUMATORI", "wait\ntap TopPage(Clone) OnTapToStart\nwait\ntap Popup(Clone) OnOk\nwait\ntap QUEST\nwait\n"
 			+ string.Format(RunQuest, 1) + "screen\ntap QuestItemGetPopup(Clone) OnButtonClose\nwait\n" + string.Format(RunQuest, 2)
 			+ "tap QuestItemGetPopup(Clone) OnButtonClose\nwait\ntap QuestSeriesCompletePopup(Clone) OnButtonClose\nwait\n"
@@ -313,6 +313,6 @@ public class EconomyTests
 		Assert.Contains("\"QuestItems\":{\"1\":1,\"2\":1}", kept);
 		Assert.Contains("\"ReceivedSeries\":[\"1\"]", kept);
 		Assert.Contains("\"UnlockedAnother\":[\"15_01_01\"]", kept);
-		Assert.Contains("\"AsPoint\":10", kept);
+		Assert.Contains("\"AsPoint\":0", kept);
 	}
 }
