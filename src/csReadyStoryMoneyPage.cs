@@ -72,7 +72,7 @@ public class csReadyStoryMoneyPage : csFullSCComponentBase {
   private void updateView() {
     // The id must be at least five two-digit fields, e.g. "01_02_03_04_05", or the Substring calls
     // below would throw; shorter ids send the player home.
-    if (string.IsNullOrEmpty(_data.MoneyData.SceMasterId) == true ||
+    if (_data == null || string.IsNullOrEmpty(_data.MoneyData.SceMasterId) == true ||
         _data.MoneyData.SceMasterId.Length < ("01_01_01_01_01".Length)) {
       GM.StopLoading();
       csPopup.showFitPopupOK(string.Empty, csGameManager.GetString("ER000001"), csGameManager.GetString("ER000008"), 
