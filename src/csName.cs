@@ -225,10 +225,10 @@ public class csName : csFullSCComponentBase
                     {
                         csGameManager t_game_manager = C.GM();
 
-                        // Reads the labels again rather than using the sent values, so the stored
-                        // name is the raw label text, without the space stripping.
-                        string p_first_name = lbFirstName.GetComponent<UILabel>().text;
-                        string p_last_name  = lbLastName.GetComponent<UILabel>().text;
+                        // Reads the labels again rather than using the sent values, shaved as the sent
+                        // names were.
+                        string p_first_name = shaveInvalidStrings(lbFirstName.GetComponent<UILabel>().text);
+                        string p_last_name  = shaveInvalidStrings(lbLastName.GetComponent<UILabel>().text);
 
                         // The local user info is updated only after the server accepts the name.
                         t_game_manager.GameInfo.UserInfo.SetUserName(p_first_name, p_last_name);

@@ -326,8 +326,8 @@ public class csRegistNamePopup : MonoBehaviour
 						// request was in flight would be stored instead of what was sent.
 						var firstname = lbFirstName.GetComponent<UILabel>();
 						var lastName = lbLastName.GetComponent<UILabel>();
-                        var fn = firstname.text;
-                        var ln = lastName.text;
+                        var fn = shaveInvalidStrings(firstname.text);
+                        var ln = shaveInvalidStrings(lastName.text);
 
                         // Local user info is updated only after the server confirms.
                         GM.GameInfo.UserInfo.SetUserName(fn, ln);

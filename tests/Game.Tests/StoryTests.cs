@@ -204,7 +204,7 @@ public class StoryTests
 	}
 
 	// Name entry (the second stage, after its doubt part): a row that asks for the name waits for the popup; a name it
-	// refuses (not Japanese) is told and not sent; the name taken is registered and read into the next row.
+	// refuses (not Japanese) is told and not sent; the name taken, without its spaces, is registered and read into the next row.
 	[Fact]
 	public void AStoryAsksForTheNameAndGreetsThePlayerByIt()
 	{
@@ -224,7 +224,7 @@ public class StoryTests
 		Assert.DoesNotContain("/apiMy/registUserName", host.Server.Log);
 
 		host.Run("set inputLastName 山田");
-		host.Run("set inputFirstName 花子");
+		host.Run("set inputFirstName 花 子");
 		host.Tap("RegistNamePopup(Clone) OnOk");
 		host.Run("wait");
 		Assert.Equal("山田花子", User(host).Name);
