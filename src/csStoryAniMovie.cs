@@ -52,7 +52,9 @@ public class csStoryAniMovie : MonoBehaviour
 
 		C.GM().SoundMgr.StopBGM(false);
 		mediaPlayer.Initialize(filename);
-		// The handlers are added on every play and never removed here.
+		// Handlers from an earlier play are removed before they are added again.
+		mediaPlayer.OnVideoFinish -= OnVideoFinish;
+		mediaPlayer.OnVideoTouch -= OnVideoTouch;
 		mediaPlayer.OnVideoFinish += OnVideoFinish;
 		mediaPlayer.OnVideoTouch += OnVideoTouch;
 	}
