@@ -58,7 +58,7 @@ public class csStoryBuyFilePopup : csPopupComponentBase
         // whatever is already open.
         csStoryBuyFilePopup popup = csAssistFunc.LoadTargetProjectPrefab<csStoryBuyFilePopup>(C.MAINROOT(), "StoryMapDetail", "BuyFilePopup");
         popup.SetData(coinId, data);
-        popup.OnCompleteBuy = confirmCallback;
+        popup.OnCompleteBuy += confirmCallback;
         popup.te = CancelCallback;
 
         int depth = csAssistFunc.getForegroundDepth();
@@ -94,8 +94,8 @@ public class csStoryBuyFilePopup : csPopupComponentBase
         // The coin lookup must use this.coinId after the sale override, not the parameter, so the
         // shown price matches the coin that will be bought.
         csCoinInfo coinInfo = C.GM().StrMgr.Coin.getCoinInfoWithCoinId(this.coinId);
-        // This is appended with +=, so it runs after any callback Show assigns. But Show assigns
-        // OnCompleteBuy after SetData returns, which replaces this handler.
+        // This is appended with +=. Show appends its callback after SetData returns, so this
+        // handler runs first.
         OnCompleteBuy += () =>
         {// ストーリー画面の表示更新のために購入しファイルのcoinIdをクリアする
             fileData.CoinId = "-1";
@@ -179,6 +179,10 @@ public class csStoryBuyFilePopup : csPopupComponentBase
         }
         else
         {
+            if (info == null)
+            {
+                return;
+            }
             C.GM().BuyCoin.buyCoin(info.Price, info.CoinId);
             // Handlers are added after buyCoin is called. Both the success and the invalid handler
             // call RemoveEvents, so neither stays attached to the shared BuyCoin for the next
