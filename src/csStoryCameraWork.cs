@@ -337,6 +337,8 @@ public class csStoryCameraWork : MonoBehaviour {
 	/// the resolved target.
 	/// </summary>
 	private void CameraWorkPlay( CameraWorkInfo info ){
+		Vector3 orgToPos = info.ToPos;
+		Vector3 orgFromPos = info.FromPos;
 		info.AdjustPositionWithCamType();
 		
 		switch( info.CamType ){
@@ -363,6 +365,8 @@ public class csStoryCameraWork : MonoBehaviour {
 		// Set after dispatch because the Stop calls inside the play paths do not touch the shake
 		// component.
 		_cameraShake.ShakeEnabled = ( info.CamType ==  CameraWorkType.camerashake || info.IsCamerashake );
+		info.ToPos = orgToPos;
+		info.FromPos = orgFromPos;
 	}
 	
 	public void CameraWorkFromInfo(CameraWorkInfo info){
