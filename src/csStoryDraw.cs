@@ -726,6 +726,7 @@ public class csStoryDraw : MonoBehaviour
         this._drawEfBgPrevIndex = -1;
         this._drawEfFrontPrevIndex = -1;
         this._drawBtnPrevIndex = -1;
+        this._drawParticlesPrevIndex = -1;
         this.currentMSGFrameIndex = 0;
         setText(string.Empty, 40, 0, true, 0, csStory.ControllType.NORMAL, csStory.PageType.NONE, false, 0, csStory.FrameType.NORMAL);
         foreach (var _msgFrame in this._messageFrame)
