@@ -115,6 +115,7 @@ public class csStoryHistory2Popup : csPopupComponentBase
 					GameObject gameObject = UnityEngine.Object.Instantiate(_prefabOnlyMessage) as GameObject;
 					csStoryHistoryItemBase script = gameObject.GetComponent<csStoryHistoryItemBase>();						
 
+					script.setData(data.idx, string.Empty, history, string.IsNullOrEmpty(data.warp) == false ? data.warp.Equals("Y") : false);
 					_grid.AddChild(script.transform);
 					script.transform.localPosition = Vector3.zero;
 					script.transform.localScale    = Vector3.one;

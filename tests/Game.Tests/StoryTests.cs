@@ -201,6 +201,15 @@ public class StoryTests
 		host.Run("frames 300");
 		Assert.Equal(3, Story.Row.Idx);
 		Assert.Contains("_labelQuestion: \"Where do we start?\"", host.Screen());
+
+		// The choice taken stands in the backlog.
+		host.Tap("SelectThiefNormal(Clone) OnSelect01");
+		host.Run("wait");
+		host.Tap("_optionMoneyMenu OnOpenClose");
+		host.Run("frames 60");
+		host.Tap("_optionMoneyMenu OnHistory");
+		host.Run("wait");
+		Assert.Contains(">> The gallery", host.Screen());
 	}
 
 	// Name entry (the second stage, after its doubt part): a row that asks for the name waits for the popup; a name it
