@@ -184,6 +184,9 @@ public class csStoryHistoryConverter {
 	}
     
     public static string MakeSelectLine(SelectData selectedData){
+        if(selectedData == null){
+            return string.Empty;
+        }
         return "\n>> " + selectedData.text + "\n\n";
     }
     
