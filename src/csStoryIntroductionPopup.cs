@@ -121,8 +121,12 @@ public class csStoryIntroductionPopup : csFullSCComponentBase
         int count = 0;
         foreach (csStoryIntroductionInfo info in introductionList)
         {
-            // A null item here, from an entry with both or neither character set, would throw.
+            // A null item here, from an entry with both or neither character set, is skipped.
             csStoryIntroductionItem item = csStoryIntroductionItem.createInstanceFromPrefab(info);
+            if (item == null)
+            {
+                continue;
+            }
             item.name = "StoryIntroductionItem" + count.ToString("0000");
             _grid.AddChild(item.transform);
             ++count;
