@@ -117,7 +117,7 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour
 
             // The column count comes from the first row only; a shorter later row throws on index,
             // and extra cells are ignored.
-            string[] rowStrList = orgData.Split('\n');
+            string[] rowStrList = orgData.TrimEnd('\r', '\n').Split('\n');
             int row = rowStrList.Length;
             int column = rowStrList[0].Split(',').Length;
 
@@ -322,6 +322,7 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour
 
         _mapData.SetFocus(focusSeasonIdNum, focusRouteIdNum, focusStageIdNum);
 
+        _focusStageItem = null;
         RemoveField();
         GenerateField(seasonData, _mapData);
     }
@@ -495,7 +496,7 @@ public class csStoryMapMoneyFieldGenerator : MonoBehaviour
 		// the end caps. For example, 3 cells across gives 3*49+height.
 		int width = (xDiff >= yDiff)
 			? (int)(xDiff * CELL_W + widget.height)
-				: (int)(yDiff * CELL_H + widget.width);
+				: (int)(yDiff * CELL_H + widget.height);
 
 		widget.SetDimensions(width, widget.height);
 		return instance;
