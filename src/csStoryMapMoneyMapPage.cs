@@ -74,7 +74,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
         }
         /// <summary>
         /// Chooses the most specific selection available, checking scene first, then stage, then
-        /// season. When a scene is selected, the stored id is left as it was.
+        /// season. When a scene is selected, its id is stored.
         /// </summary>
         public static void SetLastSelectSceId(
             MoneySeasonData lastSeasonData,
@@ -83,6 +83,7 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
         {
             if (lastSceneData != null)
             {
+                LastSelectSceId = lastSceneData.sceMasterId;
             }
             else if (lastStageData != null)
             {
@@ -526,8 +527,12 @@ public class csStoryMapMoneyMapPage : csFullSCComponentBase
                     delegate(string key)
                     {
                         // FocusSceneData is only set when setData found a scene whose five id
-                        // parts all match the focus id, so this callback relies on that match
-                        // having happened.
+                        // parts all match the focus id, so this callback does nothing when that
+                        // match did not happen.
+                        if (_currentPageInfo.FocusSceneData == null)
+                        {
+                            return;
+                        }
                         moveReadyStory(
                             _currentPageInfo.FocusSceMasterId,
                             _currentPageInfo.FocusSceneData.NeedHp,
