@@ -132,7 +132,7 @@ public class csStoryMapMoneySceneListPage : csFullSCComponentBase
                         // consumed_hp becomes NeedHp, the stamina cost that is checked before the
                         // scene loads.
                         int needHp = jsoUtil.jsoIntRead(jsonRoot, "res_data", arrName, i, "consumed_hp");
-                        string sceneView = jsoUtil.jsoStringRead(jsonRoot, "res_data", "scene_list", i, "view");
+                        string sceneView = jsoUtil.jsoStringRead(jsonRoot, "res_data", arrName, i, "view");
                         string sceneThumbnailUrl = jsoUtil.jsoStringRead(jsonRoot, "res_data", arrName, i, "thumbnail_url");
                         int sceneThumbnailVer = jsoUtil.jsoIntRead(jsonRoot, "res_data", arrName, i, "thumbnail_version");
                         MoneySceneData itemData = new MoneySceneData(sceMasterId, stageTitle, stageSubTitle, sceneTitle, sceneSubTitle, sceneEdFlag
