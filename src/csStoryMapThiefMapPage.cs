@@ -194,8 +194,8 @@ public class csStoryMapThiefMapPage : csFullSCComponentBase
         csMoveSceneAnimation.FadeOutAlpha(
             (anim) =>
             {
-                // This uses _mainPage, so it needs the main page to have been built first.
-                csInformationPage.createInstanceFromPrefab(_mainPage.SideStatusList);
+                // Without the main page (the side story shown first) the page opens without side statuses.
+                csInformationPage.createInstanceFromPrefab(_mainPage != null ? _mainPage.SideStatusList : null);
                 anim.Remove();
             }
         );
