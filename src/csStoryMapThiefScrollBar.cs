@@ -65,7 +65,8 @@ public class csStoryMapThiefScrollBar : MonoBehaviour
                     // comment says.
                     index -= 1; // 까봤는데 비어있는 곳이 나와서; 이거라도 맞춰줍니다.
                     if(array[i].gameObject.Equals(_centerObj)) {
-                        _objTemp.transform.LocalTransformSetX(_objBackList[index].transform.localPosition.x);
+                        if(index < _objBackList.Count)
+                            _objTemp.transform.LocalTransformSetX(_objBackList[index].transform.localPosition.x);
                         break;
                     }
                 }
@@ -77,7 +78,8 @@ public class csStoryMapThiefScrollBar : MonoBehaviour
                 for(int i = 0; i < array.Length; i++) {
                     int index = i;
                     if(array[i].gameObject.Equals(_centerObj)) {
-                        _objTemp.transform.LocalTransformSetX(_objBackList[index].transform.localPosition.x);
+                        if(index < _objBackList.Count)
+                            _objTemp.transform.LocalTransformSetX(_objBackList[index].transform.localPosition.x);
                         break;
                     }
                 }
@@ -124,6 +126,7 @@ public class csStoryMapThiefScrollBar : MonoBehaviour
 
         for(int i = 0; i < _childCnt; i++) {
             GameObject newObj = GameObject.Instantiate(_objBack.gameObject);
+            newObj.SetActive(true);
             newObj.transform.parent = gameObject.transform;
             newObj.transform.localScale = new Vector3(1, 1, 1);
             newObj.transform.localPosition = new Vector3(sx + gap * i, _objFirst.transform.localPosition.y);
