@@ -39,7 +39,7 @@ public class csStoryMapThiefSideStoryPage : csStoryMapThiefMapBase
 
 	void OnGUI()
 	{
-		if (GUI.Button(new Rect(0, 300, 50, 50), "R"))
+		if (C.isDEBUGMODE && GUI.Button(new Rect(0, 300, 50, 50), "R"))
 		{
 			testSendResetStatus();
 		}
