@@ -236,6 +236,7 @@ public class csStoryMessageFrame : MonoBehaviour
         }
         else
         {
+            text = string.Empty;
             // 出たり引っ込んだり
             _follow.gameObject.SetActive(false);
         }
@@ -305,6 +306,7 @@ public class csStoryMessageFrame : MonoBehaviour
                 {
                     switch (showImgCnt)
                     {
+                        case 0:
                         case 1:
                             if (C.kPROJECT == C.PROJECT.DETECT)
                             {
