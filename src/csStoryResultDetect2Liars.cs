@@ -304,6 +304,7 @@ public class csStoryResultDetect2Liars : csStoryResultBase
                 {
                     List<csStoryResultLiarInfo> liarList = new List<csStoryResultLiarInfo>();
                     List<csStoryResultSpeechInfo> speechList = new List<csStoryResultSpeechInfo>();
+                    Dictionary<int, string> charJudgement = new Dictionary<int, string>();
 
                     // ステージID
                     string stage_id = jsoUtil.jsoStringRead(jso, "res_data", "sce_stage_id");
@@ -322,6 +323,7 @@ public class csStoryResultDetect2Liars : csStoryResultBase
                         liarInfo.Init(char_no, char_survey, teiki, thumb_char, thumb_speech);
 
                         liarList.Add( liarInfo );
+                        charJudgement[char_no] = teiki;
                     }
 
                     // 嘘セリフ部分の処理
@@ -331,9 +333,9 @@ public class csStoryResultDetect2Liars : csStoryResultBase
                         string speech_id = jsoUtil.jsoStringRead(jso, "res_data", "liar_speech", i, "speech_id");
                         int char_no = jsoUtil.jsoIntRead(jso, "res_data", "liar_speech", i, "char_no");
                         string speech = jsoUtil.jsoStringRead(jso, "res_data", "liar_speech", i, "speech");
-                        // The judgement is read from liar_char by the speech loop index, not from
-                        // liar_speech.
-                        string teiki = jsoUtil.jsoStringRead(jso, "res_data", "liar_char", i, "judgement");
+                        // The judgement is taken from the liar_char entry with the same char_no.
+                        string teiki;
+                        charJudgement.TryGetValue(char_no, out teiki);
 
                         csStoryResultSpeechInfo speechInfo = new csStoryResultSpeechInfo();
                         speechInfo.Init(speech_id, char_no, speech, teiki);
