@@ -112,6 +112,7 @@ public class csStoryResultDetectLiars : csStoryResultLiars
 					{
 						List<csStoryResultLiarInfo> list = new List<csStoryResultLiarInfo>();
 						List<csStoryResultSpeechInfo> speechList = new List<csStoryResultSpeechInfo>();
+						Dictionary<int, string> judgementByChar = new Dictionary<int, string>();
 
 						string sce_stage_id = jsoUtil.jsoStringRead(json, "res_data", "sce_stage_id");                             /* 本シナリオ番号				        例)1_1_1 */
 
@@ -128,6 +129,7 @@ public class csStoryResultDetectLiars : csStoryResultLiars
 
 							csStoryResultLiarInfo liar = new csStoryResultLiarInfo();
 							liar.Init(char_no, char_survey, judgement, char_thumb_char, char_thumb_speech);
+							judgementByChar[char_no] = judgement;
 
 							list.Add(liar);
 						}
@@ -138,9 +140,13 @@ public class csStoryResultDetectLiars : csStoryResultLiars
 							string speech_id = jsoUtil.jsoStringRead(json, "res_data", "liar_speech", i, "speech_id");            /* スピーチマスタ番号 */
 							int char_no = jsoUtil.jsoIntRead(json, "res_data", "liar_speech", i, "char_no");                                 /* 容疑者番号 */
 							string speech = jsoUtil.jsoStringRead(json, "res_data", "liar_speech", i, "speech");                   /* 発言データ */
-							// Reads judgement from liar_char at the speech index, not from
+							// Reads judgement from the liar_char entry with the same char_no, not from
 							// liar_speech.
-							string judgement = jsoUtil.jsoStringRead(json, "res_data", "liar_char", i, "judgement");                /* 発言者関連付ける */
+							string judgement;                /* 発言者関連付ける */
+							if (!judgementByChar.TryGetValue(char_no, out judgement))
+							{
+								judgement = string.Empty;
+							}
 
 							csStoryResultSpeechInfo item = new csStoryResultSpeechInfo();
 							item.Init(speech_id, char_no, speech, judgement);

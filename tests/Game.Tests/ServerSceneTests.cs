@@ -59,6 +59,13 @@ public class ServerSceneTests
 	const string DetectToLiars = Play.EditionStart + DetectCase + "tap _playMenu OnPlayStart\nwait\n" + Play.Read + Play.Read + Play.Read + Play.Read
 		+ DetectCase + "tap _playMenu OnPlayContinue\nwait\n";
 
+	// DETECT: a statement's hint tells the judgement of the suspect who made it.
+	[Fact]
+	public void DetectStatementsHintTellsItsSpeakersJudgement()
+	{
+		Assert.Contains("lbMessage: \"N\"", Play.Host("DETECT", DetectToLiars + "tap StoryResultDetectLiars(Clone) OnSelect02\nwait\ntap _speechItems2 OnHint\nwait\nscreen"));
+	}
+
 	// DETECT: the first suspect named with his first statement challenged twice: a wrong liar.
 	const string Wrong = "tap StoryResultDetectLiars(Clone) OnSelect01\nwait\ntap _speechItems0 OnSelectSpeech\nwait\ntap _speechItems0 OnSelectSpeech\nwait\nframes 60\n";
 
