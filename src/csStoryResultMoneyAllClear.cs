@@ -35,7 +35,7 @@ public class csStoryResultMoneyAllClear : csStoryResultBase {
 		if (_data != null) {
 			ResourcesLoadFromLocal loader = base.gameObject.AddComponent<ResourcesLoadFromLocal>();
 			loader.LoadFile("STEND/", _data.AllEndAnimationFile, typeof(SsAnimation), delegate(object obj, AssetBundle bundle) {
-				SsAnimation arg = null;
+				SsAnimation arg = obj as SsAnimation;
 				// The loader may return the asset directly. Only when it returns only a bundle is
 				// the named animation pulled out of it.
 				if(obj == null && bundle != null && !string.IsNullOrEmpty(_data.AllEndAnimation)) {
