@@ -58,9 +58,9 @@ public class csStoryResultMoneyPage : csStoryResultBase {
 	void evFinishLoadAni(object obj, AssetBundle bundle) {
 		if(obj == null && bundle != null && !string.IsNullOrEmpty(_data.EndAnimation)) {
 			obj = bundle.LoadAsset<SsAnimation>(_data.EndAnimation);
-			if(obj != null) {
-				_ani = (SsAnimation)obj;
-			}
+		}
+		if(obj != null) {
+			_ani = obj as SsAnimation;
 		}
 
 		if(bundle != null) {
