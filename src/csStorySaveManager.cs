@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Base save manager holding the scene id, situation index and two choice strings; subclasses
@@ -126,6 +127,7 @@ public class csStorySaveManager
 	// 選択肢読込
 	protected void loadConvertOldSelectStrToDic()
 	{
+		_dicOldSelect.Clear();
 		if(!string.IsNullOrEmpty(_oldSelect))
 		{
 			string[] saveDataAry = _oldSelect.Split(kSEP_SEMICOLON);
@@ -314,6 +316,7 @@ public class csStorySaveManagerDetect : csStorySaveManager
             _idx = null;
             _select = null;
             _oldSelect = null;
+            _dicOldSelect.Clear();
         }
     }
 
@@ -344,6 +347,7 @@ public class csStorySaveManagerDetect : csStorySaveManager
 		_select			= selectInfo;	
 		_oldSelect		= selectLink;
 		_suspect 		= suspect;
+		loadConvertSuspectToDic();
 		//6(仮)
 		_finalDecisionCharNo = decisionCharNo;
         
@@ -585,6 +589,7 @@ public class csStorySaveManagerKaitou : csStorySaveManager
             _idx = null;
             _select = null;
             _oldSelect = null;
+            _dicOldSelect.Clear();
         }
     }
 
@@ -611,6 +616,9 @@ public class csStorySaveManagerKaitou : csStorySaveManager
         _select = selectInfo;
         _oldSelect = selectLink;
         _suspect = suspect;
+        loadConvertSuspectToDic();
+        _suspectLastLink = string.Empty;
+        loadConvertSuspectLastLinkToDic();
         //6(仮)
         _finalDecisionCharNo = decisionCharNo;
 
@@ -737,12 +745,12 @@ public class csStorySaveManagerThief : csStorySaveManager
     {
         base.save();
         // Layout is "scene,idx,select,oldSelect,progress". For example, progress 0.5 gives
-        // "...,0.5". Under a culture whose decimal mark is ',', ToString would add a sixth field.
+        // "...,0.5". The value is written with the invariant culture, so the decimal mark is always '.'.
         string saveStr = _sceneMasterId +			kSEP + 
                          _idx + 					kSEP + 
                          _select +					kSEP + 
                          _oldSelect +				kSEP + 
-						 _progress.ToString();
+						 _progress.ToString(CultureInfo.InvariantCulture);
                          
         if (!string.IsNullOrEmpty(_sceneMasterId))
         {
