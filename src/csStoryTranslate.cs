@@ -158,24 +158,30 @@ public class csStoryTranslate : MonoBehaviour {
 				this.Stop();
 			}
 			else if ( this.translateName.Equals("ZeroResetX")) {
-				// The ZeroReset cases zero one axis of the restore position, then snap back and
-				// stop.
+				// The ZeroReset cases zero one axis of the restore position, then, once a translate
+				// has played, snap back and stop.
 				this._orgPos.x = 0.0f;
-				this._translateInfo.Clear();
-				this.Reset();
-				this.Stop();
+				if ( this._translateInfo != null ) {
+					this._translateInfo.Clear();
+					this.Reset();
+					this.Stop();
+				}
 			}
 			else if ( this.translateName.Equals("ZeroResetY")) {
 				this._orgPos.y = 0.0f;
-				this._translateInfo.Clear();
-				this.Reset();
-				this.Stop();
+				if ( this._translateInfo != null ) {
+					this._translateInfo.Clear();
+					this.Reset();
+					this.Stop();
+				}
 			}
 			else if ( this.translateName.Equals("ZeroResetZ")) {
 				this._orgPos.z = 0.0f;
-				this._translateInfo.Clear();
-				this.Reset();
-				this.Stop();
+				if ( this._translateInfo != null ) {
+					this._translateInfo.Clear();
+					this.Reset();
+					this.Stop();
+				}
 			}
 			else if ( this.translateName.Equals("Reset")) {
 				if ( this._translateInfo != null ) {
