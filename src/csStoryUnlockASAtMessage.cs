@@ -24,7 +24,9 @@ public class csStoryUnlockASAtMessage : MonoBehaviour {
 	/// </summary>
 	public bool sendUnlockIdWithInfo(string sceMasterId, int index, csStoryUnlockASAtMessage.FinishedSendWithInfo ev) {
 		bool ret = this.sendUnlockId(sceMasterId, index, null);
-		this.evFinishedSendWithInfo = ev;
+		if ( ret ) {
+			this.evFinishedSendWithInfo = ev;
+		}
 		return ret;
 	}
 
