@@ -34,7 +34,7 @@ public class csSumatoriBuyEndingPopup : csPopupComponentBase
     {
         var comp = csAssistFunc.LoadTargetProjectPrefab<csSumatoriBuyEndingPopup>(C.MAINROOT(), "Popup", "SumatoriBuyEndingPopup");
         comp.SetData(coinId, data, fileThumbnail);
-        comp.OnCompleteBuy = confirmCallback;
+        comp.OnCompleteBuy += confirmCallback;
         comp.te = CancelCallback;
         int depth = csAssistFunc.getForegroundDepth();
         comp.GetComponent<UIPanel>().depth = ++depth;
@@ -56,8 +56,8 @@ public class csSumatoriBuyEndingPopup : csPopupComponentBase
         // The file record is captured here so the completion handler below can mark it as owned.
         DetectFileData file = detect.GetFileData(detect.ConvertSceMasterIdToStageId(data.SceMasterId));
 
-        // This is appended with += to OnCompleteBuy, but Show then assigns the confirm callback
-        // with =, which replaces this handler on that delegate.
+        // This is appended with += to OnCompleteBuy, and Show then appends the confirm callback
+        // with +=, so both handlers run on that delegate.
         this.OnCompleteBuy += () =>
                 {
                     file.CoinId = "-1";
