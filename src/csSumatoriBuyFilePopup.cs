@@ -58,7 +58,7 @@ public class csSumatoriBuyFilePopup : csPopupComponentBase
         const string resName = "SumatoriBuyFilePopup";
 		var comp = csAssistFunc.LoadTargetProjectPrefab<csSumatoriBuyFilePopup>(C.MAINROOT(), resPath, resName);
         comp.SetData(coinId, data);
-        comp.OnCompleteBuy = confirmCallback;
+        comp.OnCompleteBuy += confirmCallback;
         comp.te = CancelCallback;
         int depth = csAssistFunc.getForegroundDepth();
         comp.GetComponent<UIPanel>().depth = ++depth;
@@ -66,8 +66,8 @@ public class csSumatoriBuyFilePopup : csPopupComponentBase
     }
 
     /// <summary>
-    /// Show calls this before it assigns OnCompleteBuy with =, so the handler that marks the file
-    /// as owned is replaced by the confirm callback.
+    /// Show calls this before it adds the confirm callback to OnCompleteBuy, so the handler that
+    /// marks the file as owned runs alongside the confirm callback.
     /// </summary>
     protected void SetData(string coinId, DetectFileData data)
     {
