@@ -492,8 +492,8 @@ public class csStoryMapDetectMapDetailPage : csFullSCComponentBase {
     #region Static functions.
 
     static public csStoryMapDetectMapDetailPage Show() {
-        // With null fileData, SetData dereferences fileData.SceStageId, so this overload only
-        // works when a page is already open.
+        // Only returns an open page; with none open it returns null.
+        if (_instance == null) { return null; }
         return Show(null,null,null);
     }
 

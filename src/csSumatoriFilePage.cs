@@ -596,7 +596,11 @@ public class csSumatoriFilePage : csFullSCComponentBase
 	public static csSumatoriFilePage Show()
 	{
 		// Passes no data and no callbacks, so this only returns an open page. With no open page,
-		// SetData is given null fileData.
+		// it returns null.
+		if (_instance == null)
+		{
+			return null;
+		}
 		return Show(null, null, null, null, null);
 	}
 
