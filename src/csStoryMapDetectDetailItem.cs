@@ -52,6 +52,7 @@ public class csStoryMapDetectDetailItem : MonoBehaviour {
     public static csStoryMapDetectDetailItem getItem(GameObject parent, string fileThumnail, DetectFileData fileData, DetectScenarioData scenarioData)
     {
         var ret = csAssistFunc.LoadTargetProjectPrefab<csStoryMapDetectDetailItem>(C.MAINROOT(), "StoryMapDetail", "StoryMapDetectDetailItem");
+        ret.transform.SetParent(parent.transform, false);
         ret.Initialize(fileData, scenarioData);
         return ret;
     }

@@ -58,6 +58,7 @@ public class csSumatoriScenarioButton : MonoBehaviour
 	public static csSumatoriScenarioButton getItem(GameObject parent, string fileThumnail, DetectFileData fileData, DetectScenarioData scenarioData)
 	{
 		csSumatoriScenarioButton obj = csAssistFunc.LoadTargetProjectPrefab<csSumatoriScenarioButton>(C.MAINROOT(), "StoryMapDetail", "StoryMapDetectDetailItem");
+		obj.transform.SetParent (parent.transform, false);
 		obj.Initialize (fileData, scenarioData);
 		return obj;
 	}
