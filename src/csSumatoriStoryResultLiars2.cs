@@ -94,7 +94,7 @@ public class csSumatoriStoryResultLiars2 : csSumatoriStoryResultLiars {
 	{
 
 		// _isSelected is set only after Yes, so after No the player may pick again.
-		if(animation.isAnimating || _isSelected) return;
+		if(animation.isAnimating || _isSelected || _phase != LiarsPhase.WaitingSelectCharacter) return;
 
 
 		selectCharacterIndex	= index;
