@@ -149,6 +149,7 @@ public class csSumatoriStoryResultQuiz : csStoryResultBase
     {
         _quizInfo = quizInfo;
         this.setViews(quizInfo);
+        this._widget.alpha = 1.0f;
     }
 
     private void sendQuizSkip(string stageId)
