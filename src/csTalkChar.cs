@@ -480,7 +480,7 @@ public class csTalkChar : csStoryViewObjBase
 
     public void showAnimationCenterTex( Texture tex, string shaderName )
     {
-        if (tex != null)
+        if (tex != null && TexCenter != null)
         {
             showAnimationTex( TexCenter, tex, shaderName );
         }
@@ -662,7 +662,7 @@ public class csTalkChar : csStoryViewObjBase
         AniSpriteE.Pause();
         AniSpriteE.Speed = speed;
 
-        StartCoroutine(playAnimationEye(delay));
+        StartCoroutine("playAnimationEye", delay);
     }
 
 

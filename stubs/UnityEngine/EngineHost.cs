@@ -425,10 +425,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static object CallNamed(MonoBehaviour b, string name)
+		internal static object CallNamed(MonoBehaviour b, string name, object value)
 		{
-			MethodInfo m = FindMethod(b.GetType(), name, false);
-			return m == null ? null : Call(m, b, null);
+			MethodInfo m = FindMethod(b.GetType(), name, value != null);
+			return m == null ? null : Call(m, b, m.GetParameters().Length == 1 ? new object[] { value } : null);
 		}
 
 		// SendMessage: every script of go that has the method; a returned IEnumerator runs as a coroutine.
