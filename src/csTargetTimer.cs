@@ -23,11 +23,11 @@ public class csTargetTimer
         _target = dt;
 
         _task = new Task(Update(), false);
-        // The body also raises evFinished on its own, so subscribers can be called twice when the
-        // task ends.
+        // The body raises evFinished on its own when it completes, so this handler only covers
+        // manual stops.
         _task.Finished += delegate(bool manual)
         {
-            if (evFinished != null)
+            if (manual && evFinished != null)
             {
                 evFinished();
             }
