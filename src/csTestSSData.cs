@@ -22,8 +22,8 @@ public class csTestSSData : MonoBehaviour {
 	
     void CreateInstance()
     {
-        // A label is only made when none exists among the children; in that case _label stays
-        // unset.
+        // A label is only made when none exists among the children; otherwise the existing
+        // one is used.
         UILabel lbl = gameObject.GetComponentInChildren<UILabel>();
         
         if ( lbl == null )
@@ -38,6 +38,10 @@ public class csTestSSData : MonoBehaviour {
             // Random 20-pixel steps, 250 to 310 above the sprite, so labels from several sprites
             // are less likely to overlap.
             go_child.transform.localPosition = new Vector3(0, 250 + 20 * Random.Range(0,4), 1);
+        }
+        else
+        {
+            _label = lbl;
         }
     }
 
