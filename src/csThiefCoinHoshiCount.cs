@@ -96,6 +96,10 @@ public class csThiefCoinHoshiCount : MonoBehaviour {
                         startItween();
                     });
                 }
+                else
+                {
+                    _isAnimationNow = false;
+                }
 
                 if (isOver == false)
                 {
@@ -124,6 +128,7 @@ public class csThiefCoinHoshiCount : MonoBehaviour {
 
                 // A decrease jumps straight to the final state with no animation.
                 evUpdate(1f);
+                _isAnimationNow = false;
             }
 
         }
