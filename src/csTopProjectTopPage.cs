@@ -116,7 +116,10 @@ public class csTopProjectTopPage : csFullSCComponentBase
 		}
 		
 		// タップできなくする.
-		_buttonTapToStart.enabled = false;
+		if (_buttonTapToStart != null)
+		{
+			_buttonTapToStart.enabled = false;
+		}
 		// The fade-out starts before the project branch, so it is already running when the notice
 		// or the scene move begins.
 		animFadeoutTapToStart();
