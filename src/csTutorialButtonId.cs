@@ -41,8 +41,7 @@ public class csTutorialButtonId : MonoBehaviour
 		{
 			if(string.IsNullOrEmpty(_btnEvent))
 			{
-				// With no explicit event, the key falls back to "Identifier:objectName", but
-				// RegistEvent never registers that key.
+				// With no explicit event, the key falls back to "Identifier:objectName".
 				return Identifier + ":" + name;
 			}
 			else
@@ -87,7 +86,7 @@ public class csTutorialButtonId : MonoBehaviour
 
 	public void RegistEvent()
 	{
-		if(GM != null && !string.IsNullOrEmpty(_btnEvent))
+		if(GM != null)
 		{
 			GM.registEvent(BtnEvent, gameObject, "forceOnClick");
 		}
