@@ -545,6 +545,10 @@ public class csTutorialManager : MonoBehaviour
 
                 // The step is removed and saved locally only after the server accepts it, so a
                 // failed send leaves it able to trigger again.
+                if (_clearActionEachTutorialStepInfo == null)
+                {
+                    break;
+                }
                 RemoveTutorialInfo(_clearActionEachTutorialStepInfo);
 
                 string[] targetEndTutorialIdArray = new string[]{ _clearActionEachTutorialStepInfo.TutorialMasterId };
