@@ -363,7 +363,7 @@ public class csUtil
 	public void SetParentObject(ref GameObject go, string parentName)
 	{
 		GameObject obj = GameObject.Find(parentName);
-		obj.AddComponent(go.GetType());
+		go.transform.parent = obj.transform;
 	}
 
 	// 오브젝트의 레이어를 최상위 부모의 값으로 변경하고 자식 오브젝트에게 다시 함수호출 반복
@@ -517,7 +517,7 @@ public class csUtil
 	public Vector2 RotateAround(Vector2 point, Vector2 axis, float angle)
 	{
 		// The axis-to-point vector is rotated and added back to the axis.
-		Vector2 p = RotateAround(new Vector2(axis.x-point.x, axis.y-point.y), angle);
+		Vector2 p = RotateAround(new Vector2(point.x-axis.x, point.y-axis.y), angle);
 		return axis + p;
 	}
 	//포인트 회전
