@@ -294,7 +294,7 @@ public class GameHandlerSumatori : GameHandler
     }
 
 	/// <summary>トップ画面の1列目（-01_01）から開始する場合の処理
-	/// 			  #11240 コインが足りない場合は、コイン購入処理を行う
+	/// 			  コインが足りない場合は、コイン購入処理を行う
 	/// </summary>
 	/// <param name="stageId"></param>
 	public static void moveToStoryFromFirstRow(string stageId)
@@ -364,7 +364,7 @@ public class GameHandlerSumatori : GameHandler
 				);
 			}
 		}
-		// コインが足りなかったらコイン購入を促す #11240
+		// コインが足りなかったらコイン購入を促す
 		else 
 		{
 			if (needCoin > GM.GameInfo.StatusInfo.Coin)

@@ -40,7 +40,7 @@ public class DataReachTests
 	static string Text(string name) { return GameHost.Find(name).GetComponent<UILabel>().text; }
 
 	// THIEF's last card names its ending; the true ending picked plays the end roll before its last row and ends the last
-	// season there; the map comes back on it, and from then on help offers the staff roll (job 37): it plays the credits of
+	// season there; the map comes back on it, and from then on help offers the staff roll: it plays the credits of
 	// t_staffroll and returns to help at its end; seen before, it can be skipped, which ends it at once.
 	[Fact]
 	public void ThiefsLastChapterPlaysTheEndRollAndHelpThenOffersTheStaffRoll()
@@ -86,7 +86,7 @@ public class DataReachTests
 	// DETECT's case 01_01_04 (a free side story) picked on the map: its play menu.
 	const string DetectCase = "tap DetectStoryMapPage(Clone) OnSubStory\nwait\ntap StoryMapDetectItem004 OnItemSelect\nwait\n";
 
-	// DETECT (job 13) and DETECT2: the case read up to its selection is not solved yet: the map offers to go on with it
+	// DETECT and DETECT2: the case read up to its selection is not solved yet: the map offers to go on with it
 	// (DETECT's play menu, DETECT2's file), going on opens the liar selection, and the liar's lie challenged reads the clear
 	// scene. The case's good ending plays the end roll and shows the points the case gives (DETECT: none for the chapter
 	// before the selection, ten a chapter of the ending, the total their sum); help then offers the staff roll. The clear

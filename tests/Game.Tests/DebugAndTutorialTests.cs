@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Tutorials (job 39) and the debug build's pages (job 40).
+// Tutorials and the debug build's pages.
 public class DebugAndTutorialTests
 {
 	// A tap once the screen takes taps; what it starts is drawn over the next frames.
@@ -37,7 +37,7 @@ public class DebugAndTutorialTests
 
 	static GameServer.User Me(GameHost host) { return host.Server.Users.Values.Single(); }
 
-	// Job 39: the first stage's end starts its tutorial; it is read step by step, reported to the server, kept as
+	// The first stage's end starts its tutorial; it is read step by step, reported to the server, kept as
 	// finished on the device, and the story goes on.
 	[Fact]
 	public void TheFirstStagesEndShowsItsTutorialThenGoesOn()
@@ -74,7 +74,7 @@ public class DebugAndTutorialTests
 		Assert.False(csTutorialManager.CheckTutorial(csTutorialMasterInfo.StartType.Popup, "01_01_01_02_01"));
 	}
 
-	// Job 40: the debug build stays on the top page and shows its debug buttons; XML reloads the master tables
+	// The debug build stays on the top page and shows its debug buttons; XML reloads the master tables
 	// from the server; the SUMATORI map's PREVIEW button opens the preview scene. Without the debug build no debug
 	// button is drawn.
 	[Fact]

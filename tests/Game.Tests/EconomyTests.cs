@@ -3,10 +3,10 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-// Coins, purchases and the shop (jobs 23-31), played through the game's own handlers.
+// Coins, purchases and the shop, played through the game's own handlers.
 public class EconomyTests
 {
-	// A returning player on the drawn map (second start); `age`: the age the server holds from the player's age check (job 6).
+	// A returning player on the drawn map (second start); `age`: the age the server holds from the player's age check.
 	static GameHost ToDrawnMap(string age = "30")
 	{
 		return Play.ReturningPlayer(u => u.Age = age);
@@ -109,7 +109,7 @@ public class EconomyTests
 		Assert.False(PaymentChacker.ProductInfoCheck());
 	}
 
-	// Job 24: a scenario set bought earlier (the shop's "perfect" items) is restored from the help page: the store's owned
+	// A scenario set bought earlier (the shop's "perfect" items) is restored from the help page: the store's owned
 	// purchase is sent again as a restore, not a new order, and the game lists the set as owned again.
 	[Fact]
 	public void RestoreSendsTheOwnedSetAgain()
@@ -144,7 +144,7 @@ public class EconomyTests
 		Assert.Contains("300001", C.GM().GameInfo.ItemInfo.NonConsumableItems);
 	}
 
-	// Job 25 (the DETECT shop, csShopPage): left without its item tab, the shop goes back to the map; the HP drink at full HP is
+	// The DETECT shop (csShopPage): left without its item tab, the shop goes back to the map; the HP drink at full HP is
 	// refused by the server and takes nothing; an item bought costs its price in coins; one dearer than the coins left is
 	// refused by the game before anything is sent.
 	[Fact]
@@ -176,7 +176,7 @@ public class EconomyTests
 		Assert.Contains("You have 95 coins, not enough. Buy coins?", screen);
 	}
 
-	// Job 25 (MONEY's shop): its item tab lists its coin sets; a set's Buy goes to the store, which answers unpaid.
+	// MONEY's shop: its item tab lists its coin sets; a set's Buy goes to the store, which answers unpaid.
 	[Fact]
 	public void MoneysItemTabBuysASetAtTheStore()
 	{
@@ -188,7 +188,7 @@ public class EconomyTests
 		Assert.Contains("lbMessageOnly: \"The purchase was cancelled.\"", screens[1]);
 	}
 
-	// Job 26: with too few coins for a chapter, the rewarded video is offered; the ad stand-in reports it watched and the
+	// With too few coins for a chapter, the rewarded video is offered; the ad stand-in reports it watched and the
 	// server's reward (a stardust ticket) is shown on the refreshed gacha page.
 	[Fact]
 	public void ARewardedVideoGivesAStardustTicket()
@@ -225,7 +225,7 @@ public class EconomyTests
 		host.Run("wait");
 	}
 
-	// Job 28: the day's login draw on the map gives stardust tickets, a stardust draw spends one for its prize (coins), and the
+	// The day's login draw on the map gives stardust tickets, a stardust draw spends one for its prize (coins), and the
 	// mission page's "receive all" gives the tickets of the missions cleared.
 	[Fact]
 	public void GachaDrawsAndMissionRewardsMoveTickets()
@@ -262,7 +262,7 @@ public class EconomyTests
 		Assert.Equal(0, user.StardustDraws);
 	}
 
-	// Job 31: the help page's coin history lists the coins added (the free coins a new user starts with) with the day the
+	// The help page's coin history lists the coins added (the free coins a new user starts with) with the day the
 	// server set them to lapse, and the ticket expiry page lists the free coins with the days left.
 	[Fact]
 	public void CoinHistoryAndTicketExpiryListTheFreeCoins()
@@ -287,7 +287,7 @@ public class EconomyTests
 		// The quest's end animation (its clip runs on the clock) comes before the item found.
 		+ "frames 200\nwait\n";
 
-	// Job 30 (quests; the debug build enters them by SUMATORI's map's QUEST button): a quest started, shortened for 10 points
+	// Quests (the debug build enters them by SUMATORI's map's QUEST button): a quest started, shortened for 10 points
 	// an hour left and ended finds its item; the item that completes a series tells so, and the series, opened from the
 	// collection, gives its reward (a story) once: its button then takes no tap. The player, registered at a first start,
 	// holds 30 points at the next (set at the server between them): the second shortening takes the last 20.

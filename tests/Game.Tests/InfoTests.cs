@@ -45,7 +45,7 @@ public class InfoTests
 		return t.GetComponent<UILabel>().text;
 	}
 
-	// Job 6: the first purchase asks for the date of birth, and buys nothing though the store would pay; the server keeps
+	// The first purchase asks for the date of birth, and buys nothing though the store would pay; the server keeps
 	// the age and the next tap goes on to the store.
 	[Fact]
 	public void TheAgeIsAskedBeforeTheFirstPurchaseAndKept()
@@ -92,7 +92,7 @@ public class InfoTests
 		Assert.NotNull(GameHost.Find("AgeVerificationPopup(Clone)"));
 	}
 
-	// Job 35: the character room shows who the user has met; a character's page marks the favourite on the server, and a
+	// The character room shows who the user has met; a character's page marks the favourite on the server, and a
 	// second tap clears it.
 	[Fact]
 	public void TheCharacterRoomShowsMetCharactersAndKeepsTheFavourite()
@@ -133,7 +133,7 @@ public class InfoTests
 		Assert.Null(GameHost.Find("InformationPersonListItem0000"));
 	}
 
-	// Job 38: the back key closes the options popup.
+	// The back key closes the options popup.
 	[Fact]
 	public void TheBackKeyClosesTheOptions()
 	{
@@ -145,7 +145,7 @@ public class InfoTests
 		Assert.Null(GameHost.Find("MutableOptionPopup(Clone)"));
 	}
 
-	// Job 39: tutorials finished on the device (tt.ztx) are reported at the next start, which does not offer them again; the
+	// Tutorials finished on the device (tt.ztx) are reported at the next start, which does not offer them again; the
 	// file then holds those the server reports ended.
 	[Fact]
 	public void FinishedTutorialsAreReportedAtTheNextStart()

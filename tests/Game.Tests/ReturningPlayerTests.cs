@@ -14,7 +14,7 @@ public class ReturningPlayerTests
 		return new[] { "GAME_DEVICE_ID=" + id, "GAME_DATA_PATH=" + state + "-" + id, "GAME_SERVER_STATE=" + state };
 	}
 
-	// Job 1: a second start of the host on the same device is the same user: the terms agreed, the notices read and the first
+	// A second start of the host on the same device is the same user: the terms agreed, the notices read and the first
 	// scene read stay so, the map comes with the day's login gacha.
 	[Fact]
 	public void ASecondStartIsTheSameUser()
@@ -32,7 +32,7 @@ public class ReturningPlayerTests
 		Assert.DoesNotContain("Welcome", map);
 	}
 
-	// Job 4: the code and password issued on device A move that user to device B (a code of other characters and a wrong code
+	// The code and password issued on device A move that user to device B (a code of other characters and a wrong code
 	// are refused first); device A, started again, is a new user who is shown the notices. On device C, the pair is refused
 	// 25 hours after its issue (the issue's time set back in the server's state, put back after).
 	[Fact]
@@ -60,7 +60,7 @@ public class ReturningPlayerTests
 		Assert.Contains("lbAlert: \"The transfer code or the password is wrong.\"", Play.Screens(late)[0]);
 	}
 
-	// Job 19: the quiz is scored by the answers given: a right answer says the question's own message; both right gives the
+	// The quiz is scored by the answers given: a right answer says the question's own message; both right gives the
 	// top rank, whose ticket is one more coin, both wrong the lowest.
 	[Fact]
 	public void RightAndWrongQuizAnswersGetDifferentRanks()
@@ -78,7 +78,7 @@ public class ReturningPlayerTests
 		Assert.Contains("_spriteRank: sprite quiz_img_b", wrong);
 	}
 
-	// Job 7: a THIEF season paid with coins (used without asking, the game's default) is played; it stays bought, and the
+	// A THIEF season paid with coins (used without asking, the game's default) is played; it stays bought, and the
 	// coins stay spent, at the next start.
 	[Fact]
 	public void ASeasonBoughtWithCoinsStaysBought()
@@ -102,7 +102,7 @@ public class ReturningPlayerTests
 		return Object.FindObjectsOfType<csStoryMapThiefViaCoverFlowItem>().Single(c => c.StageData.StageId == stageId);
 	}
 
-	// Job 13 (MONEY): each play spends its scenes' HP at the server; the third play runs out after its first scene, so the
+	// MONEY: each play spends its scenes' HP at the server; the third play runs out after its first scene, so the
 	// next scene's ready page opens the HP charge popup, which repairs HP with coins before the scene plays.
 	[Fact]
 	public void PlaysSpendTheHpUntilTheChargePopupOpens()
@@ -124,7 +124,7 @@ public class ReturningPlayerTests
 		Assert.Contains("\"FreeCoin\":90", kept);
 	}
 
-	// Job 23: the monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few
+	// The monthly cap of the user's age stays in force: coins bought this month up to near the cap leave too few
 	// to buy the next pack, which the game refuses.
 	[Fact]
 	public void TheMonthlyCapOfTheAgeRefusesMoreCoins()
@@ -162,7 +162,7 @@ public class ReturningPlayerTests
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), l => l.text == "This is over the amount you can still buy this month.");
 	}
 
-	// Job 36: once the stage the server's prompt table names is read, the map opens the share prompt, once.
+	// Once the stage the server's prompt table names is read, the map opens the share prompt, once.
 	[Fact]
 	public void TheSharePromptOpensOnceAfterItsStage()
 	{

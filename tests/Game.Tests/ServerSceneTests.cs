@@ -71,8 +71,7 @@ public class ServerSceneTests
 
 	// DETECT: a wrong liar, retried from the fail page (1 ticket) and picked wrong again, plays the wrong answer's scene again
 	// and shows the fail page again; the play and the retry took their HP. A player with one ticket who set tickets to be used
-	// only when asked (the map's settings) has none left for the retry: the ticket popup's free charge, a share, gives one
-	// (job 26).
+	// only when asked (the map's settings) has none left for the retry: the ticket popup's free charge, a share, gives one.
 	[Fact]
 	public void DetectRetriedWrongAnswerPlaysItsOwnSceneAndTakesItsHp()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class StartTests
 {
-	// Jobs 1 and 3: the terms refused stay asked, their page is shown, and once agreed the game downloads, registers the
+	// The terms refused stay asked, their page is shown, and once agreed the game downloads, registers the
 	// user and goes on to the map.
 	[Fact]
 	public void FirstStartRegistersAndReachesTheMap()
