@@ -1,171 +1,127 @@
-using UnityEngine;
-using cpFunc.exData;
-
-
-/// <summary>
-/// サマトリー用のファイルデータ
-/// </summary>
-public class SumatoriFileData
+public class SceneDataSumatori : SceneData
 {
-    public string SceStageId;           // ｽﾃｰｼﾞID 
-    public string CurrentSceMasterId;   // ｼｰﾝID
-    public string SceStageName;         // ﾌｧｲﾙ名
-    public string StageTitle;           // ﾀｲﾄﾙ
-    public string StageSubTitle;        // 副題
-    public string Genre;                // ｼﾞｬﾝﾙ（未使用）
-    public string fileNo;               // 申請NO
-    public string Thumbnail;            // 画像URL
-    public string StrContents;          // 概要
-    public string Status;               // ステータス（未使用）
-    public string Price;                // 金額
-    public string CoinId;               // コインID
-    public string LastPlayDate;         // 最終プレイ日（未使用）
-    public string strNextType;          // 次の遷移先タイプ
-    private string _strNeedCoin;        // 販売時の金額
+}
+
+public class SelectDataSumatori : SelectData
+{
+}
+
+public class SelectedDataSumatori : SelectedData
+{
+}
+
+public class SioriDataSumatori : SioriData
+{
     /// <summary>
-    /// 購入時にコインの金額が変動したら発行するイベント
+    /// 紙媒体で見たばかりかどうか
     /// </summary>
-    public System.Action evChangeNeedCoin;
+    public int sioriSuspectPlayCnt;
 
-    public string Contents
+    public override void clearData()
     {
-        // The literal two-character token "@n" becomes a line break.
-        get { return StrContents.Replace("@n", "\n"); }
-    }
-    public string StrIsNew;             // 新着フラグ
-    public string StrIsLock;            // ロックフラグ（キーアイテム用）
-    public string StrIsPublic;          // 公開フラグ
-
-    public string StrPageGroup;         // 頁ｸﾞﾙｰﾌﾟ
-    public int PlayCount;               // ﾌﾟﾚｲｶｳﾝﾄ
-    public SumatoriScenarioData[] ScenarioList;
-
-    /// <summary>
-    /// 販売時の金額. 変更時にevChangeNeedCoinを発行する
-    /// </summary>
-    public string strNeedCoin
-    {
-        get { return _strNeedCoin; }
-        set
-        {
-            _strNeedCoin = value;
-            if (null != evChangeNeedCoin)
-            {
-                evChangeNeedCoin();
-            }
-        }
-    }
-
-    /// <summary>
-    /// 課金コインが有効かを判定する
-    /// </summary>
-    /// <returns></returns>
-    public bool isHaveCoinId()
-    {
-        // コインIDがNULLの場合はfalse
-        if (string.IsNullOrEmpty(this.CoinId))
-        {
-            return false;
-        }
-        // コインIDが-1の場合もfalse
-        if (this.CoinId.Equals("-1"))
-        {
-            return false;
-        }
-
-        return true;
-    }
-
-    /// <summary>
-    /// Parses the enum name and then shifts it up by one member, so stored names are offset by one.
-    /// An unknown name gives None, but a null StrPageGroup throws ArgumentNullException, which is
-    /// also caught here.
-    /// </summary>
-    public SumatoriPageGroupKind PageGroup
-    {
-        get
-        {
-            SumatoriPageGroupKind ret;
-
-            try
-            {
-                ret = (SumatoriPageGroupKind)System.Enum.Parse(typeof(SumatoriPageGroupKind), StrPageGroup);
-                ret += 1;
-            }
-            //キャスト出来ない場合は初期値を返す
-            catch (System.ArgumentException)
-            {
-                ret = SumatoriPageGroupKind.None;
-            }
-
-            return ret;
-        }
-    }
-
-    public SumatoriNextType NextType
-    {
-        get
-        {
-            try
-            {
-                //キャスト
-                return (SumatoriNextType)System.Enum.Parse(typeof(SumatoriNextType), this.strNextType);
-            }
-            //キャスト出来ない場合は初期値を返す
-            catch (System.ArgumentException)
-            {
-                return SumatoriNextType.None;
-            }
-        }
-    }
-
-    /// <summary>
-    /// Reads the backing field directly, so this does not raise evChangeNeedCoin.
-    /// </summary>
-    public int NeedCoin
-    {
-        get { return csAssistFunc.ToInt(_strNeedCoin); }
-    }
-
-    /// <summary>
-    /// Only "1" locks. A null StrIsLock throws.
-    /// </summary>
-    public bool IsLock
-    {
-        get { return this.StrIsLock.Equals("1"); }
-    }
-
-    public bool IsPublic
-    {
-        get { return this.StrIsPublic.Equals("1"); }
+        base.clearData();
     }
 }
 
-public class SumatoriScenarioData
+/// <summary>
+/// Adds the part type and a clear count to the Thief data. Which part codes count as main story is
+/// decided here.
+/// </summary>
+public class csStoryDatasSumatori : csStoryDatasThief
 {
-    public int Sort;
-    public string StrIsLock;
+    /// <summary>ストーリーの種類</summary>
+    private string _sceneType;
+    /// <summary>カットパート種類</summary>
+    private string _scePartType;
+    /// <summary>パート始まりのカットかどうか</summary>
+    private bool _isPartStartFlag;
 
-    public SumatoriScenarioType Type;
-    public string SceMasterId;
-    public string SceStageTitle;
-    public string SceThumbnail;
-    public string SceStatus;
+    // ストーリーフェイズ開始時のクリア回数
+    private int _stageClearCount;
+
+    public csStoryDatasSumatori()
+    {
+    }
+
+    /// <summary>ストーリーの種類</summary>
+    public string SceneType { get { return _sceneType; } }
+    /// <summary>カットパート種類</summary>
+    public string ScenePartType { get { return _scePartType; } }
+    /// <summary>パート始まりのカットかどうか</summary>
+    public bool IsPartStartFlag { get { return _isPartStartFlag; } }
+
+	/// <summary>ストーリーを何回クリアしてるか</summary>
+    public int StageClearCount { get { return _stageClearCount; } }
+
+	/// <summary>メインストーリーかどうか</summary>
+	public bool IsMainStory
+	{
+		get
+        {
+            // These part codes count as main story. A null part type throws here, because Equals
+            // is called on it.
+            string[] arrScenePart = { "M1", "MR", "M2", "MT", "MA" };
+            foreach (string str in arrScenePart)
+            {
+                if (_scePartType.Equals(str))
+                {
+                    return true;
+                }
+            }
+            return false;
+		}
+	}
 
     /// <summary>
-    /// Matches the exact scenario labels. An unknown label gives None.
+    /// Unknown codes map to None, unlike the Detect version, which falls back to Request.
     /// </summary>
-    public void setScenarioType(string type)
+    static public SumatoriScenarioType ConvertPartTypeFromString(string str)
     {
-        switch(type)
+        switch (str)
         {
-            case "事件発生":　Type = SumatoriScenarioType.MainRequest; 	break;
-            case "調査": 　　Type = SumatoriScenarioType.MainInvestigate; break;
-            case "推理": 　　Type = SumatoriScenarioType.MainReasoning; 	break;
-            case "解決": 　　Type = SumatoriScenarioType.MainEnd; 		break;
-            case "未解決": 　Type = SumatoriScenarioType.MainEndAnother; break;
-            case "AS": 　　Type = SumatoriScenarioType.AnotherStory; break;
-            default:　　　Type = SumatoriScenarioType.None;		break;
+            case "M1": return SumatoriScenarioType.MainRequest;
+            case "MR": return SumatoriScenarioType.MainInvestigate;
+            case "M2": return SumatoriScenarioType.MainReasoning;
+            case "MT": return SumatoriScenarioType.MainEnd;
+            case "MA": return SumatoriScenarioType.MainEndAnother;
+            case "A1": return SumatoriScenarioType.AnotherStory;
+            default: return SumatoriScenarioType.None;
         }
     }
+
+    public SumatoriScenarioType SumatoryScenePartType { get { return ConvertPartTypeFromString(ScenePartType); } }
+    
+
+	~csStoryDatasSumatori()
+	{
+
+	}
+
+	public void setData(string sceneMasterId, string stageTitle, string stageSubTitle,
+		string sceneSubTitle, bool stageEndFlag, bool sceneEndFlag, bool routeEndFlag,
+		string sceneType, string scenePartType, bool isPartStartFlag, string stageEndType, bool firstBadEndFlag, int stageClearCount)
+	{
+        setData(sceneMasterId, stageTitle, stageSubTitle, sceneSubTitle, stageEndFlag, sceneEndFlag, routeEndFlag, false, stageEndType, firstBadEndFlag);
+
+		_sceneType = sceneType;
+		_scePartType = scenePartType;
+		_isPartStartFlag = isPartStartFlag;
+		_stageClearCount = stageClearCount;
+	}
+
+	/// <summary>
+	/// The clear count is not reset. It stays until the next setData.
+	/// </summary>
+	public override void clearData()
+	{
+        base.clearData();
+
+		_sceneType = string.Empty;
+		_scePartType = string.Empty;
+		_isPartStartFlag = false;
+	}
+}
+
+public class RowSumatoriData : csStory.RowData
+{
 }
