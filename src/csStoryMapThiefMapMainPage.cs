@@ -53,21 +53,21 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 
 	public static csStoryMapThiefMapMainPage createInstanceFromPrefab(string focusSeasonId = null)
 	{
-		csStoryMapThiefMapMainPage component = csAssistFunc.LoadTargetProjectPrefab<csStoryMapThiefMapMainPage>(C.MAINROOT(), "StoryMap", "ThiefStoryMapMainPage");
-		if (component != null)
+		csStoryMapThiefMapMainPage page = csAssistFunc.LoadTargetProjectPrefab<csStoryMapThiefMapMainPage>(C.MAINROOT(), "StoryMap", "ThiefStoryMapMainPage");
+		if (page != null)
 		{
-			component._focusSeasonId = focusSeasonId;
+			page._focusSeasonId = focusSeasonId;
 		}
-		UIPanel uIPanel = component.gameObject.GetComponent<UIPanel>();
-		if (uIPanel != null)
+		UIPanel panel = page.gameObject.GetComponent<UIPanel>();
+		if (panel != null)
 		{
-			int num = csAssistFunc.getForegroundDepth();
-			num++;
-			uIPanel.depth = num;
-			num++;
-			component._scrollView.panel.depth = num;
+			int depth = csAssistFunc.getForegroundDepth();
+			depth++;
+			panel.depth = depth;
+			depth++;
+			page._scrollView.panel.depth = depth;
 		}
-		return (component);
+		return (page);
 	}
 
 	protected override void Awake()
@@ -85,28 +85,28 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 		base.Update();
 		if (this._centerOnChild.centeredObject != null)
 		{
-			csStoryMapThiefItem component = this._centerOnChild.centeredObject.GetComponent<csStoryMapThiefItem>();
+			csStoryMapThiefItem centeredItem = this._centerOnChild.centeredObject.GetComponent<csStoryMapThiefItem>();
 			// The purchased badge animates only when purchase state differs between the old and
 			// new centered card. Moving between two cards with the same state leaves it as is.
-			if (this._centerItem != null && !this._centerItem.Equals(component))
+			if (this._centerItem != null && !this._centerItem.Equals(centeredItem))
 			{
-				if (component.Data.IsPurchased && !this._centerItem.Data.IsPurchased)
+				if (centeredItem.Data.IsPurchased && !this._centerItem.Data.IsPurchased)
 				{
 					iTween.Stop(this._objIsPurchasedSprite);
 					iTweenEvent.GetEvent(this._objIsPurchasedSprite, "show").Play();
 				}
-				else if (!component.Data.IsPurchased && this._centerItem.Data.IsPurchased)
+				else if (!centeredItem.Data.IsPurchased && this._centerItem.Data.IsPurchased)
 				{
 					iTween.Stop(this._objIsPurchasedSprite);
 					iTweenEvent.GetEvent(this._objIsPurchasedSprite, "hide").Play();
 				}
-				this._centerItem = component;
+				this._centerItem = centeredItem;
 				this.buyBtnShowAni(this._centerItem.isEnableBuySeasonBtn());
 				this.refreshSeasonTitle();
 			}
 			else if (this._centerItem == null)
 			{
-				this._centerItem = component;
+				this._centerItem = centeredItem;
 				if (this._centerItem.Data.IsPurchased)
 				{
 					iTween.Stop(this._objIsPurchasedSprite);
@@ -127,12 +127,12 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 			StoryInfoThief currentStoryInfo = GM.GameInfo.getCurrentStoryInfo<StoryInfoThief>();
 			if (currentStoryInfo.IsInvestigationNow)
 			{
-				long num = 0L;
-				string str = string.Empty;
+				long secondsLeft = 0L;
+				string timeLeftStr = string.Empty;
 				string investigationTimeStr = currentStoryInfo.InvestigationTimeStr;
 				// getTimeLeft returning false is treated as the investigation time having run out.
 				// The flag is set before the popup opens so it is shown once, not on every frame.
-				if (!csTimeChecker.getInstance.getTimeLeft(investigationTimeStr, out str, out num) && !currentStoryInfo.IsShowedInvestigationCompletePopup)
+				if (!csTimeChecker.getInstance.getTimeLeft(investigationTimeStr, out timeLeftStr, out secondsLeft) && !currentStoryInfo.IsShowedInvestigationCompletePopup)
 				{
 					currentStoryInfo.IsShowedInvestigationCompletePopup = true;
 					csPopup.showPopupOK(string.Empty, string.Empty, csGameManager.GetString("ST000042"), delegate(string key)
@@ -154,21 +154,21 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 	{
 		if (show)
 		{
-			UnityEngine.BoxCollider component = this._objBtnBuy.GetComponent<UnityEngine.BoxCollider>();
-			if (!component.enabled)
+			UnityEngine.BoxCollider buyCollider = this._objBtnBuy.GetComponent<UnityEngine.BoxCollider>();
+			if (!buyCollider.enabled)
 			{
 				iTween.Stop(this._objBtnBuy);
-				component.enabled = true;
+				buyCollider.enabled = true;
 				iTweenEvent.GetEvent(this._objBtnBuy, "show").Play();
 			}
 		}
 		else
 		{
-			UnityEngine.BoxCollider component = this._objBtnBuy.GetComponent<UnityEngine.BoxCollider>();
-			if (component.enabled)
+			UnityEngine.BoxCollider buyCollider = this._objBtnBuy.GetComponent<UnityEngine.BoxCollider>();
+			if (buyCollider.enabled)
 			{
 				iTween.Stop(this._objBtnBuy);
-				component.enabled = false;
+				buyCollider.enabled = false;
 				iTweenEvent.GetEvent(this._objBtnBuy, "hide").Play();
 			}
 		}
@@ -176,22 +176,22 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 
 	private void refreshSeasonTitle()
 	{
-		csStoryMapThiefItem csStoryMapThiefItem = null;
+		csStoryMapThiefItem titleItem = null;
         // Before any card has been centered, the focus card gives the title.
-        csStoryMapThiefItem = (this._centerItem 
+        titleItem = (this._centerItem 
               == null 
               ? this._focusItem 
               : this._centerItem);
-		this._seasonTitle.setSeasonId(csStoryMapThiefItem.Data.SceSeasonId, csStoryMapThiefItem.Data.Title);
+		this._seasonTitle.setSeasonId(titleItem.Data.SceSeasonId, titleItem.Data.Title);
 	}
 
 	private csStoryMapThiefItem addItem(ThiefSeasonData data)
 	{
-		csStoryMapThiefItem csStoryMapThiefItem = csAssistFunc.LoadTargetProjectPrefab<csStoryMapThiefItem>(C.MAINROOT(), "StoryMap", "StoryMapThiefItem");
-		csStoryMapThiefItem.initData(data);
-		this._grid.AddChild(csStoryMapThiefItem.transform);
-		this._itemList.Add(csStoryMapThiefItem);
-		return (csStoryMapThiefItem);
+		csStoryMapThiefItem item = csAssistFunc.LoadTargetProjectPrefab<csStoryMapThiefItem>(C.MAINROOT(), "StoryMap", "StoryMapThiefItem");
+		item.initData(data);
+		this._grid.AddChild(item.transform);
+		this._itemList.Add(item);
+		return (item);
 	}
 
 	public override void showAnimation()
@@ -264,10 +264,10 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 		{
 			return;
 		}
-		// flag turns true at the centered card, and the next card after it is the target. When the
+		// passedCenter turns true at the centered card, and the next card after it is the target. When the
 		// centered card is last, nothing moves.
-		bool flag = false;
-		csStoryMapThiefItem csStoryMapThiefItem = null;
+		bool passedCenter = false;
+		csStoryMapThiefItem nextItem = null;
 		using (List<csStoryMapThiefItem>.Enumerator enumerator = this._itemList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -275,18 +275,18 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 				csStoryMapThiefItem current = enumerator.Current;
 				if (current.Equals(this._centerItem))
 				{
-					flag = true;
+					passedCenter = true;
 				}
-				else if (flag)
+				else if (passedCenter)
 				{
-					csStoryMapThiefItem = current;
+					nextItem = current;
 					break;
 				}
 			}
 		}
-		if (csStoryMapThiefItem != null && !this._centerItem.Equals(csStoryMapThiefItem))
+		if (nextItem != null && !this._centerItem.Equals(nextItem))
 		{
-			this._centerOnChild.CenterOn(csStoryMapThiefItem.transform);
+			this._centerOnChild.CenterOn(nextItem.transform);
 		}
 	}
 
@@ -300,10 +300,10 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 		{
 			return true;
 		}
-		int num = this._itemList.IndexOf(this._centerItem);
+		int centerIndex = this._itemList.IndexOf(this._centerItem);
 		// IndexOf returns -1 for a card not in the list, which is never the tail unless the list
 		// holds exactly zero cards. That case is caught above.
-		return num == this._itemList.Count - 1;
+		return centerIndex == this._itemList.Count - 1;
 	}
 
 	public override void scrollLeft()
@@ -319,7 +319,7 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 		}
 		// Keeps the card just before the centered one. When the centered card is first, this stays
 		// null and nothing moves.
-		csStoryMapThiefItem csStoryMapThiefItem = null;
+		csStoryMapThiefItem previousItem = null;
 		using (List<csStoryMapThiefItem>.Enumerator enumerator = this._itemList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -329,12 +329,12 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 				{
 					break;
 				}
-				csStoryMapThiefItem = current;
+				previousItem = current;
 			}
 		}
-		if (csStoryMapThiefItem != null && !this._centerItem.Equals(csStoryMapThiefItem))
+		if (previousItem != null && !this._centerItem.Equals(previousItem))
 		{
-			this._centerOnChild.CenterOn(csStoryMapThiefItem.transform);
+			this._centerOnChild.CenterOn(previousItem.transform);
 		}
 	}
 
@@ -348,8 +348,8 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 		{
 			return true;
 		}
-		int num = this._itemList.IndexOf(this._centerItem);
-		return num == 0;
+		int centerIndex = this._itemList.IndexOf(this._centerItem);
+		return centerIndex == 0;
 	}
 
 	public void OnBuyCurrentSeason()
@@ -372,15 +372,15 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 
 	private void showBuyCurrentSeasonPopup()
 	{
-		string @string = csGameManager.GetString("ST000045");
+		string message = csGameManager.GetString("ST000045");
 		// Price is divided by 100 before it replaces the @d marker. Example: price 300 shows 3,
 		// and integer division drops any remainder.
-		@string = @string.Replace("@d", (this._centerItem.Data.Price / 100).ToString());
-		csPopup.showPopupYESNO(string.Empty, string.Empty, @string, delegate(string key)
+		message = message.Replace("@d", (this._centerItem.Data.Price / 100).ToString());
+		csPopup.showPopupYESNO(string.Empty, string.Empty, message, delegate(string key)
 		{
-			string keyString = this.GM.StrMgr.KeyItems.getString("season_buy_item_id");
-			csItemInfo csItemInfo = this.GM.StrMgr.Items.getItemInfoAtItemId(keyString);
-			this.sendBuyDirectItem(this._centerItem.Data.SceSeasonId, csItemInfo);
+			string buyItemId = this.GM.StrMgr.KeyItems.getString("season_buy_item_id");
+			csItemInfo itemInfo = this.GM.StrMgr.Items.getItemInfoAtItemId(buyItemId);
+			this.sendBuyDirectItem(this._centerItem.Data.SceSeasonId, itemInfo);
 		}, delegate(string key)
 		{
 		}, csGameManager.GetString("SH000012"), null);
@@ -395,9 +395,9 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 	{
 		// Reloading through a scene move rebuilds every card from fresh server data. The scene
 		// stack is cleared so going back cannot return to the pre-purchase map.
-		csStoryMapThiefSwapData csStoryMapThiefSwapData = new csStoryMapThiefSwapData(csGameManager.SceneState.STORY_MAP, 17, 0);
-		csStoryMapThiefSwapData.setData(needFocusSeasonId);
-		this.GM.MoveSceneNoStack(csGameManager.SceneState.STORY_MAP, csStoryMapThiefSwapData);
+		csStoryMapThiefSwapData swapData = new csStoryMapThiefSwapData(csGameManager.SceneState.STORY_MAP, 17, 0);
+		swapData.setData(needFocusSeasonId);
+		this.GM.MoveSceneNoStack(csGameManager.SceneState.STORY_MAP, swapData);
 		this.GM.ClearSceneStack();
 	}
 
@@ -442,19 +442,19 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 		{
 			return (false);
 		}
-		JSONObject jSONObject = new JSONObject(jsonStr);
-		if (jsoUtil.jsoResultCheck(jSONObject))
+		JSONObject jso = new JSONObject(jsonStr);
+		if (jsoUtil.jsoResultCheck(jso))
 		{
 			switch (type)
 			{
 			case csNetManager.Url_Type.MyGetMapUserState:
-				csGameManager.jsoParsingUserStatus(jSONObject);
-				this.parsingThiefMapUserStatus(jSONObject);
-				int gameInfo = jsoUtil.jsoIntRead(jSONObject, "res_data", "moviereward_view_limit");
-				this.GM.GameInfo.MovieRewardLimitCount = gameInfo;
+				csGameManager.jsoParsingUserStatus(jso);
+				this.parsingThiefMapUserStatus(jso);
+				int movieRewardViewLimit = jsoUtil.jsoIntRead(jso, "res_data", "moviereward_view_limit");
+				this.GM.GameInfo.MovieRewardLimitCount = movieRewardViewLimit;
 				break;
 			case csNetManager.Url_Type.ShopBuyDirectItem:
-				csGameManager.jsoParsingDirectItemCommonParameter(jSONObject);
+				csGameManager.jsoParsingDirectItemCommonParameter(jso);
 				// After a direct item purchase the map reloads focused on the season that was
 				// centered when the purchase was sent.
 				this.refreshMap(this._centerItem.Data.SceSeasonId);
@@ -471,39 +471,39 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 			return false;
 		}
 		JSONObject jso = new JSONObject(jsonStr);
-		string jsoString = jsoUtil.jsoStringRead(jso, "res_message");
-		csPopup.showPopupOK(string.Empty, string.Empty, jsoString, null, string.Empty);
+		string resMessage = jsoUtil.jsoStringRead(jso, "res_message");
+		csPopup.showPopupOK(string.Empty, string.Empty, resMessage, null, string.Empty);
 		return true;
 	}
 
 	private void parsingThiefMapUserStatus(JSONObject jso)
 	{
-		string text = jsoUtil.jsoStringRead(jso, "res_data", "investigation_sce_id");
-		string text2 = jsoUtil.jsoStringRead(jso, "res_data", "investigation_time");
+		string investigationSceId = jsoUtil.jsoStringRead(jso, "res_data", "investigation_sce_id");
+		string investigationTime = jsoUtil.jsoStringRead(jso, "res_data", "investigation_time");
 		StoryInfoThief currentStoryInfo = this.GM.GameInfo.getCurrentStoryInfo<StoryInfoThief>();
-		currentStoryInfo.InvestigationSceMasterId = text;
-		currentStoryInfo.InvestigationTimeStr = text2;
-		int num = jsoUtil.jsoIntRead(jso, "res_data", "unread_notice_cnt");
-		this.sendNoticeCount(num);
-		int num2 = jsoUtil.jsoIntRead(jso, "res_data", "badge_gacha_login_cnt");
-		int num3 = jsoUtil.jsoIntRead(jso, "res_data", "badge_gacha_stardust_cnt");
-		int num4 = jsoUtil.jsoIntRead(jso, "res_data", "badge_gacha_mission_cnt");
+		currentStoryInfo.InvestigationSceMasterId = investigationSceId;
+		currentStoryInfo.InvestigationTimeStr = investigationTime;
+		int unreadNoticeCount = jsoUtil.jsoIntRead(jso, "res_data", "unread_notice_cnt");
+		this.sendNoticeCount(unreadNoticeCount);
+		int badgeGachaLoginCount = jsoUtil.jsoIntRead(jso, "res_data", "badge_gacha_login_cnt");
+		int badgeGachaStardustCount = jsoUtil.jsoIntRead(jso, "res_data", "badge_gacha_stardust_cnt");
+		int badgeGachaMissionCount = jsoUtil.jsoIntRead(jso, "res_data", "badge_gacha_mission_cnt");
 		// Negative badge counts from the server are clamped to 0 before being passed on.
-		if (num2 < 0)
+		if (badgeGachaLoginCount < 0)
 		{
-			num2 = 0;
+			badgeGachaLoginCount = 0;
 		}
-		if (num3 < 0)
+		if (badgeGachaStardustCount < 0)
 		{
-			num3 = 0;
+			badgeGachaStardustCount = 0;
 		}
-		if (num4 < 0)
+		if (badgeGachaMissionCount < 0)
 		{
-			num4 = 0;
+			badgeGachaMissionCount = 0;
 		}
-		this.sendGachaCount(num2, num3, num4);
+		this.sendGachaCount(badgeGachaLoginCount, badgeGachaStardustCount, badgeGachaMissionCount);
 		List<ThiefStageData> thiefStageDataOnlyMainList = this.GM.StrMgr.SceStage.getThiefStageDataOnlyMainList();
-		Dictionary<string, ThiefStageData> dictionary = new Dictionary<string, ThiefStageData>();
+		Dictionary<string, ThiefStageData> serverStageById = new Dictionary<string, ThiefStageData>();
 		this._focusStageId = jsoUtil.jsoStringRead(jso, "res_data", "focus_stage_id");
 		if (string.IsNullOrEmpty(this._focusSeasonId))
 		{
@@ -519,113 +519,113 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 				this._focusSeasonId = "00";
 			}
 		}
-		int num5 = jsoUtil.jsoIntRead(jso, "res_data", "stage_list_cnt");
-		for (int i = 0; i < num5; i++)
+		int stageListCount = jsoUtil.jsoIntRead(jso, "res_data", "stage_list_cnt");
+		for (int i = 0; i < stageListCount; i++)
 		{
 			string sceStageId = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "sce_stage_id");
 			string sceMasterId = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "sce_master_id");
-			string jsoString = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "stage_status");
-			string jsoString2 = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "ed_type");
-			string jsoString3 = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "next_type");
-			int num6 = jsoUtil.jsoIntRead(jso, "res_data", "stage_list", i, "consumed_coin");
-			string jsoString4 = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "open_stage_id");
-			string jsoString5 = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "is_purchased");
-			int num7 = jsoUtil.jsoIntRead(jso, "res_data", "stage_list", i, "play_count");
-			string jsoString6 = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "liar_result");
-			string jsoString7 = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "target_id");
-			string jsoString8 = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "progress");
+			string stageStatus = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "stage_status");
+			string edType = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "ed_type");
+			string nextType = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "next_type");
+			int consumedCoin = jsoUtil.jsoIntRead(jso, "res_data", "stage_list", i, "consumed_coin");
+			string openStageId = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "open_stage_id");
+			string isPurchasedFlag = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "is_purchased");
+			int playCount = jsoUtil.jsoIntRead(jso, "res_data", "stage_list", i, "play_count");
+			string liarResult = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "liar_result");
+			string targetId = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "target_id");
+			string stageProgress = jsoUtil.jsoStringRead(jso, "res_data", "stage_list", i, "progress");
 			// The stage whose id equals focus_stage_id is marked as focused.
 			bool focus = sceStageId.Equals(this._focusStageId);
-			ThiefStageData value = new ThiefStageData(sceStageId, sceMasterId, jsoString, jsoString2, jsoString3, num6, jsoString4, jsoString5, num7, jsoString6, jsoString7, focus, jsoString8);
+			ThiefStageData serverStage = new ThiefStageData(sceStageId, sceMasterId, stageStatus, edType, nextType, consumedCoin, openStageId, isPurchasedFlag, playCount, liarResult, targetId, focus, stageProgress);
 			// Dictionary.Add throws on a duplicate sce_stage_id in stage_list.
-			dictionary.Add(sceStageId, value);
+			serverStageById.Add(sceStageId, serverStage);
 		}
-		Dictionary<string, List<ThiefStageData>> dictionary2 = new Dictionary<string, List<ThiefStageData>>();
+		Dictionary<string, List<ThiefStageData>> stageListBySeasonId = new Dictionary<string, List<ThiefStageData>>();
 		using (List<ThiefStageData>.Enumerator enumerator = thiefStageDataOnlyMainList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				ThiefStageData thiefStageData = enumerator.Current;
-				if (dictionary.ContainsKey(thiefStageData.StageId))
+				if (serverStageById.ContainsKey(thiefStageData.StageId))
 				{
-					thiefStageData.mergeStageStatus(dictionary[thiefStageData.StageId]);
+					thiefStageData.mergeStageStatus(serverStageById[thiefStageData.StageId]);
 				}
 				// Master stages are grouped by their two-character season prefix. Stages not in
 				// the reply keep their master values but are still grouped.
-				string key = thiefStageData.StageId.Substring(0, "00".Length);
-				if (!dictionary2.ContainsKey(key))
+				string seasonId = thiefStageData.StageId.Substring(0, "00".Length);
+				if (!stageListBySeasonId.ContainsKey(seasonId))
 				{
-					dictionary2.Add(key, new List<ThiefStageData>());
+					stageListBySeasonId.Add(seasonId, new List<ThiefStageData>());
 				}
-				dictionary2[key].Add(thiefStageData);
+				stageListBySeasonId[seasonId].Add(thiefStageData);
 			}
 		}
-		int num8 = jsoUtil.jsoIntRead(jso, "res_data", "side_info_cnt");
-		Dictionary<string, List<ThiefSideMasterData>> dictionary3 = new Dictionary<string, List<ThiefSideMasterData>>();
-		for (int j = 0; j < num8; j++)
+		int sideInfoCount = jsoUtil.jsoIntRead(jso, "res_data", "side_info_cnt");
+		Dictionary<string, List<ThiefSideMasterData>> sideListBySeasonId = new Dictionary<string, List<ThiefSideMasterData>>();
+		for (int j = 0; j < sideInfoCount; j++)
 		{
-			string sceStageId2 = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "sce_stage_id");
-			string jsoString9 = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "lock_flag");
-			string jsoString10 = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "unread_flag");
-			string salesman = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "side_new_flag");
+			string sideSceStageId = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "sce_stage_id");
+			string lockFlag = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "lock_flag");
+			string unreadFlag = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "unread_flag");
+			string sideNewFlag = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "side_new_flag");
 			string coin = jsoUtil.jsoStringRead(jso, "res_data", "side_info", j, "consumed_coin");
 			// Only side ids exactly as long as "00_00_00" get a season key and a full key. Any
 			// other length gives null for both, so the entry is still added to sideStatusList but
 			// joins no season's side list.
-			string text3 = (!string.IsNullOrEmpty(sceStageId2) && sceStageId2.Length == "00_00_00".Length) ? sceStageId2.Substring(0, "00".Length) : null;
-			string key2 = (!string.IsNullOrEmpty(sceStageId2) && sceStageId2.Length == "00_00_00".Length) ? sceStageId2.Substring(0, "00_00_00".Length) : null;
-			ThiefSideMasterData item = new ThiefSideMasterData(key2, jsoString9, jsoString10, salesman, coin);
+			string sideSeasonId = (!string.IsNullOrEmpty(sideSceStageId) && sideSceStageId.Length == "00_00_00".Length) ? sideSceStageId.Substring(0, "00".Length) : null;
+			string sideStageId = (!string.IsNullOrEmpty(sideSceStageId) && sideSceStageId.Length == "00_00_00".Length) ? sideSceStageId.Substring(0, "00_00_00".Length) : null;
+			ThiefSideMasterData item = new ThiefSideMasterData(sideStageId, lockFlag, unreadFlag, sideNewFlag, coin);
 			// sideStatusList is never cleared, so each parse appends to entries from earlier
 			// parses.
 			this.sideStatusList.Add(item);
-			if (!string.IsNullOrEmpty(text3))
+			if (!string.IsNullOrEmpty(sideSeasonId))
 			{
-				if (dictionary3.ContainsKey(text3))
+				if (sideListBySeasonId.ContainsKey(sideSeasonId))
 				{
-					dictionary3[text3].Add(item);
+					sideListBySeasonId[sideSeasonId].Add(item);
 				}
 				else
 				{
-					List<ThiefSideMasterData> list = new List<ThiefSideMasterData>();
-					list.Add(item);
-					dictionary3.Add(text3, list);
+					List<ThiefSideMasterData> seasonSideList = new List<ThiefSideMasterData>();
+					seasonSideList.Add(item);
+					sideListBySeasonId.Add(sideSeasonId, seasonSideList);
 				}
 			}
 		}
-		List<ThiefSeasonData> list2 = this.GM.StrMgr.SceSeason.getList();
-		Dictionary<string, ThiefSeasonData> dictionary4 = new Dictionary<string, ThiefSeasonData>();
-		int num9 = jsoUtil.jsoIntRead(jso, "res_data", "season_list_cnt");
-		for (int k = 0; k < num9; k++)
+		List<ThiefSeasonData> masterSeasonList = this.GM.StrMgr.SceSeason.getList();
+		Dictionary<string, ThiefSeasonData> serverSeasonById = new Dictionary<string, ThiefSeasonData>();
+		int seasonListCount = jsoUtil.jsoIntRead(jso, "res_data", "season_list_cnt");
+		for (int k = 0; k < seasonListCount; k++)
 		{
 			string sceSeasonId = jsoUtil.jsoStringRead(jso, "res_data", "season_list", k, "sce_season_id");
 			string state = jsoUtil.jsoStringRead(jso, "res_data", "season_list", k, "season_state");
 			// Only the exact string "Y" counts as purchased.
 			bool isPurchased = jsoUtil.jsoStringRead(jso, "res_data", "season_list", k, "is_purchased").Equals("Y");
-			string text4 = jsoUtil.jsoStringRead(jso, "res_data", "season_list", k, "progress");
-			List<ThiefSideMasterData> sideList = dictionary3.ContainsKey(sceSeasonId) ? dictionary3[sceSeasonId] : null;
-			ThiefSeasonData value2 = new ThiefSeasonData(sceSeasonId, state, isPurchased, text4, sideList);
+			string seasonProgress = jsoUtil.jsoStringRead(jso, "res_data", "season_list", k, "progress");
+			List<ThiefSideMasterData> sideList = sideListBySeasonId.ContainsKey(sceSeasonId) ? sideListBySeasonId[sceSeasonId] : null;
+			ThiefSeasonData serverSeason = new ThiefSeasonData(sceSeasonId, state, isPurchased, seasonProgress, sideList);
 			// A duplicate season id is logged, but the Add below still throws on it.
-			if (dictionary4.ContainsKey(sceSeasonId))
+			if (serverSeasonById.ContainsKey(sceSeasonId))
 			{
 				MyDebug.Log(" key already exists in the dictionary. ");
 			}
-			dictionary4.Add(sceSeasonId, value2);
+			serverSeasonById.Add(sceSeasonId, serverSeason);
 		}
 		// Server status and stage lists are merged into the master season objects. Seasons missing
 		// from the reply keep their master data.
-		using (List<ThiefSeasonData>.Enumerator enumerator3 = list2.GetEnumerator())
+		using (List<ThiefSeasonData>.Enumerator enumerator = masterSeasonList.GetEnumerator())
 		{
-			while (enumerator3.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				ThiefSeasonData thiefSeasonData = enumerator3.Current;
-				if (dictionary4.ContainsKey(thiefSeasonData.SceSeasonId))
+				ThiefSeasonData thiefSeasonData = enumerator.Current;
+				if (serverSeasonById.ContainsKey(thiefSeasonData.SceSeasonId))
 				{
-					ThiefSeasonData statusData = dictionary4[thiefSeasonData.SceSeasonId];
+					ThiefSeasonData statusData = serverSeasonById[thiefSeasonData.SceSeasonId];
 					thiefSeasonData.mergeSeasonStatusData(statusData);
 				}
-				if (dictionary2.ContainsKey(thiefSeasonData.SceSeasonId))
+				if (stageListBySeasonId.ContainsKey(thiefSeasonData.SceSeasonId))
 				{
-					List<ThiefStageData> stageList = dictionary2[thiefSeasonData.SceSeasonId];
+					List<ThiefStageData> stageList = stageListBySeasonId[thiefSeasonData.SceSeasonId];
 					thiefSeasonData.setStageList(stageList);
 				}
 			}
@@ -634,18 +634,18 @@ public class csStoryMapThiefMapMainPage : csStoryMapThiefMapBase
 		// The item list is cleared before cards are added again, so the order follows the master
 		// season list.
 		this._itemList.Clear();
-		using (List<ThiefSeasonData>.Enumerator enumerator5 = list2.GetEnumerator())
+		using (List<ThiefSeasonData>.Enumerator enumerator = masterSeasonList.GetEnumerator())
 		{
-			while (enumerator5.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				ThiefSeasonData current3 = enumerator5.Current;
-				if (!string.IsNullOrEmpty(this._focusSeasonId) && this._focusSeasonId.Equals(current3.SceSeasonId))
+				ThiefSeasonData masterSeason = enumerator.Current;
+				if (!string.IsNullOrEmpty(this._focusSeasonId) && this._focusSeasonId.Equals(masterSeason.SceSeasonId))
 				{
-					this._focusItem = this.addItem(current3);
+					this._focusItem = this.addItem(masterSeason);
 				}
 				else
 				{
-					this.addItem(current3);
+					this.addItem(masterSeason);
 				}
 			}
 		}
