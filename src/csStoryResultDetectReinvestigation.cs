@@ -129,11 +129,11 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 
 	private void addItem(ReinvestigationData data)
 	{
-		csStoryResultDetectReinvestigationItem csStoryResultDetectReinvestigationItem = csAssistFunc.LoadTargetProjectPrefab<csStoryResultDetectReinvestigationItem>(C.MAINROOT(), "StoryResult", "DetectReinvestigationItem");
-		csStoryResultDetectReinvestigationItem.setData(data);
-		csStoryResultDetectReinvestigationItem.evTouchItem += new csStoryResultDetectReinvestigationItem.TouchItem(this.evTouchedItem);
-		this._listItems.Add(csStoryResultDetectReinvestigationItem.gameObject);
-		this._grid.AddChild(csStoryResultDetectReinvestigationItem.gameObject.transform, false);
+		csStoryResultDetectReinvestigationItem item = csAssistFunc.LoadTargetProjectPrefab<csStoryResultDetectReinvestigationItem>(C.MAINROOT(), "StoryResult", "DetectReinvestigationItem");
+		item.setData(data);
+		item.evTouchItem += new csStoryResultDetectReinvestigationItem.TouchItem(this.evTouchedItem);
+		this._listItems.Add(item.gameObject);
+		this._grid.AddChild(item.gameObject.transform, false);
 	}
 
 	public void OnClose()
@@ -161,17 +161,17 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 		}
 		else if (GM.GameInfo.StatusInfo.Coin > 0)
 		{
-			string @string = GM.StrMgr.KeyItems.getString("sale_rupe");
-			csItemInfo itemInfo = GM.StrMgr.Items.getItemInfo(@string);
+			string saleId = GM.StrMgr.KeyItems.getString("sale_rupe");
+			csItemInfo itemInfo = GM.StrMgr.Items.getItemInfo(saleId);
 			if (itemInfo != null)
 			{
-				string string2 = csGameManager.GetString("RT000026");
-				string string3 = csGameManager.GetString("SH000017");
-				string string4 = csGameManager.GetString("SH000018");
-				csPopup.showPopupYESNO(string.Empty, string.Empty, string2, new csPopup.PopupActionYes(delegate(string key)
+				string message = csGameManager.GetString("RT000026");
+				string yesLabel = csGameManager.GetString("SH000017");
+				string noLabel = csGameManager.GetString("SH000018");
+				csPopup.showPopupYESNO(string.Empty, string.Empty, message, new csPopup.PopupActionYes(delegate(string key)
 				{
 					this.sendBuyGeneralItem(itemInfo);
-				}), null, string3, string4);
+				}), null, yesLabel, noLabel);
 			}
 			else
 			{
@@ -184,19 +184,19 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 			{
 				// The swap data carries the stage id so the shop can return to this screen for the
 				// same stage.
-				csStoryResultSwapData data = new csStoryResultSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0, csStoryResult.StoryResultType.DetectReinvestigation);
-				data.DetectData.setReinvestigationStageId(this._StageNo);
-				csSceneSwapData csSceneSwapData = new csSceneSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0);
-				csSceneSwapData.PrevInitSwapData = data;
-				GM.MoveScene(csGameManager.SceneState.SHOP, csSceneSwapData);
+				csStoryResultSwapData storyResultSwapData = new csStoryResultSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0, csStoryResult.StoryResultType.DetectReinvestigation);
+				storyResultSwapData.DetectData.setReinvestigationStageId(this._StageNo);
+				csSceneSwapData sceneSwapData = new csSceneSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0);
+				sceneSwapData.PrevInitSwapData = storyResultSwapData;
+				GM.MoveScene(csGameManager.SceneState.SHOP, sceneSwapData);
 			}), null, csGameManager.GetString("CM000002"), csGameManager.GetString("CM000003"));
 		}
 	}
 
 	public void OnBuyRupe()
 	{
-		string @string = GM.StrMgr.KeyItems.getString("sale_rupe");
-		csItemInfo itemInfo = GM.StrMgr.Items.getItemInfo(@string);
+		string saleId = GM.StrMgr.KeyItems.getString("sale_rupe");
+		csItemInfo itemInfo = GM.StrMgr.Items.getItemInfo(saleId);
 		if (itemInfo != null)
 		{
 			string text = csGameManager.GetString("SH000016");
@@ -205,12 +205,12 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 			// Shows the balance after purchase; it is not checked and can come out negative when
 			// the price exceeds the coins held.
 			text = text.Replace("@d2", (GM.GameInfo.StatusInfo.Coin - itemInfo.Coin).ToString());
-			string string2 = csGameManager.GetString("SH000017");
-			string string3 = csGameManager.GetString("SH000018");
+			string yesLabel = csGameManager.GetString("SH000017");
+			string noLabel = csGameManager.GetString("SH000018");
 			csPopup.showPopupYESNO(string.Empty, string.Empty, text, new csPopup.PopupActionYes(delegate(string key)
 			{
 				this.sendBuyGeneralItem(itemInfo);
-			}), null, string2, string3);
+			}), null, yesLabel, noLabel);
 		}
 		else
 		{
@@ -222,30 +222,30 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 	{
 		// With nothing centred the index starts at 0, so Prev does nothing and Next moves to the
 		// second item.
-		int num = 0;
+		int centeredIndex = 0;
 		if (this._centerOnChild.centeredObject != null)
 		{
 			// IndexOf returns -1 for an object not in the list; Next then moves to index 0.
-			num = this._listItems.IndexOf(this._centerOnChild.centeredObject);
+			centeredIndex = this._listItems.IndexOf(this._centerOnChild.centeredObject);
 		}
-		int i = num - 1;
-		if (0 <= i)
+		int prevIndex = centeredIndex - 1;
+		if (0 <= prevIndex)
 		{
-			this._centerOnChild.CenterOn(this._listItems[i].transform);
+			this._centerOnChild.CenterOn(this._listItems[prevIndex].transform);
 		}
 	}
 
 	public void OnBtnNext()
 	{
-		int num = 0;
+		int centeredIndex = 0;
 		if (this._centerOnChild.centeredObject != null)
 		{
-			num = this._listItems.IndexOf(this._centerOnChild.centeredObject);
+			centeredIndex = this._listItems.IndexOf(this._centerOnChild.centeredObject);
 		}
-		int i = num + 1;
-		if (i < this._listItems.Count)
+		int nextIndex = centeredIndex + 1;
+		if (nextIndex < this._listItems.Count)
 		{
-			this._centerOnChild.CenterOn(this._listItems[i].transform);
+			this._centerOnChild.CenterOn(this._listItems[nextIndex].transform);
 		}
 	}
 
@@ -268,18 +268,18 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 			}
 			else if (GM.GameInfo.StatusInfo.Coin > 0)
 			{
-				string @string = GM.StrMgr.KeyItems.getString("sale_rupe");
-				csItemInfo itemInfo = GM.StrMgr.Items.getItemInfo(@string);
+				string saleId = GM.StrMgr.KeyItems.getString("sale_rupe");
+				csItemInfo itemInfo = GM.StrMgr.Items.getItemInfo(saleId);
 				if (itemInfo != null)
 				{
-					string string2 = csGameManager.GetString("RT000024");
-					string string3 = csGameManager.GetString("RT000012");
-					string string4 = csGameManager.GetString("SH000018");
-					csPopup.showPopupYESNO(string.Empty, string.Empty, string2, new csPopup.PopupActionYes(delegate(string key)
+					string message = csGameManager.GetString("RT000024");
+					string yesLabel = csGameManager.GetString("RT000012");
+					string noLabel = csGameManager.GetString("SH000018");
+					csPopup.showPopupYESNO(string.Empty, string.Empty, message, new csPopup.PopupActionYes(delegate(string key)
 					{
 						this._directMoveNextSceneData = data;
 						this.sendBuyGeneralItem(itemInfo);
-					}), null, string3, string4);
+					}), null, yesLabel, noLabel);
 				}
 				else
 				{
@@ -290,11 +290,11 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 			{
 				csPopup.showPopupYESNO(string.Empty, string.Empty, csGameManager.GetString("RT000022"), new csPopup.PopupActionYes(delegate(string key)
 				{
-					csStoryResultSwapData data2 = new csStoryResultSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0, csStoryResult.StoryResultType.DetectReinvestigation);
-					data2.DetectData.setReinvestigationStageId(this._StageNo);
-					csSceneSwapData csSceneSwapData = new csSceneSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0);
-					csSceneSwapData.PrevInitSwapData = data2;
-					GM.MoveScene(csGameManager.SceneState.SHOP, csSceneSwapData);
+					csStoryResultSwapData storyResultSwapData = new csStoryResultSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0, csStoryResult.StoryResultType.DetectReinvestigation);
+					storyResultSwapData.DetectData.setReinvestigationStageId(this._StageNo);
+					csSceneSwapData sceneSwapData = new csSceneSwapData(csGameManager.SceneState.STORY_RESULT, 0, 0);
+					sceneSwapData.PrevInitSwapData = storyResultSwapData;
+					GM.MoveScene(csGameManager.SceneState.SHOP, sceneSwapData);
 				}), null, csGameManager.GetString("CM000002"), csGameManager.GetString("CM000003"));
 			}
 		}
@@ -386,17 +386,17 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 		{
 			return false;
 		}
-		JSONObject jSONObject = new JSONObject(jsonStr);
-		if (jsoUtil.jsoResultCheck(jSONObject))
+		JSONObject json = new JSONObject(jsonStr);
+		if (jsoUtil.jsoResultCheck(json))
 		{
 			switch (type)
 			{
 			case csNetManager.Url_Type.ShopBuyGeneralItem:
 			case csNetManager.Url_Type.ShopBuyDirectItem:
 			case csNetManager.Url_Type.ShopBuyPackageItem:
-				csGameManager.jsoParsingDirectItemCommonParameter(jSONObject);
+				csGameManager.jsoParsingDirectItemCommonParameter(json);
 				{
-					string text = jsoUtil.jsoStringRead(jSONObject, new string[]
+					string text = jsoUtil.jsoStringRead(json, new string[]
 					{
 						"res_data",
 						"paid_message"
@@ -426,8 +426,8 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 			case csNetManager.Url_Type.ShopGetCoinList:
 				break;
 			case csNetManager.Url_Type.ShopUseARItem:
-				csGameManager.jsoParsingUserItem(jSONObject);
-				this._curLimitNum = jsoUtil.jsoIntRead(jSONObject, new string[]
+				csGameManager.jsoParsingUserItem(json);
+				this._curLimitNum = jsoUtil.jsoIntRead(json, new string[]
 				{
 					"res_data",
 					"limit"
@@ -444,40 +444,40 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 				{
 					if (type == csNetManager.Url_Type.DTEndReinvestigation || type == csNetManager.Url_Type.DTEndReinvestigationStage)
 					{
-						string str = jsoUtil.jsoStringRead(jSONObject, new string[]
+						string hp = jsoUtil.jsoStringRead(json, new string[]
 						{
 							"res_data",
 							"hp"
 						});
 						// Both end requests refresh HP, recovery times, points, level and coins
 						// before leaving for the story.
-						GM.GameInfo.StatusInfo.HP = csAssistFunc.ToInt(str);
-						string str2 = jsoUtil.jsoStringRead(jSONObject, new string[]
+						GM.GameInfo.StatusInfo.HP = csAssistFunc.ToInt(hp);
+						string ticketUpdateTime = jsoUtil.jsoStringRead(json, new string[]
 						{
 							"res_data",
 							"ticket_update_time"
 						});
-						GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = str2;
-						string str3 = jsoUtil.jsoStringRead(jSONObject, new string[]
+						GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = ticketUpdateTime;
+						string ticketUpdateMaxTime = jsoUtil.jsoStringRead(json, new string[]
 						{
 							"res_data",
 							"ticket_update_max_time"
 						});
-						GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = str3;
-						int num = jsoUtil.jsoIntRead(jSONObject, new string[]
+						GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = ticketUpdateMaxTime;
+						int kitaPoint = jsoUtil.jsoIntRead(json, new string[]
 						{
 							"res_data",
 							"pt"
 						});
-						int num2 = jsoUtil.jsoIntRead(jSONObject, new string[]
+						int level = jsoUtil.jsoIntRead(json, new string[]
 						{
 							"res_data",
 							"level"
 						});
-						GM.GameInfo.StatusInfo.KitaPoint = num;
-						GM.GameInfo.StatusInfo.Level = num2;
-						csGameManager.parsingCoin(jSONObject);
-						csGameManager.jsoParsingSenarioDefaultInfo(jSONObject);
+						GM.GameInfo.StatusInfo.KitaPoint = kitaPoint;
+						GM.GameInfo.StatusInfo.Level = level;
+						csGameManager.parsingCoin(json);
+						csGameManager.jsoParsingSenarioDefaultInfo(json);
 						string seasonRouteStageNo = GM.GameInfo.CurrentStoryInfo.SeasonRouteStageNo;
 						int needHPTicket = GM.GameInfo.CurrentStoryInfo.NeedHPTicket;
 						// Both end requests lead to the same story move, using the stage and HP
@@ -487,56 +487,56 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 				}
 				else
 				{
-					string str4 = jsoUtil.jsoStringRead(jSONObject, new string[]
+					string hp = jsoUtil.jsoStringRead(json, new string[]
 					{
 						"res_data",
 						"hp"
 					});
-					GM.GameInfo.StatusInfo.HP = csAssistFunc.ToInt(str4);
-					string str5 = jsoUtil.jsoStringRead(jSONObject, new string[]
+					GM.GameInfo.StatusInfo.HP = csAssistFunc.ToInt(hp);
+					string ticketUpdateTime = jsoUtil.jsoStringRead(json, new string[]
 					{
 						"res_data",
 						"ticket_update_time"
 					});
-					GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = str5;
-					string str6 = jsoUtil.jsoStringRead(jSONObject, new string[]
+					GM.GameInfo.StatusInfo.NextHPRecoveryDateTime = ticketUpdateTime;
+					string ticketUpdateMaxTime = jsoUtil.jsoStringRead(json, new string[]
 					{
 						"res_data",
 						"ticket_update_max_time"
 					});
-					GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = str6;
-					string str7 = jsoUtil.jsoStringRead(jSONObject, new string[]
+					GM.GameInfo.StatusInfo.FullHPRecoveryDateTime = ticketUpdateMaxTime;
+					string agentImg = jsoUtil.jsoStringRead(json, new string[]
 					{
 						"res_data",
 						"agent_img"
 					});
-					this._texChar.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("THUMB/" + str7);
+					this._texChar.mainTexture = ResourcesLoadFromLocal.loadTexFromDocZmgFile("THUMB/" + agentImg);
 					this._texChar.MakePixelPerfect();
-					string text2 = jsoUtil.jsoStringRead(jSONObject, new string[]
+					string agentLine = jsoUtil.jsoStringRead(json, new string[]
 					{
 						"res_data",
 						"agent_line"
 					});
-					string text3 = text2;
-					text3 = csUIVerticalLabelSpriteFixer.strSubSpeedCode(text3);
-					text3 = csUIVerticalLabelSpriteFixer.strSubColorCode(text3);
+					string plainAgentLine = agentLine;
+					plainAgentLine = csUIVerticalLabelSpriteFixer.strSubSpeedCode(plainAgentLine);
+					plainAgentLine = csUIVerticalLabelSpriteFixer.strSubColorCode(plainAgentLine);
 					// Markup codes are stripped so the hidden measuring label gets plain text
 					// matching the printed characters.
-					text3 = text3.Replace("@d:@", string.Empty);
-					text3 = text3.Replace("@b:@", string.Empty);
-					text3 = text3.Replace("@/b:@", string.Empty);
-					this._labelForCheck.text = text3;
-					this._typeEffect.SetText(text3, 0);
+					plainAgentLine = plainAgentLine.Replace("@d:@", string.Empty);
+					plainAgentLine = plainAgentLine.Replace("@b:@", string.Empty);
+					plainAgentLine = plainAgentLine.Replace("@/b:@", string.Empty);
+					this._labelForCheck.text = plainAgentLine;
+					this._typeEffect.SetText(plainAgentLine, 0);
 					this._typeEffect.charsPerSecond = 30;
 					// Fixed measuring width; the normal label is shifted left by half of width
 					// plus printed width, e.g. 146 and 54 give -100.
-					int num3 = 146;
-					this._labelForCheck.width = num3;
+					int measuringWidth = 146;
+					this._labelForCheck.width = measuringWidth;
 					Vector2 printedSize = this._labelForCheck.printedSize;
-					this._labelNormal._offsetDrawPosX = -Mathf.Lerp((float)num3 + printedSize.x, 0f, 0.5f);
+					this._labelNormal._offsetDrawPosX = -Mathf.Lerp((float)measuringWidth + printedSize.x, 0f, 0.5f);
 					this._textureFukidashi.alpha = 1f;
 					this._objectBtnNext.SetActive(true);
-					this._curLimitNum = jsoUtil.jsoIntRead(jSONObject, new string[]
+					this._curLimitNum = jsoUtil.jsoIntRead(json, new string[]
 					{
 						"res_data",
 						"limit"
@@ -544,17 +544,17 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 					// Reset before counting so a repeated info response does not add to the old
 					// count.
 					this._curLeftNum = 0;
-					this._curNumCnt = jsoUtil.jsoIntRead(jSONObject, new string[]
+					this._curNumCnt = jsoUtil.jsoIntRead(json, new string[]
 					{
 						"res_data",
 						"reinvestigation_read_cnt"
 					});
-					this._nextSceMasterId = jsoUtil.jsoStringRead(jSONObject, new string[]
+					this._nextSceMasterId = jsoUtil.jsoStringRead(json, new string[]
 					{
 						"res_data",
 						"next_sce_master_id"
 					});
-					this._needNextHp = jsoUtil.jsoIntRead(jSONObject, new string[]
+					this._needNextHp = jsoUtil.jsoIntRead(json, new string[]
 					{
 						"res_data",
 						"next_consume_hp"
@@ -562,7 +562,7 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 					// Only the list is cleared; grid children from an earlier response are not
 					// removed.
 					this._listItems.Clear();
-					this._limitNum = jsoUtil.jsoIntRead(jSONObject, new string[]
+					this._limitNum = jsoUtil.jsoIntRead(json, new string[]
 					{
 						"res_data",
 						"suspect_cnt"
@@ -571,35 +571,35 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 					// many or the reads fall back to the parser's defaults.
 					for (int i = 0; i < this._limitNum; i++)
 					{
-						string nn = jsoUtil.jsoStringRead(jSONObject, new object[]
+						string charNo = jsoUtil.jsoStringRead(json, new object[]
 						{
 							"res_data",
 							"suspect",
 							i,
 							"char_no"
 						});
-						string nn2 = jsoUtil.jsoStringRead(jSONObject, new object[]
+						string sceMasterId = jsoUtil.jsoStringRead(json, new object[]
 						{
 							"res_data",
 							"suspect",
 							i,
 							"sce_master_id"
 						});
-						string nn3 = jsoUtil.jsoStringRead(jSONObject, new object[]
+						string cardImg = jsoUtil.jsoStringRead(json, new object[]
 						{
 							"res_data",
 							"suspect",
 							i,
 							"card_img"
 						});
-						string text4 = jsoUtil.jsoStringRead(jSONObject, new object[]
+						string status = jsoUtil.jsoStringRead(json, new object[]
 						{
 							"res_data",
 							"suspect",
 							i,
 							"status"
 						});
-						int nn4 = jsoUtil.jsoIntRead(jSONObject, new object[]
+						int consumeHp = jsoUtil.jsoIntRead(json, new object[]
 						{
 							"res_data",
 							"suspect",
@@ -607,10 +607,10 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 							"consume_hp"
 						});
 						// Only the exact string "Y" marks a suspect as read.
-						bool flag = text4.Equals("Y");
-						ReinvestigationData data = new ReinvestigationData(nn, nn2, nn3, flag, nn4);
+						bool isRead = status.Equals("Y");
+						ReinvestigationData data = new ReinvestigationData(charNo, sceMasterId, cardImg, isRead, consumeHp);
 						this.addItem(data);
-						if (!flag)
+						if (!isRead)
 						{
 							this._curLeftNum++;
 						}
@@ -630,8 +630,8 @@ public class csStoryResultDetectReinvestigation : csStoryResultBase
 		{
 			return false;
 		}
-		JSONObject jSONObject = new JSONObject(jsonStr);
-		string text = jsoUtil.jsoStringRead(jSONObject, "res_message");
+		JSONObject json = new JSONObject(jsonStr);
+		string text = jsoUtil.jsoStringRead(json, "res_message");
 		csPopup.showPopupOK(string.Empty, string.Empty, text, null, string.Empty);
 		return true;
 	}
