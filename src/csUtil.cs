@@ -168,23 +168,23 @@ public class csUtil
 	{
 		// Each frame darkens by a fifth of the frame time, so going from white to black takes
 		// about five seconds.
-		float num = Time.deltaTime*0.2f;	//페이드아웃 시간설정
+		float fadeStep = Time.deltaTime*0.2f;	//페이드아웃 시간설정
 
 		//색조정
 		Color color;
 		Color oldColor = go.GetComponent<GUITexture>().color;
 		color = new Color(oldColor.r, go.GetComponent<GUITexture>().color.g, go.GetComponent<GUITexture>().color.b, go.GetComponent<GUITexture>().color.a);
 		// A channel is only lowered while it is above the step, so it never goes below zero.
-		if(color.r > num)
-			color.r -= num;
-		if(color.g > num)
-			color.g -= num;
-		if(color.b > num)
-			color.b -= num;
+		if(color.r > fadeStep)
+			color.r -= fadeStep;
+		if(color.g > fadeStep)
+			color.g -= fadeStep;
+		if(color.b > fadeStep)
+			color.b -= fadeStep;
 		go.GetComponent<GUITexture>().color = new Color(color.r, color.g, color.b, color.a);
 
 		//현재색이 기본값보다 작으면(그럼 화면 전환됨)
-		if(color.r < num && color.g < num && color.b < num)
+		if(color.r < fadeStep && color.g < fadeStep && color.b < fadeStep)
 			return true;
 		else
 			return false;
@@ -548,10 +548,10 @@ public class csUtil
 	//지정 길이 이상이면 뒤에"..."을 붙임.
 	public string CutString(string str, int maxlen)
 	{
-		string str2 = str;
-		if(str2.Length > maxlen)
-			str2 = str.Remove(maxlen)+"...";
-		return str2;
+		string result = str;
+		if(result.Length > maxlen)
+			result = str.Remove(maxlen)+"...";
+		return result;
 	}
 	
 	#endregion
