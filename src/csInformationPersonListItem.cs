@@ -109,9 +109,9 @@ public class csInformationPersonListItem : csThiefListItemBase
             };
             GameHandler.Proc proc2 = () =>{
                 // ポップアップ表示
-                string str1 = csGameManager.GetString("ST000048").Replace("@d", (_sideMasterData.NeedCoin/100).ToString());
-                string str2 = string.Empty;
-                string str  = str1;
+                string confirmMessage = csGameManager.GetString("ST000048").Replace("@d", (_sideMasterData.NeedCoin/100).ToString());
+                string popupKey = string.Empty;
+                string message = confirmMessage;
                 csPopup.PopupActionYes    actionYes = (string key) =>
                 {
                     // コイン減らす
@@ -123,9 +123,9 @@ public class csInformationPersonListItem : csThiefListItemBase
                 if(msActionNo == null){
                     msActionNo = (string key)=>{};
                 }
-                csPopup.showPopupYESNO(str2,            // title
+                csPopup.showPopupYESNO(popupKey,        // title
                                        string.Empty,    // btnYesLabel
-                                       str,             // description
+                                       message,         // description
                                        actionYes,       // action
                                        msActionNo,      // lambda
                                        null,
