@@ -164,13 +164,13 @@ public class csStoryResourceLoadManager : MonoBehaviour
 				!string.IsNullOrEmpty(other.rearImgFilename) ? other.rearImgFilename : string.Empty,
 			};
 		}
-		foreach (string str1 in myFiles)
+		foreach (string myFile in myFiles)
 		{
-			foreach (string str2 in otherFiles)
+			foreach (string otherFile in otherFiles)
 			{
 				// Empty slots are skipped, so two entries with no files are not counted as sharing
 				// one.
-				if (!string.IsNullOrEmpty(str1) && !string.IsNullOrEmpty(str2) && str1.Equals(str2))
+				if (!string.IsNullOrEmpty(myFile) && !string.IsNullOrEmpty(otherFile) && myFile.Equals(otherFile))
 				{
 					return true;
 				}
