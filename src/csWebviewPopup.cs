@@ -123,9 +123,9 @@ public class csWebviewPopup : csPopupComponentBase, IWebviewCallback
 		// only logs, so both rates stay 1 there.
 		if( csOrientChekcer.IsPortrait )
 		{
-			bool ff1 = ((float)w / (float)h) > ((float)C.kSC_HEIGHT / (float)C.kSC_WIDTH );
+			bool isNarrowView = ((float)w / (float)h) > ((float)C.kSC_HEIGHT / (float)C.kSC_WIDTH );
 			
-			if( ff1 )
+			if( isNarrowView )
 			{
 				Debug.Log( "VV" );
 			}else{
@@ -133,9 +133,9 @@ public class csWebviewPopup : csPopupComponentBase, IWebviewCallback
 			}
 		}else
 		{
-			bool ff1 = ((float)h / (float)w) > ((float)C.kSC_HEIGHT / (float)C.kSC_WIDTH );
+			bool isNarrowView = ((float)h / (float)w) > ((float)C.kSC_HEIGHT / (float)C.kSC_WIDTH );
 			
-			if( ff1 )
+			if( isNarrowView )
 			{
 				double Hd_checkWidth = w;
 				double Hd_checkHeight = h;
