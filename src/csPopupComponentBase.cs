@@ -185,8 +185,7 @@ public class csPopupComponentBase : MonoBehaviour {
 		// 컨포넌트 생성, 파괴 알림 로그
 		//==============================================================================				
 		if( C.IsShowComponentLifeCycleDebugLog ) MyDebug.Log("== POPUP COMPONENT CREATE ==. Type is = " + GetType());
-		// Throws when GM is null, such as when no GameManager was found above.
-		if(GM.bDebugMode || C.isDEBUGMODE){
+		if((GM != null && GM.bDebugMode) || C.isDEBUGMODE){
 			GAManager.SendEvent("GameSystem-Debug", "ShowPopupBase", GetType().ToString());
 			GAManager.sendScreen("DEBUG pop - " + GetType().ToString());
 		}else{
