@@ -7,13 +7,14 @@ public class csSumatoriScenarioTipsPopup : csPopupComponentBase
 
 
 	/// <summary>
-	/// Overrides OnBack to run only the callback, so whether the popup closes depends on what that
-	/// callback does.
+	/// Overrides OnBack to run the callback in place of closing; without one the popup closes.
 	/// </summary>
 	public override void OnBack()
 	{
 		if(callback != null)
 			callback();
+		else
+			base.OnBack();
 	}
 	
 	public static csSumatoriScenarioTipsPopup showPopup(string key, System.Action callback = null)
