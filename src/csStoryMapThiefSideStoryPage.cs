@@ -465,6 +465,11 @@ public class csStoryMapThiefSideStoryPage : csStoryMapThiefMapBase
 			bool isRead					= jsoUtil.jsoStringRead(jso, "res_data", "ss_list", i, "read_flag").Equals("Y");
 			int consumedCoin			= jsoUtil.jsoIntRead(jso, "res_data", "ss_list", i, "consumed_coin");
 			bool isPurchased			= jsoUtil.jsoStringRead(jso, "res_data", "ss_list", i, "is_purchased").Equals("Y");
+			// As on the map, a stage with an investigation time is under investigation.
+			if (!string.IsNullOrEmpty(completeTime))
+			{
+				_isReading = true;
+			}
 			
 			// Every loop pass refreshes the item matching the front of the queue, not the entry
 			// parsed at index i.
